@@ -1,0 +1,10 @@
+namespace Makinom
+{
+    public enum ActorType
+    {
+        MachineObject,
+        StartingObject,
+        GameObject,
+        Player
+    }
+}

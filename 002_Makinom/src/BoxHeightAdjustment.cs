@@ -1,0 +1,14 @@
+/*
+ * Choices for a box's height handling: none, automatic or scrolling.
+ */
+using UnityEngine;
+
+namespace Makinom
+{
+	public enum BoxHeightAdjustment
+	{
+		None,
+		Auto,
+		Scroll
+	}
+}

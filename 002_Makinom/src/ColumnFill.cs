@@ -1,0 +1,11 @@
+/*
+ * Selects whether columns are filled vertically or horizontally.
+ */
+namespace Makinom
+{
+	public enum ColumnFill
+	{
+		Vertical,
+		Horizontal
+	}
+}

@@ -1,0 +1,12 @@
+/*
+ * Whether a date or time part is added, subtracted or set.
+ */
+namespace Makinom
+{
+	public enum DateTimeOperator
+	{
+		Add,
+		Sub,
+		Set
+	}
+}

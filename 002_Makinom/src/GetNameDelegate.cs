@@ -1,0 +1,7 @@
+/*
+ * Delegate that returns a string name for an integer index.
+ */
+namespace Makinom
+{
+	public delegate string GetNameDelegate(int index);
+}

@@ -1,0 +1,12 @@
+/*
+ * Hierarchy direction to check: parent, child, or parent and child.
+ */
+namespace Makinom
+{
+	public enum HierarchyCheckType
+	{
+		Parent = 0,
+		Child,
+		ParentAndChild
+	}
+}

@@ -1,0 +1,7 @@
+namespace Makinom
+{
+    public interface IQuestion
+    {
+        void QuestionClosed(bool accepted);
+    }
+}

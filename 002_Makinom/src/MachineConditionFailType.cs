@@ -1,0 +1,12 @@
+/*
+ * Response when a machine's conditions fail: none, disable or destroy.
+ */
+namespace Makinom
+{
+	public enum MachineConditionFailType
+	{
+		None = 0,
+		Disable,
+		Destroy
+	}
+}

@@ -1,0 +1,7 @@
+/*
+ * Parameterless callback that signals a change.
+ */
+namespace Makinom
+{
+	public delegate void NotifyChanged();
+}

@@ -1,0 +1,12 @@
+/*
+ * Playable director time value: time, duration or initial time.
+ */
+namespace Makinom
+{
+	public enum PlayableDirectorTimeType
+	{
+		Time = 0,
+		Duration,
+		InitialTime
+	}
+}

@@ -1,0 +1,7 @@
+/*
+ * Callback that reports whether a question was accepted.
+ */
+namespace Makinom
+{
+	public delegate void QuestionClosed(bool accepted);
+}

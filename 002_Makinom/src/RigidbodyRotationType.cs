@@ -1,0 +1,11 @@
+/*
+ * Rigidbody rotation: set it directly or use MoveRotation.
+ */
+namespace Makinom
+{
+	public enum RigidbodyRotationType
+	{
+		Set = 0,
+		MoveRotation
+	}
+}

@@ -1,0 +1,9 @@
+namespace Makinom
+{
+    public enum SaveGameType
+    {
+        PlayerPrefs,
+        File,
+        Custom
+    }
+}

@@ -1,0 +1,12 @@
+/*
+ * Save option: None, Game or Save.
+ */
+namespace Makinom
+{
+	public enum SaveOption
+	{
+		None = 0,
+		Game,
+		Save
+	}
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+using Makinom.Schematics;
+
+namespace Makinom.Schematics.Nodes
+{
+	[EditorHelp("Clear Spawned Prefabs", "Removes references to spawned instances of a prefab.\nThe game object(s) will no longer be accessible through the 'Spawned Prefab ID'.")]
+	[NodeInfo ("Game Object/Prefab")]
+	public class ClearSpawnedPrefabsNode : BaseSchematicNode
+	{
+		[EditorHelp("Prefab", "Select the prefab that will be cleared.")]
+		[EditorInfo(isTabPopup = true, tabPopupID = (int)DataType.Prefab)]
+		public int id = 0;
+		[EditorHelp("Spawned Prefab ID", "The ID of the spawned prefab.\nEach prefab keeps track of it's spawned instances - the first spawned instance will have ID 0, the second ID 1, etc.\nUse -1 for all spawned instances of the selected prefab.\nUse -2 for the last spawned instance of the selected prefab.")]
+		[EditorLimit(-2, false)]
+		public int id2 = -1;
+		
+		public override void Execute (Schematic schematic)
+		{
+			schematic.RemovePrefab(id, id2);
+			schematic.NodeFinished(next);
+		}
+
+		//Details
+		public override string GetNodeDetails ()
+		{
+			return "Prefab " + id + ": " + (id2 == -1 ? "All" : (id2 == -2 ? "Last" : id2.ToString ()));
+		}
+
+		public override Color EditorColor
+		{
+			get {
+				return Maki.EditorSettings.gameObjectNodeColor;
+			}
+		}
+	}
+}

@@ -1,0 +1,43 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Makinom.Schematics;
+
+namespace Makinom.Schematics.Nodes
+{
+    [EditorHelp("Float Perlin Noise", "Generates 2D perlin noise and stores it into a float variable.", "")]
+    [NodeInfo("Value/Float")]
+    public class FloatPerlinNoiseNode : BaseSchematicNode
+    {
+        [EditorInfo(titleLabel = "Variable Settings")]
+        public SchematicVariableSet variable = new SchematicVariableSet();
+        [EditorHelp("Operator", "Defines how the variable will be changed:\n- Add: Adds the value to the current value of the variable.\n- Sub: Subtracts the value from the current value of the variable.\n- Multiply: Multiplies the current value of the variable with the value.\n- Divide: Divides the current value of the variable by the value.\n- Modulo: Uses the modulo operator, current value of the variable % the value.\n- Power Of: The current variable value to the power of the value.\n- Log: The current variable value is used in a logarithmic calculation with the value as base.\n- Set: Sets the current variable value to the value.", "")]
+        [EditorInfo(separator = true)]
+        public FloatOperator floatOperator = FloatOperator.Set;
+        [EditorHelp("X Value", "The used x value.", "")]
+        [EditorInfo(separator = true, titleLabel = "X Value")]
+        public SchematicFloat valueX = new SchematicFloat();
+        [EditorHelp("Y Value", "The used y value.", "")]
+        [EditorInfo(separator = true, titleLabel = "Y Value")]
+        public SchematicFloat valueY = new SchematicFloat();
+        
+        public override void Execute(Schematic schematic)
+        {
+            string key = variable.key.GetValue(schematic);
+            float value = Mathf.PerlinNoise(valueX.GetValue(schematic), valueY.GetValue(schematic));
+            List<VariableHandler> handlers = variable.GetHandlers(schematic);
+            for (int i = 0; i < handlers.Count; i++)
+            {
+                variable.ChangeFloat(schematic, handlers[i], key, value, floatOperator);
+            }
+            Maki.Pooling.VariableHandlerLists.Add(handlers);
+            schematic.NodeFinished(next);
+        }
+
+        public override string GetNodeDetails()
+        {
+            return variable.ToString() + " " + floatOperator.ToString() + " " + valueX.ToString() + ", " + valueY.ToString();
+        }
+
+        public override Color EditorColor { get { return Maki.EditorSettings.valueNodeColor; } }
+    }
+}

@@ -1,0 +1,45 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Makinom.Schematics;
+
+namespace Makinom.Schematics.Nodes
+{
+    [EditorHelp("Float Ping Pong", "PingPongs or loops (repeats) a value, so that it is never larger than length and never smaller than 0, and stores it into a float variable.", "")]
+    [NodeInfo("Value/Float")]
+    public class FloatPingPongNode : BaseSchematicNode
+    {
+        [EditorHelp("Use Repeat", "Use Mathf.Repeat instead of Mathf.PingPong.", "")]
+        public bool useRepeat = false;
+        [EditorInfo(titleLabel = "Variable Settings")]
+        public SchematicVariableSet variable = new SchematicVariableSet();
+        [EditorHelp("Operator", "Defines how the variable will be changed:\n- Add: Adds the value to the current value of the variable.\n- Sub: Subtracts the value from the current value of the variable.\n- Multiply: Multiplies the current value of the variable with the value.\n- Divide: Divides the current value of the variable by the value.\n- Modulo: Uses the modulo operator, current value of the variable % the value.\n- Power Of: The current variable value to the power of the value.\n- Log: The current variable value is used in a logarithmic calculation with the value as base.\n- Set: Sets the current variable value to the value.", "")]
+        [EditorInfo(separator = true)]
+        public FloatOperator floatOperator = FloatOperator.Set;
+        [EditorHelp("Value", "The used value.", "")]
+        [EditorInfo(separator = true, titleLabel = "Value")]
+        public SchematicFloat value = new SchematicFloat();
+        [EditorHelp("Length", "The used length.", "")]
+        [EditorInfo(separator = true, titleLabel = "Length")]
+        public SchematicFloat length = new SchematicFloat();
+
+        public override void Execute(Schematic schematic)
+        {
+            string key = variable.key.GetValue(schematic);
+            float result = useRepeat ? Mathf.Repeat(value.GetValue(schematic), length.GetValue(schematic)) : Mathf.PingPong(value.GetValue(schematic), length.GetValue(schematic));
+            List<VariableHandler> handlers = variable.GetHandlers(schematic);
+            for (int i = 0; i < handlers.Count; i++)
+            {
+                variable.ChangeFloat(schematic, handlers[i], key, result, floatOperator);
+            }
+            Maki.Pooling.VariableHandlerLists.Add(handlers);
+            schematic.NodeFinished(next);
+        }
+
+        public override string GetNodeDetails()
+        {
+            return variable.ToString() + " " + floatOperator.ToString() + " " + value.ToString() + ", " + length.ToString();
+        }
+
+        public override Color EditorColor { get { return Maki.EditorSettings.valueNodeColor; } }
+    }
+}

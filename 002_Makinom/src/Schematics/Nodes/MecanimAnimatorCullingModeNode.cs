@@ -1,0 +1,49 @@
+using UnityEngine;
+using System.Collections.Generic;
+using Makinom.Schematics;
+
+namespace Makinom.Schematics.Nodes {
+	[EditorHelp("Animator Culling Mode", "Changes the culling mode of the animator of a game object.", ""), 
+		NodeInfo("Animation + Audio/Mecanim")]
+	public class MecanimAnimatorCullingModeNode : BaseSchematicNode {
+		[EditorHelp("Culling Mode", "Select the culling mode that will be used.", "")]
+		public AnimatorCullingMode cullingMode = AnimatorCullingMode.AlwaysAnimate;
+		
+		[EditorInfo(separator=true, titleLabel="Object")]
+		public SchematicObjectSelection usedObject = new SchematicObjectSelection();
+		
+		public MecanimAnimatorCullingModeNode() {
+		}
+
+		public override void SetData(DataObject data) {
+			base.SetData(data);
+			if (data.Contains<DataObject>("animate")) {
+				usedObject.SetData(data.GetFile("animate"));
+			}
+		}
+		
+		public override void Execute(Schematic schematic) {
+			List<GameObject> list = usedObject.GetObjects(schematic);
+			for (int i = 0; i < list.Count; i++) {
+				if (list[i] != null) {
+					Animator anim = list[i].GetComponent<Animator>();
+					if (anim != null) {
+						anim.cullingMode = cullingMode;
+					}
+				}
+			}
+			Maki.Pooling.GameObjectLists.Add(list);
+			schematic.NodeFinished(next);
+		}
+		
+		public override string GetNodeDetails() {
+			return usedObject + ": " + cullingMode;
+		}
+		
+		public override Color EditorColor {
+			get {
+				return Maki.EditorSettings.animationNodeColor;
+			}
+		}
+	}
+}

@@ -1,0 +1,66 @@
+using UnityEngine;
+using UnityEngine.AI;
+using Makinom.Behaviours;
+using Makinom.Schematics;
+using System.Collections.Generic;
+
+namespace Makinom.Schematics.Nodes
+{
+    [EditorHelp("NavMesh Reset Path", "Resets the path of a NavMesh agent.", "")]
+    [NodeInfo("Movement/NavMesh")]
+    public class NavMeshResetPathNode : BaseSchematicNode
+    {
+        [EditorInfo(titleLabel="Object")]
+        public SchematicObjectSelection usedObject = new SchematicObjectSelection();
+        
+        [EditorHelp("Scope", "Select the scope of agents that will be used:\n" +
+                             "- Single: A single agent attached to the game object.\n" +
+                             "- In Children: A single agent attached to the game object or any child object.\n" +
+                             "- In Parent: A single agent attached to the game object or any parent object.\n" +
+                             "- From Root: A single agent attached to the game object's root or any child object (from the root).\n" +
+                             "- All: All agents attached to the game object.\n" +
+                             "- All In Children: All agents attached to the game object and child objects.\n" +
+                             "- All In Parent: All agents attached to the game object and parent objects.\n" +
+                             "- All From Root: All agents attached to the game object's root and child objects (from the root).")]
+        public ComponentScope scope = ComponentScope.Single;
+        
+        public NavMeshResetPathNode()
+        {
+        }
+
+        public override void SetData(DataObject data)
+        {
+            base.SetData(data);
+
+            if (data.Contains<DataObject>("moveObject"))
+            {
+                usedObject.SetData(data.GetFile("moveObject"));
+            }
+        }
+
+        public override void Execute(Schematic schematic)
+        {
+            List<NavMeshAgent> meshes = usedObject.GetAllComponents<NavMeshAgent>(schematic, scope);
+            
+            for(int i = 0; i < meshes.Count; i++)
+            {
+                meshes[i].ResetPath();
+            }
+            
+            schematic.NodeFinished(next);
+        }
+        
+        public override string GetNodeDetails()
+        {
+            return usedObject.ToString();
+        }
+        
+		public override Color EditorColor
+		{
+			get
+			{
+				return Maki.EditorSettings.movementNodeColor;
+			}
+		}
+    }
+}

@@ -1,0 +1,42 @@
+using Makinom;
+using UnityEngine;
+
+namespace Makinom.Schematics {
+    // String variable get schematic type.
+    [EditorSettingInfo("Object ID Variable List", "The string value of an object variable list (found by 'Object ID').", "", listName = "Variable List/Object ID")]
+    public class SchematicString_ObjectIDVariableListType: SchematicString_BaseType {
+        [EditorHelp("Variable Key", "The key (name) of a string variable that holds the value that will be used.", "")]
+        [EditorInfo(expandWidth = true, isVariableField = true, noHorizontal = true, hideName = true, hide = true)]
+        public string value = "";
+
+        [EditorHelp("Object ID", "Define the object ID of the object variable.\nIf the object ID doesn't exist yet, it will be created.", "")]
+        [EditorInfo(expandWidth = true)]
+        public string objectID = "";
+
+        [EditorHelp("List Origin", "Select which list index will be used:\n- Index: The value of a defined index.\n- Random: The value of a random index in the list.\n- Last: The last value of the list.", "")]
+        public VariableListGetType listOrigin = VariableListGetType.Index;
+
+        [EditorHelp("List Index", "Define the index that will be used.", "")]
+        [EditorLayout("listOrigin", VariableListGetType.Index, endCheckGroup = true)]
+        public SchematicFloat listIndex = new SchematicFloat();
+
+        [EditorHelp("Remove From List", "Removes the used value from the list.", "")]
+		public bool removeFromList = false;
+
+        // Get the value the type is holding.
+        public override string GetValue(Schematic schematic) {
+            VariableHandler handler = Maki.Game.GetObjectVariables(objectID);
+            if(handler != null) {
+                if(handler.HasLists) {
+                    return handler.Lists.GetString(value, listOrigin, (listIndex != null ? (int)listIndex.GetValue(schematic) : -1), removeFromList);
+                }
+            }
+            return "";
+        }
+
+		// Get a string value that defines the type.
+		public override string ToString () {
+			return value + " (" + objectID + ")";
+		}
+    }
+}

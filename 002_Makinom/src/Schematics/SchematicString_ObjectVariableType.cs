@@ -1,0 +1,48 @@
+using Makinom;
+using Makinom.Behaviours;
+using UnityEngine;
+
+namespace Makinom.Schematics {
+    // String variable get schematic type.
+    [EditorSettingInfo("Object Variable", "The string value of an object variable (from a game object).", "", listName = "Variable/Object")]
+    public class SchematicString_ObjectVariableType: SchematicString_BaseType {
+        [EditorHelp("Variable Key", "The key (name) of a string variable that holds the value that will be used.", "")]
+        [EditorInfo(expandWidth = true, isVariableField = true, noHorizontal = true, hideName = true, hide = true)]
+        public string value = "";
+
+        public SchematicObjectSelection fromObject = new SchematicObjectSelection();
+
+        [EditorHelp("Scope", "Select the scope of object variable components that will be used:\n- Single: A single object variable component attached to the game object.\n- In Children: A single object variable component attached to the game object or any child object.\n- In Parent: A single object variable component attached to the game object or any parent object.\n- From Root: A single object variable component attached to the game object's root or any child object (from the root).\n- All: All object variable components attached to the game object.\n- All In Children: All object variable components attached to the game object and child objects.\n- All In Parent: All object variable components attached to the game object and parent objects.\n- All From Root: All object variable components attached to the game object's root and child objects (from the root).", "")]
+        public ComponentScope objectScope = ComponentScope.InChildren;
+
+        // Is the type the same as the defined check.
+        public override bool Equals(SchematicString_BaseType check) {
+            if(check is SchematicString_ObjectVariableType) {
+                SchematicString_ObjectVariableType typedCheck = (SchematicString_ObjectVariableType)check;
+                return value == typedCheck.value && fromObject.Equals(typedCheck.fromObject);
+            }
+            return false;
+        }
+
+        // Get the value the type is holding.
+        public override string GetValue(Schematic schematic) {
+            VariableHandler handler = null;
+            GameObject useObject = fromObject.GetObject(schematic);
+            if(useObject != null) {
+                ObjectVariablesComponent useObjectVariables = useObject.GetComponentInChildren<ObjectVariablesComponent>();
+                if(useObjectVariables != null) {
+                    handler = useObjectVariables.Handler;
+                }
+            }
+            if(handler != null) {
+                return handler.GetString(value);
+            }
+            return "";
+        }
+
+		// Get a string value that defines the type.
+		public override string ToString () {
+			return value + " (" + fromObject + ")";
+		}
+    }
+}

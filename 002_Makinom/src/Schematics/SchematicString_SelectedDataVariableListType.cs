@@ -1,0 +1,67 @@
+using Makinom;
+using System.Collections.Generic;
+
+namespace Makinom.Schematics {
+    // String variable get schematic type.
+    [EditorSettingInfo("Selected Data Variable List", "The string value of a variable list stored in selected data.", "", listName = "Variable List/Selected Data")]
+    public class SchematicString_SelectedDataVariableListType: SchematicString_BaseType {
+
+        [EditorHelp("Variable Key", "The key (name) of a string variable that holds the value that will be used.", "")]
+        [EditorInfo(expandWidth = true, isVariableField = true, noHorizontal = true, hideName = true, hide = true)]
+        public string value = "";
+
+        public SchematicSelectedData selectedData = new SchematicSelectedData();
+
+        [EditorHelp("Scope", "Select the scope of object variable components that will be used:\n- Single: A single object variable component attached to the game object.\n- In Children: A single object variable component attached to the game object or any child object.\n- In Parent: A single object variable component attached to the game object or any parent object.\n- From Root: A single object variable component attached to the game object's root or any child object (from the root).\n- All: All object variable components attached to the game object.\n- All In Children: All object variable components attached to the game object and child objects.\n- All In Parent: All object variable components attached to the game object and parent objects.\n- All From Root: All object variable components attached to the game object's root and child objects (from the root).", "")]
+        public ComponentScope objectScope = ComponentScope.InChildren;
+
+        [EditorHelp("List Origin", "Select which list index will be used:\n- Index: The value of a defined index.\n- Random: The value of a random index in the list.\n- Last: The last value of the list.", "")]
+        public VariableListGetType listOrigin = VariableListGetType.Index;
+
+        [EditorHelp("List Index", "Define the index that will be used.", "")]
+        [EditorLayout("listOrigin", VariableListGetType.Index, endCheckGroup = true)]
+        public SchematicFloat listIndex = new SchematicFloat();
+
+        [EditorHelp("Remove From List", "Removes the used value from the list.", "")]
+		public bool removeFromList = false;
+
+        public SchematicString_SelectedDataVariableListType(): base() {}
+
+        public SchematicString_SelectedDataVariableListType(string value): base() {
+            this.value = value;
+        }
+        
+        public SchematicString_SelectedDataVariableListType(DataObject data): base() {
+            SetData(data);
+        }
+
+        // Get the value the type is holding.
+        public override string GetValue(Schematic schematic) {
+            List<SelectedDataHandler> selected = selectedData.GetHandlers(schematic);
+            if(selected.Count > 0) {
+                string key = selectedData.key.GetValue(schematic);
+                for(int i=0;i<selected.Count;i++) {
+                    if(selected[i] != null) {
+                        List<VariableHandler> handlers = selected[i].GetVariableHandlers(key, objectScope);
+                        for(int j=0;j<handlers.Count;j++) {
+                            if(handlers[j] != null && handlers[j].HasLists && handlers[j].Lists.KeyExistsString(value)) {
+                                VariableHandler use = handlers[j];
+                                Maki.Pooling.SelectedDataHandlerLists.Add(selected);
+                                Maki.Pooling.VariableHandlerLists.Add(handlers);
+                                return use.Lists.GetString(value, listOrigin, (listIndex != null ? (int)listIndex.GetValue(schematic) : -1), removeFromList);
+                            }
+                        }
+                        Maki.Pooling.VariableHandlerLists.Add(handlers);
+                    }
+                }
+            }
+            Maki.Pooling.SelectedDataHandlerLists.Add(selected);
+            return "";
+        }
+
+		// Get a string value that defines the type.
+		public override string ToString () {
+			return value + " (" + selectedData + ")";
+		}
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using UnityEngine.Playables;
+
+namespace Makinom.Schematics
+{
+}

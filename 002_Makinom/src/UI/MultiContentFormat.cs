@@ -1,0 +1,29 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.EventSystems;
+using Makinom;
+using Makinom.Events;
+using Makinom.Tags;
+using Makinom.Tags.Language;
+using Makinom.Serialization;
+
+namespace Makinom.UI
+{
+    public class MultiContentFormat
+    {
+        public TextFormat oldFormat;
+        public TextFormat newFormat;
+        public TextFormat defaultFormat;
+
+        /// <summary>
+        /// Creates a new multi content format.
+        /// The defined text format will be used as the old, new and default text format.
+        /// </summary>
+        public MultiContentFormat(TextFormat textFormat)
+        {
+            this.oldFormat = textFormat;
+            this.newFormat = textFormat;
+            this.defaultFormat = textFormat;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+/*
+ * Variable change source: a single variable or a template.
+ */
+namespace Makinom
+{
+	public enum VariableChangeType
+	{
+		Variable = 0,
+		Template
+	}
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace MakinomUpgradeTool
+{
+    public enum UpgradeResult
+    {
+        NotStarted,
+        FinishedSuccess,
+        FinishedFail
+    }
+
+}
