@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Maki;
+using static Makinom.Maki;
 using UnityEngine;
 using Makinom.Behaviours;
 

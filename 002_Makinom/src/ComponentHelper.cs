@@ -1,6 +1,5 @@
 namespace Makinom {
   using System.Collections.Generic;
-  using Maki.Core;
   using Makinom.Behaviours;
   using UnityEngine;
   using UnityEngine.Networking;

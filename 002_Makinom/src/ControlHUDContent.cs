@@ -6,7 +6,6 @@
  * ControlTick hands each element its laid-out bounds.
  */
 using UnityEngine;
-using MakinomCore;
 
 namespace Makinom {
     public class ControlHUDContent: BaseHUDContent {

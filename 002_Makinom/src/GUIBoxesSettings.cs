@@ -8,7 +8,6 @@
  */
 using Makinom;
 using UnityEngine;
-using Makinom.GUIBoxFields;
 using Makinom.UI;
 
 

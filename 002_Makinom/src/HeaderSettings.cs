@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 
-using Maki.GUI;
 
 namespace Makinom {
 	/// <summary>Defines the appearance of table headers, e.g. padding, is one line</summary>

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Makinom;
 using Makinom.Schematics;
-using Makinom.Content;
 using Makinom.UI;
 using UnityEngine;
 

@@ -10,7 +10,6 @@
 namespace Makinom {
 	using System.Collections.Generic;
 	using UnityEngine;
-	using Makinom.Editor;
 	using Makinom.UI;
 
 	/// <summary>

@@ -8,7 +8,6 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
-using Maki.Core;
 using Makinom.Behaviours;
 
 namespace Makinom

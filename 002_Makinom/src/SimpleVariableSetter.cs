@@ -2,7 +2,6 @@ using System;
 using System.Text;
 
 using Makinom;
-using Makinom.Content;
 using UnityEngine;
 
 namespace Makinom

@@ -7,7 +7,7 @@
  * each exit path, so the string is read before the lists are released. SetData on the object-based
  * types rebuilds their GameObjectSelection from a stored objectOrigin/objectKey pair.
  */
-using Maki;
+using static Makinom.Maki;
 using Makinom.Behaviours;
 using Makinom;
 using System;

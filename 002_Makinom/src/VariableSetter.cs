@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 
 using Makinom;
-using Makinom.Content;
 using UnityEngine;
 
 namespace Makinom

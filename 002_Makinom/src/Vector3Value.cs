@@ -8,7 +8,7 @@
  * matching class. Types that borrow game object lists from Pooling copy their result into a local
  * before handing the list back.
  */
-using Maki;
+using static Makinom.Maki;
 using Makinom;
 using System;
 using System.Collections.Generic;

@@ -1,9 +1,8 @@
-using Evnemex.Schematics;
 using UnityEngine;
 
 using System.Text;
 
-namespace Evnemex {
+namespace Makinom {
     public static class TextHelper {
 
         // TextCode replacer: Replaces variables and main commands

@@ -1,4 +1,3 @@
-using Makinom.Serialization;
 
 namespace Makinom.Formulas
 {

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Makinom.Serialization;
 
 namespace Makinom.Formulas
 {
@@ -10,7 +9,7 @@ namespace Makinom.Formulas
     public class FormulaValueCheck : BaseData, ICustomVisualization
     {
         [EditorHelp("Check Value 2", "The value used for the check (upper limit).")]
-        [EditorLayout(new string[] { "type", "type" }, new object[] { ValueCheckType.RangeInclusive, ValueCheckType.RangeExclusive }, needed = EditorLayoutAttribute.Needed.One, endCheckGroup = true, autoInit = true)]
+        [EditorLayout(new string[] { "type", "type" }, new object[] { ValueCheckType.RangeInclusive, ValueCheckType.RangeExclusive }, needed = Needed.One, endCheckGroup = true, autoInit = true)]
         public FormulaFloat value2;
         [EditorHelp("Check Type", "Checks if the value is equal, not equal, less or greater than the defined value.\nRange inclusive checks if the value is between two defined values, including the values.\nRange exclusive checks if the value is between two defined values, excluding the values.\nApproximately checks if the value is similar to the defined value.")]
         [EditorInfo(hide = true)]

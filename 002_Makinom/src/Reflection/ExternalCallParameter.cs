@@ -5,7 +5,6 @@
  * matching editor text. Both branch on type, so the three source fields are only meaningful
  * together with it.
  */
-using Maki.Core;
 using Makinom.Schematics;
 
 

@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using System;
-using Maki.Core;
 using Makinom.Schematics;
 using System.Reflection;
 using System.Collections;

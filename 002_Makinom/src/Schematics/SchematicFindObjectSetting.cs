@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Makinom;
-using Makinom.Maki.Core;
 
 namespace Makinom.Schematics {
 

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System;
 using System.Xml.Serialization;
 using Makinom;
-using Makinom.Attributes;
 
 namespace Makinom.Schematics {
     /// <summary>A string value that can be checked or set.</summary>

@@ -1,5 +1,4 @@
 using Makinom;
-using Makinom.Attributes;
 
 namespace Makinom.Schematics {
     /// <summary>A variable handler.</summary>

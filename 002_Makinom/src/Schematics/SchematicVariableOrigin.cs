@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Makinom;
 using Makinom.Behaviours;
-using Makinom.Attributes;
 
 namespace Makinom.Schematics {
     /// <summary>A variable get origin.</summary>

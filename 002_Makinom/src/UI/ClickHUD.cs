@@ -4,7 +4,6 @@
  * reacted.
  */
 using Makinom;
-using Makinom.Collections;
 using UnityEngine;
 
 namespace Makinom.UI

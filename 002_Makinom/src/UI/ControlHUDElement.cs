@@ -9,10 +9,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Makinom;
-using Makinom.Math;
-using Makinom.Scripting;
-using Makinom.Collections;
-using Makinom.Events;
 using GameEvent = Makinom.Events.Event;
 using UnityEngine.UI;
 

@@ -8,7 +8,6 @@
  */
 using UnityEngine;
 using Makinom;
-using Makinom.Logic;
 using UnityEngine.UI;
 
 namespace Makinom.UI

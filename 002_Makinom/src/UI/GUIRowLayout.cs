@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Makinom.Scene;
 using System;
 
 namespace Makinom.UI

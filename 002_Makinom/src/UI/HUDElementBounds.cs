@@ -6,9 +6,6 @@
  */
 using UnityEngine;
 using Makinom;
-using Makinom.Collections;
-using Makinom.Math;
-using Makinom.Scripting;
 
 namespace Makinom.UI
 {

@@ -2,10 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using Makinom;
-using Makinom.Events;
-using Makinom.Tags;
-using Makinom.Tags.Language;
-using Makinom.Serialization;
 
 namespace Makinom.UI
 {

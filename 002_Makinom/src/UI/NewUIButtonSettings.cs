@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Makinom.Scene;
 
 namespace Makinom.UI
 {

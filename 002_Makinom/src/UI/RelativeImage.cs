@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Makinom.Scene;
 
 namespace Makinom.UI
 {

@@ -8,7 +8,6 @@
  */
 using System;
 using System.Collections.Generic;
-using Makinom.Entities;
 using UnityEngine;
 
 namespace Makinom.UI

@@ -8,10 +8,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Makinom;
-using Makinom.Math;
-using Makinom.Scripting;
-using Makinom.Collections;
-using Makinom.Logic;
 using UnityEngine.UI;
 
 namespace Makinom.UI

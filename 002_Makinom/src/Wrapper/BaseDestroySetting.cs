@@ -1,9 +1,3 @@
-using Makinom.Tags;
-using Makinom.Tags.Language;
-using Makinom.Inputs;
-using Makinom.Events;
-using Makinom.Serialization;
-using Makinom.States;
 using UnityEngine;
 using System;
 using System.Reflection;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using Makinom;
-using Makinom.Storage;
 using Makinom.Schematics;
-using Makinom.Input.Rebinding;
 using Makinom.UI;
 using Makinom.Networking;
 

@@ -12,7 +12,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Schematics;
 
 namespace Makinom.Schematics.Nodes

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Makinom.Schematics;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Maki.Pooling;
 using Makinom.Behaviours;
 

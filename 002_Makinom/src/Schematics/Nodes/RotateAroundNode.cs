@@ -1,5 +1,5 @@
 using UnityEngine;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Schematics;
 
 namespace Makinom.Schematics.Nodes

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Schematics;
 using Makinom.Behaviours;
 

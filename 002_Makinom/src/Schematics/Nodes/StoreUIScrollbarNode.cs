@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Makinom;
 using Makinom.Behaviours;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Schematics;
 using Makinom.Networking;
 

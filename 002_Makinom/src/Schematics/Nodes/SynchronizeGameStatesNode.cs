@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Makinom;
-using Makinom.Storage;
 using Makinom.Schematics;
-using Makinom.Input.Rebinding;
 using Makinom.UI;
 using System.Text;
 

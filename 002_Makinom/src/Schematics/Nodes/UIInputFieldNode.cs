@@ -3,7 +3,7 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 using Makinom;
-using Makinom.Maki;
+using static Makinom.Maki;
 using Makinom.Schematics;
 using Makinom.Networking;
 

@@ -1,0 +1,50 @@
+// Stand-in for Unity's Button (UnityEngine.UI): invokes onClick when clicked or submitted while interactable.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+	public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+	{
+		[Serializable]
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
+		private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+
+		protected Button()
+		{
+		}
+
+		public ButtonClickedEvent onClick
+		{
+			get { return this.m_OnClick; }
+			set { this.m_OnClick = value; }
+		}
+
+		private void Press()
+		{
+			if(!this.IsActive() || !this.IsInteractable())
+			{
+				return;
+			}
+			this.m_OnClick.Invoke();
+		}
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if(eventData.button != PointerEventData.InputButton.Left)
+			{
+				return;
+			}
+			this.Press();
+		}
+
+		public virtual void OnSubmit(BaseEventData eventData)
+		{
+			this.Press();
+		}
+	}
+}
