@@ -308,7 +308,7 @@ namespace Makinom
 						cursorTransform = output.transform;
 
 						if (cursorTransform != null)
-							cursorContent = cursorTransform.gameObject.GetContent(ComponentScopeSingle.InObject);
+							cursorContent = ComponentHelper.GetContent(cursorTransform.gameObject, ComponentScopeSingle.InObject);
 						else
 							cursorContent = null;
 					}

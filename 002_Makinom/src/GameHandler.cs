@@ -357,7 +357,7 @@ namespace Makinom
 
         public VariableHandler GetObjectVariables(string id)
         {
-            if (Maki.SaveGameMenu.objectVariableOption != SaveOption.No_Save)
+            if (Maki.SaveGameMenu.objectVariableOption != SaveOption.None)
             {
                 VariableHandler ch;
                 if (!objectVariables.TryGetValue(id, out ch))
@@ -391,7 +391,7 @@ namespace Makinom
 
         public TerrainDataChanges GetTerrainChanges(string id)
         {
-            if (Maki.SaveGameMenu.terrainChangesOption != SaveOption.No_Save)
+            if (Maki.SaveGameMenu.terrainChangesOption != SaveOption.None)
             {
                 TerrainDataChanges ch;
                 if (!terrainChanges.TryGetValue(id, out ch))

@@ -328,9 +328,9 @@ namespace Makinom
 
 			if (prefabInstance != null) {
 				// Transform.
-				data.Set("position", prefabInstance.transform.position.ToArray());
-				data.Set("rotation", prefabInstance.transform.eulerAngles.ToArray());
-				data.Set("scale", prefabInstance.transform.localScale.ToArray());
+				data.Set("position", ArrayHelper.ToArray(prefabInstance.transform.position));
+				data.Set("rotation", ArrayHelper.ToArray(prefabInstance.transform.eulerAngles));
+				data.Set("scale", ArrayHelper.ToArray(prefabInstance.transform.localScale));
 			}
 
 			return data;

@@ -22,16 +22,16 @@ namespace Makinom
 		/// If no ObjectVariablesComponent is found, ReplaceSpecials receives null as the variable
 		/// handler.
 		/// </summary>
-		public string	Name			{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? component.gameObject.GetInChildren<ObjectVariablesComponent>() : null; return component.ReplaceCustomTextCodes(type.Name).ReplaceSpecials((component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.Name); } }
-		public string	ShortName		{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? component.gameObject.GetInChildren<ObjectVariablesComponent>() : null; return component.ReplaceCustomTextCodes(type.ShortName).ReplaceSpecials((component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.ShortName); } }
-		public string	Description		{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? component.gameObject.GetInChildren<ObjectVariablesComponent>() : null; return component.ReplaceCustomTextCodes(type.Description).ReplaceSpecials((component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.Description); } }
+		public string	Name			{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? ComponentHelper.GetInChildren<ObjectVariablesComponent>(component.gameObject) : null; return TextHelper.ReplaceSpecials(component.ReplaceCustomTextCodes(type.Name), (component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.Name); } }
+		public string	ShortName		{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? ComponentHelper.GetInChildren<ObjectVariablesComponent>(component.gameObject) : null; return TextHelper.ReplaceSpecials(component.ReplaceCustomTextCodes(type.ShortName), (component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.ShortName); } }
+		public string	Description		{ get { if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? ComponentHelper.GetInChildren<ObjectVariablesComponent>(component.gameObject) : null; return TextHelper.ReplaceSpecials(component.ReplaceCustomTextCodes(type.Description), (component2 != null) ? component2.Handler : null); } return component.ReplaceCustomTextCodes(type.Description); } }
 		public string	IconTextCode	{ get { return type.IconTextCode; } }
 		public Texture	Icon			{ get { return type.Icon; } }
 		/// <summary>
 		/// The text of the content taken from the type is set on that object, custom codes first
 		/// and then variable codes, in the same order as the text properties.
 		/// </summary>
-		public GUIContent GUIContent	{ get { GUIContent content = type.GUIContent; content.text = component.ReplaceCustomTextCodes(content.text); if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? component.gameObject.GetInChildren<ObjectVariablesComponent>() : null; content.text = content.text.ReplaceSpecials((component2 != null) ? component2.Handler : null); } return content; } }
+		public GUIContent GUIContent	{ get { GUIContent content = type.GUIContent; content.text = component.ReplaceCustomTextCodes(content.text); if (type.useObjectVariableTextCodes) { ObjectVariablesComponent component2 = (component != null) ? ComponentHelper.GetInChildren<ObjectVariablesComponent>(component.gameObject) : null; content.text = TextHelper.ReplaceSpecials(content.text, (component2 != null) ? component2.Handler : null); } return content; } }
 
 		/// <summary>
 		/// Forwards to the type only; the component's own codes are not applied here.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Makinom.Behaviours;
-using Makinom.Maki.Pooling;
 using UnityEngine;
 
 namespace Makinom
@@ -64,7 +63,7 @@ namespace Makinom
             public PortraitWithType[] portrait = new PortraitWithType[0];
 
 
-            private List<GameObject> gameObjects = GameObjectLists.Get();
+            private List<GameObject> gameObjects = Maki.Pooling.GameObjectLists.Get();
             private bool searched = false;
 
 
@@ -221,7 +220,7 @@ namespace Makinom
                         }
                     }
 
-                    SelectedDataHandlerLists.Add(temp);
+                    Maki.Pooling.SelectedDataHandlerLists.Add(temp);
                 }
                 else
                 {
@@ -244,7 +243,7 @@ namespace Makinom
             /// <returns>The objects of the actor.</returns>
             public List<GameObject> GetObject(Schematic schematic)
             {
-                List<GameObject> actorObjects = GameObjectLists.Get();
+                List<GameObject> actorObjects = Maki.Pooling.GameObjectLists.Get();
 
                 if (ActorType.GameObject == type)
                 {
@@ -288,7 +287,7 @@ namespace Makinom
                         }
                     }
 
-                    SelectedDataHandlerLists.Add(temp);
+                    Maki.Pooling.SelectedDataHandlerLists.Add(temp);
                 }
                 else
                 {
@@ -321,13 +320,13 @@ namespace Makinom
                             IContent content = ComponentHelper.GetContent(objs[i], ComponentScopeSingle.InChildren); //Only get the first content
                             if (content != null)
                             {
-                                GameObjectLists.Add(objs);
+                                Maki.Pooling.GameObjectLists.Add(objs);
                                 return content.Name;
                             }
                         }
                     }
 
-                    GameObjectLists.Add(objs);
+                    Maki.Pooling.GameObjectLists.Add(objs);
                 }
                 else
                 {
@@ -338,12 +337,12 @@ namespace Makinom
                     {
                         if (objs[i] != null)
                         {
-                            GameObjectLists.Add(objs);
+                            Maki.Pooling.GameObjectLists.Add(objs);
                             return objs[i].name;
                         }
                     }
 
-                    GameObjectLists.Add(objs);
+                    Maki.Pooling.GameObjectLists.Add(objs);
                 }
 
                 return "";
@@ -367,13 +366,13 @@ namespace Makinom
                             IContent content = ComponentHelper.GetContent(objs[i], ComponentScopeSingle.InChildren); //Only get the first content
                             if (content != null)
                             {
-                                GameObjectLists.Add(objs);
+                                Maki.Pooling.GameObjectLists.Add(objs);
                                 return content.ShortName;
                             }
                         }
                     }
 
-                    GameObjectLists.Add(objs);
+                    Maki.Pooling.GameObjectLists.Add(objs);
                 }
 
                 return GetName(schematic); //Same as name
@@ -403,7 +402,7 @@ namespace Makinom
                         }
                     }
 
-                    GameObjectLists.Add(objs);
+                    Maki.Pooling.GameObjectLists.Add(objs);
                 }
             }
 
@@ -442,7 +441,7 @@ namespace Makinom
 
                                         if (tempPortrait != null)
                                         {
-                                            GameObjectLists.Add(objs);
+                                            Maki.Pooling.GameObjectLists.Add(objs);
                                             return tempPortrait;
                                         }
                                     }
@@ -451,7 +450,7 @@ namespace Makinom
                         }
                     }
 
-                    GameObjectLists.Add(objs);
+                    Maki.Pooling.GameObjectLists.Add(objs);
                 }
 
                 return null;

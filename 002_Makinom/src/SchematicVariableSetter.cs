@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Text;
-using Makinom.Maki.Pooling;
 
 namespace Makinom
 {
@@ -34,7 +33,7 @@ namespace Makinom
                         variable[i].Change(schematic, ref temp);
                     }
 
-                    VariableHandlerLists.Add(temp);
+                    Maki.Pooling.VariableHandlerLists.Add(temp);
                 }
             }
 

@@ -65,7 +65,7 @@ namespace Makinom
 						schematic.SetNextNode(next);
 						if(setInputID)
 						{
-							Maki.GlobalMachines.Get(id).Call(machineObject:usedObject.GetObject(schematic), startingObject:usedObject2.GetObject(schematic), starter:wait ? schematic : null, inputID:inputID.GetInputID(schematic));
+							Maki.GlobalMachines.Get(id).Call(machineObject:usedObject.GetObject(schematic), startingObject:usedObject2.GetObject(schematic), starter:wait ? schematic : null, usedInputID:inputID.GetInputID(schematic));
 						}
 						else
 						{

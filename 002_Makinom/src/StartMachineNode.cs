@@ -206,14 +206,14 @@ namespace Makinom
 						List<VariableHandler> list = variableCounter.GetHandlers(schematic);
 						for(int i = 0; i < list.Count; ++i)
 						{
-							variableCounter.ChangeInt(schematic, list[i], key, counter);
+							variableCounter.ChangeInt(schematic, list[i], key, counter, FloatOperator.Set);
 						}
 						Maki.Pooling.VariableHandlerLists.Add(list);
 						++counter;
 					}
 
 					++runningCounter;
-					machineStart.Start(schematic, this, machine, start);
+					machineStart.Start(schematic, this, machine, start, null);
 				}
 
 				public void ExecutionEnded(GameObject startingObject)

@@ -376,7 +376,7 @@ namespace Makinom
 					{
 						for(int i = 0; i < networkObjectList.Count; ++i)
 						{
-							if(networkObjectList[i] != null && networkObjectList[i].GetNetworkIdentity() != null)
+							if(networkObjectList[i] != null && ComponentHelper.GetNetworkIdentity(networkObjectList[i]) != null)
 							{
 								Maki.Networking.Client.Send(NetMsgType.TaggedMachineObject, new TaggedMachineObjectNetMsg(taggedID, networkObjectList[i]));
 							}
@@ -387,7 +387,7 @@ namespace Makinom
 					{
 						for(int i = 0; i < startList.Count; ++i)
 						{
-							if(startList[i] != null && startList[i].GetNetworkIdentity() != null)
+							if(startList[i] != null && ComponentHelper.GetNetworkIdentity(startList[i]) != null)
 							{
 								Maki.Networking.Client.Send(NetMsgType.TaggedStartingObject, new TaggedMachineObjectNetMsg(taggedID, startList[i]));
 							}

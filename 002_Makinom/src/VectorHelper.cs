@@ -32,6 +32,15 @@ namespace Makinom
 		}
 
 		/// <summary>
+		/// The position an object at position moving with velocity (per second) reaches after time
+		/// seconds.
+		/// </summary>
+		public static Vector3 PredictPosition( Vector3 position, Vector3 velocity, float time )
+		{
+			return position + velocity * time;
+		}
+
+		/// <summary>
 		/// Convert a point from screen space to GUI-space
 		/// </summary>
 		public static Vector3 ScreenToGUI( Vector3 point )

@@ -20,6 +20,42 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void FloatValueReadingAVariableSurvivesXML()
+		{
+			FloatValue value = new FloatValue();
+			value.type = typeof(FloatValue_FloatVariableType).ToString();
+			value.EditorAutoSetup("settings");
+			value.mathType = FloatMathType.Round;
+			FloatValue_FloatVariableType source = (FloatValue_FloatVariableType)value.settings;
+			source.variable.origin = ListVariableOriginSimple.ObjectID;
+			source.variable.key = new StringValue("health");
+
+			FloatValue loaded = new FloatValue();
+			loaded.SetData(ThroughXML(value.GetData()));
+
+			Assert.Equal(value.type, loaded.type);
+			FloatValue_FloatVariableType loadedSource = Assert.IsType<FloatValue_FloatVariableType>(loaded.settings);
+			Assert.Equal(FloatMathType.Round, loaded.mathType);
+			Assert.Equal(ListVariableOriginSimple.ObjectID, loadedSource.variable.origin);
+			Assert.Equal("health", Assert.IsType<StringValue_ValueType>(loadedSource.variable.key.settings).value);
+		}
+
+		[Fact]
+		public void FloatValueReadsTheOldIntTypeForm()
+		{
+			DataObject data = new XMLParser("<data><int name=\"type\">1</int><float name=\"value\">2</float>" +
+				"<float name=\"value2\">3</float></data>", null).Parse();
+
+			FloatValue value = new FloatValue();
+			value.SetData(data);
+
+			Assert.Equal(typeof(FloatValue_RandomType).ToString(), value.type);
+			FloatValue_RandomType random = Assert.IsType<FloatValue_RandomType>(value.settings);
+			Assert.Equal(2, random.value);
+			Assert.Equal(3, random.value2);
+		}
+
+		[Fact]
 		public void NestedAssetSourceSurvivesXML()
 		{
 			Texture2D icon = new Texture2D(4, 4);

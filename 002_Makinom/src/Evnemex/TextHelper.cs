@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System.Text;
+using Makinom.Schematics;
 
 namespace Makinom {
     public static class TextHelper {

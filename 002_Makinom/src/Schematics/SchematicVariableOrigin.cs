@@ -74,7 +74,7 @@ namespace Makinom.Schematics {
             } else if(VariableOrigin.Global == origin) {
                 return Maki.Game.Variables;
             } else if(VariableOrigin.Object == origin) {
-                ObjectVariablesComponent objVariables = fromObject.GetFirstComponent<ObjectVariablesComponent>(schematic, objectScope.ToSingleScope());
+                ObjectVariablesComponent objVariables = fromObject.GetFirstComponent<ObjectVariablesComponent>(schematic, ComponentHelper.ToSingleScope(objectScope));
                 if(objVariables != null)
                     return objVariables.Handler;
             } else if(VariableOrigin.ObjectID == origin) {

@@ -94,7 +94,7 @@ namespace Makinom.Schematics {
             } else if(ListVariableOrigin.Global == origin || ListVariableOrigin.GlobalList == origin) {
                 return Maki.Game.Variables;
             } else if(ListVariableOrigin.Object == origin || ListVariableOrigin.ObjectList == origin) {
-                ObjectVariablesComponent objVariables = fromObject.GetFirstComponent<ObjectVariablesComponent>(schematic, objectScope.ToSingleScope());
+                ObjectVariablesComponent objVariables = fromObject.GetFirstComponent<ObjectVariablesComponent>(schematic, ComponentHelper.ToSingleScope(objectScope));
                 if(objVariables != null)
                     return objVariables.Handler;
             } else if(ListVariableOrigin.ObjectID == origin || ListVariableOrigin.ObjectIDList == origin) {

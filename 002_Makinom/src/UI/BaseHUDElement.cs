@@ -11,8 +11,6 @@ using System.Collections.Generic;
 
 namespace Makinom.UI
 {
-    using Maki.Pooling;
-
     /// <summary>
     /// The base class for all HUD elements.
     /// </summary>
@@ -90,7 +88,7 @@ namespace Makinom.UI
             {
                 // The temporary list is taken from VariableHandlerLists and handed back by the Add
                 // call below once the loop is done. It is not kept after this method returns.
-                List<VariableHandler> handlers = VariableHandlerLists.Get();
+                List<VariableHandler> handlers = Maki.Pooling.VariableHandlerLists.Get();
                 // add all changed methods from the variable handlers, so that the element gets refreshed when variables change.
                 variableCondition.GetUsedHandlers(ref handlers,call); //gets list
                 // The condition fills the list with the handlers its variable checks depend on,
@@ -112,7 +110,7 @@ namespace Makinom.UI
                 }
                 // The handlers have already been copied into unregisterList, so returning the
                 // temporary list does not affect the recorded subscriptions.
-                VariableHandlerLists.Add(handlers);
+                Maki.Pooling.VariableHandlerLists.Add(handlers);
             }
         }
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Makinom;
-using GameEvent = Makinom.Events.Event;
 using UnityEngine.UI;
 
 namespace Makinom.UI

@@ -181,7 +181,17 @@ namespace UnityEngine
 		private static State FindState<TKey>(Dictionary<TKey, State> states, TKey key)
 		{
 			State state;
-			return key != null && states.TryGetValue(key, out state) ? state : null;
+			// after ResetInputAxes no key or button answers in that frame
+			return key != null && s_ResetFrame != Time.frameCount && states.TryGetValue(key, out state) ? state : null;
+		}
+
+		// the frame in which ResetInputAxes was called
+		private static int s_ResetFrame = -1;
+
+		/// <summary>Keys, buttons and axes answer no input for the rest of this frame.</summary>
+		public static void ResetInputAxes()
+		{
+			s_ResetFrame = Time.frameCount;
 		}
 
 		internal static void ResetState()
@@ -195,6 +205,7 @@ namespace UnityEngine
 			s_Touches = new Touch[0];
 			s_Acceleration = Vector3.zero;
 			s_Gyro = new Gyroscope();
+			s_ResetFrame = -1;
 		}
 
 
@@ -353,13 +364,13 @@ namespace UnityEngine
 		public static float GetAxis(string axisName)
 		{
 			float value;
-			return axisName != null && s_Axes.TryGetValue(axisName, out value) ? value : 0f;
+			return axisName != null && s_ResetFrame != Time.frameCount && s_Axes.TryGetValue(axisName, out value) ? value : 0f;
 		}
 
 		public static float GetAxisRaw(string axisName)
 		{
 			float value;
-			return axisName != null && s_RawAxes.TryGetValue(axisName, out value) ? value : 0f;
+			return axisName != null && s_ResetFrame != Time.frameCount && s_RawAxes.TryGetValue(axisName, out value) ? value : 0f;
 		}
 
 

@@ -89,7 +89,7 @@ namespace Makinom.Schematics.Nodes
 			{
 				if (objects[i] != null && (objects[i].GetComponent<AudioSource>() != null || objects[i].GetComponent<AudioListener>() != null))
 				{
-					AudioChorusFilter filter = objects[i].Get<AudioChorusFilter>();
+					AudioChorusFilter filter = ComponentHelper.Get<AudioChorusFilter>(objects[i]);
 					
 					if (filter != null)
 					{

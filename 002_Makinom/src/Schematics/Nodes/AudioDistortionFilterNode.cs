@@ -41,7 +41,7 @@ namespace Makinom.Schematics.Nodes
 			{
 				if (objects[i] != null && (objects[i].GetComponent<AudioSource>() != null || objects[i].GetComponent<AudioListener>() != null))
 				{
-					AudioDistortionFilter filter = objects[i].Get<AudioDistortionFilter>();
+					AudioDistortionFilter filter = ComponentHelper.Get<AudioDistortionFilter>(objects[i]);
 					
 					if (filter != null)
 					{

@@ -65,7 +65,7 @@ namespace Makinom.Schematics.Nodes
 			{
 				if (objects[i] != null && (objects[i].GetComponent<AudioSource>() != null || objects[i].GetComponent<AudioListener>() != null))
 				{
-					AudioEchoFilter filter = objects[i].Get<AudioEchoFilter>();
+					AudioEchoFilter filter = ComponentHelper.Get<AudioEchoFilter>(objects[i]);
 					
 					if (filter != null)
 					{

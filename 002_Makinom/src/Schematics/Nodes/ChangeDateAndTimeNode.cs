@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Makinom;
-using Makinom.Maki.Pooling;
 
 namespace Makinom.Schematics.Nodes {
 
@@ -79,7 +78,7 @@ namespace Makinom.Schematics.Nodes {
           variable.ChangeString(schematic, handlers[i], key, realValue, StringOperator.Set, "");
         }
         // Add list of handlers back to pool
-        VariableHandlerLists.Add(handlers);
+        Maki.Pooling.VariableHandlerLists.Add(handlers);
       } // try
       catch(Exception) {
         Debug.LogWarning("Error while trying to parse a date/time value.");

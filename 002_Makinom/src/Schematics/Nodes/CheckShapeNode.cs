@@ -187,9 +187,9 @@ namespace Makinom.Schematics.Nodes
                     else
                     {
                         dataChange = new SchematicSelectedDataChange();
-                        // The origin must be derived before the next line overwrites
-                        // useObjectChange, because it depends on the value that was just read.
-                        dataChange.selectedData.origin = (useObjectChange == UsedObjectChange.SelectedObject) ? SelectedDataOrigin.File : SelectedDataOrigin.Local;
+                        // The old selected object and file origins are the schematic's local
+                        // selected data now.
+                        dataChange.selectedData.origin = SelectedDataOrigin.Local;
                         useObjectChange = UsedObjectChange.SelectedData;
 
                         dataChange.selectedData.key.SetData(data.GetFile("objectKey"));

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 using Makinom;
-using Makinom.Maki.Pooling;
 
 namespace Makinom.Schematics.Nodes {
 
@@ -85,7 +84,7 @@ namespace Makinom.Schematics.Nodes {
           variable.ChangeFloat(schematic, handlers[i], key, realValue, floatOperator);
         }
         // Add list of handlers back to pool
-        VariableHandlerLists.Add(handlers);
+        Maki.Pooling.VariableHandlerLists.Add(handlers);
       } // try
       catch(Exception) {
         Debug.LogWarning("Error while trying to parse a date/time value.");

@@ -166,7 +166,7 @@ namespace Makinom.Schematics.Nodes
 		{
 			if(list[index] != null)
 			{
-				NavMeshAgent agent = list[index].GetInChildren<NavMeshAgent>();
+				NavMeshAgent agent = ComponentHelper.GetInChildren<NavMeshAgent>(list[index]);
 
 				if(agent != null)
 				{

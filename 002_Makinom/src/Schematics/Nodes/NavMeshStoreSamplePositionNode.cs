@@ -34,7 +34,7 @@ namespace Makinom.Schematics.Nodes
 		/// </summary>
 		[EditorHelp("Operator", "Defines how the variable will be changed:\n- Add: Adds the value to the current value of the variable.\n- Sub: Subtracts the value from the current value of the variable.\n- Set: Sets the current variable value to the value.\n- Cross: The cross product of the current value (left hand side) and the defined value (right hand side).\n- Min: A new vector created of the smallest values of the current value and the defined value.\n- Max: A new vector created of the largest values of the current value and the defined value.\n- Scale: Multiplies each component of the current value by the same component of the defined value.\n- Project: Projects the current value using the defined value as 'onNormal'.\n- Reflect: Reflects the current value using the defined value as 'inNormal.\nMore information on Vector3 operations can be found in the Unity documentation.", "")]
 		[EditorInfo(separator = true)]
-		public Maki.Vector3Operator vector3Operator = Maki.Vector3Operator.Set;
+		public Vector3Operator vector3Operator = Vector3Operator.Set;
 		/// <summary>
 		/// The Vector3 value will be normalized after the operation.
 		/// </summary>

@@ -69,8 +69,8 @@ namespace Makinom.Schematics.Nodes
 
                 // Checking existence first keeps GetStack away from unknown keys; a missing stack
                 // simply means nothing to remove.
-                if (MachineHandler.StackExists(tmpKey)) {
-                    MachineHandler.GetStack(tmpKey).RemoveSchematicAsset(asset, all);
+                if (Maki.MachineHandler.StackExists(tmpKey)) {
+                    Maki.MachineHandler.GetStack(tmpKey).RemoveSchematicAsset(asset, all);
                 }
             }
 
@@ -89,7 +89,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -128,7 +128,7 @@ namespace Makinom.Schematics.Nodes
         {
             string tmpKey = key.GetValue(schematic);
 
-            if (MachineHandler.StackExists(tmpKey)) {
+            if (Maki.MachineHandler.StackExists(tmpKey)) {
 
                 // Objects are fetched only when the stack exists, so the pooled list is taken and
                 // returned only on this path.
@@ -143,9 +143,9 @@ namespace Makinom.Schematics.Nodes
                         // The flag picks which object of a machine is matched: the starting object
                         // or the machine object.
                         if (isStartingObject) {
-                            MachineHandler.GetStack(tmpKey).RemoveStartingObject(list[i], all);
+                            Maki.MachineHandler.GetStack(tmpKey).RemoveStartingObject(list[i], all);
                         } else {                       
-                            MachineHandler.GetStack(tmpKey).RemoveMachineObject(list[i], all);
+                            Maki.MachineHandler.GetStack(tmpKey).RemoveMachineObject(list[i], all);
                         }
                     }
                 }    
@@ -167,7 +167,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -195,7 +195,7 @@ namespace Makinom.Schematics.Nodes
 
             // Short-circuit evaluation means Executing is only read when the stack exists; an
             // unknown key goes to nextFail.
-            if (MachineHandler.StackExists(tmpKey) && MachineHandler.GetStack(tmpKey).Executing) {
+            if (Maki.MachineHandler.StackExists(tmpKey) && Maki.MachineHandler.GetStack(tmpKey).Executing) {
                 schematic.NodeFinished(next);
             } else {
                 schematic.NodeFinished(nextFail);
@@ -212,7 +212,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -234,7 +234,7 @@ namespace Makinom.Schematics.Nodes
         public override void Execute(Schematic schematic)
         {
             // Pure existence test on the resolved key; no stack is fetched.
-            if (MachineHandler.StackExists(key.GetValue(schematic))) {
+            if (Maki.MachineHandler.StackExists(key.GetValue(schematic))) {
                 schematic.NodeFinished(next);
             } else {
                 schematic.NodeFinished(nextFail);
@@ -251,7 +251,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -293,7 +293,7 @@ namespace Makinom.Schematics.Nodes
             string tmpKey = key.GetValue(schematic);
             // An unknown key counts as 0 machines, so a check of "equal 0" succeeds for a stack
             // that does not exist.
-            int count = MachineHandler.StackExists(tmpKey) ? MachineHandler.GetStack(tmpKey).Count : 0;
+            int count = Maki.MachineHandler.StackExists(tmpKey) ? Maki.MachineHandler.GetStack(tmpKey).Count : 0;
 
             // The value check receives the schematic as well as the count, so its compared values
             // are resolved at execution time.
@@ -314,7 +314,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -352,7 +352,7 @@ namespace Makinom.Schematics.Nodes
             string tmpKey = key.GetValue(schematic);
             // A null asset or a missing stack both yield false, so either case goes to nextFail
             // without querying the stack.
-            bool found = (asset != null && MachineHandler.StackExists(tmpKey)) ? MachineHandler.GetStack(tmpKey).ContainsSchematicAsset(asset) : false;
+            bool found = (asset != null && Maki.MachineHandler.StackExists(tmpKey)) ? Maki.MachineHandler.GetStack(tmpKey).ContainsSchematicAsset(asset) : false;
             
             if (found) {
                 schematic.NodeFinished(next);
@@ -371,7 +371,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion
@@ -411,7 +411,7 @@ namespace Makinom.Schematics.Nodes
 
             // DoCheck runs only after StackExists passes, which is the precondition it relies on
             // for GetStack.
-            if (MachineHandler.StackExists(tmpKey) && DoCheck(tmpKey, list)) {
+            if (Maki.MachineHandler.StackExists(tmpKey) && DoCheck(tmpKey, list)) {
                 Pooling.GameObjectLists.Add(list);
                 schematic.NodeFinished(next);
             } else {
@@ -431,13 +431,13 @@ namespace Makinom.Schematics.Nodes
             // lookup.
             if (isStartingObject) {
                 for (int i = 0; i < list.Count; i ++) {
-                    if (list[i] != null && MachineHandler.GetStack(tmpKey).ContainsStartingObject(list[i])) {
+                    if (list[i] != null && Maki.MachineHandler.GetStack(tmpKey).ContainsStartingObject(list[i])) {
                         return true;
                     }
                 }
             } else {
                 for (int i = 0; i < list.Count; i ++) {
-                    if (list[i] != null && MachineHandler.GetStack(tmpKey).ContainsMachineObject(list[i])) {
+                    if (list[i] != null && Maki.MachineHandler.GetStack(tmpKey).ContainsMachineObject(list[i])) {
                         return true;
                     }
                 }
@@ -456,7 +456,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor {
             get {
-                return EditorSettings.machineNodeColor;
+                return Maki.EditorSettings.machineNodeColor;
             }
         }
         #endregion

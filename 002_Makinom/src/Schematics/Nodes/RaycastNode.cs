@@ -162,7 +162,8 @@ namespace Makinom.Schematics.Nodes
 					else
 					{
 						dataChange = new SchematicSelectedDataChange();
-						dataChange.selectedData.origin = useObjectChange == UsedObjectChange.SelectedObject ? SelectedDataOrigin.SelectedObject : SelectedDataOrigin.Action;
+						// the old selected object and action origins are the schematic's local selected data now
+						dataChange.selectedData.origin = SelectedDataOrigin.Local;
 						useObjectChange = UsedObjectChange.SelectedData;
 						dataChange.selectedData.key.SetData(data.GetFile("objectKey"));
 						data.Get<ListChangeType>("changeType", ref dataChange.changeType);
@@ -208,7 +209,7 @@ namespace Makinom.Schematics.Nodes
 						if(objects[i]!=null)
 						{
 							Vector3 pos = objects[i].transform.position + originOffset;
-							ray = new Ray(pos, useCursorPosition ? pos.GetDirection(ScreenRayPoint(GetMousePosition(), schematic)) : objects[i].transform.TransformDirection(dir));
+							ray = new Ray(pos, useCursorPosition ? VectorHelper.GetDirection(pos, ScreenRayPoint(GetMousePosition(), schematic)) : objects[i].transform.TransformDirection(dir));
 							usedNum = i;
 							break;
 						}
@@ -330,7 +331,7 @@ namespace Makinom.Schematics.Nodes
 						if (objects[i] != null)
 						{
 							Vector3 posr = objects[i].transform.position + originOffset;
-							ray = new Ray(posr, useCursorPosition ? posr.GetDirection(ScreenRayPoint(GetMousePosition(), schematic)) : objects[i].transform.TransformDirection(dir));
+							ray = new Ray(posr, useCursorPosition ? VectorHelper.GetDirection(posr, ScreenRayPoint(GetMousePosition(), schematic)) : objects[i].transform.TransformDirection(dir));
 							usedNum = i;
 							break;
 						}

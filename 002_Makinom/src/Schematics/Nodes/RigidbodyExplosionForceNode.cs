@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Makinom.Schematics;
 using static Makinom.Maki;
-using Makinom.Maki.Pooling;
 using Makinom.Behaviours;
 
 namespace Makinom.Schematics.Nodes
@@ -90,13 +89,13 @@ namespace Makinom.Schematics.Nodes
 
         public override void Execute (Schematic schematic)
         {
-            if (list != null) GameObjectLists.Add(list);
+            if (list != null) Maki.Pooling.GameObjectLists.Add(list);
             list = usedObject.GetObjects (schematic);
             index = 0;
 
             if (useObject)
             {
-                if (target != null) GameObjectLists.Add(target);
+                if (target != null) Maki.Pooling.GameObjectLists.Add(target);
                 target = usedObject2.GetObjects (schematic);
             }
             else
@@ -128,9 +127,9 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-               GameObjectLists.Add(list);
+               Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
-                GameObjectLists.Add(target);
+                Maki.Pooling.GameObjectLists.Add(target);
                 target = null;
                 schematic.NodeFinished(next);
             }
@@ -178,9 +177,9 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
-                GameObjectLists.Add(target);
+                Maki.Pooling.GameObjectLists.Add(target);
                 target = null;
                 index = 0;
 
@@ -221,7 +220,7 @@ namespace Makinom.Schematics.Nodes
         {
             get
             {
-                return EditorSettings.gameObjectNodeColor;
+                return Maki.EditorSettings.gameObjectNodeColor;
             }
         }
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Makinom.Schematics;
 using static Makinom.Maki;
-using Makinom.Maki.Pooling;
 
 namespace Makinom.Schematics.Nodes
 {
@@ -50,7 +49,7 @@ namespace Makinom.Schematics.Nodes
                     }
                 }
             }
-            GameObjectLists.Add(list);
+            Maki.Pooling.GameObjectLists.Add(list);
 
             schematic.NodeFinished(next);
         }
@@ -63,7 +62,7 @@ namespace Makinom.Schematics.Nodes
         {
             get
             {
-                return EditorSettings.gameObjectNodeColor;
+                return Maki.EditorSettings.gameObjectNodeColor;
             }
         }
     }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Makinom.Schematics;
 using static Makinom.Maki;
-using Makinom.Maki.Pooling;
 using Makinom.Behaviours;
 
 namespace Makinom.Schematics.Nodes
@@ -113,13 +112,13 @@ namespace Makinom.Schematics.Nodes
 
         public override void Execute (Schematic schematic)
         {
-            if (list != null) GameObjectLists.Add(list);
+            if (list != null) Maki.Pooling.GameObjectLists.Add(list);
             list = usedObject.GetObjects (schematic);
             index = 0;
 
             if (useObject)
             {
-                if (target != null) GameObjectLists.Add(target);
+                if (target != null) Maki.Pooling.GameObjectLists.Add(target);
                 target = usedObject2.GetObjects (schematic);
             }
             else
@@ -152,9 +151,9 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
-                GameObjectLists.Add(target);
+                Maki.Pooling.GameObjectLists.Add(target);
                 target = null;
                 schematic.NodeFinished(next);
             }
@@ -232,9 +231,9 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
-                GameObjectLists.Add(target);
+                Maki.Pooling.GameObjectLists.Add(target);
                 target = null;
                 index = 0;
 
@@ -275,7 +274,7 @@ namespace Makinom.Schematics.Nodes
         {
             get
             {
-                return EditorSettings.gameObjectNodeColor;
+                return Maki.EditorSettings.gameObjectNodeColor;
             }
         }
     }

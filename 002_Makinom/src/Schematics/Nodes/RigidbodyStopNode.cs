@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Makinom.Schematics;
 using static Makinom.Maki;
-using Makinom.Maki.Pooling;
 using Makinom.Behaviours;
 
 namespace Makinom.Schematics.Nodes
@@ -46,7 +45,7 @@ namespace Makinom.Schematics.Nodes
 
         public override void Execute (Schematic schematic)
         {
-            if (list != null) GameObjectLists.Add(list);
+            if (list != null) Maki.Pooling.GameObjectLists.Add(list);
             list = usedObject.GetObjects (schematic);
             index = 0;
             
@@ -60,7 +59,7 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
                 schematic.NodeFinished(next);
             }
@@ -106,7 +105,7 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                GameObjectLists.Add(list);
+                Maki.Pooling.GameObjectLists.Add(list);
                 list = null;
                 index = 0;
                 
@@ -123,7 +122,7 @@ namespace Makinom.Schematics.Nodes
         {
             get
             {
-                return EditorSettings.gameObjectNodeColor;
+                return Maki.EditorSettings.gameObjectNodeColor;
             }
         }
     }

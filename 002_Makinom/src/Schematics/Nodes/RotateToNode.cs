@@ -339,7 +339,7 @@ namespace Makinom.Schematics.Nodes
 				{
 					// A fade is handed to a rotator component on the object, which rotates it over
 					// tmpTime using the object's own delta time from the schematic.
-					Behaviours.RotatorComponent rotator = this.list[this.index].Get<Behaviours.RotatorComponent>();
+					Behaviours.RotatorComponent rotator = ComponentHelper.Get<Behaviours.RotatorComponent>(this.list[this.index]);
 					rotator.RotateToPosition(this.componentSettings, pos, this.upward.GetValue(schematic), this.interpolation, this.tmpTime, schematic.GetDeltaTime);
 				}
 				else

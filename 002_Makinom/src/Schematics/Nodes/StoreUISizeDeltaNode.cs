@@ -66,7 +66,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor
         {
-            get { return EditorSettings.uiNodeColor; }
+            get { return Maki.EditorSettings.uiNodeColor; }
         }
     }
 }

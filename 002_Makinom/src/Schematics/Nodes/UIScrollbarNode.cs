@@ -78,7 +78,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor
         {
-            get { return EditorSettings.uiNodeColor; }
+            get { return Maki.EditorSettings.uiNodeColor; }
         }
     }
 }

@@ -89,7 +89,7 @@ namespace Makinom.Schematics.Nodes
 
         public override Color EditorColor
         {
-            get { return EditorSettings.uiNodeColor; }
+            get { return Maki.EditorSettings.uiNodeColor; }
         }
     }
 }

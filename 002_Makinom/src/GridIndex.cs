@@ -1,0 +1,162 @@
+/*
+ * Selects cells of a grid stored by key in the game handler: the whole grid, a single index, all
+ * cells within an area (from one index to another, both included) or all cells outside of it.
+ * Indexes are read from Vector3 values and turned into integer numbers. Used by the value types
+ * (e.g. grid cell position) and game object selections outside of schematics.
+ */
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Makinom
+{
+	public class GridIndex : BaseData
+	{
+		[EditorHelp("Grid Key", "The key used to store the grid.\nYou can store multiple grids by using different keys.", "")]
+		public StringValue gridKey = new StringValue();
+
+		[EditorHelp("Index Type", "Select which grid cells will be used:\n- Whole Grid: All cells of the grid.\n- Single Index: A single cell at a defined index.\n- Limited Area: All cells within a defined area.\n- Excluded Area: All cells outside of a defined area.", "")]
+		[EditorInfo(separator = true)]
+		public GridIndexType type = GridIndexType.SingleIndex;
+
+		[EditorInfo(titleLabel = "Index", label = "The X, Y and Z index of the cell (converted to integer numbers).")]
+		[EditorLayout("type", GridIndexType.SingleIndex, endCheckGroup = true, autoInit = true)]
+		public Vector3Value index;
+
+		[EditorInfo(titleLabel = "Area Start", label = "The lowest X, Y and Z index of the area.")]
+		[EditorLayout(new string[] { "type", "type" }, new object[] { GridIndexType.LimitedArea, GridIndexType.ExcludedArea }, needed = Needed.One, autoInit = true)]
+		public Vector3Value areaStart;
+
+		[EditorInfo(titleLabel = "Area End", label = "The highest X, Y and Z index of the area.")]
+		[EditorLayout(endCheckGroup = true, autoInit = true)]
+		public Vector3Value areaEnd;
+
+		// area used while checking the cells
+		private int minX;
+		private int minY;
+		private int minZ;
+		private int maxX;
+		private int maxY;
+		private int maxZ;
+
+		public GridIndex()
+		{
+		}
+
+		/// <summary>
+		/// The grid stored under the key, or null.
+		/// </summary>
+		public GameObjectGrid GetGrid(DataCall call)
+		{
+			return Maki.Game.GetGrid(gridKey.GetValue(call));
+		}
+
+		/// <summary>
+		/// The selected cells of the grid (empty if the grid is null).
+		/// </summary>
+		public List<GridCell> GetCells(GameObjectGrid grid, DataCall call)
+		{
+			List<GridCell> list = new List<GridCell>();
+			if (grid != null)
+			{
+				if (GridIndexType.WholeGrid == type)
+				{
+					grid.GetCells(list, null);
+				}
+				else if (GridIndexType.SingleIndex == type)
+				{
+					Vector3 value = index != null ? index.GetValue(call) : Vector3.zero;
+					GridCell cell = grid.Get((int)value.x, (int)value.y, (int)value.z);
+					if (cell != null)
+					{
+						list.Add(cell);
+					}
+				}
+				else
+				{
+					Vector3 start = areaStart != null ? areaStart.GetValue(call) : Vector3.zero;
+					Vector3 end = areaEnd != null ? areaEnd.GetValue(call) : Vector3.zero;
+					minX = Mathf.Min((int)start.x, (int)end.x);
+					minY = Mathf.Min((int)start.y, (int)end.y);
+					minZ = Mathf.Min((int)start.z, (int)end.z);
+					maxX = Mathf.Max((int)start.x, (int)end.x);
+					maxY = Mathf.Max((int)start.y, (int)end.y);
+					maxZ = Mathf.Max((int)start.z, (int)end.z);
+					grid.GetCells(list, GridIndexType.LimitedArea == type ? new CheckGridIndex(InArea) : new CheckGridIndex(OutsideArea));
+				}
+			}
+			return list;
+		}
+
+		private bool InArea(int x, int y, int z)
+		{
+			return x >= minX && x <= maxX &&
+				y >= minY && y <= maxY &&
+				z >= minZ && z <= maxZ;
+		}
+
+		private bool OutsideArea(int x, int y, int z)
+		{
+			return !InArea(x, y, z);
+		}
+
+		/// <summary>
+		/// The first selected cell of the grid, or null.
+		/// </summary>
+		public GridCell GetFirstCell(GameObjectGrid grid, DataCall call)
+		{
+			List<GridCell> list = GetCells(grid, call);
+			return list.Count > 0 ? list[0] : null;
+		}
+
+		/// <summary>
+		/// The game object of the first selected cell that has one, or null.
+		/// </summary>
+		public GameObject GetFirstCellObject(DataCall call)
+		{
+			List<GridCell> list = GetCells(GetGrid(call), call);
+			for (int i = 0; i < list.Count; i++)
+			{
+				if (list[i] != null && list[i].GameObject != null)
+				{
+					return list[i].GameObject;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Adds the game objects of the selected cells to the list (creating it if null), without
+		/// adding an object twice.
+		/// </summary>
+		public void GetCellObjects(ref List<GameObject> list, DataCall call)
+		{
+			if (list == null)
+			{
+				list = new List<GameObject>();
+			}
+			List<GridCell> cells = GetCells(GetGrid(call), call);
+			for (int i = 0; i < cells.Count; i++)
+			{
+				if (cells[i] != null && cells[i].GameObject != null && !list.Contains(cells[i].GameObject))
+				{
+					list.Add(cells[i].GameObject);
+				}
+			}
+		}
+
+		public override string ToString()
+		{
+			if (GridIndexType.WholeGrid == type)
+			{
+				return gridKey.ToString() + " (Whole Grid)";
+			}
+			else if (GridIndexType.SingleIndex == type)
+			{
+				return gridKey.ToString() + " " + (index != null ? index.ToString() : "");
+			}
+			return gridKey.ToString() + " " + type.ToString() + " " +
+				(areaStart != null ? areaStart.ToString() : "") + "-" +
+				(areaEnd != null ? areaEnd.ToString() : "");
+		}
+	}
+}
