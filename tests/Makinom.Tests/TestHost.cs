@@ -1,0 +1,77 @@
+using Makinom;
+using Makinom.Behaviours;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using UnityEngine;
+
+namespace Makinom.Tests
+{
+	// Does Unity's part for the tests, as the example host does: builds project and schematic
+	// assets, boots the runtime through a GameStarter and steps frames.
+	public static class TestHost
+	{
+		public const float FRAME = 1.0f / 60.0f;
+
+		// A project holding the given settings' data, each under its Filename.
+		public static ProjectAsset Project(params BaseSettings[] settings)
+		{
+			ProjectAsset project = ScriptableObject.CreateInstance<ProjectAsset>();
+			for(int i = 0; i < settings.Length; i++)
+			{
+				project.SetData(settings[i].Filename, settings[i].GetData().GetDataFile(settings[i].Filename, false));
+			}
+			return project;
+		}
+
+		// A schematic asset whose nodes run in the given order (each node's next is the following one).
+		public static MakinomSchematicAsset Schematic(params BaseSchematicNode[] nodes)
+		{
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			Schematic schematic = new Schematic();
+			schematic.node = nodes;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.name = "Test Schematic";
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			return asset;
+		}
+
+		// Boots the runtime through a GameStarter as Unity would wake it (tests reset the engine
+		// with EngineHost.Reset before they build their assets).
+		public static GameStarter Boot(ProjectAsset project, MakinomSchematicAsset start = null, bool startGame = false)
+		{
+			GameObject gameObject = new GameObject("Game Starter");
+			gameObject.SetActive(false);
+			GameStarter starter = gameObject.AddComponent<GameStarter>();
+			starter.project = project != null ? project : Project();
+			starter.schematicAsset = start;
+			starter.startGame = startGame;
+			gameObject.SetActive(true);
+			return starter;
+		}
+
+		public static void Step(int frames)
+		{
+			for(int i = 0; i < frames; i++)
+			{
+				EngineHost.Step(FRAME);
+			}
+		}
+
+		// Steps until no machine runs any more (or the frame limit); true if they all ended.
+		public static bool RunMachines(int maxFrames)
+		{
+			for(int i = 0; i < maxFrames; i++)
+			{
+				EngineHost.Step(FRAME);
+				if(Maki.MachineHandler.Count == 0)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}
