@@ -162,7 +162,7 @@ namespace Makinom
         /// <summary>
         /// The first call constructs with the given project. Later calls reuse the existing
         /// instance: they swap in the new project asset, reload data, rebuild the GUI matrix,
-        /// re-init GUI and game state, and clear controls.
+        /// re-init GUI, game state, game states and audio, and clear controls.
         /// </summary>
         public static Maki Initialize(ProjectAsset project)
         {
@@ -194,11 +194,18 @@ namespace Makinom
                 {
                     instance.controlHandler.Clear();
                 }
-                // These three references are dropped here. The matching accessors return null
-                // until something assigns them again.
-                instance.screenFader = null;
-                instance.saveGameHandler = null;
-                instance.audioHandler = null;
+                // The new project's game states start as on the first start (the ticks and events
+                // hooked up there read the current settings).
+                if (Application.isPlaying)
+                {
+                    GameStates.SetInitialStates();
+                }
+                // The screen fader and the save game and audio handlers stay (their ticks are
+                // already hooked up); the audio starts anew for the new project.
+                if (instance.audioHandler != null)
+                {
+                    instance.audioHandler.Init();
+                }
             }
             return instance;
         }
@@ -327,21 +334,21 @@ namespace Makinom
                 // GUI, fader and control each frame.
                 MakiCore.Instance.Tick += audioHandler.Tick;
                 MakiCore.Instance.Tick += controlHandler.UpdateMousePosition;
-                MakiCore.Instance.Tick += InputKeys.Tick;
+                MakiCore.Instance.Tick += () => InputKeys.Tick();
                 MakiCore.Instance.Tick += gameHandler.Tick;
                 MakiCore.Instance.Tick += fadeHandler.Tick;
-                MakiCore.Instance.Tick += GlobalMachines.Tick;
+                MakiCore.Instance.Tick += () => GlobalMachines.Tick();
                 MakiCore.Instance.Tick += MachineHandler.Tick;
                 // Machines also get late and fixed ticks, and input keys get fixed and late-fixed
                 // ticks, alongside the per-frame Tick.
                 MakiCore.Instance.LateTick += MachineHandler.LateTick;
-                MakiCore.Instance.FixedTick += InputKeys.FixedTick;
+                MakiCore.Instance.FixedTick += () => InputKeys.FixedTick();
                 MakiCore.Instance.FixedTick += MachineHandler.FixedTick;
-                MakiCore.Instance.LateFixedTick += InputKeys.LateFixedTick;
+                MakiCore.Instance.LateFixedTick += () => InputKeys.LateFixedTick();
                 MakiCore.Instance.Tick += guiHandler.Tick;
                 MakiCore.Instance.Tick += screenFader.Tick;
                 MakiCore.Instance.Tick += controlHandler.Tick;
-                MakiCore.Instance.StateChange += GameStates.StateChangeEvent;
+                MakiCore.Instance.StateChange += type => GameStates.StateChangeEvent(type);
                 // GUI here is this class's property, that is, the handler set above, not the
                 // engine's GUI class. With the new UI the camera is updated now and after every
                 // scene load; otherwise the handler draws on each GUI pass.
@@ -356,7 +363,7 @@ namespace Makinom
                 }
                 MakiCore.Instance.SceneLoaded += gameHandler.SceneLoaded;
                 MakiCore.Instance.SceneLoaded += poolingHandler.SceneLoaded;
-                Control.SceneChangeInfo += GlobalMachines.SceneChangeMachines;
+                Control.SceneChangeInfo += (inOldScene, beforeFade) => GlobalMachines.SceneChangeMachines(inOldScene, beforeFade);
                 // Plugins initialize and register last, after all handlers and tick hooks exist.
                 Plugins.OnInitialize();
                 Plugins.Register();

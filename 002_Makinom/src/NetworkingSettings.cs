@@ -1,12 +1,13 @@
 /*
  * Holds the networking configuration and drives the server and client lifecycle. Starting the
- * server configures a host topology, listens, registers the server message handlers and network
- * prefabs, then notifies the machine handler. Stopping it removes all players first and then
- * undoes those steps. StartClient creates a client, and assigning it through the Client property
- * registers the client handlers, the prefabs and, when enabled, global variable sync; StopClient
- * unregisters them again. These methods share the machine handler, the handler objects and the
- * client field. CheckVariableKey and the CanSend properties answer questions for other networking
- * code.
+ * server configures a host topology, listens, registers the server message handlers, network
+ * prefabs and, when enabled, global variable sync, then notifies the machine handler. Stopping it
+ * removes all players first and then undoes the handler and prefab steps (the variable sync stays
+ * for a client, and sends nothing while neither side runs). StartClient creates a client, and
+ * assigning it through the Client property registers the client handlers, the prefabs and, when
+ * enabled, global variable sync; StopClient unregisters them again. These methods share the
+ * machine handler, the handler objects and the client field. CheckVariableKey and the CanSend
+ * properties answer questions for other networking code.
  */
 using UnityEngine;
 using UnityEngine.Networking;
@@ -98,15 +99,19 @@ namespace Makinom {
         /// <param name="port">Port.</param>
         public bool StartServer(int port) {
             // Does nothing and returns false while a server is already running. The topology is
-            // configured before Listen so that the connection limit applies. Handlers and prefabs
-            // are registered in either case, and the returned active flag tells whether Listen
-            // succeeded.
+            // configured before Listen so that the connection limit applies. Handlers, prefabs and,
+            // when enabled, the global variable sync (a server sends its own changes to all
+            // clients) are registered in either case, and the returned active flag tells whether
+            // Listen succeeded.
             if (NetworkServer.active == false) {
                 NetworkServer.Configure(CreateHostTopology((int)maxServerConnections.GetValue(new DataCall(Maki.Game.Player.GameObject))));
                 NetworkServer.Listen(port);
                 
                 RegisterServerHandlers();
                 RegisterPrefabs();
+                if (syncChangeGlobalVariables) {
+                    StartGlobalVariableSync();
+                }
                 
                 machineHandler.OnStartServer();
                 
@@ -303,11 +308,12 @@ namespace Makinom {
         /// Starts the global variable synchronization.
         /// </summary>
         public void StartGlobalVariableSync() {
-            // An existing handler is reused and registered with the global variables again.
+            // Registered once: a host's server and client both start it, and each change is sent
+            // once.
             if (globalVariableSync == null) {
                 globalVariableSync = new NetworkVariableSyncHandler();
+                globalVariableSync.Register(Maki.Game.Variables);
             }
-            globalVariableSync.Register(Maki.Game.Variables);
         }
         /// <summary>
         /// Stops the global variable synchronization.

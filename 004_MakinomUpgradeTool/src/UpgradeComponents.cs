@@ -334,7 +334,7 @@ namespace MakinomUpgradeTool
         public static void UpgradeTemplateMachineComponent(TemplateMachineComponent component)
         {
             GamingIsLove.Makinom.Components.TemplateMachineComponent templateMachineComponent = component.gameObject.AddComponent<GamingIsLove.Makinom.Components.TemplateMachineComponent>();
-            templateMachineComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.Template, component.templateID).GetData());
+            templateMachineComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.MachineTemplate, component.templateID).GetData());
             templateMachineComponent.settings.delayTime = component.delayTime;
             UnityEngine.Object.DestroyImmediate(component,true);
             EditorUtility.SetDirty(templateMachineComponent);
@@ -408,7 +408,7 @@ namespace MakinomUpgradeTool
             musicPlayer.settings.playMusic.fromCurrentTime = component.fromCurrentTime;
             musicPlayer.settings.playMusic.type = component.playType;
             musicPlayer.settings.playMusic.fade = component.fadeTime;
-            if (MusicPlayType.Fadein == component.playType || MusicPlayType.Fadeout == component.playType || MusicPlayType.FadeoutFadein == component.playType)
+            if (MusicPlayType.FadeIn == component.playType || MusicPlayType.FadeOut == component.playType || MusicPlayType.FadeTo == component.playType)
             {
                 musicPlayer.settings.playMusic.interpolation = new GamingIsLove.Makinom.Interpolation();
                 musicPlayer.settings.playMusic.interpolation.SetData(UpgradeDataSerializer.EaseTypeToInterpolation(component.interpolate));
@@ -502,7 +502,7 @@ namespace MakinomUpgradeTool
         public static void UpgradeSoundAssignmentComponent(SoundAssignmentComponent component)
         {
             GamingIsLove.Makinom.Components.SoundAssignmentComponent soundAssignmentComponent = component.gameObject.AddComponent<GamingIsLove.Makinom.Components.SoundAssignmentComponent>();
-            soundAssignmentComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.SoundSet, component.templateID).GetData());
+            soundAssignmentComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.SoundTemplate, component.templateID).GetData());
             soundAssignmentComponent.settings.sound = new GamingIsLove.Makinom.Sound[component.sound.Length];
             for (int b = 0; b < soundAssignmentComponent.settings.sound.Length; b++)
             {

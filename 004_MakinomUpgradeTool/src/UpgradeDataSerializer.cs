@@ -225,7 +225,7 @@ namespace MakinomUpgradeTool
                 {
                     UpgradeLanguage((Language)(IBaseData)instance, data);
                 }
-                else if (instance is GUILayoutSetting)
+                else if (instance is Makinom.UI.GUILayoutSetting)
                 {
                     UpgradeGUILayoutSetting(data);
                 }
@@ -365,19 +365,11 @@ namespace MakinomUpgradeTool
                 return UpgradeRotationComponentSettings((RotationComponentSettings)value);
             }
 
-            else if (value is CoreSchematicNode || value is Makinom.Formulas.Nodes.CoreFormulaNode)
+            else if (value is CoreSchematicNode || value is Makinom.Formulas.Nodes.BaseFormulaNode)
             {
                 DataObject data = GetDataObject((IBaseData)value);
 
-                if (value is Makinom.Formulas.Nodes.StoreFunctionResultNode || value is Makinom.Formulas.Nodes.StoreFieldNode)
-                {
-                    bool isStatic = false;
-                    data.Get("isStatic", ref isStatic);
-                    data.Set("classOrigin", isStatic ? 1 : 0);
-                    data.Set("usedObject", data.GetFile("functionObject"));
-                    data.Remove<DataObject>("functionObject");
-                }
-                else if (value is Makinom.Formulas.Nodes.CommentNode || value is Makinom.Schematics.Nodes.CommentNode)
+                if (value is Makinom.Schematics.Nodes.CommentNode)
                 {
                     StringToTextContent(data, "comment", "comment");
                 }
@@ -421,7 +413,7 @@ namespace MakinomUpgradeTool
                 }
                 else if (value is RaycastNode)
                 {
-                    RaycastOriginType origin = RaycastOriginType.Object;
+                    RaycastOriginType origin = RaycastOriginType.GameObject;
                     data.Get<RaycastOriginType>("rayOrigin", ref origin);
                     data.Remove<int>("rayOrigin");
 
@@ -434,7 +426,7 @@ namespace MakinomUpgradeTool
 
                     if (ownRaycastType)
                     {
-                        RaycastType raycastType = RaycastType.OwnGameObject;
+                        RaycastType raycastType = RaycastType.Only3D;
                         data.Get<RaycastType>("raycastType", ref raycastType);
                         raycastTypeData.Set<RaycastType>("raycastType", raycastType);
                     }
@@ -442,7 +434,7 @@ namespace MakinomUpgradeTool
                     raycastTypeData.Set("layerMask", data.GetFile("layerMask"));
                     raycastTypeData.Set("originOffset", data.GetFile("originOffset"));
 
-                    if (origin == RaycastOriginType.Object)
+                    if (origin == RaycastOriginType.GameObject)
                     {
                         raycastTypeData.Set("type", "GamingIsLove.Makinom.GameObjectRaycastType`1");
 
@@ -457,7 +449,7 @@ namespace MakinomUpgradeTool
 
                         raycastTypeData.Set("settings", settingsData);
                     }
-                    else if (RaycastOriginType.MousePosition == origin)
+                    else if (RaycastOriginType.Screen == origin)
                     {
                         raycastTypeData.Set("type", "GamingIsLove.Makinom.ScreenRaycastType`1");
 
@@ -470,7 +462,7 @@ namespace MakinomUpgradeTool
 
                         raycastTypeData.Set("settings", settingsData);
                     }
-                    else if (RaycastOriginType.Direction == origin)
+                    else if (RaycastOriginType.ValueDirection == origin)
                     {
                         raycastTypeData.Set("type", "GamingIsLove.Makinom.DirectionRaycastType`1");
 
@@ -482,7 +474,7 @@ namespace MakinomUpgradeTool
 
                         raycastTypeData.Set("settings", settingsData);
                     }
-                    else if (RaycastOriginType.Position == origin)
+                    else if (RaycastOriginType.ValuePosition == origin)
                     {
                         raycastTypeData.Set("type", "GamingIsLove.Makinom.PositionRaycastType`1");
                         DataObject settingsData = new DataObject();
@@ -604,9 +596,9 @@ namespace MakinomUpgradeTool
                     }
                     else if (ShapeCheckType.Circle2D == shapeType)
                     {
-                        shapecheckTypeData.Set("type", "GamingIsLove.Makinom.Cirlce2DShapecheckType`1");
+                        shapecheckTypeData.Set("type", "GamingIsLove.Makinom.Circle2DShapecheckType`1");
                         DataObject settingsData = new DataObject();
-                        settingsData.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.Cirlce2DShapecheckType`1");
+                        settingsData.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.Circle2DShapecheckType`1");
                         settingsData.Set("origin", data.GetFile("circleOrigin"));
                         settingsData.Set("radius", data.GetFile("circleRadius"));
                         settingsData.Set("minDepth", data.GetFile("minDepth"));
@@ -655,87 +647,87 @@ namespace MakinomUpgradeTool
             {
                 type = "LinearInterpolation";
             }
-            else if (EaseType.Circular_In == easeType)
+            else if (EaseType.EaseInCirc == easeType)
             {
                 type = "CircularInInterpolation";
             }
-            else if (EaseType.Circular_Out == easeType)
+            else if (EaseType.EaseOutCirc == easeType)
             {
                 type = "CircularOutInterpolation";
             }
-            else if (EaseType.Circular_InOut == easeType)
+            else if (EaseType.EaseInOutCirc == easeType)
             {
                 type = "CircularInOutInterpolation";
             }
-            else if (EaseType.Cubic_In == easeType)
+            else if (EaseType.EaseInCubic == easeType)
             {
                 type = "CubicInInterpolation";
             }
-            else if (EaseType.Cubic_Out == easeType)
+            else if (EaseType.EaseOutCubic == easeType)
             {
                 type = "CubicOutInterpolation";
             }
-            else if (EaseType.Cubic_InOut == easeType)
+            else if (EaseType.EaseInOutCubic == easeType)
             {
                 type = "CubicInOutInterpolation";
             }
-            else if (EaseType.Exponential_In == easeType)
+            else if (EaseType.EaseInExpo == easeType)
             {
                 type = "ExponentialInInterpolation";
             }
-            else if (EaseType.Exponential_Out == easeType)
+            else if (EaseType.EaseOutExpo == easeType)
             {
                 type = "ExponentialOutInterpolation";
             }
-            else if (EaseType.Exponential_InOut == easeType)
+            else if (EaseType.EaseInOutExpo == easeType)
             {
                 type = "ExponentialInOutInterpolation";
             }
-            else if (EaseType.Quadratic_In == easeType)
+            else if (EaseType.EaseInQuad == easeType)
             {
                 type = "QuadraticInInterpolation";
             }
-            else if (EaseType.Quadratic_Out == easeType)
+            else if (EaseType.EaseOutQuad == easeType)
             {
                 type = "QuadraticOutInterpolation";
             }
-            else if (EaseType.Quadratic_InOut == easeType)
+            else if (EaseType.EaseInOutQuad == easeType)
             {
                 type = "QuadraticInOutInterpolation";
             }
-            else if (EaseType.Quartic_In == easeType)
+            else if (EaseType.EaseInQuart == easeType)
             {
                 type = "QuarticInInterpolation";
             }
-            else if (EaseType.Quartic_Out == easeType)
+            else if (EaseType.EaseOutQuart == easeType)
             {
                 type = "QuarticOutInterpolation";
             }
-            else if (EaseType.Quartic_InOut == easeType)
+            else if (EaseType.EaseInOutQuart == easeType)
             {
                 type = "QuarticInOutInterpolation";
             }
-            else if (EaseType.Quintic_In == easeType)
+            else if (EaseType.EaseInQuint == easeType)
             {
                 type = "QuinticInInterpolation";
             }
-            else if (EaseType.Quintic_Out == easeType)
+            else if (EaseType.EaseOutQuint == easeType)
             {
                 type = "QuinticOutInterpolation";
             }
-            else if (EaseType.Quintic_InOut == easeType)
+            else if (EaseType.EaseInOutQuint == easeType)
             {
                 type = "QuinticInOutInterpolation";
             }
-            else if (EaseType.Sinusoidal_In == easeType)
+            else if (EaseType.EaseInSine == easeType)
             {
                 type = "SinusoidalInInterpolation";
             }
-            else if (EaseType.Sinusoidal_Out == easeType)
+            else if (EaseType.EaseOutSine == easeType)
             {
                 type = "SinusoidalOutInterpolation";
             }
-            else if (EaseType.Sinusoidal_InOut == easeType)
+            else if (EaseType.EaseInOutSine == easeType)
             {
                 type = "SinusoidalInOutInterpolation";
             }
@@ -1121,8 +1113,6 @@ namespace MakinomUpgradeTool
 
             data.Set("type", "GamingIsLove.Makinom.UI." + type);
             settings.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.UI." + type);
-
-            StringArrayToTextContent(data, "value", "value");
 
 		}
         #endregion
@@ -1515,7 +1505,7 @@ namespace MakinomUpgradeTool
                     data.Set("type", "GamingIsLove.Makinom.Schematics.FindObjectActorType");
                     settingsData.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.Schematics.FindObjectActorType");
                     DataObject findO = data.GetFile("findObject");
-                    data.Remove<Makinom.DataObject>("findObject");
+                    data.Remove<DataObject>("findObject");
                     settingsData.Set("findObject", findO);
                 }
                 else
@@ -1536,7 +1526,7 @@ namespace MakinomUpgradeTool
                 settingsData.Set("onlyGameObjects", onlyGameObjects);
 
                 DataObject selectedD = data.GetFile("selectedData");
-                data.Remove<Makinom.DataObject>("selectedData");
+                data.Remove<DataObject>("selectedData");
                 settingsData.Set("selectedData", selectedD);
                 data.Set("settings", settingsData);
             }
@@ -1569,7 +1559,7 @@ namespace MakinomUpgradeTool
 
             DataObject settingsData = new DataObject();
 
-            if (componentSetting.type == MoveComponentType.AutoMover)
+            if (componentSetting.type == MoveComponentType.Auto)
             {
                 data.Set("type", "GamingIsLove.Makinom.AutoMoveComponentType");
                 settingsData.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.AutoMoveComponentType");
@@ -1614,7 +1604,7 @@ namespace MakinomUpgradeTool
 
             DataObject settingsData = new DataObject();
 
-            if (componentSetting.type == RotationComponentType.AutoRotator)
+            if (componentSetting.type == RotationComponentType.Auto)
             {
                 data.Set("type", "GamingIsLove.Makinom.AutoRotateComponentType");
                 settingsData.Set(DataSerializer.TYPE, "GamingIsLove.Makinom.AutoRotateComponentType");

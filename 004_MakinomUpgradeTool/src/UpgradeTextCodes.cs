@@ -485,7 +485,7 @@ namespace MakinomUpgradeTool
                 // If we actually have any assets in the dictionary, add it to the data
                 if (dictionary.Count > 0)
                 {
-                    Makinom.DataObject dataAssets = new Makinom.DataObject();
+                    GamingIsLove.Makinom.DataObject dataAssets = new GamingIsLove.Makinom.DataObject();
                     dataAssets.SetData(dictionary, typeof(Object));
                     data.Set("assets", dataAssets);
                 }

@@ -52,11 +52,12 @@ namespace Makinom.Behaviours
 			{
 				if (MachineConditionFailType.Disable == conditionSetting.conditionFail)
 				{
+					gameObject.SetActive(false);
+					// started after disabling, as its loop runs while the object is inactive
 					if (conditionSetting.repeatCheck && !repeatRunning && Maki.Instantiated)
 					{
 						Maki.StartCoroutine(RepeatCheck());
 					}
-					gameObject.SetActive(false);
 				}
 				else if (MachineConditionFailType.Destroy == conditionSetting.conditionFail)
 				{

@@ -46,10 +46,11 @@ namespace Makinom.Behaviours
 
         /// <summary>
         /// Undoes the registration made in Awake when the component is destroyed, so each register
-        /// call is paired with one unregister.
+        /// call is paired with one unregister; the base stops the running machine as set.
         /// </summary>
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             Maki.Networking.Machines.UnregisterNetworkMachine(this);
         }
 

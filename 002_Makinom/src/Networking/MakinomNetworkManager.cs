@@ -105,6 +105,10 @@ namespace Makinom.Networking
 		{
 			base.OnStartServer();
 			Maki.Networking.RegisterServerHandlers();
+			if( Maki.Networking.syncChangeGlobalVariables )
+			{
+				Maki.Networking.StartGlobalVariableSync();
+			}
 
 			Maki.Networking.Machines.OnStartServer();
 		}

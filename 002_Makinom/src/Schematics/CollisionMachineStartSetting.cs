@@ -67,7 +67,7 @@ namespace Makinom.Schematics
         /// </summary>
         [EditorHelp("Needed", "Either all or only one check must be valid.")]
         [EditorLayout("startByOther", true)]
-        public Needed needed = Needed.OneValid;
+        public Needed needed = Needed.OneOf;
 
         /// <summary>
         /// Use layers?

@@ -211,7 +211,7 @@ namespace Makinom.Schematics
                 {
                     if(ContainsTag(tags[tagsIndex]))
                     {
-                        if(Needed.Atleast == needed)
+                        if(Needed.All != needed)
                             return true;
                     }
                     else if(needed == Needed.All)
@@ -236,7 +236,7 @@ namespace Makinom.Schematics
                 {
                     if(ContainsTag(tags[tagsIndex]))
                     {
-                        if(Needed.Atleast == needed)
+                        if(Needed.All != needed)
                             return true;
                     }
                     else if(needed == Needed.All)
@@ -299,7 +299,7 @@ namespace Makinom.Schematics
 
         [EditorHelp("Needed", "Either all or only one check must be valid.")]
         [EditorLayout("startByOther", true)]
-        public Needed needed = Needed.Atleast;
+        public Needed needed = Needed.OneOf;
 
         [EditorArray(true, "Add Check", "Adds a check to determine if the object can start this machine.", "", "Remove", "Removes this check.", "")]
         [EditorInfo(endFoldout = true)]

@@ -619,14 +619,13 @@ namespace Makinom.Schematics
 
 		public override void NodeFinished(int next)
 		{
-			if (limitNodes && nodeCounter > maxNodes)
+			if (limitNodes && ++nodeCounter >= maxNodes)
 			{
 				nodeFinished = true;
 				StartTime(0f, next);
 			}
 			else
 			{
-				nodeCounter++;
 				currentNode = next;
 				ExecuteNextNode();
 			}

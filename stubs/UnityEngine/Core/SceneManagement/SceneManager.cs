@@ -150,6 +150,13 @@ namespace UnityEngine.SceneManagement
 			return null;
 		}
 
+		// SceneUtility.GetScenePathByBuildIndex: the path of the scene registered under the build index, or ""
+		internal static string GetRegisteredPath(int buildIndex)
+		{
+			Registration registration = FindRegistration(buildIndex);
+			return registration != null ? registration.path : "";
+		}
+
 		private static Registration FindRegistration(int buildIndex)
 		{
 			for(int i = 0; i < s_Registered.Count; i++)
