@@ -194,10 +194,11 @@ namespace Makinom
                 {
                     instance.controlHandler.Clear();
                 }
-                // The new project's game states start as on the first start (the ticks and events
-                // hooked up there read the current settings).
+                // The new project's language and game states start as on the first start (the
+                // ticks and events hooked up there read the current settings).
                 if (Application.isPlaying)
                 {
+                    Game.Language = Languages.GetInitialLanguage();
                     GameStates.SetInitialStates();
                 }
                 // The screen fader and the save game and audio handlers stay (their ticks are

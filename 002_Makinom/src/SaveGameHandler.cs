@@ -73,11 +73,8 @@ namespace Makinom
     {
       get
       {
-        if (saveFileHandler == null)
-        {
-          saveFileHandler = Maki.SaveGameMenu.saveFileSettings;          
-        }
-        return saveFileHandler;
+        // a handler set by SetSaveFileHandler, else the current project's storage
+        return saveFileHandler != null ? saveFileHandler : Maki.SaveGameMenu.saveFileSettings;
       }
     }
 
@@ -188,6 +185,7 @@ namespace Makinom
       TextHelper.ReplaceSpecials(ref fileInfo, Maki.Game.Variables);
 
       saveObject.Set<int>("saveCount", saveCount);
+      saveObject.Set<int>("savetimestamp", (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds());
       saveObject.Set<DataObject>("game", Maki.Game.SaveGame());
 
       if (Maki.SaveGameMenu.savePlayerPosition)

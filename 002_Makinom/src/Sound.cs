@@ -6,6 +6,7 @@ using UnityEngine;
 
 namespace Makinom
 {
+	[System.Serializable]
 	public class Sound : BaseData
 	{
 		[EditorHelp("Sound Type", "Select the sound type the audio clip is used for.", "")]

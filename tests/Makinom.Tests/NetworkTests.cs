@@ -8,6 +8,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Makinom.Tests
@@ -186,6 +187,203 @@ namespace Makinom.Tests
 			manager.StartHost();
 			TestHost.Step(2);
 			Assert.Contains(Debug.Messages, m => m.text == "door on server");
+		}
+
+		// A schematic whose nodes keep the next/nextFail they were given (-1 ends).
+		private static MakinomSchematicAsset Graph(params BaseSchematicNode[] nodes)
+		{
+			Schematic schematic = new Schematic();
+			schematic.node = nodes;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			return asset;
+		}
+
+		private static BaseSchematicNode Go(BaseSchematicNode node, int next, int nextFail = -1)
+		{
+			node.next = next;
+			if(node is BaseSchematicCheckNode check)
+			{
+				check.nextFail = nextFail;
+			}
+			return node;
+		}
+
+		private static WaitNode Wait()
+		{
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.1f);
+			return wait;
+		}
+
+		[Fact]
+		public void ServerAndClientNodesBranchOnTheirStateAndEndThem()
+		{
+			const int W = 16;
+			TestHost.Boot(Project(7786), Graph(
+				Go(new StartServerNode(), 1, W),
+				Go(new StartClientNode(), 2, W),
+				Go(new IsServerActiveNode(), 3, W),
+				Go(new IsClientActiveNode(), 4, W),
+				Go(new IsClientConnectedNode(), 5, W),
+				Go(new SetClientReadyNode(), 6),
+				Go(LogNode("up"), 7),
+				Go(Wait(), 8),
+				Go(new DisconnectAllClientsNode(), 9),
+				Go(Wait(), 10),
+				Go(new IsClientConnectedNode(), W, 11),
+				Go(new StopClientNode(), 12),
+				Go(new IsClientActiveNode(), W, 13),
+				Go(new StopServerNode(), 14),
+				Go(new IsServerActiveNode(), W, 15),
+				Go(LogNode("down"), -1),
+				Go(LogNode("wrong"), -1)));
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "up"), 10));
+			TestHost.Step(1);
+			Assert.Contains(NetworkServer.connections, c => c != null && c.isReady);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Contains(Debug.Messages, m => m.text == "down");
+			Assert.DoesNotContain(Debug.Messages, m => m.text == "wrong");
+			Assert.Null(Maki.Networking.Client);
+			Assert.False(NetworkServer.active);
+		}
+
+		[Fact]
+		public void SynchronizeVariablesNodeSendsTheClientsVariablesOnAndWaitsForTheServer()
+		{
+			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
+			sync.route = NetworkSendRoute.ToServer;
+			sync.all = true;
+			TestHost.Boot(Project(7787), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), sync, LogNode("vars synced")));
+			Maki.Game.Variables.Set("gold", 100);
+			Maki.Game.Variables.Set("secret", 7);
+			List<string> received = ConnectSecondClient();
+			Assert.True(StepUntil(() => received.Count == 2, 5));
+
+			// the server takes the client's variables, passes them on to the others and answers
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "vars synced"), 20));
+			Assert.Equal(new string[] { "Day True", "gold 100", "gold 100" }, received);
+		}
+
+		[Fact]
+		public void LoadServerSceneNodeOnAClientChangesTheSceneOnTheServerAndTellsTheClients()
+		{
+			SceneManager.RegisterScene("Arena", () => new GameObject("Arena Ground"));
+			LoadServerSceneNode load = new LoadServerSceneNode();
+			load.sceneName = new SchematicString("Arena");
+			load.useFadeOut = false;
+			load.useFadeIn = false;
+			TestHost.Boot(Project(7788), TestHost.Schematic(new StartServerNode(), new StartClientNode(), load));
+			List<string> received = ConnectSecondClient();
+			NetworkClient.allClients.Last().RegisterHandler(NetMsgType.SceneChange, m => received.Add(m.reader.ReadString()));
+
+			Assert.True(StepUntil(() => received.Contains("Arena"), 20));
+			TestHost.Step(2);
+			Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+			Assert.NotNull(GameObject.Find("Arena Ground"));
+		}
+
+		[Fact]
+		public void NetworkSpawnPrefabNodeHasTheServerSpawnForAllAndGoesOnWithTheSpawnedObject()
+		{
+			GameObject crate = EngineHost.CreatePrefab("Crate");
+			crate.AddComponent<NetworkIdentity>();
+			Resources.Register("Crate", crate);
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.networkSpawn = true;
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(new Vector3(1, 2, 3));
+			Schematic schematic = new Schematic();
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = Project(7789);
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = crate;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+			ConnectSecondClient();
+			NetworkClient second = NetworkClient.allClients.Last();
+			Assert.True(StepUntil(() => second.isConnected, 5));
+			ClientScene.Ready(second.connection);
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "spawned"), 30));
+			// the server's crate, the one of the client that ran the node (its callback resolved it)
+			// and the one of the second client
+			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
+			Assert.Equal(3, crates.Length);
+			Assert.All(crates, c => Assert.Equal(new Vector3(1, 2, 3), c.transform.position));
+			Assert.DoesNotContain(Debug.Messages, m => m.text.StartsWith("ReadGameObject"));
+		}
+
+		[Fact]
+		public void NetworkMachineComponentGetsTheReadyConnectionInItsStartVariables()
+		{
+			TestHost.Boot(Project(7790), TestHost.Schematic(new StartServerNode()));
+			UnityConsoleNode log = LogNode("ready <var.int=connectionId> <var.bool=isReady>");
+			log.variable.origin = VariableOrigin.Local;
+			NetworkMachineComponent machine = new GameObject("Lobby").AddComponent<NetworkMachineComponent>();
+			machine.startSetting.isServerReady = true;
+			machine.assetSetting.schematicAsset = TestHost.Schematic(log);
+			ConnectSecondClient();
+			NetworkClient second = NetworkClient.allClients.Last();
+			Assert.True(StepUntil(() => second.isConnected, 5));
+			ClientScene.Ready(second.connection);
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text.StartsWith("ready")), 5));
+			Assert.Contains(Debug.Messages, m => m.text == "ready " + NetworkServer.connections.Last().connectionId + " True");
+		}
+
+		[Fact]
+		public void TaggedMachineStartedOverTheNetworkRunsAndReportsBack()
+		{
+			StartTaggedMachineNode startTagged = new StartTaggedMachineNode();
+			startTagged.networkStart = true;
+			startTagged.all = true;
+			startTagged.useSameObject = true;
+			startTagged.tag = new string[] { "door" };
+			startTagged.networkVariable = new NetworkSyncVariable[0];
+			TestHost.Boot(Project(7791), TestHost.Schematic(new StartServerNode(), new StartClientNode(), startTagged, LogNode("tagged done")));
+			TaggedMachineComponent door = new GameObject("Door").AddComponent<TaggedMachineComponent>();
+			door.startSetting.startTag = new string[] { "door" };
+			door.assetSetting.schematicAsset = TestHost.Schematic(LogNode("door opened"));
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "tagged done"), 30));
+			Assert.Equal(new string[] { "door opened", "tagged done" }, Debug.Messages.Select(m => m.text).Where(t => t.Contains("door") || t.Contains("tagged")).ToArray());
+		}
+
+		[Fact]
+		public void NetworkSpawnPlayerNodeSpawnsThePlayerForTheConnectionAndSetsIt()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			hero.AddComponent<NetworkIdentity>();
+			Resources.Register("Hero", hero);
+			ProjectAsset project = Project(7792);
+			GameSettings game = new GameSettings(project);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.networkSpawn = true;
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(new Vector3(4, 0, 2));
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			TestHost.Boot(project, TestHost.Schematic(new StartServerNode(), startClient, Wait(), spawn, LogNode("player spawned")));
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "player spawned"), 30));
+			// the server spawned it as the connection's player, the client got its copy and made it the player
+			Assert.Single(NetworkServer.connections.Last().playerControllers);
+			Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<GameObject>().Count(g => g.name == "Hero(Clone)"));
+			Assert.Equal(new Vector3(4, 0, 2), Maki.Game.Player.GameObject.transform.position);
+			Assert.NotSame(NetworkServer.connections.Last().playerControllers[0].gameObject, Maki.Game.Player.GameObject);
 		}
 	}
 }

@@ -178,6 +178,7 @@ namespace Makinom.Networking
 
         void OnReady(NetworkMessage netMsg)
         {
+            NetworkServer.SetClientReady(netMsg.conn);
             Maki.Networking.Machines.OnServerReady(netMsg.conn);
         }
 

@@ -16,7 +16,7 @@ namespace Makinom.Schematics
         [EditorArray(true, "Add Check", "Adds a check to determine if the game object can start the machine.", "", "Remove", "Removes this check.", "")]
         [EditorInfo(endFoldout = true)]
         [EditorLayout(endCheckGroup = true, autoInit = true)]
-        public MachineStartObjectCheck[] startObjectCheck;
+        public MachineStartObjectCheck[] startObjectCheck = new MachineStartObjectCheck[0];
 
         /// <summary>
         /// Starts when a game object collides with (OnCollisionEnter).

@@ -401,7 +401,7 @@ namespace Makinom.Schematics
 					else if (ActorType.GameObject == actor[i].type)
 					{
 						if (actor[i].isFindObject)
-						{ actor[i].FindObject(starter.GameObject, this); }
+						{ actor[i].FindObject(starter != null ? starter.GameObject : machineObject, this); }
 					}
 				}
 				if (starter is AnimationStateMachineComponent)
@@ -832,7 +832,7 @@ namespace Makinom.Schematics
 		public void ReFindActors()
 		{
 			for (int i = 0; i < actor.Length; i++)
-				actor[i].FindObject(this.starter.GameObject,this);
+				actor[i].FindObject(this.starter != null ? this.starter.GameObject : this.MachineObject,this);
 		}
 
 		public GameObject SpawnPrefab(int index, Vector3 position, Vector3 rotation, bool keepReference)

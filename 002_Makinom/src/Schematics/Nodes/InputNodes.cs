@@ -191,13 +191,13 @@ namespace Makinom.Schematics.Nodes
 		/// <summary>
 		/// The node does not finish here; WaitForButton takes over and is given the links to
 		/// continue with. A time of -1 is passed when wait is off. With any on, an empty key array
-		/// is passed and inputKey[0].next takes the place that next has in the other call.
+		/// is passed: a key press leads to inputKey[0].next and the timeout to next.
 		/// </summary>
 		public override void Execute(Schematic schematic)
 		{
 			if(any)
 			{
-				schematic.WaitForButton(new SchematicInputKeyCheck[0], wait ? Mathf.Max(timeValue.GetValue(schematic)) : -1f, -1, inputKey[0].next);
+				schematic.WaitForButton(new SchematicInputKeyCheck[0], wait ? Mathf.Max(timeValue.GetValue(schematic)) : -1f, inputKey[0].next, next);
 			}
 			else
 			{

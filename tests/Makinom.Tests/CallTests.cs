@@ -1,0 +1,363 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Makinom;
+using Makinom.Reflection;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using UnityEngine;
+using Xunit;
+
+// a user's script: the component the reflection nodes call and change
+public class CallTarget : MonoBehaviour
+{
+	public static string lastStatic = "";
+	public int hits = 0;
+	public string label = "";
+	public float Speed { get; set; }
+
+	public static void Note(string text, int count)
+	{
+		lastStatic = text + count;
+	}
+
+	public int Hit(int amount, float factor)
+	{
+		hits += (int)(amount * factor);
+		return hits;
+	}
+}
+
+// a plugin of the project: answers calls whose info is "ping"
+public class CallTestPlugin : BasePluginSettings
+{
+	public static string called = "";
+
+	public override bool Call(string info)
+	{
+		called += info + ";";
+		return info == "ping";
+	}
+}
+
+namespace Makinom.Tests
+{
+	// Schematic nodes that call out of the runtime: reflection calls and field changes on a
+	// user's component, project plugins, web requests and the application's own calls.
+	[Collection("Engine")]
+	public class CallTests
+	{
+		public CallTests()
+		{
+			EngineHost.Reset();
+			CallTarget.lastStatic = "";
+			CallTestPlugin.called = "";
+		}
+
+		private static UnityConsoleNode Log(string text)
+		{
+			UnityConsoleNode node = new UnityConsoleNode();
+			node.text = text;
+			return node;
+		}
+
+		private static ExternalCallParameter Parameter(ExternalCallParameterType type, object value)
+		{
+			ExternalCallParameter parameter = new ExternalCallParameter();
+			parameter.type = type;
+			if(value is string)
+			{
+				parameter.stringValue = new SchematicString((string)value);
+			}
+			else
+			{
+				parameter.floatValue = new SchematicFloat(Convert.ToSingle(value));
+			}
+			return parameter;
+		}
+
+		private static SchematicFieldChange Field(string name, bool isProperty, ExternalCallParameterType type, object value)
+		{
+			SchematicFieldChange field = new SchematicFieldChange();
+			field.fieldName = name;
+			field.isProperty = isProperty;
+			field.type = type;
+			if(value is string)
+			{
+				field.stringValue = new SchematicString((string)value);
+			}
+			else
+			{
+				field.floatValue = new SchematicFloat(Convert.ToSingle(value));
+			}
+			return field;
+		}
+
+		private static SchematicFieldCheck FieldCheck(string name, bool isProperty, float value)
+		{
+			SchematicFieldCheck check = new SchematicFieldCheck();
+			check.fieldName = name;
+			check.isProperty = isProperty;
+			check.type = ExternalCallParameterType.Float;
+			check.valueCheck = new SchematicValueCheck(value);
+			return check;
+		}
+
+		private static bool Logged(string text)
+		{
+			foreach(Debug.Message message in Debug.Messages)
+			{
+				if(message.text == text)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		[Fact]
+		public void ReflectionNodesCallChangeAndCheckTheMachinesComponent()
+		{
+			// 0: wait a frame (the component is added to the machine object after the boot)
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.01f);
+			// 1: static CallTarget.Note("n", 3)
+			CallFunctionNode note = new CallFunctionNode();
+			note.isStatic = true;
+			note.method.className = "CallTarget";
+			note.method.functionName = "Note";
+			note.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.String, "n"), Parameter(ExternalCallParameterType.Int, 3) };
+			// 2: the machine object's CallTarget.Hit(4, 2.5)
+			CallFunctionNode hit = new CallFunctionNode();
+			hit.method.className = "CallTarget";
+			hit.method.functionName = "Hit";
+			hit.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.Int, 4), Parameter(ExternalCallParameterType.Float, 2.5f) };
+			// 3: Hit(1, 1) == 11? success: 4, failed: end
+			CheckFunctionNode check = new CheckFunctionNode();
+			check.method.className = "CallTarget";
+			check.method.functionName = "Hit";
+			check.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.Int, 1), Parameter(ExternalCallParameterType.Float, 1) };
+			check.method.check.type = ExternalCallParameterType.Int;
+			check.method.check.valueCheck = new SchematicValueCheck(11);
+			check.nextFail = -1;
+			// 4: label = "done", Speed = 2.5
+			ChangeFieldsNode change = new ChangeFieldsNode();
+			change.fields.className = "CallTarget";
+			change.fields.field = new SchematicFieldChange[] {
+				Field("label", false, ExternalCallParameterType.String, "done"),
+				Field("Speed", true, ExternalCallParameterType.Float, 2.5f) };
+			// 5: hits == 11 and Speed == 2.5? success: 6, failed: end
+			CheckFieldsNode checkFields = new CheckFieldsNode();
+			checkFields.fields.className = "CallTarget";
+			checkFields.fields.field = new SchematicFieldCheck[] { FieldCheck("hits", false, 11), FieldCheck("Speed", true, 2.5f) };
+			checkFields.nextFail = -1;
+			// 6: the project's plugin 1 called with "ping"; success: 7, failed: end; 7: log "checked"
+			CallPluginNode plugin = new CallPluginNode();
+			plugin.pluginID = 1;
+			plugin.info = new SchematicString("ping");
+			plugin.nextFail = -1;
+			PluginsSettings plugins = new PluginsSettings(null);
+			PluginSetting setting = new PluginSetting("Test");
+			setting.type = typeof(CallTestPlugin).ToString();
+			setting.EditorAutoSetup("settings");
+			plugins.data = new PluginSetting[] { plugins.data[0], setting };
+			MakinomSchematicAsset asset = TestHost.Schematic(wait, note, hit, check, change, checkFields, plugin, Log("checked"));
+			TestHost.Boot(TestHost.Project(plugins), asset).gameObject.AddComponent<CallTarget>();
+
+			CallTarget target = UnityEngine.Object.FindObjectOfType<CallTarget>();
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal("n3", CallTarget.lastStatic);
+			Assert.Equal(11, target.hits);
+			Assert.Equal("done", target.label);
+			Assert.Equal(2.5f, target.Speed);
+			Assert.Equal("ping;", CallTestPlugin.called);
+			Assert.True(Logged("checked"));
+		}
+
+		[Fact]
+		public void CallFunctionNodeCallsFoundActorsWithTimeBetweenWithoutWaiting()
+		{
+			CallTarget first = new GameObject("Target").AddComponent<CallTarget>();
+			CallTarget second = new GameObject("Target").AddComponent<CallTarget>();
+			// actor 0: all objects named 'Target', found at the start (the start schematic has no starter)
+			SchematicActor actor = new SchematicActor();
+			actor.type = ActorType.GameObject;
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.multiple = true;
+			actor.findObject.name = new SchematicString("Target");
+			// 0: Hit(1, 1) on actor 0, 0.5 s between the objects, not waiting; 1: log
+			CallFunctionNode hit = new CallFunctionNode();
+			hit.method.className = "CallTarget";
+			hit.method.functionName = "Hit";
+			hit.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.Int, 1), Parameter(ExternalCallParameterType.Float, 1) };
+			hit.usedObject.type = SchematicObjectType.Actor;
+			hit.timeBetweenValue = new SchematicFloat(0.5f);
+			hit.waitBetween = false;
+			hit.next = 1;
+			UnityConsoleNode log = Log("next");
+			log.next = -1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { actor };
+			schematic.node = new BaseSchematicNode[] { hit, log };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+
+			TestHost.Boot(null, asset);
+			Assert.Equal(1, first.hits);
+			Assert.Equal(0, second.hits);
+			Assert.True(Logged("next"));
+			EngineHost.Step(0.25f);
+			Assert.Equal(0, second.hits);
+			EngineHost.Step(0.25f);
+			Assert.Equal(1, second.hits);
+			Assert.Equal(0, Maki.MachineHandler.Count);
+		}
+
+		private static SchematicVariableSet Variable(string key)
+		{
+			SchematicVariableSet variable = new SchematicVariableSet();
+			variable.key = new SchematicString(key);
+			return variable;
+		}
+
+		// Steps frames (letting the requests' background tasks run) until no machine runs.
+		private static bool RunWeb()
+		{
+			for(int i = 0; i < 1000; i++)
+			{
+				EngineHost.Step(TestHost.FRAME);
+				if(Maki.MachineHandler.Count == 0)
+				{
+					return true;
+				}
+				Thread.Sleep(5);
+			}
+			return false;
+		}
+
+		[Fact]
+		public void WebNodesFetchAFileAndALoopbackServer()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "j17-web-" + Guid.NewGuid().ToString("N") + ".txt");
+			File.WriteAllText(path, "from file");
+			string file = new Uri(path).AbsoluteUri;
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string server = "http://127.0.0.1:" + port + "/";
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add(server);
+			listener.Start();
+			int served = 0;
+			Thread thread = new Thread(() =>
+			{
+				try
+				{
+					while(listener.IsListening && served < 20)
+					{
+						HttpListenerContext context = listener.GetContext();
+						served++;
+						bool missing = context.Request.Url.AbsolutePath == "/missing";
+						context.Response.StatusCode = missing ? 404 : 200;
+						byte[] body = Encoding.UTF8.GetBytes(missing ? "no" : "served " + context.Request.Url.AbsolutePath);
+						context.Response.OutputStream.Write(body, 0, body.Length);
+						context.Response.Close();
+					}
+				}
+				catch(Exception)
+				{
+					// the listener was stopped
+				}
+			});
+			thread.IsBackground = true;
+			thread.Start();
+			try
+			{
+				// 0: web request text of the file into 'a'; 1: WWW text of /www into 'b'
+				StoreWebRequestTextNode request = new StoreWebRequestTextNode();
+				request.variable = Variable("a");
+				request.url = new SchematicString(file);
+				request.nextFail = -1;
+				StoreWWWTextNode www = new StoreWWWTextNode();
+				www.variable = Variable("b");
+				www.url = new SchematicString(server + "www");
+				www.nextFail = -1;
+				// 2: web request call of /call; 3: WWW call of the file
+				WebRequestCallNode call = new WebRequestCallNode();
+				call.url = new SchematicString(server + "call");
+				call.nextFail = -1;
+				WWWCallNode wwwCall = new WWWCallNode();
+				wwwCall.url = new SchematicString(file);
+				wwwCall.nextFail = -1;
+				// 4: web request text of /missing (404): success: 5 (log "succeeded"), failed: 6 (log "failed")
+				StoreWebRequestTextNode missing = new StoreWebRequestTextNode();
+				missing.variable = Variable("c");
+				missing.url = new SchematicString(server + "missing");
+				BaseSchematicNode[] nodes = { request, www, call, wwwCall, missing, Log("succeeded"), Log("failed") };
+				for(int i = 0; i < nodes.Length; i++)
+				{
+					nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+				}
+				nodes[5].next = -1;
+				missing.nextFail = 6;
+				Schematic schematic = new Schematic();
+				schematic.node = nodes;
+				MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+				asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+				TestHost.Boot(null, asset);
+
+				Assert.True(RunWeb());
+				Assert.Equal("from file", Maki.Game.Variables.GetString("a"));
+				Assert.Equal("served /www", Maki.Game.Variables.GetString("b"));
+				Assert.Equal("no", Maki.Game.Variables.GetString("c"));
+				Assert.Equal(3, served);
+				Assert.True(Logged("failed"));
+				Assert.False(Logged("succeeded"));
+			}
+			finally
+			{
+				listener.Stop();
+				listener.Close();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ApplicationNodesReachTheApplication()
+		{
+			// 0: target frame rate 30.7 (an int: 30); 1: is it 30? success: 2, failed: end
+			ChangeTargetFrameRateNode rate = new ChangeTargetFrameRateNode();
+			rate.frameRate = new SchematicFloat(30.7f);
+			CheckTargetFrameRateNode check = new CheckTargetFrameRateNode();
+			check.check = new SchematicValueCheck(30);
+			check.nextFail = -1;
+			// 2: open a URL; 3: a screenshot at twice the screen size; 4: quit; 5: log (never reached)
+			OpenURLNode open = new OpenURLNode();
+			open.url = new SchematicString("https://example.invalid/help");
+			CaptureScreenshotNode shot = new CaptureScreenshotNode();
+			shot.filename = new SchematicString("j17/shot.png");
+			shot.supersize = true;
+			shot.size = new SchematicFloat(2);
+			TestHost.Boot(null, TestHost.Schematic(rate, check, open, shot, new QuitApplicationNode(), Log("after quit")));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(30, Application.targetFrameRate);
+			Assert.Equal(new string[] { "https://example.invalid/help" }, Application.OpenedURLs);
+			string path = Assert.Single(EngineHost.CapturedScreenshots);
+			Assert.Equal(Path.Combine(Application.persistentDataPath, "j17/shot.png"), path);
+			byte[] png = File.ReadAllBytes(path);
+			Assert.Equal(Screen.width * 2, (png[16] << 24) | (png[17] << 16) | (png[18] << 8) | png[19]);
+			Assert.True(Application.QuitRequested);
+			Assert.False(Logged("after quit"));
+		}
+	}
+}

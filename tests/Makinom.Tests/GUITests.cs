@@ -1,0 +1,451 @@
+using System.Collections.Generic;
+using Makinom;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using Makinom.UI;
+using UnityEngine;
+using Xunit;
+using Xunit.Abstractions;
+
+namespace Makinom.Tests
+{
+	// GUI boxes, dialogues and HUDs, started by the start schematic: the host reads what an OnGUI
+	// pass drew (GUI.Drawn) and clicks its buttons (GUI.QueueClick), or, with the new UI, reads the
+	// UI texts and clicks through the event system.
+	[Collection("Engine")]
+	public class GUITests
+	{
+		private readonly ITestOutputHelper output;
+
+		public GUITests(ITestOutputHelper output)
+		{
+			this.output = output;
+			EngineHost.Reset();
+			// the settings and nodes are authored with a project loaded, as in the editor; the
+			// runtime lives on between tests, the language chosen in one stays
+			Maki.Initialize(TestHost.Project());
+			Maki.Game.Language = 0;
+		}
+
+		// A schematic asset of the nodes as linked (node 0 starts).
+		private static MakinomSchematicAsset Schematic(params BaseSchematicNode[] nodes)
+		{
+			Schematic schematic = new Schematic();
+			schematic.node = nodes;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.name = "GUI Schematic";
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			return asset;
+		}
+
+		private static UnityConsoleNode Log(string text)
+		{
+			UnityConsoleNode log = new UnityConsoleNode();
+			log.text = text;
+			log.next = -1;
+			return log;
+		}
+
+		// Clicks the button with that text, or drawn under the label with it, in the last OnGUI pass.
+		private void Click(string text)
+		{
+			GUI.DrawnItem button = null;
+			foreach(GUI.DrawnItem item in GUI.Drawn)
+			{
+				this.output.WriteLine(item.ToString());
+				if(item.Kind == "Button")
+				{
+					button = item;
+				}
+				if(item.Text == text && button != null && button.Rect.Contains(item.Rect.center))
+				{
+					GUI.QueueClick(button.Rect.center);
+					return;
+				}
+			}
+			Assert.Fail("no button '" + text + "' drawn");
+		}
+
+		// the legacy GUI or the new UI
+		private static MenuSettings Menu(bool newUI)
+		{
+			MenuSettings menu = new MenuSettings(null);
+			menu.guiSystemType = newUI ? GUISystemType.NewUI : GUISystemType.LegacyGUI;
+			return menu;
+		}
+
+		// A language dialogue (English, Deutsch and a cancel choice) whose "Next" logs "chosen" and
+		// whose cancel logs "canceled", in a box that fades in or not.
+		private static void BootLanguageDialogue(bool fadeIn, bool newUI = false)
+		{
+			LanguagesSettings languages = new LanguagesSettings(null);
+			languages.data = new Language[] { new Language("English"), new Language("Deutsch") };
+			Maki.Initialize(TestHost.Project(languages));
+			GUIBoxesSettings boxes = new GUIBoxesSettings(null);
+			boxes.data[0].fadeIn = fadeIn;
+			boxes.data[0].fadeInTime = 0.5f;
+			LanguageDialogueNode dialogue = new LanguageDialogueNode();
+			dialogue.dialogue.message = new string[] { "Pick", "Pick" };
+			dialogue.next = 1;
+			dialogue.dialogue.allowCancel = true;
+			dialogue.dialogue.cancelNext = 2;
+			dialogue.dialogue.cancelButton.type = AddButtonType.Last;
+			TestHost.Boot(TestHost.Project(languages, boxes, Menu(newUI)), Schematic(dialogue, Log("chosen"), Log("canceled")));
+			TestHost.Step(3);
+		}
+
+		private static bool Logged(string text)
+		{
+			return System.Linq.Enumerable.Any(Debug.Messages, m => m.text == text);
+		}
+
+		[Fact]
+		public void ClickedDialogueChoiceContinuesWithIt()
+		{
+			BootLanguageDialogue(false);
+
+			this.Click("Deutsch");
+			TestHost.Step(3);
+
+			Assert.Equal(1, Maki.Game.Language);
+			Assert.True(Logged("chosen"));
+			Assert.False(Logged("canceled"));
+		}
+
+		// the cancel choice and the cancel key both take the cancel link
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void CancelTakesTheCancelLink(bool cancelKey)
+		{
+			BootLanguageDialogue(false);
+
+			if(cancelKey)
+			{
+				Input.SetKey(KeyCode.Escape, true);
+				TestHost.Step(2);
+				Input.SetKey(KeyCode.Escape, false);
+			}
+			else
+			{
+				this.Click("Cancel");
+			}
+			TestHost.Step(3);
+
+			Assert.Equal(0, Maki.Game.Language);
+			Assert.True(Logged("canceled"));
+			Assert.False(Logged("chosen"));
+		}
+
+		// a click on a box that is still fading in is not taken
+		[Fact]
+		public void ChoiceClickedWhileFadingInIsIgnored()
+		{
+			BootLanguageDialogue(true);
+
+			this.Click("Deutsch");
+			TestHost.Step(3);
+			Assert.False(Logged("chosen"));
+
+			TestHost.Step(30);
+			this.Click("Deutsch");
+			TestHost.Step(3);
+			Assert.Equal(1, Maki.Game.Language);
+			Assert.True(Logged("chosen"));
+		}
+
+		// the vertical key moves the selection; the accept key or the box's Ok button takes it
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void SelectionMovedByKeyIsAccepted(bool okButton)
+		{
+			BootLanguageDialogue(false);
+
+			Input.SetAxis("Vertical", -1);
+			TestHost.Step(2);
+			Input.SetAxis("Vertical", 0);
+			if(okButton)
+			{
+				this.Click("Ok");
+			}
+			else
+			{
+				Input.SetKey(KeyCode.Return, true);
+				TestHost.Step(2);
+				Input.SetKey(KeyCode.Return, false);
+			}
+			TestHost.Step(3);
+
+			Assert.Equal(1, Maki.Game.Language);
+			Assert.True(Logged("chosen"));
+		}
+
+		// the new UI: the choice's button is clicked through the event system at its screen position
+		[Fact]
+		public void NewUIChoiceClickedContinuesWithIt()
+		{
+			BootLanguageDialogue(false, true);
+
+			UnityEngine.UI.Text label = null;
+			foreach(UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+			{
+				this.output.WriteLine(text.name + " '" + text.text + "' " + text.rectTransform.position);
+				if(text.text == "Deutsch")
+				{
+					label = text;
+				}
+			}
+			Assert.NotNull(label);
+			Vector3[] corners = new Vector3[4];
+			label.rectTransform.GetWorldCorners(corners);
+			Assert.True(UnityEngine.EventSystems.EventSystem.current.Click((Vector2)((corners[0] + corners[2]) / 2)));
+			TestHost.Step(3);
+
+			Assert.Equal(1, Maki.Game.Language);
+			Assert.True(Logged("chosen"));
+		}
+
+		// a game option dialogue: the slider sets a custom option at once; its accept button keeps
+		// the value and takes "Next", its cancel button puts the value back and takes "Cancel"
+		[Theory]
+		[InlineData("Done", 7.5f, "done")]
+		[InlineData("Back", 0, "canceled")]
+		public void GameOptionSliderIsKeptOnAcceptAndResetOnCancel(string button, float level, string log)
+		{
+			GameOption slider = new GameOption();
+			slider.type = GameOptionType.Custom;
+			slider.name = new string[] { "Level" };
+			slider.variableKey = "level";
+			slider.maxValue = 10;
+			GameOption accept = new GameOption();
+			accept.type = GameOptionType.Accept;
+			accept.name = new string[] { "Done" };
+			GameOption cancel = new GameOption();
+			cancel.type = GameOptionType.Cancel;
+			cancel.name = new string[] { "Back" };
+			GameOptionDialogueNode dialogue = new GameOptionDialogueNode();
+			dialogue.dialogue.message = new string[] { "Options" };
+			dialogue.dialogue.gameOption = new GameOption[] { slider, accept, cancel };
+			dialogue.dialogue.allowCancel = true;
+			dialogue.dialogue.cancelNext = 2;
+			dialogue.next = 1;
+			TestHost.Boot(TestHost.Project(), Schematic(dialogue, Log("done"), Log("canceled")));
+			TestHost.Step(3);
+
+			GUI.DrawnItem field = System.Linq.Enumerable.Last(GUI.Drawn, item => item.Kind == "HorizontalSlider");
+			GUI.QueueClick(new Vector2(field.Rect.x + field.Rect.width * 0.75f, field.Rect.center.y));
+			TestHost.Step(3);
+			Assert.Equal(7.5f, Maki.Game.Variables.GetFloat("level"), 1);
+			this.Click(button);
+			TestHost.Step(3);
+
+			Assert.True(Logged(log));
+			Assert.Equal(level, Maki.Game.Variables.GetFloat("level"), 1);
+		}
+
+		private static ChangeVariablesNode Set(string key, VariableType type, float value)
+		{
+			SchematicChangeVariable set = new SchematicChangeVariable();
+			set.variable.variable.key = new SchematicString(key);
+			set.variable.type = type;
+			set.variable.floatValue = new SchematicFloat(value);
+			set.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)set.variable.boolValue.settings).value = value != 0;
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { set };
+			return change;
+		}
+
+		private static WaitNode Wait(float time)
+		{
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(time);
+			return wait;
+		}
+
+		// an information HUD showing the global float 'score', displayed while the global bool
+		// 'shown' is true (when a condition is given)
+		private static HUDsSettings ScoreHUD(bool condition)
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			TextInformationHUDElementSetting text = new TextInformationHUDElementSetting();
+			text.text.text = new string[] { "Score: <var.float=score>" };
+			InformationHUDElement element = new InformationHUDElement();
+			element.settings = text;
+			InformationHUDSetting information = new InformationHUDSetting();
+			information.element = new InformationHUDElement[] { element };
+			if(condition)
+			{
+				CheckVariable shown = new CheckVariable();
+				shown.checkVariable.variable.key = new StringValue("shown");
+				shown.checkVariable.type = VariableType.Bool;
+				information.variableCondition.variable = new CheckVariable[] { shown };
+			}
+			huds.data[0].autoDisplay = true;
+			huds.data[0].settings = information;
+			return huds;
+		}
+
+		// the texts shown: the legacy GUI's labels of the last OnGUI pass, or the new UI's active texts
+		private string ShownText()
+		{
+			List<string> texts = new List<string>();
+			if(Maki.GUI.IsNewUI)
+			{
+				foreach(UnityEngine.UI.Text text in Object.FindObjectsOfType<UnityEngine.UI.Text>())
+				{
+					texts.Add(text.text);
+				}
+			}
+			else
+			{
+				foreach(GUI.DrawnItem item in GUI.Drawn)
+				{
+					if(item.Kind == "Label")
+					{
+						texts.Add(item.Text);
+					}
+				}
+			}
+			this.output.WriteLine(string.Join(" | ", texts));
+			return string.Join(" ", texts);
+		}
+
+		// the HUD's text follows its variable (legacy GUI and new UI)
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void InformationHUDTextFollowsItsVariable(bool newUI)
+		{
+			TestHost.Boot(TestHost.Project(ScoreHUD(false), Menu(newUI)),
+				TestHost.Schematic(Set("score", VariableType.Float, 10), Wait(0.5f), Set("score", VariableType.Float, 25)), true);
+			TestHost.Step(5);
+			Assert.Contains("Score: 10", this.ShownText());
+
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.Contains("Score: 25", this.ShownText());
+		}
+
+		// the HUD closes while its condition fails and, shown again, still follows its variable
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void HUDHiddenByItsConditionFollowsAgainWhenShown(bool newUI)
+		{
+			TestHost.Boot(TestHost.Project(ScoreHUD(true), Menu(newUI)), TestHost.Schematic(
+				Set("score", VariableType.Float, 10), Set("shown", VariableType.Bool, 1), Wait(0.5f),
+				Set("shown", VariableType.Bool, 0), Wait(0.5f),
+				Set("shown", VariableType.Bool, 1), Wait(0.5f), Set("score", VariableType.Float, 25)), true);
+			TestHost.Step(15);
+			Assert.Contains("Score: 10", this.ShownText());
+			TestHost.Step(30);
+			Assert.DoesNotContain("Score", this.ShownText());
+			TestHost.Step(30);
+			Assert.Contains("Score: 10", this.ShownText());
+
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.Contains("Score: 25", this.ShownText());
+		}
+
+		// a HUD for the player shows the player's object variable
+		[Fact]
+		public void PlayerHUDShowsThePlayersVariable()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
+			information.user = HUDUser.Player;
+			TextHUD text = ((TextInformationHUDElementSetting)information.element[0].settings).text;
+			text.text = new string[] { "HP: <var.float=hp>" };
+			text.variableOrigin.origin = VariableOriginSimple.Object;
+			text.variableOrigin.fromObject = new GameObjectSelection();
+			AddComponentNode variables = new AddComponentNode();
+			variables.componentName = "ObjectVariablesComponent";
+			variables.waitBetween = false;
+			ChangeVariablesNode hp = Set("hp", VariableType.Float, 30);
+			hp.change.variable[0].variable.variable.origin = ListVariableOrigin.Object;
+			hp.change.variable[0].variable.variable.fromObject = new SchematicObjectSelection();
+
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(variables, hp, new SetPlayerNode()), true);
+			TestHost.Step(5);
+			Assert.Contains("HP: 30", this.ShownText());
+		}
+
+		// a click on a HUD element (mouse pressed and released on it) calls its global machine
+		[Fact]
+		public void ClickedHUDElementCallsItsGlobalMachine()
+		{
+			MakinomSchematicAsset clicked = TestHost.Schematic(Log("clicked"));
+			Resources.Register(clicked.name, clicked);
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			GlobalMachine machine = new GlobalMachine();
+			((ReferenceAssetSource<MakinomSchematicAsset>)machine.schematicAsset.settings).asset = clicked;
+			machines.data = new GlobalMachine[] { machine };
+			HUDsSettings huds = ScoreHUD(false);
+			TextInformationHUDElementSetting text = (TextInformationHUDElementSetting)((InformationHUDSetting)huds.data[0].settings).element[0].settings;
+			text.click.clickAction = new HUDClickAction[] { new HUDClickAction() };
+
+			TestHost.Boot(TestHost.Project(huds, machines), TestHost.Schematic(Set("score", VariableType.Float, 10)), true);
+			TestHost.Step(5);
+			GUI.DrawnItem label = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Text == "Score: 10");
+			Input.SetMousePosition(new Vector3(label.Rect.center.x, Screen.height - label.Rect.center.y, 0));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(2);
+			Assert.False(Logged("clicked"));
+			Input.SetMouseButton(0, false);
+			TestHost.Step(3);
+
+			Assert.True(Logged("clicked"));
+		}
+
+		// a schematic opens a HUD (not displayed by itself) and closes it again
+		[Fact]
+		public void CallHUDNodeOpensAndClosesTheHUD()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			huds.data[0].autoDisplay = false;
+			CallHUDNode open = new CallHUDNode();
+			CallHUDNode close = new CallHUDNode();
+			close.close = true;
+
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, 10), Wait(0.2f),
+				open, Wait(0.5f), close), true);
+			TestHost.Step(5);
+			Assert.DoesNotContain("Score", this.ShownText());
+			TestHost.Step(20);
+			Assert.Contains("Score: 10", this.ShownText());
+
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.DoesNotContain("Score", this.ShownText());
+		}
+
+		// a value bar element fills its width (100 of the box's 400) by its variable within 0-100
+		[Fact]
+		public void ValueBarFillsByItsVariable()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("hp");
+			bar.valueBar.maxValue = new FloatValue(100);
+			InformationHUDElement element = new InformationHUDElement();
+			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
+			element.settings = bar;
+			InformationHUDSetting information = new InformationHUDSetting();
+			information.element = new InformationHUDElement[] { element };
+			huds.data[0].autoDisplay = true;
+			huds.data[0].settings = information;
+
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("hp", VariableType.Float, 25)), true);
+			TestHost.Step(5);
+
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			GUI.DrawnItem filled = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
+			Assert.Equal(25f / 400f, filled.Rect.width / box.Rect.width, 3);
+		}
+	}
+}

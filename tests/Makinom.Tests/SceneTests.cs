@@ -1,0 +1,246 @@
+using System.Linq;
+using Makinom;
+using Makinom.Behaviours;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+namespace Makinom.Tests
+{
+	// Scenes and objects: the player spawned at spawn points and carried through scene changes,
+	// pooled prefabs, movement, grids and the game object nodes, each started by a schematic.
+	[Collection("Engine")]
+	public class SceneTests
+	{
+		public SceneTests()
+		{
+			EngineHost.Reset();
+		}
+
+		private static SpawnPoint Spawn(int id, Vector3 position)
+		{
+			GameObject point = new GameObject("Spawn " + id);
+			point.transform.position = position;
+			SpawnPoint spawn = point.AddComponent<SpawnPoint>();
+			spawn.sceneID = id;
+			return spawn;
+		}
+
+		// a schematic like TestHost.Schematic's whose prefab 0 is the given prefab
+		private static MakinomSchematicAsset WithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
+		{
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			Schematic schematic = new Schematic();
+			schematic.node = nodes;
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			return asset;
+		}
+
+		[Fact]
+		public void PlayerSpawnsAtItsPointAndArrivesAtTheTargetPointOfTheLoadedScene()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			Resources.Register("Hero", hero);
+			GameSettings game = new GameSettings(null);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			SceneManager.RegisterScene("Level 2", () => Spawn(7, new Vector3(0, 0, 9)));
+			Spawn(3, new Vector3(5, 0, 0));
+
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.SpawnPoint;
+			spawn.spawnID = 3;
+			UnityConsoleNode log = new UnityConsoleNode();
+			log.text = "spawned";
+			LoadSceneNode load = new LoadSceneNode();
+			load.useFadeIn = false;
+			load.target[0].sceneName = new SchematicString("Level 2");
+			load.target[0].positionType = SceneTargetType.SpawnID;
+			load.target[0].spawnID = new SchematicFloat(7);
+			TestHost.Boot(TestHost.Project(game), TestHost.Schematic(spawn, log, load));
+
+			TestHost.Step(2);
+			Assert.Contains(Debug.Messages, m => m.text == "spawned");
+			Assert.Equal(new Vector3(5, 0, 0), Maki.Game.Player.GameObject.transform.position);
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.Equal("Level 2", SceneManager.GetActiveScene().name);
+			Assert.Equal(new Vector3(0, 0, 9), Maki.Game.Player.GameObject.transform.position);
+		}
+
+		[Fact]
+		public void PoolHandsItsInstanceToSpawnPrefabAndTakesItBackOnDestroyPrefab()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			PoolsSettings pools = new PoolsSettings(null);
+			pools.data[0].startSize = 1;
+			((ReferenceAssetSource<GameObject>)pools.data[0].prefab.settings).asset = coin;
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(new Vector3(1, 2, 3));
+			WaitNode wait = new WaitNode();
+			DestroyPrefabNode destroy = new DestroyPrefabNode();
+			// as in Unity, the first scene holds the starter, its load builds the pools, and an
+			// auto machine of the scene plays on Start
+			SceneManager.RegisterScene("Main", () =>
+			{
+				TestHost.Boot(TestHost.Project(pools));
+				AutoMachineComponent machine = new GameObject("Machine").AddComponent<AutoMachineComponent>();
+				machine.startSetting.isStart = true;
+				machine.assetSetting.schematicAsset = WithPrefab(coin, spawn, wait, destroy);
+			});
+			SceneManager.LoadScene("Main");
+
+			TestHost.Step(1);
+			GameObject[] coins = Object.FindObjectsOfType<GameObject>().Where(g => g.name.StartsWith("Coin")).ToArray();
+			Assert.Single(coins);
+			Assert.True(coins[0].activeSelf);
+			Assert.Equal(new Vector3(1, 2, 3), coins[0].transform.position);
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(coins[0] != null);
+			Assert.False(coins[0].activeSelf);
+		}
+
+		[Fact]
+		public void ChangePositionRotateToAndMoveReachTheirTargetsOverTheirTime()
+		{
+			ChangePositionNode change = new ChangePositionNode();
+			change.position = new SchematicVector3(new Vector3(6, 0, 0));
+			change.move = true;
+			change.timeValue = new SchematicFloat(1);
+			change.stopDistanceValue = new SchematicFloat(0);
+			change.wait = true;
+			RotateToNode rotate = new RotateToNode();
+			rotate.position = new SchematicVector3(new Vector3(6, 0, 10));
+			rotate.fade = true;
+			rotate.timeValue = new SchematicFloat(0.5f);
+			rotate.wait = true;
+			// and a move node that steps the object one frame's way along -z at speed 6
+			MoveNode move = new MoveNode();
+			move.change = new SchematicVector3(new Vector3(0, 0, -1));
+			move.speed = new SchematicFloat(6);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(change, rotate, move));
+			Transform mover = starter.transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			TestHost.Step(30);
+			Assert.InRange(mover.position.x, 2.5f, 3.5f);
+			TestHost.Step(45);
+			Assert.Equal(new Vector3(6, 0, 0), mover.position);
+			Assert.InRange(mover.eulerAngles.y, 1f, 89f);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.InRange(Mathf.DeltaAngle(mover.eulerAngles.y, 0), -0.5f, 0.5f);
+			Assert.Equal(-0.1f, mover.position.z, 3);
+		}
+
+		[Fact]
+		public void NavMeshDestinationSendsTheAgentToItsTarget()
+		{
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.1f);
+			NavMeshDestinationNode destination = new NavMeshDestinationNode();
+			destination.position = new SchematicVector3(new Vector3(0, 0, 4));
+			destination.setSpeed = true;
+			destination.speed = new SchematicFloat(2);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(wait, destination));
+			UnityEngine.AI.NavMeshAgent agent = starter.gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+
+			TestHost.Step(60);
+			Assert.Equal(new Vector3(0, 0, 4), agent.destination);
+			Assert.InRange(starter.transform.position.z, 1f, 3.5f);
+			TestHost.Step(90);
+			Assert.True(Vector3.Distance(new Vector3(0, 0, 4), starter.transform.position) < 0.01f);
+		}
+
+		private static SchematicGridIndex Cell(int x)
+		{
+			SchematicGridIndex cell = new SchematicGridIndex();
+			cell.gridKey = new SchematicString("board");
+			cell.index = new SchematicVector3(new Vector3(x, 0, 0));
+			return cell;
+		}
+
+		[Fact]
+		public void ObjectSetIntoAGridCellIsSwappedToAnotherAndLeavesTheFirstEmpty()
+		{
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(3, 1, 1));
+			SetGridCellNode set = new SetGridCellNode();
+			set.gridIndex = Cell(0);
+			SwapGridCellNode swap = new SwapGridCellNode();
+			swap.gridIndex = Cell(0);
+			swap.gridIndex2 = Cell(2);
+			IsGridCellEmptyNode empty = new IsGridCellEmptyNode();
+			empty.gridIndex = Cell(0);
+			UnityConsoleNode log = new UnityConsoleNode();
+			log.text = "first cell empty";
+			MakinomSchematicAsset asset = TestHost.Schematic(create, set, swap, empty, log);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), asset);
+
+			Assert.True(TestHost.RunMachines(60));
+			GameObjectGrid grid = Maki.Game.GetGrid("board");
+			Assert.Same(starter.gameObject, grid.Get(2, 0, 0).GameObject);
+			Assert.Equal(grid.GameObject.transform.TransformPoint(grid.Get(2, 0, 0).Position), starter.transform.position);
+			Assert.Contains(Debug.Messages, m => m.text == "first cell empty");
+		}
+
+		[Fact]
+		public void RaycastNodeHitsTheWallAheadAndStoresItsDistance()
+		{
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(0, 0, 5);
+			wall.AddComponent<BoxCollider>();
+			RaycastNode raycast = new RaycastNode();
+			raycast.usedObject = new SchematicObjectSelection();
+			raycast.storeVariables.storeDistance = true;
+			raycast.storeVariables.distanceKey = new SchematicString("distance");
+			UnityConsoleNode log = new UnityConsoleNode();
+			log.text = "hit";
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(raycast, log));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Contains(Debug.Messages, m => m.text == "hit");
+			Assert.Equal(4.5f, Maki.Game.Variables.GetFloat("distance"), 3);
+		}
+
+		[Fact]
+		public void SpawnedPrefabIsDeactivatedAndThenDestroyedByTheObjectNodes()
+		{
+			GameObject box = EngineHost.CreatePrefab("Box");
+			Resources.Register("Box", box);
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			ActivateObjectNode activate = new ActivateObjectNode();
+			activate.usedObject.type = SchematicObjectType.Prefab;
+			WaitNode wait2 = new WaitNode();
+			wait2.time = new SchematicFloat(0.5f);
+			DestroyObjectNode destroy = new DestroyObjectNode();
+			destroy.usedObject.type = SchematicObjectType.Prefab;
+			TestHost.Boot(TestHost.Project(), WithPrefab(box, spawn, wait, activate, wait2, destroy));
+
+			TestHost.Step(1);
+			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
+			Assert.True(spawned.activeSelf);
+			TestHost.Step(45);
+			Assert.True(spawned != null);
+			Assert.False(spawned.activeSelf);
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(1);
+			Assert.True(spawned == null);
+		}
+	}
+}

@@ -1,0 +1,235 @@
+using System.Collections.Generic;
+using Makinom;
+using Makinom.Behaviours;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using UnityEngine;
+using Xunit;
+
+namespace Makinom.Tests
+{
+	// Variables through the variable nodes (global, local, object, object ID, selected data,
+	// lists and timers), text codes, game states, pause, time scale and language.
+	[Collection("Engine")]
+	public class VariableTests
+	{
+		public VariableTests()
+		{
+			EngineHost.Reset();
+		}
+
+		private static SchematicChangeVariable Change(ListVariableOrigin origin, string key, VariableType type, FloatOperator op, float value)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.origin = origin;
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.variable.fromObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			change.variable.variable.selectedData = new SchematicSelectedData();
+			change.variable.variable.selectedData.key = new SchematicString("picked");
+			change.variable.type = type;
+			change.variable.floatOperator = op;
+			change.variable.floatValue = new SchematicFloat(value);
+			return change;
+		}
+
+		private static SchematicCheckVariable Check(ListVariableOrigin origin, string key, VariableType type, float value)
+		{
+			SchematicCheckVariable check = new SchematicCheckVariable();
+			check.checkVariable.variable.origin = origin;
+			check.checkVariable.variable.key = new SchematicString(key);
+			check.checkVariable.variable.objectID = "chest";
+			check.checkVariable.type = type;
+			check.checkVariable.check = new SchematicValueCheck();
+			check.checkVariable.check.value = new SchematicFloat(value);
+			return check;
+		}
+
+		private static UnityConsoleNode Log(string text, int next)
+		{
+			UnityConsoleNode node = new UnityConsoleNode();
+			node.text = text;
+			node.next = next;
+			return node;
+		}
+
+		[Fact]
+		public void VariableNodesChangeCheckSortClearAndTime()
+		{
+			TestHost.Boot(null);
+			GameObject chest = new GameObject("Chest");
+			ObjectVariablesComponent component = chest.AddComponent<ObjectVariablesComponent>();
+			component.objectID = "chest";
+
+			// 0: the chest's variables (by object ID) into local selected data 'picked'
+			SelectVariableHandlersNode select = new SelectVariableHandlersNode();
+			select.dataChange.selectedData.key = new SchematicString("picked");
+			select.variable.origin = VariableOrigin.ObjectID;
+			select.variable.objectID = "chest";
+			// 1: score = 10 * 3; the chest's gold = 7 (object) - 2 (selected data); local count = 4;
+			// the global int list 'ranks' gets 3, 1, 2
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[]
+			{
+				Change(ListVariableOrigin.Global, "score", VariableType.Float, FloatOperator.Set, 10),
+				Change(ListVariableOrigin.Global, "score", VariableType.Float, FloatOperator.Multiply, 3),
+				Change(ListVariableOrigin.Object, "gold", VariableType.Int, FloatOperator.Set, 7),
+				Change(ListVariableOrigin.SelectedData, "gold", VariableType.Int, FloatOperator.Sub, 2),
+				Change(ListVariableOrigin.Local, "count", VariableType.Int, FloatOperator.Set, 4),
+				Change(ListVariableOrigin.GlobalList, "ranks", VariableType.Int, FloatOperator.Set, 3),
+				Change(ListVariableOrigin.GlobalList, "ranks", VariableType.Int, FloatOperator.Set, 1),
+				Change(ListVariableOrigin.GlobalList, "ranks", VariableType.Int, FloatOperator.Set, 2),
+			};
+			// 2: sort 'ranks'
+			SortVariableListNode sort = new SortVariableListNode();
+			sort.variable.key = new SchematicString("ranks");
+			sort.type = VariableRemoveType.Int;
+			// 3: local count is 4 and the chest's gold is 5, else 4: log 'wrong'
+			CheckVariablesNode check = new CheckVariablesNode();
+			check.condition.variable = new SchematicCheckVariable[]
+			{
+				Check(ListVariableOrigin.Local, "count", VariableType.Int, 4),
+				Check(ListVariableOrigin.ObjectID, "gold", VariableType.Int, 5)
+			};
+			check.next = 5;
+			check.nextFail = 4;
+			// 5: clear the local variables; 6: local count is 4 (now failing: 7 logs 'cleared', then 8)
+			ClearVariablesNode clear = new ClearVariablesNode();
+			clear.variable.origin = VariableOrigin.Local;
+			clear.next = 6;
+			CheckVariablesNode check2 = new CheckVariablesNode();
+			check2.condition.variable = new SchematicCheckVariable[] { Check(ListVariableOrigin.Local, "count", VariableType.Int, 4) };
+			check2.next = 4;
+			check2.nextFail = 7;
+			// 8: a timer counting the global float 'time' up from 0 to 0.5
+			StartTimerNode timer = new StartTimerNode();
+			timer.type = TimerType.CountUp;
+			timer.endType = TimerEndType.Fixed;
+			timer.endTime = new SchematicFloat(0.5f);
+			timer.setStartTime = true;
+			timer.startTime = new SchematicFloat(0);
+			timer.variable.key = new SchematicString("time");
+			timer.next = -1;
+
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { select, change, sort, check, Log("wrong", -1), clear, check2, Log("cleared", 8), timer };
+			select.next = 1;
+			change.next = 2;
+			sort.next = 3;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			new Schematic(asset).PlaySchematic(null, chest, chest, false, MachineUpdateType.Update, 0);
+
+			Assert.Contains(Debug.Messages, m => m.text == "cleared");
+			Assert.DoesNotContain(Debug.Messages, m => m.text == "wrong");
+			Assert.Equal(30, Maki.Game.Variables.GetFloat("score"));
+			Assert.Equal(5, component.Handler.GetInt("gold"));
+			Assert.Equal(new List<int> { 1, 2, 3 }, Maki.Game.Variables.Lists.GetInt("ranks"));
+			Assert.True(Maki.Game.Variables.IsTimerRunning("time"));
+			TestHost.Step(40);
+			Assert.False(Maki.Game.Variables.IsTimerRunning("time"));
+			Assert.InRange(Maki.Game.Variables.GetFloat("time"), 0.5f, 0.5f + TestHost.FRAME);
+		}
+	
+		// languages English and German (German active) and the custom text code '#hero'
+		private static ProjectAsset LanguageProject()
+		{
+			LanguagesSettings languages = new LanguagesSettings(null);
+			Language german = new Language("German");
+			german.shortName = "DE";
+			languages.data = new Language[] { new Language("English"), german };
+			languages.initialLanguage = 1;
+			TextCodeSettings codes = new TextCodeSettings(null);
+			CustomTextCode hero = new CustomTextCode();
+			hero.textCode = "#hero";
+			hero.value = new string[] { "Hero", "Held" };
+			codes.textCode = new CustomTextCode[] { hero };
+			return TestHost.Project(languages, codes);
+		}
+
+		[Fact]
+		public void ReplaceSpecialsFillsVariableLanguageAndCustomCodes()
+		{
+			TestHost.Boot(LanguageProject());
+			VariableHandler handler = new VariableHandler();
+			handler.Set("name", "#hero");
+			handler.Set("open", true);
+			handler.Set("gold", 12);
+			handler.Set("time", 2.75f);
+			handler.Set("pos", new Vector3(1, 2, 3));
+
+			string text = TextHelper.ReplaceSpecials("<var.string=name> <var.bool=open> <var.int=gold> " +
+				"<var.float=time> <var.ifloat=time> <var.cfloat=time#0.0> <var.vector3y=pos> " +
+				"<language.shortname=1> #hero", handler);
+
+			Assert.Equal("Held True 12 2.75 2 2.8 2 DE Held", text);
+		}
+
+		[Fact]
+		public void ChangeGameStateNodeLetsAMachineWithAGameStateConditionStart()
+		{
+			GameStatesSettings states = new GameStatesSettings(null);
+			states.data = new GameState[] { new GameState("door open", false, new GameStateChangeType[0], new GameStateChangeType[0]) };
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.25f);
+			ChangeGameStateNode open = new ChangeGameStateNode();
+			open.stateChange = new GameStateChange[] { new GameStateChange() };
+			TestHost.Boot(TestHost.Project(states), TestHost.Schematic(wait, open));
+
+			GameObject door = new GameObject("Door");
+			door.SetActive(false);
+			AutoMachineComponent machine = door.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(Log("opened", -1));
+			machine.startSetting.isStart = true;
+			machine.startSetting.repeatExecution = true;
+			machine.startSetting.repeatDelay = 0.1f;
+			machine.startSetting.checkGameStates = true;
+			machine.startSetting.gameStates = new GameStateCondition();
+			machine.startSetting.gameStates.gameState = new GameStateConditionCheck[] { new GameStateConditionCheck() };
+			door.SetActive(true);
+
+			TestHost.Step(10);
+			Assert.DoesNotContain(Debug.Messages, m => m.text == "opened");
+			TestHost.Step(30);
+			Assert.True(Maki.GameStates.Get(0).IsActive);
+			Assert.Contains(Debug.Messages, m => m.text == "opened");
+		}
+
+		[Fact]
+		public void TimeScaleLanguagePauseAndResume()
+		{
+			ProjectAsset project = LanguageProject();
+			GameControlsSettings controls = new GameControlsSettings(null);
+			controls.pauseTime = true;
+			controls.freezePause = true;
+			project.SetData(controls.Filename, controls.GetData().GetDataFile(controls.Filename, false));
+			// the time runs twice as fast; English; wait 0.5 (a quarter second); pause; wait 0.1
+			ChangeTimeScaleNode scale = new ChangeTimeScaleNode();
+			scale.origin = SchematicTimeOriginType.Makinom;
+			scale.scaleValue = new SchematicFloat(2);
+			ChangeLanguageNode english = new ChangeLanguageNode();
+			english.id = 0;
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			PauseGameNode pause = new PauseGameNode();
+			((SchematicBool_ValueType)pause.pause.settings).value = true;
+			WaitNode wait2 = new WaitNode();
+			wait2.time = new SchematicFloat(0.1f);
+			TestHost.Boot(project, TestHost.Schematic(Log("before #hero", -1), scale, english, Log("#hero", -1), wait, Log("waited", -1), pause, wait2, Log("resumed", -1)));
+
+			Assert.Contains(Debug.Messages, m => m.text == "before Held");
+			Assert.Contains(Debug.Messages, m => m.text == "Hero");
+			TestHost.Step(17);
+			Assert.Contains(Debug.Messages, m => m.text == "waited");
+			Assert.True(Maki.Game.Paused);
+			float time = Maki.Game.GameTime;
+			TestHost.Step(30);
+			Assert.Equal(time, Maki.Game.GameTime);
+			Assert.DoesNotContain(Debug.Messages, m => m.text == "resumed");
+
+			Maki.Game.PauseGame(false, true, true);
+			TestHost.Step(10);
+			Assert.Contains(Debug.Messages, m => m.text == "resumed");
+			Assert.True(Maki.Game.GameTime > time);
+		}
+}
+}
