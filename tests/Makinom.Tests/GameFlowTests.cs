@@ -9,7 +9,8 @@ using Xunit;
 namespace Makinom.Tests
 {
 	// The game's flow: starting and stopping the game, machines started by component events,
-	// interaction, global machines, and the random and chance nodes.
+	// interaction, global machines, the random and chance nodes, blocking machines, local start
+	// variables, actors and spawned prefabs.
 	[Collection("Engine")]
 	public class GameFlowTests
 	{
@@ -244,6 +245,117 @@ namespace Makinom.Tests
 			Assert.True(Count("r0") > 0 && Count("r1") > 0 && Count("r2") > 0);
 			Assert.Equal(20, Count("low") + Count("high"));
 			Assert.True(Count("low") > 0 && Count("high") > 0);
+		}
+
+		[Fact]
+		public void ABlockingMachineStartedByANodeBlocksOtherBlockingMachinesUntilItEnds()
+		{
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			MakinomSchematicAsset blocker = TestHost.Schematic(wait, Log("blocker done"));
+			blocker.name = "Blocker Schematic";
+			Resources.Register(blocker.name, blocker);
+			StartMachineNode start = new StartMachineNode();
+			((ReferenceAssetSource<MakinomSchematicAsset>)start.machineStart.schematicAsset.settings).asset = blocker;
+			start.machineStart.executionType = MachineExecutionType.Blocking;
+			TestHost.Boot(null, TestHost.Schematic(start, Log("after start")));
+			GameObject gameObject = new GameObject("Ticking");
+			gameObject.SetActive(false);
+			TickMachineComponent tick = gameObject.AddComponent<TickMachineComponent>();
+			tick.assetSetting.schematicAsset = Logging("Tick Schematic", "tick");
+			tick.assetSetting.executionType = MachineExecutionType.Blocking;
+			tick.startSetting.isUpdate = true;
+			gameObject.SetActive(true);
+
+			TestHost.Step(10);
+			Assert.True(Maki.MachineHandler.IsBlocked);
+			Assert.Equal(0, Count("after start"));
+			Assert.Equal(0, Count("tick"));
+			TestHost.Step(40);
+			Assert.Equal(1, Count("blocker done"));
+			Assert.Equal(1, Count("after start"));
+			Assert.True(Count("tick") > 0);
+		}
+
+		[Fact]
+		public void CheckValueNodeBranchesOnALocalStartVariableHandedInByTheMachineComponent()
+		{
+			// 0 speed == 3? to 1 ("three"), else to 2 ("other")
+			CheckValueNode check = new CheckValueNode();
+			check.value = new SchematicFloat(typeof(SchematicFloat_FloatVariableType));
+			SchematicVariableGet speed = ((SchematicFloat_FloatVariableType)check.value.settings).variable;
+			speed.origin = ListVariableOrigin.Local;
+			speed.key = new SchematicString("speed");
+			check.check.value = new SchematicFloat(3);
+			check.next = 1;
+			check.nextFail = 2;
+			MakinomSchematicAsset asset = Linked(check, Log("three"), Log("other"));
+			TestHost.Boot(null);
+			foreach(float value in new float[] { 3, 5 })
+			{
+				GameObject gameObject = new GameObject("Machine");
+				gameObject.SetActive(false);
+				AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+				machine.assetSetting.schematicAsset = asset;
+				machine.startSetting.isStart = true;
+				machine.startVariableSetting.startVariable = new MachineBaseStartVariable[] { new MachineFloatStartVariable("speed", value) };
+				gameObject.SetActive(true);
+				TestHost.Step(1);
+			}
+			Assert.Equal(new string[] { "three", "other" }, Debug.Messages.Select(m => m.text).Where(t => t == "three" || t == "other"));
+		}
+
+		[Fact]
+		public void ActorsFoundByNameAndTagGetPrefabsThatAreDestroyedAtTheSchematicsEnd()
+		{
+			GameObject coin = new GameObject("Coin");
+			Resources.Register("Coin", coin);
+			GameObject hero = new GameObject("Hero");
+			hero.transform.position = new Vector3(1, 0, 0);
+			GameObject enemy = new GameObject("Foe");
+			enemy.tag = "Enemy";
+			enemy.transform.position = new Vector3(2, 0, 0);
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Hero"), Actor(FindObjectType.Tag, "Enemy") };
+			SchematicPrefab prefab = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)prefab.prefab[0].prefab.settings).asset = coin;
+			schematic.prefab = new SchematicPrefab[] { prefab };
+			schematic.destroyPrefabs = true;
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			schematic.node = new BaseSchematicNode[] { Spawn(0, 1), Spawn(1, 2), wait };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			TestHost.Boot(null, asset);
+
+			TestHost.Step(5);
+			Assert.Equal(new float[] { 1, 2 }, Coins().Select(c => c.transform.position.x).OrderBy(x => x));
+			TestHost.Step(40);
+			Assert.Empty(Coins());
+		}
+
+		private static SchematicActor Actor(FindObjectType type, string name)
+		{
+			SchematicActor actor = new SchematicActor();
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.type = type;
+			actor.findObject.name = new SchematicString(name);
+			return actor;
+		}
+
+		private static SpawnPrefabNode Spawn(int actor, int next)
+		{
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.useObject.type = SchematicObjectType.Actor;
+			spawn.useObject.actorID = actor;
+			spawn.next = next;
+			return spawn;
+		}
+
+		private static GameObject[] Coins()
+		{
+			return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith("Coin(")).ToArray();
 		}
 	}
 }

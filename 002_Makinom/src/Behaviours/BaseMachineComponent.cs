@@ -91,11 +91,13 @@ namespace Makinom.Behaviours
 		}
 
 		/// <summary>
-		/// Single and Blocking machines can't start while a run is going on, Multi machines always can.
+		/// Single and Blocking machines can't start while a run is going on, Multi machines always can;
+		/// Blocking machines can't start while another blocking machine runs.
 		/// </summary>
 		public virtual bool CanExecute
 		{
-			get { return MachineExecutionType.Multi == assetSetting.executionType || runningCount <= 0; }
+			get { return MachineExecutionType.Multi == assetSetting.executionType ||
+				(runningCount <= 0 && (MachineExecutionType.Blocking != assetSetting.executionType || !Maki.MachineHandler.IsBlocked)); }
 		}
 
 		/// <summary>
