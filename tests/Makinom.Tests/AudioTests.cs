@@ -4,6 +4,7 @@ using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -36,13 +37,6 @@ namespace Makinom.Tests
 			node.music.type = type;
 			node.music.musicID = clip;
 			node.music.fade = fade;
-			return node;
-		}
-
-		private static WaitNode Wait(float time)
-		{
-			WaitNode node = new WaitNode();
-			node.time = new SchematicFloat(time);
 			return node;
 		}
 

@@ -10,6 +10,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 // a user's script: the component the reflection nodes call and change
 public class CallTarget : MonoBehaviour
@@ -57,13 +58,6 @@ namespace Makinom.Tests
 			CallTestPlugin.called = "";
 		}
 
-		private static UnityConsoleNode Log(string text)
-		{
-			UnityConsoleNode node = new UnityConsoleNode();
-			node.text = text;
-			return node;
-		}
-
 		private static ExternalCallParameter Parameter(ExternalCallParameterType type, object value)
 		{
 			ExternalCallParameter parameter = new ExternalCallParameter();
@@ -104,18 +98,6 @@ namespace Makinom.Tests
 			check.type = ExternalCallParameterType.Float;
 			check.valueCheck = new SchematicValueCheck(value);
 			return check;
-		}
-
-		private static bool Logged(string text)
-		{
-			foreach(Debug.Message message in Debug.Messages)
-			{
-				if(message.text == text)
-				{
-					return true;
-				}
-			}
-			return false;
 		}
 
 		[Fact]

@@ -6,6 +6,7 @@ using Makinom.UI;
 using UnityEngine;
 using Xunit;
 using Xunit.Abstractions;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -36,14 +37,6 @@ namespace Makinom.Tests
 			asset.name = "GUI Schematic";
 			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
 			return asset;
-		}
-
-		private static UnityConsoleNode Log(string text)
-		{
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = text;
-			log.next = -1;
-			return log;
 		}
 
 		// Clicks the button with that text, or drawn under the label with it, in the last OnGUI pass.
@@ -92,11 +85,6 @@ namespace Makinom.Tests
 			dialogue.dialogue.cancelButton.type = AddButtonType.Last;
 			TestHost.Boot(TestHost.Project(languages, boxes, Menu(newUI)), Schematic(dialogue, Log("chosen"), Log("canceled")));
 			TestHost.Step(3);
-		}
-
-		private static bool Logged(string text)
-		{
-			return System.Linq.Enumerable.Any(Debug.Messages, m => m.text == text);
 		}
 
 		[Fact]
@@ -255,13 +243,6 @@ namespace Makinom.Tests
 			ChangeVariablesNode change = new ChangeVariablesNode();
 			change.change.variable = new SchematicChangeVariable[] { set };
 			return change;
-		}
-
-		private static WaitNode Wait(float time)
-		{
-			WaitNode wait = new WaitNode();
-			wait.time = new SchematicFloat(time);
-			return wait;
 		}
 
 		// an information HUD showing the global float 'score', displayed while the global bool

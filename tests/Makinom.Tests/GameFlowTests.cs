@@ -5,6 +5,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -19,29 +20,11 @@ namespace Makinom.Tests
 			EngineHost.Reset();
 		}
 
-		private static UnityConsoleNode Log(string text)
-		{
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = text;
-			return log;
-		}
-
 		private static MakinomSchematicAsset Logging(string name, string text)
 		{
 			MakinomSchematicAsset asset = TestHost.Schematic(Log(text));
 			asset.name = name;
 			Resources.Register(name, asset);
-			return asset;
-		}
-
-		// A schematic asset whose nodes keep the links they were given.
-		private static MakinomSchematicAsset Linked(params BaseSchematicNode[] nodes)
-		{
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.name = "Linked Schematic";
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
 			return asset;
 		}
 

@@ -5,6 +5,7 @@ using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -17,36 +18,12 @@ namespace Makinom.Tests
 			EngineHost.Reset();
 		}
 
-		// a schematic asset whose nodes keep the links set on them
-		private static MakinomSchematicAsset Linked(params BaseSchematicNode[] nodes)
-		{
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			return asset;
-		}
-
 		private static SchematicInputKeyCheck Key(int id, int next)
 		{
 			SchematicInputKeyCheck check = new SchematicInputKeyCheck();
 			check.inputKeyID = id;
 			check.next = next;
 			return check;
-		}
-
-		private static UnityConsoleNode Log(string text, int next)
-		{
-			UnityConsoleNode node = new UnityConsoleNode();
-			node.text = text;
-			node.next = next;
-			return node;
-		}
-
-		private static bool Logged(string text)
-		{
-			foreach(Debug.Message m in Debug.Messages) { if(m.text == text) { return true; } }
-			return false;
 		}
 
 		[Fact]
@@ -121,13 +98,6 @@ namespace Makinom.Tests
 			Assert.True(TestHost.RunMachines(60));
 			Assert.True(Logged("key"));
 			Assert.False(Logged("none"));
-		}
-
-		private static WaitNode Wait(float time)
-		{
-			WaitNode node = new WaitNode();
-			node.time = new SchematicFloat(time);
-			return node;
 		}
 
 		private static ControlMachineSetting Control(ControlPlaceType place)

@@ -5,6 +5,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -24,11 +25,6 @@ namespace Makinom.Tests
 			asset.name = name;
 			Resources.Register(name, asset);
 			return asset;
-		}
-
-		private static bool Logged(string text)
-		{
-			return Debug.Messages.Any(m => m.text == text);
 		}
 
 		[Fact]

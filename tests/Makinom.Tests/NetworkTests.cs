@@ -10,6 +10,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -189,16 +190,6 @@ namespace Makinom.Tests
 			Assert.Contains(Debug.Messages, m => m.text == "door on server");
 		}
 
-		// A schematic whose nodes keep the next/nextFail they were given (-1 ends).
-		private static MakinomSchematicAsset Graph(params BaseSchematicNode[] nodes)
-		{
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			return asset;
-		}
-
 		private static BaseSchematicNode Go(BaseSchematicNode node, int next, int nextFail = -1)
 		{
 			node.next = next;
@@ -220,7 +211,7 @@ namespace Makinom.Tests
 		public void ServerAndClientNodesBranchOnTheirStateAndEndThem()
 		{
 			const int W = 16;
-			TestHost.Boot(Project(7786), Graph(
+			TestHost.Boot(Project(7786), Linked(
 				Go(new StartServerNode(), 1, W),
 				Go(new StartClientNode(), 2, W),
 				Go(new IsServerActiveNode(), 3, W),

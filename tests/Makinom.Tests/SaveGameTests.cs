@@ -7,6 +7,7 @@ using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -24,18 +25,6 @@ namespace Makinom.Tests
 			this.folder = Path.Combine(Path.GetTempPath(), "makinom-save-" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(this.folder);
 			Application.SetPersistentDataPath(this.folder);
-		}
-
-		private static UnityConsoleNode Log(string text)
-		{
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = text;
-			return log;
-		}
-
-		private static bool Logged(string text)
-		{
-			return Debug.Messages.Any(m => m.text == text);
 		}
 
 		// sets the global float 'score' and the player's object float 'hp'

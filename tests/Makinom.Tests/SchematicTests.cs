@@ -7,6 +7,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -26,14 +27,6 @@ namespace Makinom.Tests
 			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
 			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
 			return asset;
-		}
-
-		private static UnityConsoleNode Log(string text, int next)
-		{
-			UnityConsoleNode node = new UnityConsoleNode();
-			node.text = text;
-			node.next = next;
-			return node;
 		}
 
 		// Each logged text with the frame it was logged in.

@@ -30,6 +30,12 @@ namespace Makinom.Tests
 			{
 				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
 			}
+			return Linked(nodes);
+		}
+
+		// A schematic asset of the given nodes, keeping the links they hold.
+		public static MakinomSchematicAsset Linked(params BaseSchematicNode[] nodes)
+		{
 			Schematic schematic = new Schematic();
 			schematic.node = nodes;
 			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
@@ -50,6 +56,34 @@ namespace Makinom.Tests
 			starter.startGame = startGame;
 			gameObject.SetActive(true);
 			return starter;
+		}
+
+		public static UnityConsoleNode Log(string text, int next = -1)
+		{
+			UnityConsoleNode node = new UnityConsoleNode();
+			node.text = text;
+			node.next = next;
+			return node;
+		}
+
+		public static WaitNode Wait(float time)
+		{
+			WaitNode node = new WaitNode();
+			node.time = new SchematicFloat(time);
+			return node;
+		}
+
+		// Whether the console holds that text.
+		public static bool Logged(string text)
+		{
+			foreach(Debug.Message message in Debug.Messages)
+			{
+				if(message.text == text)
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public static void Step(int frames)

@@ -5,6 +5,7 @@ using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -42,14 +43,6 @@ namespace Makinom.Tests
 			check.checkVariable.check = new SchematicValueCheck();
 			check.checkVariable.check.value = new SchematicFloat(value);
 			return check;
-		}
-
-		private static UnityConsoleNode Log(string text, int next)
-		{
-			UnityConsoleNode node = new UnityConsoleNode();
-			node.text = text;
-			node.next = next;
-			return node;
 		}
 
 		[Fact]

@@ -1,0 +1,241 @@
+using System.Linq;
+using Makinom;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using Makinom.UI;
+using UnityEngine;
+using Xunit;
+using static Makinom.Tests.TestHost;
+
+namespace Makinom.Tests
+{
+	// Screen effects started by the start schematic: the screen fader (read from what an OnGUI pass
+	// drew or the new UI's fader image), colour fades of renderers, toggling and blocking a HUD,
+	// flying texts and the nodes changing and reading UI components of scene objects.
+	[Collection("Engine")]
+	public class ScreenTests
+	{
+		public ScreenTests()
+		{
+			EngineHost.Reset();
+			Maki.Initialize(TestHost.Project());
+		}
+
+		// the fader's texture colour as the last OnGUI pass drew it (null if it drew none)
+		private static Color? FaderColor()
+		{
+			GUI.DrawnItem item = GUI.Drawn.LastOrDefault(d => d.Kind == "Texture");
+			return item != null ? ((Texture2D)item.Texture).GetPixel(0, 0) : (Color?)null;
+		}
+
+		[Fact]
+		public void FadeScreenFadesOverItsTime()
+		{
+			FadeScreenNode fade = new FadeScreenNode();
+			fade.wait = true;
+			fade.color = new FadeColorSettings(1, 0, 1);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(fade));
+
+			TestHost.Step(30);
+			Color? half = FaderColor();
+			Assert.NotNull(half);
+			Assert.InRange(half.Value.a, 0.35f, 0.65f);
+			Assert.Equal(1, Maki.MachineHandler.Count);
+
+			TestHost.Step(35);
+			Assert.Equal(1f, FaderColor().Value.a, 3);
+			Assert.Equal(0, Maki.MachineHandler.Count);
+		}
+
+		// with the new UI the fader is an image on the canvas, shown while it has alpha
+		[Fact]
+		public void FadeScreenWithTheNewUIFadesTheFaderImage()
+		{
+			MenuSettings menu = new MenuSettings(null);
+			menu.guiSystemType = GUISystemType.NewUI;
+			FadeScreenNode fade = new FadeScreenNode();
+			fade.color = new FadeColorSettings(1, 0, 1);
+			TestHost.Boot(TestHost.Project(menu), TestHost.Schematic(fade));
+
+			TestHost.Step(30);
+			GameObject fader = GameObject.Find("Screen Fader");
+			Assert.NotNull(fader);
+			Assert.InRange(fader.GetComponent<UnityEngine.UI.RawImage>().color.a, 0.35f, 0.65f);
+		}
+
+		// a flash spends half its time going to the colour and half coming back, then draws nothing
+		[Fact]
+		public void FlashScreenGoesToTheColourAndBack()
+		{
+			FadeScreenNode flash = new FadeScreenNode();
+			flash.flash = true;
+			flash.wait = true;
+			flash.color = new FadeColorSettings(1, 0, 1);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(flash));
+
+			TestHost.Step(15);
+			Assert.InRange(FaderColor().Value.a, 0.35f, 0.65f);
+			TestHost.Step(15);
+			Assert.InRange(FaderColor().Value.a, 0.9f, 1f);
+			TestHost.Step(15);
+			Assert.InRange(FaderColor().Value.a, 0.35f, 0.65f);
+			Assert.True(TestHost.RunMachines(30));
+			TestHost.Step(2);
+			Assert.Null(FaderColor());
+		}
+
+		[Fact]
+		public void ChangeColorFadesARenderersMaterialOverItsTime()
+		{
+			GameObject player = new GameObject("Player");
+			Renderer renderer = player.AddComponent<MeshRenderer>();
+			renderer.material = new Material(Shader.Find("Standard"));
+			renderer.material.color = Color.white;
+			ChangeColorNode change = new ChangeColorNode();
+			change.usedObject.type = SchematicObjectType.Player;
+			change.fadeType = FadeType.Fade;
+			change.wait = true;
+			change.fadeSettings = new SchematicFadeColorSettings();
+			change.fadeSettings.time = new SchematicFloat(1);
+			change.fadeSettings.endColor = Color.red;
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(change));
+
+			TestHost.Step(30);
+			Assert.InRange(renderer.material.color.g, 0.35f, 0.65f);
+			Assert.Equal(1f, renderer.material.color.r, 3);
+
+			TestHost.Step(35);
+			Assert.Equal(0f, renderer.material.color.g, 3);
+			Assert.Equal(0, Maki.MachineHandler.Count);
+		}
+	
+		// a sprite's colour fades through its color; a stop with reset halfway brings the start colour back
+		[Fact]
+		public void ChangeColorStopWithResetRestoresASpritesColour()
+		{
+			GameObject player = new GameObject("Player");
+			SpriteRenderer sprite = player.AddComponent<SpriteRenderer>();
+			sprite.color = Color.white;
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			ChangeColorNode fade = new ChangeColorNode();
+			fade.usedObject.type = SchematicObjectType.Player;
+			fade.fadeType = FadeType.Fade;
+			fade.fadeSettings = new SchematicFadeColorSettings();
+			fade.fadeSettings.time = new SchematicFloat(1);
+			fade.fadeSettings.endColor = Color.red;
+			ChangeColorNode stop = new ChangeColorNode();
+			stop.usedObject.type = SchematicObjectType.Player;
+			stop.fadeType = FadeType.Stop;
+			stop.resetColor = true;
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(fade, Wait(0.5f), stop));
+
+			TestHost.Step(20);
+			Assert.InRange(sprite.color.g, 0.5f, 0.8f);
+			Assert.True(TestHost.RunMachines(30));
+			TestHost.Step(40);
+			Assert.Equal(Color.white, sprite.color);
+		}
+
+		private static bool Shown(string text)
+		{
+			return GUI.Drawn.Any(d => d.Kind == "Label" && d.Text.Contains(text));
+		}
+
+		// the project's HUD (displayed by itself) is toggled off and back on, then blocked, and
+		// still counts as called while blocked
+		[Fact]
+		public void ToggleBlockAndIsCalledActOnTheProjectsHUD()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			TextInformationHUDElementSetting text = new TextInformationHUDElementSetting();
+			text.text.text = new string[] { "Hello" };
+			InformationHUDElement element = new InformationHUDElement();
+			element.settings = text;
+			InformationHUDSetting information = new InformationHUDSetting();
+			information.element = new InformationHUDElement[] { element };
+			huds.data[0].autoDisplay = true;
+			huds.data[0].settings = information;
+			ToggleHUDNode off = new ToggleHUDNode();
+			off.hudToggle = new HUDToggle[] { new HUDToggle() };
+			off.hudToggle[0].type = ToggleType.Off;
+			ToggleHUDNode toggle = new ToggleHUDNode();
+			toggle.hudToggle = new HUDToggle[] { new HUDToggle() };
+			BlockHUDNode block = new BlockHUDNode();
+			block.block = true;
+			UnityConsoleNode called = new UnityConsoleNode();
+			called.text = "called";
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Wait(0.2f), off, Wait(0.3f), toggle, Wait(0.3f),
+				block, new IsHUDCalledNode(), called), true);
+
+			TestHost.Step(6);
+			Assert.True(Shown("Hello"));
+			TestHost.Step(15);
+			Assert.False(Shown("Hello"));
+			TestHost.Step(18);
+			Assert.True(Shown("Hello"));
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.False(Shown("Hello"));
+			Assert.Contains(Debug.Messages, m => m.text == "called");
+		}
+	
+		// a flying text shows its text at its object (seen by the main camera) and goes after its time
+		[Fact]
+		public void FlyingTextShowsAtItsObjectAndGoesAfterItsTime()
+		{
+			GameObject camera = new GameObject("Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			GameObject player = new GameObject("Player");
+			player.transform.position = new Vector3(2, 1, 10);
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			ShowFlyingTextNode show = new ShowFlyingTextNode();
+			show.usedObject.type = SchematicObjectType.Player;
+			show.textSettings = new FlyingTextSettings("Hit");
+			show.textSettings.destroyTime = 1;
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(show));
+
+			TestHost.Step(5);
+			GUI.DrawnItem text = GUI.Drawn.FirstOrDefault(d => d.Kind == "Label" && d.Text == "Hit");
+			Assert.NotNull(text);
+			Vector3 at = Camera.main.WorldToScreenPoint(player.transform.position);
+			Assert.Equal(at.x, text.Rect.center.x, 0);
+			Assert.Equal(Screen.height - at.y, text.Rect.center.y, 0);
+			TestHost.Step(60);
+			Assert.False(Shown("Hit"));
+		}
+	
+		// the store node reads a slider of the scene into a global float, the text node writes a
+		// text of the scene with it
+		[Fact]
+		public void UINodesReadASliderAndWriteAText()
+		{
+			GameObject player = new GameObject("Player");
+			GameObject volume = new GameObject("Volume");
+			volume.transform.SetParent(player.transform);
+			UnityEngine.UI.Slider slider = volume.AddComponent<UnityEngine.UI.Slider>();
+			slider.maxValue = 10;
+			slider.value = 4;
+			GameObject label = new GameObject("Label");
+			label.transform.SetParent(player.transform);
+			UnityEngine.UI.Text text = label.AddComponent<UnityEngine.UI.Text>();
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			StoreUISliderNode store = new StoreUISliderNode();
+			store.variable.key = new SchematicString("volume");
+			store.usedObject.type = SchematicObjectType.Player;
+			store.usedObject.childName = "Volume";
+			UITextNode write = new UITextNode();
+			write.usedObject.type = SchematicObjectType.Player;
+			write.usedObject.childName = "Label";
+			write.setText = true;
+			write.variable = new SchematicVariableOrigin();
+			write.text = new string[] { "Volume: <var.float=volume>" };
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(store, write));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(4, Maki.Game.Variables.GetFloat("volume"));
+			Assert.Equal("Volume: 4", text.text);
+		}
+	}
+}
