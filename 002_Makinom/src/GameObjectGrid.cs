@@ -149,6 +149,23 @@ namespace Makinom
 		}
 
 		/// <summary>
+		/// Adds the cells inside the area between the two corners (indexes taken as integers, in
+		/// any order) to the list, or, if inside is false, the cells outside of it.
+		/// </summary>
+		public void GetAreaCells(List<GridCell> list, Vector3 start, Vector3 end, bool inside)
+		{
+			int minX = Mathf.Min((int)start.x, (int)end.x);
+			int minY = Mathf.Min((int)start.y, (int)end.y);
+			int minZ = Mathf.Min((int)start.z, (int)end.z);
+			int maxX = Mathf.Max((int)start.x, (int)end.x);
+			int maxY = Mathf.Max((int)start.y, (int)end.y);
+			int maxZ = Mathf.Max((int)start.z, (int)end.z);
+			GetCells(list, (x, y, z) => inside == (x >= minX && x <= maxX &&
+				y >= minY && y <= maxY &&
+				z >= minZ && z <= maxZ));
+		}
+
+		/// <summary>
 		/// Wraps an index around the axis: below 0 restarts at the highest index, above the
 		/// highest index restarts at 0 (e.g. -1 on a 10 cell axis becomes 9, 10 becomes 0).
 		/// </summary>

@@ -31,14 +31,6 @@ namespace Makinom
 		[EditorLayout(endCheckGroup = true, autoInit = true)]
 		public SchematicVector3 areaEnd;
 
-		// area used while checking the cells
-		private int minX;
-		private int minY;
-		private int minZ;
-		private int maxX;
-		private int maxY;
-		private int maxZ;
-
 		public SchematicGridIndex()
 		{
 		}
@@ -84,28 +76,10 @@ namespace Makinom
 				{
 					Vector3 start = areaStart != null ? areaStart.GetValue(schematic) : Vector3.zero;
 					Vector3 end = areaEnd != null ? areaEnd.GetValue(schematic) : Vector3.zero;
-					minX = Mathf.Min((int)start.x, (int)end.x);
-					minY = Mathf.Min((int)start.y, (int)end.y);
-					minZ = Mathf.Min((int)start.z, (int)end.z);
-					maxX = Mathf.Max((int)start.x, (int)end.x);
-					maxY = Mathf.Max((int)start.y, (int)end.y);
-					maxZ = Mathf.Max((int)start.z, (int)end.z);
-					grid.GetCells(list, GridIndexType.LimitedArea == type ? new CheckGridIndex(InArea) : new CheckGridIndex(OutsideArea));
+					grid.GetAreaCells(list, start, end, GridIndexType.LimitedArea == type);
 				}
 			}
 			return list;
-		}
-
-		private bool InArea(int x, int y, int z)
-		{
-			return x >= minX && x <= maxX &&
-				y >= minY && y <= maxY &&
-				z >= minZ && z <= maxZ;
-		}
-
-		private bool OutsideArea(int x, int y, int z)
-		{
-			return !InArea(x, y, z);
 		}
 
 		/// <summary>
