@@ -340,5 +340,148 @@ namespace Makinom.Tests
 		{
 			return Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name.StartsWith("Coin(")).ToArray();
 		}
+
+		[Fact]
+		public void RepeatingAutoMachineWaitsForItsGameStateAndRepeatsAfterItsDelay()
+		{
+			GameStatesSettings states = new GameStatesSettings(null);
+			states.data = new GameState[] { new GameState("playing", false, new GameStateChangeType[] { GameStateChangeType.NewGame }, new GameStateChangeType[0]) };
+			TestHost.Boot(TestHost.Project(states), TestHost.Schematic(Wait(0.5f), new StartGameNode()));
+			GameObject gameObject = new GameObject("Repeating");
+			gameObject.SetActive(false);
+			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = Logging("Repeat Schematic", "repeat");
+			machine.startSetting.isStart = true;
+			machine.startSetting.repeatExecution = true;
+			machine.startSetting.repeatDelay = 0.25f;
+			machine.startSetting.checkGameStates = true;
+			machine.startSetting.gameStates = new GameStateCondition();
+			machine.startSetting.gameStates.gameState = new GameStateConditionCheck[] { new GameStateConditionCheck() };
+			gameObject.SetActive(true);
+
+			TestHost.Step(25);
+			Assert.Equal(0, Count("repeat"));
+			for(int i = 0; i < 60 && Count("repeat") == 0; i++)
+			{
+				TestHost.Step(1);
+			}
+			Assert.Equal(1, Count("repeat"));
+			TestHost.Step(10);
+			Assert.Equal(1, Count("repeat"));
+			TestHost.Step(10);
+			Assert.Equal(2, Count("repeat"));
+		}
+
+		[Fact]
+		public void RenderMachinesStartWhenTheirRendererEntersAndLeavesTheMainCamerasView()
+		{
+			TestHost.Boot(null);
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			GameObject box = new GameObject("Box");
+			box.transform.position = new Vector3(0, 0, -10);
+			box.AddComponent<MeshRenderer>();
+			RenderMachineComponent visible = box.AddComponent<RenderMachineComponent>();
+			visible.assetSetting.schematicAsset = Logging("Visible Schematic", "visible");
+			visible.startSetting.isBecameVisible = true;
+			RenderMachineComponent invisible = box.AddComponent<RenderMachineComponent>();
+			invisible.assetSetting.schematicAsset = Logging("Invisible Schematic", "invisible");
+			invisible.startSetting.isBecameInvisible = true;
+
+			TestHost.Step(3);
+			Assert.Equal(0, Count("visible") + Count("invisible"));
+			box.transform.position = new Vector3(0, 0, 10);
+			TestHost.Step(2);
+			Assert.Equal(1, Count("visible"));
+			Assert.Equal(0, Count("invisible"));
+			box.transform.position = new Vector3(0, 0, -10);
+			TestHost.Step(2);
+			Assert.Equal(1, Count("visible"));
+			Assert.Equal(1, Count("invisible"));
+		}
+
+		[Fact]
+		public void ApplicationMachinesStartOnLosingTheFocusAndOnPausing()
+		{
+			TestHost.Boot(null);
+			GameObject gameObject = new GameObject("Application");
+			ApplicationMachineComponent focus = gameObject.AddComponent<ApplicationMachineComponent>();
+			focus.assetSetting.schematicAsset = Logging("Focus Schematic", "focus lost");
+			focus.startSetting.isFocusLost = true;
+			ApplicationMachineComponent pause = gameObject.AddComponent<ApplicationMachineComponent>();
+			pause.assetSetting.schematicAsset = Logging("Pause Schematic", "paused");
+			pause.startSetting.isPaused = true;
+			TestHost.Step(1);
+
+			EngineHost.Focus(true);
+			EngineHost.Pause(false);
+			Assert.Equal(0, Count("focus lost") + Count("paused"));
+			EngineHost.Focus(false);
+			Assert.Equal(1, Count("focus lost"));
+			Assert.Equal(0, Count("paused"));
+			EngineHost.Pause(true);
+			Assert.Equal(1, Count("paused"));
+		}
+
+		[Fact]
+		public void AnimationMachineStartsOnAnAnimationEventWhoseStringParameterMatches()
+		{
+			TestHost.Boot(null);
+			GameObject gameObject = new GameObject("Animated");
+			AnimationMachineComponent machine = gameObject.AddComponent<AnimationMachineComponent>();
+			machine.assetSetting.schematicAsset = Logging("Animation Schematic", "event");
+			machine.startSetting.isAnimationEventString = true;
+			machine.startSetting.checkStringParameter = true;
+			machine.startSetting.stringParameterValue = new StringValue("open");
+			TestHost.Step(1);
+
+			// an animation event calls its function by name with its parameter on the object's scripts
+			gameObject.SendMessage("StartAnimationEvent", "close");
+			Assert.Equal(0, Count("event"));
+			gameObject.SendMessage("StartAnimationEvent", "open");
+			Assert.Equal(1, Count("event"));
+		}
+
+		[Fact]
+		public void KeyGlobalMachineStartsWhenItsInputKeyIsPressed()
+		{
+			// the keys' names are language data, made with a running project as the editor does
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Jump", KeyCode.Space, KeyCode.None) };
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { Global(GlobalMachineType.Key, Logging("Key Global", "jumped")) };
+			TestHost.Boot(TestHost.Project(keys, machines));
+
+			TestHost.Step(3);
+			Assert.Equal(0, Count("jumped"));
+			Input.SetKey(KeyCode.Space, true);
+			TestHost.Step(1);
+			Input.SetKey(KeyCode.Space, false);
+			TestHost.Step(3);
+			Assert.Equal(1, Count("jumped"));
+		}
+
+		[Fact]
+		public void SceneGlobalMachinesRunInTheOldSceneAndInTheLoadedOne()
+		{
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Level 2", () => new GameObject("Floor"));
+			GlobalMachine leaving = Global(GlobalMachineType.Scene, Logging("Leaving Global", "leaving"));
+			leaving.inOldScene = true;
+			leaving.beforeFade = true;
+			GlobalMachine arrived = Global(GlobalMachineType.Scene, Logging("Arrived Global", "arrived"));
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { leaving, arrived };
+			LoadSceneNode load = new LoadSceneNode();
+			load.useFadeIn = false;
+			load.target[0].sceneName = new SchematicString("Level 2");
+			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(load));
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.Equal("Level 2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+			Assert.Equal(new string[] { "leaving", "arrived" },
+				Debug.Messages.Select(m => m.text).Where(t => t == "leaving" || t == "arrived"));
+		}
 	}
 }

@@ -259,5 +259,218 @@ namespace Makinom.Tests
 			Assert.Equal(0, Maki.MachineHandler.Count);
 			Maki.Networking.Machines.OnServerSceneChanged();
 		}
+
+		[Fact]
+		public void TemplateMachineComponentAddsItsTemplatesMachineAfterItsDelay()
+		{
+			MachineTemplatesSettings templates = new MachineTemplatesSettings(null);
+			MachineComponentSetup setup = templates.data[0].machineSetup;
+			setup.type = MachineComponentType.Auto;
+			setup.auto = new AutoMachineStartSetting();
+			setup.auto.isStart = true;
+			setup.assetSetting.schematicAsset = Logging("Template Schematic", "template played");
+			TestHost.Boot(TestHost.Project(templates));
+			GameObject gameObject = new GameObject("Templated");
+			gameObject.SetActive(false);
+			TemplateMachineComponent template = gameObject.AddComponent<TemplateMachineComponent>();
+			template.templateID = 0;
+			template.delayTime = 0.5f;
+			gameObject.SetActive(true);
+
+			TestHost.Step(20);
+			Assert.Null(gameObject.GetComponent<AutoMachineComponent>());
+			TestHost.Step(20);
+			Assert.NotNull(gameObject.GetComponent<AutoMachineComponent>());
+			Assert.Equal(1, Count("template played"));
+		}
+
+		[Fact]
+		public void TaggedMachinesAreSearchedCheckedAndStoppedByTheirTags()
+		{
+			GameObject door = new GameObject("Door");
+			TaggedMachineComponent opening = door.AddComponent<TaggedMachineComponent>();
+			opening.assetSetting.schematicAsset = TestHost.Schematic(Wait(1), Log("door opened"));
+			opening.startSetting.startTag = new string[] { "door" };
+			GameObject lamp = new GameObject("Lamp");
+			TaggedMachineComponent lighting = lamp.AddComponent<TaggedMachineComponent>();
+			lighting.assetSetting.schematicAsset = Logging("Lamp Schematic", "lamp lit");
+			lighting.startSetting.startTag = new string[] { "lamp" };
+			// 0 start the door's machine, 1 search it into 'found', 2 has 'found' a door machine? (to 3, else 5),
+			// 3 stop the door machines, 4 log "stopped", 5 log "wrong"
+			StartTaggedMachineNode start = new StartTaggedMachineNode();
+			start.all = true;
+			start.wait = false;
+			start.tag = new string[] { "door" };
+			start.next = 1;
+			SearchTaggedMachinesNode search = new SearchTaggedMachinesNode();
+			search.tag = new string[] { "door" };
+			search.dataChange.selectedData.key = new SchematicString("found");
+			search.next = 2;
+			HasTaggedMachineNode has = new HasTaggedMachineNode();
+			has.usedObject.type = SchematicObjectType.SelectedData;
+			has.usedObject.selectedData = new SchematicSelectedData();
+			has.usedObject.selectedData.key = new SchematicString("found");
+			has.tag = new string[] { "door" };
+			has.next = 3;
+			has.nextFail = 5;
+			StopTaggedMachineNode stop = new StopTaggedMachineNode();
+			stop.all = true;
+			stop.tag = new string[] { "door" };
+			stop.next = 4;
+			TestHost.Boot(null, Linked(start, search, has, stop, Log("stopped"), Log("wrong")));
+
+			TestHost.Step(90);
+			Assert.Equal(new GameObject[] { door }, Maki.Game.SelectedData.GetGameObjects("found"));
+			Assert.True(Logged("stopped"));
+			Assert.False(Logged("wrong") || Logged("door opened") || Logged("lamp lit"));
+			Assert.False(opening.IsRunning);
+		}
+
+		private static AddMachineToStackNode AddToStack(string key, MakinomSchematicAsset asset)
+		{
+			AddMachineToStackNode add = new AddMachineToStackNode();
+			add.key = new SchematicString(key);
+			((ReferenceAssetSource<MakinomSchematicAsset>)add.schematicAsset.settings).asset = asset;
+			return add;
+		}
+
+		[Fact]
+		public void ReversedMachineStackRunsItsMachinesOneAfterAnotherAndTheStarterWaits()
+		{
+			ReverseMachineStackNode reverse = new ReverseMachineStackNode();
+			reverse.key = new SchematicString("ordered");
+			StartMachineStackNode start = new StartMachineStackNode();
+			start.key = new SchematicString("ordered");
+			start.wait = true;
+			start.timeBetweenValue = new SchematicFloat(0.1f);
+			TestHost.Boot(null, TestHost.Schematic(AddToStack("ordered", Logging("Stack A", "a")),
+				AddToStack("ordered", Logging("Stack B", "b")), AddToStack("ordered", Logging("Stack C", "c")),
+				reverse, start, Log("stack done")));
+
+			TestHost.Step(3);
+			Assert.Equal(new string[] { "c" }, Debug.Messages.Select(m => m.text).Where(t => t.Length == 1 || t == "stack done"));
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new string[] { "c", "b", "a", "stack done" },
+				Debug.Messages.Select(m => m.text).Where(t => t.Length == 1 || t == "stack done"));
+		}
+
+		[Fact]
+		public void StoppedMachineStackStopsItsRunningMachineAndKeepsTheRest()
+		{
+			// 0, 1 add, 2 start, 3 running? (to 4, else 7), 4 stop, 5 one machine left? (to 6, else 7)
+			StartMachineStackNode start = new StartMachineStackNode();
+			start.key = new SchematicString("stopped");
+			start.next = 3;
+			IsMachineStackRunningNode running = new IsMachineStackRunningNode();
+			running.key = new SchematicString("stopped");
+			running.next = 4;
+			running.nextFail = 7;
+			StopMachineStackNode stop = new StopMachineStackNode();
+			stop.key = new SchematicString("stopped");
+			stop.stopRunningMachine = true;
+			stop.next = 5;
+			MachineStackCountNode count = new MachineStackCountNode();
+			count.key = new SchematicString("stopped");
+			count.check = new SchematicValueCheck(1);
+			count.next = 6;
+			count.nextFail = 7;
+			MakinomSchematicAsset waiting = TestHost.Schematic(Wait(0.5f), Log("first"));
+			waiting.name = "First Stacked";
+			Resources.Register(waiting.name, waiting);
+			AddMachineToStackNode first = AddToStack("stopped", waiting);
+			first.next = 1;
+			AddMachineToStackNode second = AddToStack("stopped", Logging("Second Stacked", "second"));
+			second.next = 2;
+			TestHost.Boot(null, Linked(first, second, start, running, stop, count, Log("one left"), Log("wrong")));
+
+			TestHost.Step(60);
+			Assert.True(Logged("one left"));
+			Assert.False(Logged("wrong") || Logged("first") || Logged("second"));
+			Assert.False(Maki.MachineHandler.GetStack("stopped").Executing);
+			Maki.MachineHandler.RemoveStack("stopped");
+		}
+
+		[Fact]
+		public void MachineStackNodesRemoveMachinesByObjectAndBySchematic()
+		{
+			GameObject camera = new GameObject("Main Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			MakinomSchematicAsset b = Logging("Stack Removed B", "b");
+			// 0-2 add a, b and c (c on the camera), 3 has camera? (to 4), 4 remove camera, 5 has camera? (else 6),
+			// 6 remove b, 7 has b? (else 8), 8 one left? (to 9), 9 start and wait, 10 log "done", 11 log "wrong"
+			AddMachineToStackNode addC = AddToStack("removing", Logging("Stack Removed C", "c"));
+			addC.usedObject.type = SchematicObjectType.Camera;
+			StackContainsObjectNode hasCamera = new StackContainsObjectNode();
+			hasCamera.key = new SchematicString("removing");
+			hasCamera.usedObject.type = SchematicObjectType.Camera;
+			hasCamera.next = 4;
+			hasCamera.nextFail = 11;
+			RemoveObjectFromStackNode removeCamera = new RemoveObjectFromStackNode();
+			removeCamera.key = new SchematicString("removing");
+			removeCamera.usedObject.type = SchematicObjectType.Camera;
+			StackContainsObjectNode stillCamera = new StackContainsObjectNode();
+			stillCamera.key = new SchematicString("removing");
+			stillCamera.usedObject.type = SchematicObjectType.Camera;
+			stillCamera.next = 11;
+			stillCamera.nextFail = 6;
+			RemoveSchematicFromStackNode removeB = new RemoveSchematicFromStackNode();
+			removeB.key = new SchematicString("removing");
+			((ReferenceAssetSource<MakinomSchematicAsset>)removeB.schematicAsset.settings).asset = b;
+			StackContainsSchematicNode hasB = new StackContainsSchematicNode();
+			hasB.key = new SchematicString("removing");
+			((ReferenceAssetSource<MakinomSchematicAsset>)hasB.schematicAsset.settings).asset = b;
+			hasB.next = 11;
+			hasB.nextFail = 8;
+			MachineStackCountNode count = new MachineStackCountNode();
+			count.key = new SchematicString("removing");
+			count.check = new SchematicValueCheck(1);
+			count.next = 9;
+			count.nextFail = 11;
+			StartMachineStackNode start = new StartMachineStackNode();
+			start.key = new SchematicString("removing");
+			start.wait = true;
+			BaseSchematicNode[] nodes = new BaseSchematicNode[] { AddToStack("removing", Logging("Stack Removed A", "a")),
+				AddToStack("removing", b), addC, hasCamera, removeCamera, stillCamera, removeB, hasB, count, start, Log("done"), Log("wrong") };
+			foreach(int i in new int[] { 0, 1, 2, 4, 6, 9 })
+			{
+				nodes[i].next = i + 1;
+			}
+			TestHost.Boot(null, Linked(nodes));
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new string[] { "a", "done" }, Debug.Messages.Select(m => m.text).Where(t => t.Length == 1 || t == "done" || t == "wrong"));
+		}
+
+		[Fact]
+		public void ShuffledMachineStackRunsAllItsMachinesInChangingOrders()
+		{
+			ShuffleMachineStackNode shuffle = new ShuffleMachineStackNode();
+			shuffle.key = new SchematicString("shuffled");
+			StartMachineStackNode start = new StartMachineStackNode();
+			start.key = new SchematicString("shuffled");
+			start.wait = true;
+			MakinomSchematicAsset asset = TestHost.Schematic(AddToStack("shuffled", Logging("Stack X", "x")),
+				AddToStack("shuffled", Logging("Stack Y", "y")), AddToStack("shuffled", Logging("Stack Z", "z")),
+				shuffle, start, Log("|"));
+			TestHost.Boot(null);
+
+			for(int seed = 1; seed <= 10; seed++)
+			{
+				Random.InitState(seed);
+				GameObject gameObject = new GameObject("Shuffling");
+				gameObject.SetActive(false);
+				AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+				machine.assetSetting.schematicAsset = asset;
+				machine.startSetting.isStart = true;
+				gameObject.SetActive(true);
+				TestHost.Step(1);
+			}
+			string[] orders = string.Concat(Debug.Messages.Select(m => m.text).Where(t => "xyz|".Contains(t) && t.Length == 1))
+				.Split('|', System.StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal(10, orders.Length);
+			Assert.All(orders, o => Assert.Equal("xyz", string.Concat(o.OrderBy(c => c))));
+			Assert.True(orders.Distinct().Count() > 1);
+		}
 	}
 }

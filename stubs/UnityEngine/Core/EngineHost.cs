@@ -1,4 +1,4 @@
-// The stand-in's one entry for the host (UnityEngine.EngineHost): Step runs one frame as Unity's player loop does, Reset clears all engine state; other stand-in parts add their hooks in their own partial files.
+// The stand-in's one entry for the host (UnityEngine.EngineHost): Step runs one frame as Unity's player loop does, Reset clears all engine state, Quit, Focus and Pause send the application messages; other stand-in parts add their hooks in their own partial files.
 using System;
 
 namespace UnityEngine
@@ -144,6 +144,24 @@ namespace UnityEngine
 		{
 			CoreRuntime.SendToAll("OnApplicationQuit", null, false);
 			PlayerPrefs.Save();
+		}
+
+		/// <summary>
+		/// Sends OnApplicationFocus(focus) to every active MonoBehaviour in the scenes, as Unity does
+		/// when the player gains or loses the focus.
+		/// </summary>
+		public static void Focus(bool focus)
+		{
+			CoreRuntime.SendToAll("OnApplicationFocus", focus, true);
+		}
+
+		/// <summary>
+		/// Sends OnApplicationPause(pause) to every active MonoBehaviour in the scenes, as Unity does
+		/// when the player is paused or resumed.
+		/// </summary>
+		public static void Pause(bool pause)
+		{
+			CoreRuntime.SendToAll("OnApplicationPause", pause, true);
 		}
 	}
 }
