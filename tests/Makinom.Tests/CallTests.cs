@@ -19,6 +19,7 @@ public class CallTarget : MonoBehaviour
 	public int hits = 0;
 	public string label = "";
 	public float Speed { get; set; }
+	public Quaternion facing = Quaternion.identity;
 
 	public static void Note(string text, int count)
 	{
@@ -201,6 +202,63 @@ namespace Makinom.Tests
 			EngineHost.Step(0.25f);
 			Assert.Equal(1, second.hits);
 			Assert.Equal(0, Maki.MachineHandler.Count);
+		}
+
+		[Fact]
+		public void StoreNodesPutAFieldAndAFunctionResultIntoVariables()
+		{
+			CallTarget.lastStatic = "static text";
+			// 0: wait a frame (the component is added to the machine object after the boot)
+			// 1: 'result' = Hit(2, 1.5) on the machine object
+			StoreFunctionResultNode result = new StoreFunctionResultNode();
+			result.variable = Variable("result");
+			result.method.className = "CallTarget";
+			result.method.functionName = "Hit";
+			result.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.Int, 2), Parameter(ExternalCallParameterType.Float, 1.5f) };
+			// 2: 'text' = static CallTarget.lastStatic; 3: 'speed' = Speed; 4: 'facing' = facing (a rotation: its euler angles)
+			StoreFieldNode text = new StoreFieldNode();
+			text.variable = Variable("text");
+			text.isStatic = true;
+			text.field.className = "CallTarget";
+			text.field.fieldName = "lastStatic";
+			StoreFieldNode speed = new StoreFieldNode();
+			speed.variable = Variable("speed");
+			speed.field.className = "CallTarget";
+			speed.field.fieldName = "Speed";
+			speed.field.isProperty = true;
+			StoreFieldNode facing = new StoreFieldNode();
+			facing.variable = Variable("facing");
+			facing.field.className = "CallTarget";
+			facing.field.fieldName = "facing";
+			// 5: 'void' = static Note("x", 1), which returns nothing: success: 6, failed: 7
+			StoreFunctionResultNode none = new StoreFunctionResultNode();
+			none.variable = Variable("void");
+			none.isStatic = true;
+			none.method.className = "CallTarget";
+			none.method.functionName = "Note";
+			none.method.parameter = new ExternalCallParameter[] {
+				Parameter(ExternalCallParameterType.String, "x"), Parameter(ExternalCallParameterType.Int, 1) };
+			BaseSchematicNode[] nodes = { Wait(0.01f), result, text, speed, facing, none, Log("stored"), Log("nothing to store") };
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			nodes[6].next = -1;
+			none.nextFail = 7;
+			CallTarget target = TestHost.Boot(null, Linked(nodes)).gameObject.AddComponent<CallTarget>();
+			target.Speed = 4.5f;
+			target.facing = Quaternion.Euler(0, 90, 0);
+			Maki.Game.Variables.Set("void", "old");
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(3, Maki.Game.Variables.GetInt("result"));
+			Assert.Equal("static text", Maki.Game.Variables.GetString("text"));
+			Assert.Equal(4.5f, Maki.Game.Variables.GetFloat("speed"));
+			Assert.Equal(90, Maki.Game.Variables.GetVector3("facing").y, 3);
+			Assert.Equal("old", Maki.Game.Variables.GetString("void"));
+			Assert.True(Logged("nothing to store"));
+			Assert.False(Logged("stored"));
 		}
 
 		private static SchematicVariableSet Variable(string key)
