@@ -371,6 +371,120 @@ namespace Makinom.Tests
 			}
 		}
 
+		private static byte[] Png(Color color)
+		{
+			Texture2D texture = new Texture2D(2, 2);
+			texture.SetPixels(new Color[] { color, color, color, color });
+			texture.Apply();
+			return texture.EncodeToPNG();
+		}
+
+		[Fact]
+		public void WebTextureNodesDownloadIntoTheSchematicsTextureThatANodeThenShows()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "red-" + Guid.NewGuid().ToString("N") + ".png");
+			File.WriteAllBytes(path, Png(Color.red));
+			byte[] blue = Png(Color.blue);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string server = "http://127.0.0.1:" + port + "/";
+			HttpListener listener = new HttpListener();
+			listener.Prefixes.Add(server);
+			listener.Start();
+			Thread thread = new Thread(() =>
+			{
+				try
+				{
+					while(listener.IsListening)
+					{
+						HttpListenerContext context = listener.GetContext();
+						bool found = context.Request.Url.AbsolutePath == "/blue.png";
+						context.Response.StatusCode = found ? 200 : 404;
+						byte[] body = found ? blue : Encoding.UTF8.GetBytes("no");
+						context.Response.OutputStream.Write(body, 0, body.Length);
+						context.Response.Close();
+					}
+				}
+				catch(Exception)
+				{
+					// the listener was stopped
+				}
+			});
+			thread.IsBackground = true;
+			thread.Start();
+			try
+			{
+				// 1: web request texture of the red file into texture 0, its progress into 'progress'
+				StoreWebRequestTextureNode red = new StoreWebRequestTextureNode();
+				red.url = new SchematicString(new Uri(path).AbsoluteUri);
+				red.storeProgress = true;
+				red.progressVariable = Variable("progress");
+				// 2: WWW texture of /blue.png added to texture 0
+				StoreWWWTextureNode add = new StoreWWWTextureNode();
+				add.url = new SchematicString(server + "blue.png");
+				add.addTexture = true;
+				// 3, 4: texture 0 (its textures in sequence) on the machine object's renderer, then its child's
+				MaterialTextureNode show = new MaterialTextureNode();
+				show.texture.textureID = 1;
+				MaterialTextureNode showBack = new MaterialTextureNode();
+				showBack.texture.textureID = 1;
+				showBack.usedObject.childName = "Back";
+				// 5: WWW texture of /missing.png: success: 6, failed: 7
+				StoreWWWTextureNode missing = new StoreWWWTextureNode();
+				missing.url = new SchematicString(server + "missing.png");
+				BaseSchematicNode[] nodes = { Wait(0.01f), red, add, show, showBack, missing, Log("succeeded"), Log("failed") };
+				for(int i = 0; i < nodes.Length; i++)
+				{
+					nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+				}
+				nodes[6].next = -1;
+				red.nextFail = 7;
+				add.nextFail = 7;
+				missing.nextFail = 7;
+				Schematic schematic = new Schematic();
+				schematic.node = nodes;
+				schematic.texture = new SchematicTexture[] { new SchematicTexture() };
+				MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+				asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+				GameObject machine = TestHost.Boot(null, asset).gameObject;
+				Renderer front = machine.AddComponent<MeshRenderer>();
+				GameObject back = new GameObject("Back");
+				back.transform.SetParent(machine.transform);
+				Renderer backRenderer = back.AddComponent<MeshRenderer>();
+
+				Assert.True(RunWeb());
+				Texture2D shown = (Texture2D)front.material.mainTexture;
+				Assert.Equal(Path.GetFileNameWithoutExtension(path), shown.name);
+				Assert.Equal(Color.red, shown.GetPixel(1, 1));
+				Assert.Equal(Color.blue, ((Texture2D)backRenderer.material.mainTexture).GetPixel(0, 0));
+				Assert.Equal(1f, Maki.Game.Variables.GetFloat("progress"));
+				Assert.True(Logged("failed"));
+				Assert.False(Logged("succeeded"));
+			}
+			finally
+			{
+				listener.Stop();
+				listener.Close();
+				File.Delete(path);
+			}
+		}
+
+		[Fact]
+		public void ApplicationNodesCollectGarbageUnloadAssetsAndCancelAQuit()
+		{
+			// the player asked to quit (Unity's part); the start schematic cleans up and stays
+			Application.Quit();
+			int collections = GC.CollectionCount(GC.MaxGeneration);
+			TestHost.Boot(null, TestHost.Schematic(new GarbageCollectionNode(), new UnloadUnusedAssetsNode(), new CancelQuitApplicationNode(), Log("staying")));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(GC.CollectionCount(GC.MaxGeneration) > collections);
+			Assert.False(Application.QuitRequested);
+			Assert.True(Logged("staying"));
+		}
+
 		[Fact]
 		public void ApplicationNodesReachTheApplication()
 		{
