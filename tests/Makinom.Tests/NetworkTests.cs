@@ -258,6 +258,24 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void SynchronizeGameStatesNodeSendsTheClientsStateToTheServerWhichPassesItOn()
+		{
+			SynchronizeGameStatesNode sync = new SynchronizeGameStatesNode();
+			sync.route = NetworkSendRoute.ToServer;
+			sync.gameStateID = new int[] { 0 };
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.3f);
+			TestHost.Boot(Project(7794), TestHost.Schematic(new StartServerNode(), new StartClientNode(), wait, sync, LogNode("states sent")));
+			List<string> received = ConnectSecondClient();
+			Assert.True(StepUntil(() => received.Contains("Day True"), 5));
+			// the client's state changed without a message of its own
+			Maki.GameStates.Get(0).SetStateNoNotify(false);
+
+			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "states sent"), 30));
+			Assert.Equal("Day False", received.Last());
+		}
+
+		[Fact]
 		public void LoadServerSceneNodeOnAClientChangesTheSceneOnTheServerAndTellsTheClients()
 		{
 			SceneManager.RegisterScene("Arena", () => new GameObject("Arena Ground"));
@@ -331,6 +349,38 @@ namespace Makinom.Tests
 
 			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text.StartsWith("ready")), 5));
 			Assert.Contains(Debug.Messages, m => m.text == "ready " + NetworkServer.connections.Last().connectionId + " True");
+		}
+
+		// A network machine whose schematic logs the text (with the local variables the event gave it).
+		private static NetworkMachineStartSetting On(string text)
+		{
+			UnityConsoleNode log = LogNode(text);
+			log.variable.origin = VariableOrigin.Local;
+			NetworkMachineComponent machine = new GameObject(text).AddComponent<NetworkMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(log);
+			return machine.startSetting;
+		}
+
+		[Fact]
+		public void NetworkMachinesStartOnTheClientsAndServersEventsAsTheNodesRaiseThem()
+		{
+			SetClientReadyNode notReady = new SetClientReadyNode();
+			notReady.isReady = false;
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			TestHost.Boot(Project(7793), TestHost.Schematic(Wait(), new StartServerNode(), startClient, Wait(), notReady, Wait(),
+				new StopClientNode(), Wait(), new StopServerNode()));
+			On("start server").isStartServer = true;
+			On("start client").isStartClient = true;
+			On("client connect <var.int=connectionId>").isClientConnect = true;
+			On("client not ready <var.int=connectionId>").isClientNotReady = true;
+			On("server disconnect <var.int=connectionId>").isServerDisconnect = true;
+			On("stop client").isStopClient = true;
+			On("stop server").isStopServer = true;
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new string[] { "start server", "start client", "client connect 1", "client not ready 1",
+				"stop client", "server disconnect 1", "stop server" }, Debug.Messages.Select(m => m.text).ToArray());
 		}
 
 		[Fact]
