@@ -384,6 +384,20 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void NetworkMachinesStartWhenTheServerAddsTheClientsPlayerAndWhenItDropsTheClient()
+		{
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			TestHost.Boot(Project(7795), TestHost.Schematic(Wait(), new StartServerNode(), startClient, Wait(), new DisconnectAllClientsNode(), Wait()));
+			On("server add player <var.int=playerControllerId>").isServerAddPlayer = true;
+			On("client disconnect <var.int=connectionId>").isClientDisconnect = true;
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new string[] { "server add player 0", "client disconnect 1" }, Debug.Messages.Select(m => m.text).ToArray());
+			Assert.Null(Maki.Networking.Client);
+		}
+
+		[Fact]
 		public void TaggedMachineStartedOverTheNetworkRunsAndReportsBack()
 		{
 			StartTaggedMachineNode startTagged = new StartTaggedMachineNode();
