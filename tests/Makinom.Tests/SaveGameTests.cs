@@ -25,6 +25,9 @@ namespace Makinom.Tests
 			this.folder = Path.Combine(Path.GetTempPath(), "makinom-save-" + System.Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(this.folder);
 			Application.SetPersistentDataPath(this.folder);
+			// the game handler lives on between tests: the first auto save slot and language
+			Maki.Game.AutoSaveSlot = 0;
+			Maki.Game.Language = 0;
 		}
 
 		// sets the global float 'score' and the player's object float 'hp'
@@ -55,7 +58,7 @@ namespace Makinom.Tests
 		}
 
 		// a project whose player is the 'Hero' prefab with object variables, saving to files
-		private static ProjectAsset Project()
+		private static ProjectAsset Project(int autoSaveSlots = 1, params BaseSettings[] settings)
 		{
 			GameObject hero = new GameObject("Hero");
 			Resources.Register("Hero", hero);
@@ -67,7 +70,12 @@ namespace Makinom.Tests
 			ProjectAsset project = TestHost.Project(game);
 			DataObject save = new DataObject();
 			save.Set<string>("saveGameType", "File");
+			save.Set<int>("autoSaveSlots", autoSaveSlots);
 			project.SetData("saveGameMenu", save.GetDataFile("saveGameMenu", false));
+			for(int i = 0; i < settings.Length; i++)
+			{
+				project.SetData(settings[i].Filename, settings[i].GetData().GetDataFile(settings[i].Filename, false));
+			}
 			return project;
 		}
 
@@ -234,6 +242,248 @@ namespace Makinom.Tests
 			Assert.False(PlayerPrefs.HasKey("lives"));
 			Assert.False(Logged("still there"));
 			Assert.True(Logged("removed"));
+		}
+
+		// the language, the stored scene (Store Scene node) and the variables come back with a
+		// loaded auto save
+		[Fact]
+		public void LoadBringsBackLanguageAndStoredScene()
+		{
+			SceneManager.RegisterScene("Town", () => new GameObject("Town Ground"));
+			SceneManager.LoadScene("Town");
+			TestHost.Step(1);
+			LanguagesSettings languages = new LanguagesSettings(null);
+			languages.data = new Language[] { new Language("English"), new Language("German") };
+			ChangeLanguageNode german = new ChangeLanguageNode();
+			german.id = 1;
+			AutoSaveNode save = new AutoSaveNode();
+			save.showMessage = false;
+			StoreSceneNode clear = new StoreSceneNode();
+			clear.clear = true;
+			TestHost.Boot(Project(1, languages), TestHost.Schematic(Spawn(new Vector3(4, 0, 2)), new StoreSceneNode(),
+				german, save, clear, new ChangeLanguageNode(), new AutoLoadNode()));
+
+			Assert.True(TestHost.RunMachines(200));
+			TestHost.Step(60);
+
+			Assert.Equal(1, Maki.Game.Language);
+			SceneTarget stored = Maki.Game.GetStoredScene();
+			Assert.NotNull(stored);
+			Assert.Equal("Town", stored.sceneName);
+			Assert.Equal(new Vector3(4, 0, 2), stored.position);
+		}
+
+		private static AutoSaveNode AutoSave(bool retry)
+		{
+			AutoSaveNode save = new AutoSaveNode();
+			save.retry = retry;
+			save.showMessage = false;
+			return save;
+		}
+
+		private static SaveGameExistsNode AutoExists(int slot, int nextFail)
+		{
+			SaveGameExistsNode exists = new SaveGameExistsNode();
+			exists.isAutoSave = true;
+			exists.index = new SchematicFloat(slot);
+			exists.nextFail = nextFail;
+			return exists;
+		}
+
+		// Clicks the button drawn around the label with that text in the last OnGUI pass.
+		private static void Click(string text)
+		{
+			GUI.DrawnItem button = GUI.Drawn.Last(item => item.Kind == "Button" && GUI.Drawn.Any(
+				label => label.Text == text && item.Rect.Contains(label.Rect.center)));
+			GUI.QueueClick(button.Rect.center);
+		}
+
+		// the auto save slot chosen in the dialogue is saved to, found and deleted
+		[Fact]
+		public void ChosenAutoSaveSlotIsSavedCheckedAndDeleted()
+		{
+			AutoSaveSlotDialogueNode dialogue = new AutoSaveSlotDialogueNode();
+			dialogue.next = 1;
+			CheckAutoSaveSlotNode slot = new CheckAutoSaveSlotNode();
+			slot.check.value = new SchematicFloat(1);
+			slot.next = 2;
+			slot.nextFail = 8;
+			AutoSaveNode save = AutoSave(false);
+			save.next = 3;
+			SaveGameExistsNode saved = AutoExists(1, 8);
+			saved.next = 4;
+			DeleteAutoSaveNode delete = new DeleteAutoSaveNode();
+			delete.next = 5;
+			SaveGameExistsNode deleted = AutoExists(1, 7);
+			deleted.next = 6;
+			TestHost.Boot(Project(3, new GUIBoxesSettings(null)), TestHost.Linked(dialogue, slot, save, saved, delete, deleted,
+				Log("still there"), Log("deleted"), Log("failed")));
+			TestHost.Step(3);
+
+			Assert.Contains(GUI.Drawn, item => item.Text == "Empty A3");
+			Click("Empty A2");
+			Assert.True(TestHost.RunMachines(120));
+
+			Assert.Equal(1, Maki.Game.AutoSaveSlot);
+			Assert.True(Logged("deleted"));
+			Assert.False(Logged("still there"));
+			Assert.False(Logged("failed"));
+			Assert.False(File.Exists(Path.Combine(this.folder, "savegameAUTO0.save")));
+		}
+
+		// the retry save is kept in memory (no file) and loaded back
+		[Fact]
+		public void RetrySaveIsLoadedBack()
+		{
+			AutoLoadNode load = new AutoLoadNode();
+			load.retry = true;
+			TestHost.Boot(Project(), TestHost.Schematic(Global("score", VariableType.Float, 5), AutoSave(true),
+				Global("score", VariableType.Float, 1), load));
+
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(60);
+
+			Assert.Equal(5, Maki.Game.Variables.GetFloat("score"));
+			Assert.Empty(Directory.GetFiles(this.folder));
+		}
+
+		// custom data registered for before and after the scene load
+		private class CustomData : ISaveData
+		{
+			public int value;
+			public GameObject ground;
+
+			public DataObject SaveGame()
+			{
+				DataObject data = new DataObject();
+				data.Set<int>("value", this.value);
+				return data;
+			}
+
+			public void LoadGame(DataObject data)
+			{
+				data.Get<int>("value", ref this.value);
+				this.ground = GameObject.Find("Level Ground");
+			}
+		}
+
+		// custom save data comes back: the data for before the scene load is loaded in the old
+		// scene, the data for after it in the scene built anew
+		[Fact]
+		public void RegisteredCustomDataIsSavedAndLoaded()
+		{
+			CustomData before = new CustomData();
+			CustomData after = new CustomData();
+			SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
+			SceneManager.LoadScene("Level");
+			TestHost.Step(1);
+			GameObject ground = GameObject.Find("Level Ground");
+			TestHost.Boot(Project(), TestHost.Schematic(Wait(0.1f),
+				AutoSave(false), Wait(0.5f), new AutoLoadNode()));
+			Maki.SaveGame.RegisterCustomData("before", before, true);
+			Maki.SaveGame.RegisterCustomData("after", after, false);
+			before.value = 3;
+			after.value = 4;
+			TestHost.Step(12);
+			before.value = 0;
+			after.value = 0;
+
+			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(60);
+			Maki.SaveGame.UnregisterCustomData("before", true);
+			Maki.SaveGame.UnregisterCustomData("after", false);
+
+			Assert.Equal(3, before.value);
+			Assert.Equal(4, after.value);
+			Assert.Same(ground, before.ground);
+			Assert.NotNull(after.ground);
+			Assert.NotSame(ground, after.ground);
+		}
+
+		// a terrain height changed on a terrain that stores its changes comes back with a load
+		// into the terrain built anew
+		[Fact]
+		public void StoredTerrainChangesComeBackWithTheLoad()
+		{
+			SceneManager.RegisterScene("Field", () =>
+			{
+				GameObject ground = new GameObject("Ground");
+				ground.AddComponent<Terrain>().terrainData = new TerrainData();
+				ground.AddComponent<StoreTerrainChanges>().objectID = "field";
+			});
+			SceneManager.LoadScene("Field");
+			TestHost.Step(1);
+			SchematicActor actor = new SchematicActor();
+			actor.type = ActorType.GameObject;
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.name = new SchematicString("Ground");
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { actor };
+			schematic.node = new BaseSchematicNode[] { Height(60), AutoSave(false), Height(300), new AutoLoadNode() };
+			for(int i = 0; i < schematic.node.Length; i++)
+			{
+				schematic.node[i].next = i + 1 < schematic.node.Length ? i + 1 : -1;
+			}
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			TestHost.Boot(Project(), asset);
+
+			Assert.True(TestHost.RunMachines(200));
+			TestHost.Step(60);
+
+			TerrainData data = GameObject.Find("Ground").GetComponent<Terrain>().terrainData;
+			Assert.Equal(0.1f, data.GetHeights(4, 4, 1, 1)[0, 0], 4);
+			Assert.Equal(0, data.GetHeights(5, 4, 1, 1)[0, 0]);
+		}
+
+		// sets the height at height map sample (4, 4) of the actor's terrain
+		private static ChangeTerrainHeightNode Height(float height)
+		{
+			ChangeTerrainHeightNode change = new ChangeTerrainHeightNode();
+			change.usedObject.type = SchematicObjectType.Actor;
+			change.height = new SchematicFloat(height);
+			change.sourceType = TerrainPositionType.HeightMap;
+			change.position = new SchematicVector3(new Vector3(4, 0, 4));
+			return change;
+		}
+
+		// the load menu (one box at a time): the clicked slot is asked for, told about and loaded;
+		// the schematic ends
+		[Fact]
+		public void ClickedSlotOfTheLoadMenuIsLoadedAfterQuestionAndInfo()
+		{
+			GUIBoxesSettings boxes = new GUIBoxesSettings(null);
+			ProjectAsset project = Project(1, boxes);
+			Maki.Initialize(project);
+			Maki.Game.Variables.Set("score", 5f);
+			Maki.SaveGame.Save(1);
+			SaveGameMenuSettings menu = Maki.SaveGameMenu;
+			menu.loadMenu.oneBox = true;
+			menu.loadMenu.useQuestion = true;
+			menu.loadMenu.qMessage = new string[] { "Load file %?" };
+			menu.loadMenu.useInfo = true;
+			menu.loadMenu.iMessage = new string[] { "Loading file %." };
+			project.SetData(menu.Filename, menu.GetData().GetDataFile(menu.Filename, false));
+			SaveGameMenuNode load = new SaveGameMenuNode();
+			load.type = SaveMenuType.Load;
+			TestHost.Boot(project, TestHost.Schematic(load, Log("not loaded")));
+			TestHost.Step(3);
+			Assert.Equal(0, Maki.Game.Variables.GetFloat("score"));
+
+			Click("File 2");
+			TestHost.Step(30);
+			Assert.Contains(GUI.Drawn, item => item.Text == "Load file 2?");
+			Click("Ok");
+			TestHost.Step(30);
+			Assert.Contains(GUI.Drawn, item => item.Text == "Loading file 2.");
+			Assert.Equal(0, Maki.Game.Variables.GetFloat("score"));
+			Click("Ok");
+			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(60);
+
+			Assert.Equal(5, Maki.Game.Variables.GetFloat("score"));
+			Assert.False(Logged("not loaded"));
 		}
 	}
 }
