@@ -269,7 +269,7 @@ namespace Makinom
             }
             else
             {
-                Maki.Game.AutoSaveSlot = this.current;
+                Maki.Game.AutoSaveSlot = (this.allowCancel && this.cancelButton.First) ? this.current - 1 : this.current;
                 tmp.NodeFinished(this.next);
             }
         }

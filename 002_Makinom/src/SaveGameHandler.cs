@@ -395,6 +395,10 @@ namespace Makinom
 
       for (int i = 0; i < autoInfo.Length; i++)
         autoInfo[i] = CreateFileInfo(AUTOSAVE_INDEX-i);
+
+      // the retry save game, if there is one, is the one to continue
+      if (retryData != "")
+        latestSaveIndex = RETRY_INDEX;
     }
 
     public GUIContent CreateFileInfo(int index)

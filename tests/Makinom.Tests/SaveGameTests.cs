@@ -298,7 +298,8 @@ namespace Makinom.Tests
 			GUI.QueueClick(button.Rect.center);
 		}
 
-		// the auto save slot chosen in the dialogue is saved to, found and deleted
+		// the auto save slot chosen in the dialogue is saved to (with the auto save message), found
+		// and deleted
 		[Fact]
 		public void ChosenAutoSaveSlotIsSavedCheckedAndDeleted()
 		{
@@ -309,6 +310,7 @@ namespace Makinom.Tests
 			slot.next = 2;
 			slot.nextFail = 8;
 			AutoSaveNode save = AutoSave(false);
+			save.showMessage = true;
 			save.next = 3;
 			SaveGameExistsNode saved = AutoExists(1, 8);
 			saved.next = 4;
@@ -323,7 +325,9 @@ namespace Makinom.Tests
 			Assert.Contains(GUI.Drawn, item => item.Text == "Empty A3");
 			Click("Empty A2");
 			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(30);
 
+			Assert.Contains(GUI.Drawn, item => item.Text == "Game saved.");
 			Assert.Equal(1, Maki.Game.AutoSaveSlot);
 			Assert.True(Logged("deleted"));
 			Assert.False(Logged("still there"));
@@ -331,20 +335,40 @@ namespace Makinom.Tests
 			Assert.False(File.Exists(Path.Combine(this.folder, "savegameAUTO0.save")));
 		}
 
-		// the retry save is kept in memory (no file) and loaded back
+		// the retry save is kept in memory (no file), can be continued and is loaded back
 		[Fact]
-		public void RetrySaveIsLoadedBack()
+		public void RetrySaveCanBeContinuedAndIsLoadedBack()
 		{
+			CanContinueNode check = new CanContinueNode();
+			check.nextFail = 5;
 			AutoLoadNode load = new AutoLoadNode();
 			load.retry = true;
 			TestHost.Boot(Project(), TestHost.Schematic(Global("score", VariableType.Float, 5), AutoSave(true),
-				Global("score", VariableType.Float, 1), load));
+				check, Global("score", VariableType.Float, 1), load, Log("no continue")));
 
 			Assert.True(TestHost.RunMachines(60));
 			TestHost.Step(60);
+			Maki.SaveGame.DeleteFile(SaveGameHandler.RETRY_INDEX);
 
+			Assert.False(Logged("no continue"));
 			Assert.Equal(5, Maki.Game.Variables.GetFloat("score"));
 			Assert.Empty(Directory.GetFiles(this.folder));
+		}
+
+		// with the cancel button first in the slot dialogue, the clicked slot is still the one set
+		[Fact]
+		public void CancelFirstInTheSlotDialogueKeepsTheClickedSlot()
+		{
+			AutoSaveSlotDialogueNode dialogue = new AutoSaveSlotDialogueNode();
+			dialogue.dialogue.allowCancel = true;
+			dialogue.dialogue.cancelButton.type = AddButtonType.First;
+			TestHost.Boot(Project(3, new GUIBoxesSettings(null)), TestHost.Schematic(dialogue));
+			TestHost.Step(3);
+
+			Click("Empty A2");
+			Assert.True(TestHost.RunMachines(120));
+
+			Assert.Equal(1, Maki.Game.AutoSaveSlot);
 		}
 
 		// custom data registered for before and after the scene load
