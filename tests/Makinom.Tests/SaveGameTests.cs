@@ -424,15 +424,17 @@ namespace Makinom.Tests
 			Assert.NotSame(ground, after.ground);
 		}
 
-		// a terrain height changed on a terrain that stores its changes comes back with a load
-		// into the terrain built anew
+		// a terrain height and texture weight changed on a terrain that stores its changes come
+		// back with a load into the terrain built anew
 		[Fact]
 		public void StoredTerrainChangesComeBackWithTheLoad()
 		{
 			SceneManager.RegisterScene("Field", () =>
 			{
 				GameObject ground = new GameObject("Ground");
-				ground.AddComponent<Terrain>().terrainData = new TerrainData();
+				TerrainData data = new TerrainData();
+				data.splatPrototypes = new SplatPrototype[] { new SplatPrototype(), new SplatPrototype() };
+				ground.AddComponent<Terrain>().terrainData = data;
 				ground.AddComponent<StoreTerrainChanges>().objectID = "field";
 			});
 			SceneManager.LoadScene("Field");
@@ -444,7 +446,7 @@ namespace Makinom.Tests
 			actor.findObject.name = new SchematicString("Ground");
 			Schematic schematic = new Schematic();
 			schematic.actor = new SchematicActor[] { actor };
-			schematic.node = new BaseSchematicNode[] { Height(60), AutoSave(false), Height(300), new AutoLoadNode() };
+			schematic.node = new BaseSchematicNode[] { Height(60), Grass(), AutoSave(false), Height(300), new AutoLoadNode() };
 			for(int i = 0; i < schematic.node.Length; i++)
 			{
 				schematic.node[i].next = i + 1 < schematic.node.Length ? i + 1 : -1;
@@ -456,19 +458,33 @@ namespace Makinom.Tests
 			Assert.True(TestHost.RunMachines(200));
 			TestHost.Step(60);
 
-			TerrainData data = GameObject.Find("Ground").GetComponent<Terrain>().terrainData;
-			Assert.Equal(0.1f, data.GetHeights(4, 4, 1, 1)[0, 0], 4);
-			Assert.Equal(0, data.GetHeights(5, 4, 1, 1)[0, 0]);
+			TerrainData terrain = GameObject.Find("Ground").GetComponent<Terrain>().terrainData;
+			Assert.Equal(0.1f, terrain.GetHeights(4, 6, 1, 1)[0, 0], 4);
+			Assert.Equal(0, terrain.GetHeights(6, 4, 1, 1)[0, 0]);
+			Assert.Equal(0.5f, terrain.GetAlphamaps(3, 5, 1, 1)[0, 0, 1]);
+			Assert.Equal(0, terrain.GetAlphamaps(5, 3, 1, 1)[0, 0, 1]);
 		}
 
-		// sets the height at height map sample (4, 4) of the actor's terrain
+		// sets the height at height map sample (4, 6) of the actor's terrain
 		private static ChangeTerrainHeightNode Height(float height)
 		{
 			ChangeTerrainHeightNode change = new ChangeTerrainHeightNode();
 			change.usedObject.type = SchematicObjectType.Actor;
 			change.height = new SchematicFloat(height);
 			change.sourceType = TerrainPositionType.HeightMap;
-			change.position = new SchematicVector3(new Vector3(4, 0, 4));
+			change.position = new SchematicVector3(new Vector3(4, 0, 6));
+			return change;
+		}
+
+		// sets the second texture's weight to 0.5 at alpha map sample (3, 5) of the actor's terrain
+		private static ChangeTerrainAlphaMapNode Grass()
+		{
+			ChangeTerrainAlphaMapNode change = new ChangeTerrainAlphaMapNode();
+			change.usedObject.type = SchematicObjectType.Actor;
+			change.textureIndex = new SchematicFloat(1);
+			change.alpha = new SchematicFloat(0.5f);
+			change.sourceType = TerrainPositionType.AlphaMap;
+			change.position = new SchematicVector3(new Vector3(3, 0, 5));
 			return change;
 		}
 
