@@ -13,7 +13,8 @@ namespace Makinom.Tests
 {
 	// Save games: the save and load nodes write a slot to a file in the project's XML form and bring
 	// the variables, the object variables and the player's place back in the saved scene; the save
-	// game menu's file list; stored variables, text files and PlayerPrefs.
+	// game menu's file list; the language and stored scene, auto save slots, the retry save, custom
+	// save data, terrain changes and the load menu; stored variables, text files and PlayerPrefs.
 	[Collection("Engine")]
 	public class SaveGameTests
 	{
@@ -244,8 +245,7 @@ namespace Makinom.Tests
 			Assert.True(Logged("removed"));
 		}
 
-		// the language, the stored scene (Store Scene node) and the variables come back with a
-		// loaded auto save
+		// the language and the stored scene (Store Scene node) come back with a loaded auto save
 		[Fact]
 		public void LoadBringsBackLanguageAndStoredScene()
 		{
@@ -256,12 +256,10 @@ namespace Makinom.Tests
 			languages.data = new Language[] { new Language("English"), new Language("German") };
 			ChangeLanguageNode german = new ChangeLanguageNode();
 			german.id = 1;
-			AutoSaveNode save = new AutoSaveNode();
-			save.showMessage = false;
 			StoreSceneNode clear = new StoreSceneNode();
 			clear.clear = true;
 			TestHost.Boot(Project(1, languages), TestHost.Schematic(Spawn(new Vector3(4, 0, 2)), new StoreSceneNode(),
-				german, save, clear, new ChangeLanguageNode(), new AutoLoadNode()));
+				german, AutoSave(false), clear, new ChangeLanguageNode(), new AutoLoadNode()));
 
 			Assert.True(TestHost.RunMachines(200));
 			TestHost.Step(60);
