@@ -1,7 +1,9 @@
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
+using UnityEngine.Audio;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Makinom.Tests.TestHost;
@@ -167,6 +169,166 @@ namespace Makinom.Tests
 			Assert.Equal(0.4f, Maki.Audio[0].Volume, 3);
 			Assert.Equal(1, Maki.Audio[0].ClipID);
 			Assert.Equal(0.1f, GameObject.Find("Music Channel 0").GetComponent<AudioSource>().volume, 3);
+		}
+
+		[Fact]
+		public void MusicFadesInAndStopsAndTheCheckSeesItStopped()
+		{
+			IsMusicPlayingNode playing = new IsMusicPlayingNode();
+			playing.any = true;
+			playing.next = 4;
+			playing.nextFail = 5;
+			ChangeMusicNode fadeIn = Music(MusicPlayType.FadeIn, 1, 1);
+			fadeIn.next = 1;
+			WaitNode wait = Wait(1.5f);
+			wait.next = 2;
+			ChangeMusicNode stop = Music(MusicPlayType.Stop, 0, 0);
+			stop.next = 3;
+			TestHost.Boot(MusicProject(), TestHost.Linked(fadeIn, wait, stop, playing, Log("playing"), Log("stopped")));
+
+			Seconds(0.5f);
+			AudioSource source = GameObject.Find("Music Channel 0").GetComponent<AudioSource>();
+			Assert.True(Maki.Audio[0].IsPlaying(1));
+			Assert.InRange(source.volume, 0.4f, 0.6f);
+			Seconds(0.6f);
+			Assert.Equal(1, source.volume, 3);
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.True(Logged("stopped"));
+			Assert.False(Logged("playing"));
+			Assert.False(source.isPlaying);
+		}
+
+		// the global volume is the listener's; a muted sound volume reads 0 and keeps its value
+		[Fact]
+		public void GlobalVolumeFadesTheListenerAndMutedSoundsAreSilent()
+		{
+			ChangeGlobalVolumeNode fade = new ChangeGlobalVolumeNode();
+			fade.type = VolumeChangeType.Fade;
+			fade.volume = new SchematicFloat(0.2f);
+			fade.time = new SchematicFloat(1);
+			fade.wait = true;
+			ChangeSoundVolumeNode mute = new ChangeSoundVolumeNode();
+			mute.type = VolumeChangeType.Mute;
+			ChangeGlobalVolumeNode muteGlobal = new ChangeGlobalVolumeNode();
+			muteGlobal.type = VolumeChangeType.Mute;
+			TestHost.Boot(MusicProject(), TestHost.Schematic(SoundVolume(0.7f), fade, mute, Wait(0.5f), muteGlobal));
+
+			Seconds(0.5f);
+			Assert.InRange(AudioListener.volume, 0.5f, 0.7f);
+			Assert.Equal(0.7f, Maki.Audio.SoundVolume, 3);
+			Seconds(0.6f);
+			Assert.Equal(0.2f, AudioListener.volume, 3);
+			Assert.Equal(0, Maki.Audio.SoundVolume);
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(0, AudioListener.volume);
+			Assert.Equal(0.2f, Maki.Audio.GlobalVolume, 3);
+			Maki.Audio.MuteSoundVolume = false;
+			Assert.Equal(0.7f, Maki.Audio.SoundVolume, 3);
+		}
+
+		private static T Asset<T>(T asset, string name) where T : Object
+		{
+			asset.name = name;
+			Resources.Register(name, asset);
+			return asset;
+		}
+
+		// the audio source and filter nodes change the machine object's components, adding the filters
+		[Fact]
+		public void AudioSourceAndFilterNodesChangeTheObjectsComponents()
+		{
+			AudioMixerGroup effects = Asset(new AudioMixerGroup(), "Effects");
+			AudioSourceSettingsNode settings = new AudioSourceSettingsNode();
+			settings.settings.setLoop = true;
+			settings.settings.loop = true;
+			settings.settings.setPitch = true;
+			settings.settings.pitch = new SchematicFloat(1.5f);
+			settings.settings.setVolume = true;
+			settings.settings.volume = 0.8f;
+			AudioHighPassFilterNode highPass = new AudioHighPassFilterNode();
+			highPass.setCutoffFrequency = true;
+			highPass.cutoffFrequency = new SchematicFloat(800);
+			AudioEchoFilterNode echo = new AudioEchoFilterNode();
+			echo.setDelay = true;
+			echo.delay = new SchematicFloat(250);
+			AudioReverbFilterNode reverb = new AudioReverbFilterNode();
+			reverb.setRoom = true;
+			reverb.room = new SchematicFloat(-500);
+			SetAudioSourceOutputNode output = new SetAudioSourceOutputNode();
+			((ReferenceAssetSource<AudioMixerGroup>)output.outputMixerGroup.mixerGroup.settings).asset = effects;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(
+				Wait(0.1f), SoundVolume(0.5f), settings, highPass, echo, reverb, output));
+			AudioSource source = starter.gameObject.AddComponent<AudioSource>();
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(source.loop);
+			Assert.Equal(1.5f, source.pitch, 3);
+			Assert.Equal(0.4f, source.volume, 3);
+			Assert.Same(effects, source.outputAudioMixerGroup);
+			Assert.Equal(800, starter.GetComponent<AudioHighPassFilter>().cutoffFrequency);
+			Assert.Equal(250, starter.GetComponent<AudioEchoFilter>().delay);
+			Assert.Equal(-500, starter.GetComponent<AudioReverbFilter>().room);
+		}
+
+		// a mixer parameter set by one node is stored by the next; the outputs go to the named group
+		[Fact]
+		public void MixerNodesSetAndStoreAParameterAndRouteTheOutputs()
+		{
+			AudioMixer mixer = Asset(new AudioMixer(), "Master");
+			AudioMixerGroup music = Asset(new AudioMixerGroup(), "Music");
+			AudioMixerChangeFloatNode change = new AudioMixerChangeFloatNode();
+			((ReferenceAssetSource<AudioMixer>)change.audioMixer.mixer.settings).asset = mixer;
+			change.name = new SchematicString("Cutoff");
+			change.value = new SchematicFloat(1200);
+			change.next = 1;
+			change.nextFail = 4;
+			AudioMixerStoreFloatNode store = new AudioMixerStoreFloatNode();
+			((ReferenceAssetSource<AudioMixer>)store.audioMixer.mixer.settings).asset = mixer;
+			store.name = new SchematicString("Cutoff");
+			store.variable.key = new SchematicString("cutoff");
+			store.next = 2;
+			store.nextFail = 4;
+			SetMusicChannelOutputNode channel = new SetMusicChannelOutputNode();
+			channel.channel = 1;
+			((ReferenceAssetSource<AudioMixerGroup>)channel.outputMixerGroup.mixerGroup.settings).asset = music;
+			channel.next = 3;
+			SetOutputMixerGroupNode output = new SetOutputMixerGroupNode();
+			((ReferenceAssetSource<AudioMixer>)output.audioMixer.mixer.settings).asset = mixer;
+			((ReferenceAssetSource<AudioMixerGroup>)output.outputMixerGroup.mixerGroup.settings).asset = music;
+			TestHost.Boot(TestHost.Project(), TestHost.Linked(change, store, channel, output, Log("failed")));
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.False(Logged("failed"));
+			Assert.Equal(1200, Maki.Game.Variables.GetFloat("cutoff"));
+			Assert.Same(music, mixer.outputAudioMixerGroup);
+			foreach(AudioSource source in GameObject.Find("Music Channel 1").GetComponents<AudioSource>())
+			{
+				Assert.Same(music, source.outputAudioMixerGroup);
+			}
+		}
+
+		// while the listeners are paused, the playing music holds its time
+		[Fact]
+		public void PausedListenersHoldThePlayingMusic()
+		{
+			PauseAudioListenersNode pause = new PauseAudioListenersNode();
+			((SchematicBool_ValueType)pause.pause.settings).value = true;
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0), Wait(0.5f), pause, Wait(1), new PauseAudioListenersNode()));
+
+			Seconds(1);
+			Assert.True(AudioListener.pause);
+			float time = Maki.Audio[0].GetTime();
+			Assert.InRange(time, 0.4f, 0.6f);
+			Seconds(0.4f);
+			Assert.Equal(time, Maki.Audio[0].GetTime());
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.False(AudioListener.pause);
+			Seconds(0.5f);
+			Assert.InRange(Maki.Audio[0].GetTime(), time + 0.4f, time + 0.7f);
 		}
 	}
 }
