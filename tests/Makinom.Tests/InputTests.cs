@@ -230,5 +230,260 @@ namespace Makinom.Tests
 			Assert.True(source.isPlaying);
 			Assert.Equal(0.4f, source.volume, 3);
 		}
+
+		private static SchematicFloat Axis(int keyID)
+		{
+			SchematicFloat axis = new SchematicFloat(typeof(SchematicFloat_InputKeyAxisType));
+			((SchematicFloat_InputKeyAxisType)axis.settings).keyID = keyID;
+			return axis;
+		}
+
+		private static DirectionalJoystickInputNode Joystick(string key)
+		{
+			DirectionalJoystickInputNode joystick = new DirectionalJoystickInputNode();
+			joystick.horizontalValue = Axis(0);
+			joystick.verticalValue = Axis(1);
+			joystick.usedObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			joystick.variable.key = new SchematicString(key);
+			return joystick;
+		}
+
+		// a key pair gives the axis (both keys held cancel out), turned by the object's direction
+		[Fact]
+		public void AxisKeysFromTheHostsInputTurnWithTheObject()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[]
+			{
+				new InputKey("Horizontal", KeyCode.D, KeyCode.A),
+				new InputKey("Vertical", InputKeyType.UnityAxis, "Vertical")
+			};
+			GameStarter starter = TestHost.Boot(TestHost.Project(keys), TestHost.Schematic(
+				Wait(0.1f), Joystick("move"), Wait(0.1f), Joystick("both")));
+			starter.transform.rotation = Quaternion.Euler(0, 90, 0);
+			Input.SetKey(KeyCode.D, true);
+			Input.SetAxis("Vertical", 0.5f);
+
+			TestHost.Step(9);
+			Vector3 move = Maki.Game.Variables.GetVector3("move");
+			Assert.Equal(0.5f, move.x, 3);
+			Assert.Equal(-1, move.z, 3);
+			Input.SetKey(KeyCode.A, true);
+			Assert.True(TestHost.RunMachines(30));
+			Vector3 both = Maki.Game.Variables.GetVector3("both");
+			Assert.Equal(0.5f, both.x, 3);
+			Assert.Equal(0, both.z, 3);
+		}
+
+		public class HeroSteering : MonoBehaviour
+		{
+		}
+
+		public class CameraOrbit : MonoBehaviour
+		{
+		}
+
+		private static AddControlComponentNode Control(string name, ControlBlockType blockType, SchematicObjectType on)
+		{
+			AddControlComponentNode control = new AddControlComponentNode();
+			control.name = name;
+			control.blockType = blockType;
+			control.usedObject = new SchematicObjectSelection(on);
+			return control;
+		}
+
+		// components added as player and camera controls are off while their control is blocked
+		[Fact]
+		public void BlockingControlDisablesTheAddedControlComponents()
+		{
+			SceneManager.RegisterScene("Level", () => new GameObject("Camera", typeof(Camera), typeof(CameraOrbit)).tag = "MainCamera");
+			BlockPlayerControlNode blockPlayer = new BlockPlayerControlNode();
+			blockPlayer.block = true;
+			BlockCameraControlNode blockCamera = new BlockCameraControlNode();
+			blockCamera.block = true;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(
+				new SetPlayerNode(), Wait(0.1f),
+				Control("HeroSteering", ControlBlockType.Player, SchematicObjectType.Player),
+				Control("CameraOrbit", ControlBlockType.Camera, SchematicObjectType.Camera),
+				blockPlayer, blockCamera, Wait(0.5f), new BlockPlayerControlNode(), Wait(0.5f), new BlockCameraControlNode()), true);
+			HeroSteering steering = starter.gameObject.AddComponent<HeroSteering>();
+			Object.DontDestroyOnLoad(starter.gameObject);
+			SceneManager.LoadScene("Level");
+			CameraOrbit orbit = Object.FindObjectOfType<CameraOrbit>();
+
+			TestHost.Step(10);
+			Assert.False(steering.enabled);
+			Assert.False(orbit.enabled);
+			TestHost.Step(36);
+			Assert.True(steering.enabled);
+			Assert.False(orbit.enabled);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.True(orbit.enabled);
+		}
+
+		// the cursor nodes lock and hide the cursor, the checks fork on it, the texture is set
+		[Fact]
+		public void CursorNodesChangeTheCursorAndTheChecksFork()
+		{
+			Texture2D crosshair = new Texture2D(16, 16);
+			crosshair.name = "Crosshair";
+			Resources.Register(crosshair.name, crosshair);
+			ChangeCursorStateNode locked = new ChangeCursorStateNode();
+			locked.state = CursorLockMode.Locked;
+			locked.next = 1;
+			CheckCursorStateNode isLocked = new CheckCursorStateNode();
+			isLocked.state = CursorLockMode.Locked;
+			isLocked.next = 2;
+			isLocked.nextFail = 6;
+			ChangeCursorVisibleNode hide = new ChangeCursorVisibleNode();
+			hide.next = 3;
+			IsCursorVisibleNode visible = new IsCursorVisibleNode();
+			visible.next = 6;
+			visible.nextFail = 4;
+			ChangeCursorTextureNode texture = new ChangeCursorTextureNode();
+			((ReferenceAssetSource<Texture>)texture.texture.texture.settings).asset = crosshair;
+			texture.hotSpot = new SchematicVector3(new Vector3(8, 8, 0));
+			texture.next = 5;
+			TestHost.Boot(TestHost.Project(), Linked(locked, isLocked, hide, visible, texture, Log("hidden"), Log("wrong")));
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(Logged("hidden"));
+			Assert.False(Logged("wrong"));
+			Assert.Equal(CursorLockMode.Locked, Cursor.lockState);
+			Assert.False(Cursor.visible);
+			Assert.Same(crosshair, Cursor.Texture);
+			Assert.Equal(new Vector2(8, 8), Cursor.Hotspot);
+		}
+
+		private static SchematicVariableSet Variable(string key)
+		{
+			SchematicVariableSet variable = new SchematicVariableSet();
+			variable.key = new SchematicString(key);
+			return variable;
+		}
+
+		// mouse positions are in GUI space (y down); touches average their fingers
+		[Fact]
+		public void MouseAndTouchPositionAndDeltaAreStored()
+		{
+			Screen.SetResolution(1920, 1080, false);
+			MouseTouchPositionNode mouse = new MouseTouchPositionNode();
+			mouse.variable = Variable("mouse");
+			MouseTouchDeltaNode delta = new MouseTouchDeltaNode();
+			delta.variable = Variable("delta");
+			MouseTouchPositionNode touch = new MouseTouchPositionNode();
+			touch.useTouch = true;
+			touch.touchCount = 2;
+			touch.normalizePosition = true;
+			touch.variable = Variable("touch");
+			MouseTouchDeltaNode touchDelta = new MouseTouchDeltaNode();
+			touchDelta.useTouch = true;
+			touchDelta.touchCount = 2;
+			touchDelta.variable = Variable("touchDelta");
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.1f), mouse, Wait(0.1f), delta, touch, touchDelta));
+			Input.SetMousePosition(new Vector3(100, 200, 0));
+			TestHost.Step(9);
+			Assert.Equal(new Vector3(100, 880, 0), Maki.Game.Variables.GetVector3("mouse"));
+
+			Touch first = new Touch();
+			first.position = new Vector2(400, 300);
+			first.deltaPosition = new Vector2(10, 0);
+			first.phase = TouchPhase.Moved;
+			Touch second = new Touch();
+			second.position = new Vector2(600, 500);
+			second.deltaPosition = new Vector2(20, 10);
+			second.phase = TouchPhase.Moved;
+			Input.SetTouches(first, second);
+			for(int i = 0; i < 30 && Maki.MachineHandler.Count > 0; i++)
+			{
+				Input.SetMousePosition(Input.mousePosition + new Vector3(3, -2, 0));
+				TestHost.Step(1);
+			}
+			Assert.Equal(0, Maki.MachineHandler.Count);
+			Assert.Equal(new Vector3(3, 2, 0), Maki.Game.Variables.GetVector3("delta"));
+			Vector3 touched = Maki.Game.Variables.GetVector3("touch");
+			Assert.Equal(500 / 1920.0f, touched.x, 3);
+			Assert.Equal(680 / 1080.0f, touched.y, 3);
+			Assert.Equal(new Vector3(15, 5, 0), Maki.Game.Variables.GetVector3("touchDelta"));
+		}
+
+		// a key used only for input ID 1 answers once the schematic uses that input ID
+		[Fact]
+		public void AKeyOfAnInputIDAnswersWhenTheSchematicChangesToIt()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey fire = new InputKey("Fire", KeyCode.Space, KeyCode.None);
+			fire.handling = InputHandling.Hold;
+			fire.allInputIDs = false;
+			fire.inputID = 1;
+			keys.data = new InputKey[] { fire };
+			InputKeyForkNode before = new InputKeyForkNode();
+			before.keyCheck = new SchematicInputKeyCheck[] { Key(0, 6) };
+			before.next = 2;
+			ChangeInputIDNode change = new ChangeInputIDNode();
+			change.changeSchematic = true;
+			change.inputID.overrideID = true;
+			change.inputID.inputID = new SchematicFloat(1);
+			change.next = 3;
+			CheckInputIDNode check = new CheckInputIDNode();
+			check.checkSchematic = true;
+			check.check = new SchematicValueCheck(1);
+			check.next = 4;
+			check.nextFail = 6;
+			InputKeyForkNode after = new InputKeyForkNode();
+			after.keyCheck = new SchematicInputKeyCheck[] { Key(0, 5) };
+			after.next = 6;
+			WaitNode wait = Wait(0.1f);
+			wait.next = 1;
+			TestHost.Boot(TestHost.Project(keys), Linked(wait, before, change, check, after, Log("fire"), Log("wrong")));
+			TestHost.Step(1);
+			Input.SetKey(KeyCode.Space, true);
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(Logged("fire"));
+			Assert.False(Logged("wrong"));
+		}
+
+		// a blocked key is kept in save games: after a load it is blocked again
+		[Fact]
+		public void BlockedInputKeysComeBackWithALoadedGame()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Jump", KeyCode.Space, KeyCode.None), new InputKey("Fire", KeyCode.F, KeyCode.None) };
+			SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
+			ProjectAsset project = TestHost.Project(keys);
+			DataObject saveSettings = new DataObject();
+			saveSettings.Set<string>("saveSceneName", "Level");
+			saveSettings.Set<bool>("savePlayerPosition", false);
+			project.SetData("saveGameMenu", saveSettings.GetDataFile("saveGameMenu", false));
+			IsInputKeyBlockedNode blocked = new IsInputKeyBlockedNode();
+			blocked.inputKeyID = 1;
+			blocked.next = 2;
+			blocked.nextFail = 5;
+			AutoSaveNode save = new AutoSaveNode();
+			save.retry = true;
+			save.showMessage = false;
+			save.next = 3;
+			WaitNode wait = Wait(0.5f);
+			wait.next = 4;
+			WaitNode first = Wait(0.1f);
+			first.next = 1;
+			AutoLoadNode load = new AutoLoadNode();
+			load.retry = true;
+			TestHost.Boot(project, Linked(first, blocked, save, wait, load, Log("not blocked")));
+			Maki.InputKeys.Get(1).Blocked = true;
+			TestHost.Step(12);
+			Maki.InputKeys.Get(1).Blocked = false;
+
+			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(60);
+			Assert.NotNull(GameObject.Find("Level Ground"));
+			Assert.False(Logged("not blocked"));
+			Assert.True(Maki.InputKeys.Get(1).Blocked);
+			Assert.False(Maki.InputKeys.Get(0).Blocked);
+		}
 	}
 }

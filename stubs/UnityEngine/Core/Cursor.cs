@@ -39,6 +39,17 @@ namespace UnityEngine
 			s_Hotspot = hotspot;
 		}
 
+		/// <summary>Host-facing: the cursor image last set (null: the default cursor) and its hot spot.</summary>
+		public static Texture2D Texture
+		{
+			get { return s_Texture; }
+		}
+
+		public static Vector2 Hotspot
+		{
+			get { return s_Hotspot; }
+		}
+
 		internal static void ResetState()
 		{
 			s_LockState = CursorLockMode.None;
