@@ -3,8 +3,8 @@
  * through Maki.InputKeys.Get(id). It reads Unity's Input (key codes, a named button or a named
  * axis) once per tick (InputKeysSettings.Tick) and keeps held/down/up from the change between
  * ticks, so every reader in a frame gets the same answer. Schematics (Set Input Key node) and
- * HUDs can set the key's axis for an input ID; a blocked key, or a key that was reset this frame,
- * answers no input.
+ * HUDs can set the key's axis for an input ID; a blocked key, a key that was reset this frame, or
+ * a key whose combined keys (e.g. 'Shift', or negated: not 'Shift') don't hold, answers no input.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -52,8 +52,13 @@ namespace Makinom
 
 		[EditorHelp("Input ID", "The input ID that uses the Unity input.", "")]
 		[EditorLayout("allInputIDs", false, endCheckGroup = true)]
-		[EditorInfo(endFoldout = true)]
 		public int inputID = 0;
+
+		[EditorArray(false, "Add Combined Key", "Adds an input key that must give input (or, negated, must not) for this key to give input.", "",
+			"Remove", "Removes this input key.", "", isCopy = true, isMove = true, foldout = true,
+			foldoutText = new string[] { "Combined Key", "The input key that is combined with this key (e.g. 'Shift').", "" })]
+		[EditorInfo(separator = true, endFoldout = true)]
+		public NegateInputKey[] combinedKey = new NegateInputKey[0];
 
 
 		// the state read from Unity's input
@@ -249,6 +254,19 @@ namespace Makinom
 			get { return this.blocked || this.resetFrame == Time.frameCount; }
 		}
 
+		// the combined keys' input (a negated key: no input) for the input ID
+		private bool Combined(int inputID)
+		{
+			for(int i = 0; i < this.combinedKey.Length; i++)
+			{
+				if(!this.combinedKey[i].CheckInput(inputID))
+				{
+					return false;
+				}
+			}
+			return true;
+		}
+
 		/// <summary>
 		/// Whether the button is pressed for the input ID, as the key's input handling defines it
 		/// (down, hold, up or any). In a fixed update, downs and ups since the last fixed update
@@ -256,7 +274,7 @@ namespace Makinom
 		/// </summary>
 		public bool GetButton(int inputID)
 		{
-			if(this.NoInput)
+			if(this.NoInput || !this.Combined(inputID))
 			{
 				return false;
 			}
@@ -277,7 +295,7 @@ namespace Makinom
 		/// </summary>
 		public float GetAxis(int inputID)
 		{
-			if(this.NoInput)
+			if(this.NoInput || !this.Combined(inputID))
 			{
 				return 0;
 			}

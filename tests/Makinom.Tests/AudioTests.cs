@@ -309,6 +309,27 @@ namespace Makinom.Tests
 			}
 		}
 
+		// the playback position moves on a music channel (in samples) and on an object's audio source
+		[Fact]
+		public void PlaybackPositionMovesOnTheChannelAndOnTheObject()
+		{
+			ChangePlaybackPositionNode channel = new ChangePlaybackPositionNode();
+			channel.usePCM = true;
+			channel.value = new SchematicFloat(44100 * 3);
+			ChangePlaybackPositionNode onObject = new ChangePlaybackPositionNode();
+			onObject.onObject = true;
+			onObject.usedObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			onObject.value = new SchematicFloat(2);
+			GameStarter starter = TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0), Wait(0.1f), channel, onObject));
+			AudioSource source = starter.gameObject.AddComponent<AudioSource>();
+			source.clip = AudioClip.Create("Step", 441000, 1, 44100, false);
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.InRange(Maki.Audio[0].GetTime(), 3.0f, 3.05f);
+			Assert.Equal(2, source.time, 3);
+		}
+
 		// while the listeners are paused, the playing music holds its time
 		[Fact]
 		public void PausedListenersHoldThePlayingMusic()

@@ -231,6 +231,46 @@ namespace Makinom.Tests
 			Assert.Equal(0.4f, source.volume, 3);
 		}
 
+		private static InputKey Combined(string name, KeyCode key, int combinedID, bool negate)
+		{
+			InputKey input = new InputKey(name, key, KeyCode.None);
+			NegateInputKey combined = new NegateInputKey();
+			combined.inputKeyID = combinedID;
+			combined.negate = negate;
+			input.combinedKey = new NegateInputKey[] { combined };
+			return input;
+		}
+
+		// a key combined with 'Shift' answers only with it held, one combined with 'not Shift' only without
+		[Fact]
+		public void KeyCombinationsAnswerWithTheirCombinedKeys()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey shift = new InputKey("Shift", KeyCode.LeftShift, KeyCode.None);
+			shift.handling = InputHandling.Hold;
+			keys.data = new InputKey[] { shift, Combined("Save", KeyCode.S, 0, false), Combined("Step", KeyCode.S, 0, true) };
+			WaitForInputForkNode first = new WaitForInputForkNode();
+			first.inputKey = new SchematicInputKeyCheck[] { Key(1, 2), Key(2, 1) };
+			WaitForInputForkNode second = new WaitForInputForkNode();
+			second.inputKey = new SchematicInputKeyCheck[] { Key(1, 2), Key(2, 4) };
+			TestHost.Boot(TestHost.Project(keys), Linked(first, Log("step", 3), Log("save"), second, Log("step again")));
+
+			TestHost.Step(2);
+			Input.SetKey(KeyCode.S, true);
+			TestHost.Step(1);
+			Assert.True(Logged("step"));
+			Assert.False(Logged("save"));
+			Input.SetKey(KeyCode.S, false);
+			Input.SetKey(KeyCode.LeftShift, true);
+			TestHost.Step(2);
+			Assert.False(Logged("save"));
+			Input.SetKey(KeyCode.S, true);
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(Logged("save"));
+			Assert.False(Logged("step again"));
+		}
+
 		private static SchematicFloat Axis(int keyID)
 		{
 			SchematicFloat axis = new SchematicFloat(typeof(SchematicFloat_InputKeyAxisType));
