@@ -330,6 +330,31 @@ namespace Makinom.Tests
 			Assert.Equal(2, source.time, 3);
 		}
 
+		// a node that changes an object (here a light's color) plays its clip once on the object's source
+		[Fact]
+		public void AChangedObjectPlaysTheNodesClipOnce()
+		{
+			AudioClip chime = Asset(AudioClip.Create("Chime", 22050, 1, 44100, false), "Chime");
+			ChangeColorNode color = new ChangeColorNode();
+			color.type = ColorChangeType.Light;
+			color.color = Color.red;
+			color.useAudio = true;
+			color.audioClip = new SchematicAudioClipSelection();
+			((ReferenceAssetSource<AudioClip>)color.audioClip.clip.settings).asset = chime;
+			color.audio = new PlayAudioSettings();
+			color.audio.oneShot = true;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.1f), color));
+			Light light = starter.gameObject.AddComponent<Light>();
+			AudioSource source = starter.gameObject.AddComponent<AudioSource>();
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.Equal(Color.red, light.color);
+			Assert.True(source.isPlaying);
+			Assert.Null(source.clip);
+			Seconds(0.6f);
+			Assert.False(source.isPlaying);
+		}
+
 		// while the listeners are paused, the playing music holds its time
 		[Fact]
 		public void PausedListenersHoldThePlayingMusic()
