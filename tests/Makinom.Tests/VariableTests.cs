@@ -224,5 +224,207 @@ namespace Makinom.Tests
 			Assert.Contains(Debug.Messages, m => m.text == "resumed");
 			Assert.True(Maki.Game.GameTime > time);
 		}
+
+		// A machine on a new game object with local object variables, running the schematic at once.
+		private static ObjectVariablesComponent Machine(string name, MakinomSchematicAsset schematic)
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.SetActive(false);
+			ObjectVariablesComponent variables = gameObject.AddComponent<ObjectVariablesComponent>();
+			variables.localVariables = true;
+			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = schematic;
+			machine.startSetting.isStart = true;
+			gameObject.SetActive(true);
+			return variables;
+		}
+
+		[Fact]
+		public void VariableTemplatesChangeAndCheckTheUsersObjectVariables()
+		{
+			// change template 1: the user's int 'coins' + 5; condition template 1: the user's 'coins' >= 5
+			ChangeVariable add = new ChangeVariable();
+			add.variable.variable.origin = ListVariableOriginSimple.Object;
+			add.variable.variable.fromObject = new GameObjectSelection();
+			add.variable.variable.key = new StringValue("coins");
+			add.variable.type = VariableType.Int;
+			add.variable.floatOperator = FloatOperator.Add;
+			add.variable.floatValue = new FloatValue(5);
+			VariableChangeTemplate fill = new VariableChangeTemplate("Fill");
+			fill.change.variable = new ChangeVariable[] { add };
+			VariableChangeTemplatesSettings changes = new VariableChangeTemplatesSettings(null);
+			changes.data = new VariableChangeTemplate[] { new VariableChangeTemplate("None"), fill };
+			CheckVariable coins = new CheckVariable();
+			coins.checkVariable.variable.origin = ListVariableOriginSimple.Object;
+			coins.checkVariable.variable.fromObject = new GameObjectSelection();
+			coins.checkVariable.variable.key = new StringValue("coins");
+			coins.checkVariable.type = VariableType.Int;
+			coins.checkVariable.check = new ValueCheck();
+			coins.checkVariable.check.type = ValueCheckType.IsGreaterEqual;
+			coins.checkVariable.check.value = new FloatValue(5);
+			VariableConditionTemplate full = new VariableConditionTemplate("Full");
+			full.variable = new CheckVariable[] { coins };
+			VariableConditionTemplatesSettings conditions = new VariableConditionTemplatesSettings(null);
+			conditions.data = new VariableConditionTemplate[] { new VariableConditionTemplate("None"), full };
+			TestHost.Boot(TestHost.Project(changes, conditions));
+
+			// 0: full? log 'full', else 1: log 'empty', 2: fill, back to 0
+			SchematicCheckVariable isFull = new SchematicCheckVariable();
+			isFull.conditionType = VariableCheckType.Template;
+			isFull.templateID = 1;
+			isFull.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			isFull.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			CheckVariablesNode check = new CheckVariablesNode();
+			check.condition.variable = new SchematicCheckVariable[] { isFull };
+			check.next = 3;
+			check.nextFail = 1;
+			SchematicChangeVariable doFill = new SchematicChangeVariable();
+			doFill.changeType = VariableChangeType.Template;
+			doFill.templateID = 1;
+			doFill.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			doFill.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { doFill };
+			change.next = 0;
+			ObjectVariablesComponent chest = Machine("Chest", TestHost.Linked(check, Log("empty", 2), change, Log("full")));
+
+			TestHost.Step(2);
+			Assert.True(Logged("empty"));
+			Assert.True(Logged("full"));
+			Assert.Equal(5, chest.Handler.GetInt("coins"));
+		}
+
+		private static ChangeVariablesNode SetString(string key, string value)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.type = VariableType.String;
+			change.variable.stringValue = new SchematicString(value);
+			ChangeVariablesNode node = new ChangeVariablesNode();
+			node.change.variable = new SchematicChangeVariable[] { change };
+			return node;
+		}
+
+		[Fact]
+		public void PlayerTurnsIntoTheConditionalPrefabWhoseVariableConditionHolds()
+		{
+			GameObject knight = EngineHost.CreatePrefab("Knight");
+			GameObject mage = EngineHost.CreatePrefab("Mage");
+			Resources.Register("Knight", knight);
+			Resources.Register("Mage", mage);
+			// the player is a knight, or a mage while the global string 'class' is 'mage'
+			GameSettings game = new GameSettings(null);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = knight;
+			ConditionalPrefab asMage = new ConditionalPrefab();
+			((ReferenceAssetSource<GameObject>)asMage.prefab.settings).asset = mage;
+			CheckVariable isMage = new CheckVariable();
+			isMage.checkVariable.variable.key = new StringValue("class");
+			isMage.checkVariable.stringValue = new StringValue("mage");
+			asMage.condition.variable = new CheckVariable[] { isMage };
+			game.player.conditionalPrefab = new ConditionalPrefab[] { asMage };
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(new Vector3(2, 0, 0));
+			TestHost.Boot(TestHost.Project(game), TestHost.Schematic(SetString("class", "knight"), spawn, Log("spawned"), Wait(0.1f), SetString("class", "mage")));
+
+			Assert.True(Logged("spawned"));
+			Assert.StartsWith("Knight", Maki.Game.Player.GameObject.name);
+			TestHost.Step(10);
+			Assert.StartsWith("Mage", Maki.Game.Player.GameObject.name);
+			Assert.Equal(new Vector3(2, 0, 0), Maki.Game.Player.GameObject.transform.position);
+		}
+
+		[Fact]
+		public void CopyVariableListNodeMovesAGlobalListIntoObjectVariables()
+		{
+			TestHost.Boot(null);
+			Maki.Game.Variables.Lists.SetList("loot", new List<int> { 4, 9 });
+			// the global int list 'loot' goes to the machine's list 'stash' and leaves the global variables
+			CopyVariableListNode copy = new CopyVariableListNode();
+			copy.sourceVariable.key = new SchematicString("loot");
+			copy.type = VariableRemoveType.Int;
+			copy.removeSource = true;
+			copy.targetVariable.origin = VariableOrigin.Object;
+			copy.targetVariable.fromObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			copy.targetVariable.key = new SchematicString("stash");
+			ObjectVariablesComponent chest = Machine("Chest", TestHost.Schematic(copy));
+
+			TestHost.Step(2);
+			Assert.Equal(new List<int> { 4, 9 }, chest.Handler.Lists.GetInt("stash"));
+			Assert.Empty(Maki.Game.Variables.Lists.GetInt("loot"));
+		}
+
+		[Fact]
+		public void TimerCountsOnlyWhileNotPausedAndEndsWhenStopped()
+		{
+			// count 'clock' down from 10 for 0.5s, pause for 0.5s, resume for 0.25s, stop
+			StartTimerNode timer = new StartTimerNode();
+			timer.variable.key = new SchematicString("clock");
+			timer.setStartTime = true;
+			timer.startTime = new SchematicFloat(10);
+			PauseTimerNode pause = new PauseTimerNode();
+			pause.variable.key = new SchematicString("clock");
+			pause.pause = true;
+			IsTimerPausedNode isPaused = new IsTimerPausedNode();
+			isPaused.variable.key = new SchematicString("clock");
+			PauseTimerNode resume = new PauseTimerNode();
+			resume.variable.key = new SchematicString("clock");
+			StopTimerNode stop = new StopTimerNode();
+			stop.variable.key = new SchematicString("clock");
+			IsTimerRunningNode isRunning = new IsTimerRunningNode();
+			isRunning.variable.key = new SchematicString("clock");
+			isRunning.nextFail = 11;
+			TestHost.Boot(null, TestHost.Schematic(timer, Wait(0.5f), pause, isPaused, Log("paused"), Wait(0.5f), resume,
+				Wait(0.25f), stop, isRunning, Log("running"), Log("stopped")));
+
+			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(30);
+			Assert.True(Logged("paused"));
+			Assert.True(Logged("stopped"));
+			Assert.False(Logged("running"));
+			Assert.InRange(Maki.Game.Variables.GetFloat("clock"), 9.25f - 2 * TestHost.FRAME, 9.25f + 2 * TestHost.FRAME);
+		}
+
+		[Fact]
+		public void TextCodesShowDateSceneObjectsAndInputKeys()
+		{
+			TestHost.Boot(null);
+			SceneObjectTypesSettings types = new SceneObjectTypesSettings(null);
+			SceneObjectType chestType = new SceneObjectType("Container");
+			chestType.languageInfo[0].shortName = "Box";
+			types.data = new SceneObjectType[] { new SceneObjectType("Default Type"), chestType };
+			SceneObjectsSettings objects = new SceneObjectsSettings(null);
+			SceneObject chest = new SceneObject("Old Chest");
+			chest.typeID = 1;
+			chest.languageInfo[0].description = "Holds gold";
+			objects.data = new SceneObject[] { new SceneObject("Default Object"), chest };
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.Escape, KeyCode.None), new InputKey("Open", KeyCode.E, KeyCode.None) };
+			TestHost.Boot(TestHost.Project(types, objects, keys), TestHost.Schematic(Log("<sceneobject.name=1> (<sceneobject.type=1>, " +
+				"<sceneobjecttype.shortname=1>): <sceneobject.desc=1>. Press <inputkey.name=1>. <date.utc=yyyy>")));
+
+			Assert.True(Logged("Old Chest (Container, Box): Holds gold. Press Open. " + System.DateTime.UtcNow.Year));
+		}
+
+		[Fact]
+		public void SetGameTimeNodeSetsTheTimeTheGameCountsOnFrom()
+		{
+			SetGameTimeNode set = new SetGameTimeNode();
+			set.value = new SchematicFloat(3725);
+			set.next = 1;
+			WaitNode wait = Wait(1.1f);
+			wait.next = 3;
+			CheckGameTimeNode check = new CheckGameTimeNode();
+			check.check.type = ValueCheckType.IsGreaterEqual;
+			check.check.value = new SchematicFloat(3726);
+			check.next = 4;
+			check.nextFail = 5;
+			TestHost.Boot(null, TestHost.Linked(set, Log("<time>", 2), wait, check, Log("later <time>"), Log("too early")));
+
+			Assert.True(Logged("1:02:05"));
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(Logged("later 1:02:06"));
+			Assert.False(Logged("too early"));
+		}
 }
 }
