@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Formulas;
 using SelectVariableHandlersNode = Makinom.Formulas.Nodes.SelectVariableHandlersNode;
 using BaseFormulaNode = Makinom.Formulas.Nodes.BaseFormulaNode;
@@ -150,5 +151,80 @@ namespace Makinom.Tests
 			Assert.Equal(5, value.GetValue(call));
 			Assert.Contains(Debug.Messages, m => m.type == LogType.Warning && m.text.Contains("Loop"));
 		}
-	}
+	
+		// The formula's node putting the variables of its user or target into the call's local selected data.
+		private static SelectVariableHandlersNode Pick(FormulaObjectType type, string key, int next)
+		{
+			SelectVariableHandlersNode pick = new SelectVariableHandlersNode();
+			pick.dataChange.selectedData.origin = SelectedDataOrigin.Local;
+			pick.dataChange.selectedData.key = new FormulaString(key);
+			pick.variable.origin = VariableOrigin.Object;
+			pick.variable.fromObject = new FormulaObjectSelection();
+			pick.variable.fromObject.type = type;
+			pick.next = next;
+			return pick;
+		}
+
+		// Sets an int variable of the schematic's local selected data.
+		private static SchematicChangeVariable SetSelected(string key, int value)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.origin = ListVariableOrigin.SelectedData;
+			change.variable.variable.selectedData = new SchematicSelectedData();
+			change.variable.variable.selectedData.origin = SelectedDataOrigin.Local;
+			change.variable.variable.selectedData.key = new SchematicString(key);
+			change.variable.variable.key = new SchematicString("hp");
+			change.variable.type = VariableType.Int;
+			change.variable.floatValue = new SchematicFloat(value);
+			return change;
+		}
+
+		[Fact]
+		public void SchematicFloatCalculatesAFormulaWithTheUserAndTargetItNames()
+		{
+			// the player 'Goblin' has object variables; the formula picks its user as 'self', its target as 'foe'
+			GameObject goblin = EngineHost.CreatePrefab("Goblin");
+			goblin.AddComponent<ObjectVariablesComponent>().localVariables = true;
+			Resources.Register("Goblin", goblin);
+			GameSettings game = new GameSettings(null);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = goblin;
+			Formula picking = new Formula("Picking");
+			picking.node = new BaseFormulaNode[] { Pick(FormulaObjectType.User, "self", 1), Pick(FormulaObjectType.Target, "foe", -1) };
+			FormulasSettings formulas = new FormulasSettings(null);
+			formulas.data = new Formula[] { new Formula("Default"), picking };
+			TestHost.Boot(TestHost.Project(game, formulas));
+
+			// 'hit' = the formula from 4 (user: the machine object, target: the player); self's hp = 10, foe's hp = 4
+			SchematicFloat_FormulaType formula = new SchematicFloat_FormulaType();
+			formula.formulaID = 1;
+			formula.initialValue = 4;
+			formula.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			formula.targetObject = new SchematicObjectSelection(SchematicObjectType.Player);
+			SchematicChangeVariable hit = new SchematicChangeVariable();
+			hit.variable.variable.key = new SchematicString("hit");
+			hit.variable.type = VariableType.Float;
+			hit.variable.floatValue = new SchematicFloat();
+			hit.variable.floatValue.type = typeof(SchematicFloat_FormulaType).ToString();
+			hit.variable.floatValue.settings = formula;
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { hit, SetSelected("self", 10), SetSelected("foe", 4) };
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+
+			GameObject hero = new GameObject("Hero");
+			hero.SetActive(false);
+			ObjectVariablesComponent heroVariables = hero.AddComponent<ObjectVariablesComponent>();
+			heroVariables.localVariables = true;
+			AutoMachineComponent machine = hero.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(spawn, change);
+			machine.startSetting.isStart = true;
+			hero.SetActive(true);
+			TestHost.Step(2);
+
+			Assert.Equal(4, Maki.Game.Variables.GetFloat("hit"));
+			Assert.Equal(10, heroVariables.Handler.GetInt("hp"));
+			Assert.Equal(4, Maki.Game.Player.GameObject.GetComponent<ObjectVariablesComponent>().Handler.GetInt("hp"));
+		}
+}
 }
