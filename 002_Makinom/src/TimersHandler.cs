@@ -98,7 +98,8 @@ namespace Makinom
 				// Delta time is read once, so every timer advances by the same amount within one
 				// Tick.
 				float deltaTime = Maki.Game.DeltaTime;
-				for (int i = 0; i < timers.Count; i++)
+				// Backwards, so a timer that ends and removes itself doesn't skip the next one.
+				for (int i = timers.Count - 1; i >= 0; i--)
 				{
 					timers[i].Tick(deltaTime);
 				}

@@ -426,5 +426,29 @@ namespace Makinom.Tests
 			Assert.True(Logged("later 1:02:06"));
 			Assert.False(Logged("too early"));
 		}
+
+		private static StartTimerNode CountUp(string key, TimerEndType endType, float end)
+		{
+			StartTimerNode timer = new StartTimerNode();
+			timer.type = TimerType.CountUp;
+			timer.variable.key = new SchematicString(key);
+			timer.setStartTime = true;
+			timer.startTime = new SchematicFloat(0);
+			timer.endType = endType;
+			timer.endTime = new SchematicFloat(end);
+			return timer;
+		}
+
+		[Fact]
+		public void ATimerEndingInATickDoesNotHoldBackTheTimerAfterIt()
+		{
+			// 'before' and 'after' count without end, 'short' ends at 0.1 between them
+			TestHost.Boot(null, TestHost.Schematic(CountUp("before", TimerEndType.None, 0),
+				CountUp("short", TimerEndType.Fixed, 0.1f), CountUp("after", TimerEndType.None, 0)));
+			TestHost.Step(20);
+
+			Assert.False(Maki.Game.Variables.IsTimerRunning("short"));
+			Assert.Equal(Maki.Game.Variables.GetFloat("before"), Maki.Game.Variables.GetFloat("after"));
+		}
 }
 }
