@@ -206,6 +206,11 @@ namespace Makinom
                 return Mathf.Acos(value);
             }
 
+            if (FloatMathType.Asin == type)
+            {
+                return Mathf.Asin(value);
+            }
+
             if (FloatMathType.Atan == type)
             {
                 return Mathf.Atan(value);

@@ -450,5 +450,17 @@ namespace Makinom.Tests
 			Assert.False(Maki.Game.Variables.IsTimerRunning("short"));
 			Assert.Equal(Maki.Game.Variables.GetFloat("before"), Maki.Game.Variables.GetFloat("after"));
 		}
+
+		[Fact]
+		public void ChangedFloatTakesTheArcSineItsMathFunctionAsksFor()
+		{
+			SchematicChangeVariable angle = Change(ListVariableOrigin.Global, "angle", VariableType.Float, FloatOperator.Set, 1);
+			angle.variable.floatValue.mathType = FloatMathType.Asin;
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { angle };
+			TestHost.Boot(null, TestHost.Schematic(change));
+
+			Assert.Equal(Mathf.PI / 2, Maki.Game.Variables.GetFloat("angle"), 5);
+		}
 }
 }
