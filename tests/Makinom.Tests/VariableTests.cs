@@ -462,5 +462,42 @@ namespace Makinom.Tests
 
 			Assert.Equal(Mathf.PI / 2, Maki.Game.Variables.GetFloat("angle"), 5);
 		}
+
+		// An object variables component of the object ID 'barrel' starting with the int 'hp' = 3.
+		private static ObjectVariablesComponent Barrel(string name, bool alwaysInitialize)
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.SetActive(false);
+			ObjectVariablesComponent variables = gameObject.AddComponent<ObjectVariablesComponent>();
+			variables.objectID = "barrel";
+			variables.alwaysInitialize = alwaysInitialize;
+			SimpleChangeVariable hp = new SimpleChangeVariable();
+			hp.key = new StringValue("hp");
+			hp.type = VariableType.Int;
+			hp.floatValue = new FloatValue(3);
+			variables.initialVariables.variable = new SimpleChangeVariable[] { hp };
+			gameObject.SetActive(true);
+			return variables;
+		}
+
+		[Fact]
+		public void ObjectIDVariablesGetTheirInitialValuesOnceUnlessAlwaysInitialized()
+		{
+			TestHost.Boot(null);
+			// a machine on the first barrel takes 1 from its 'hp'
+			ObjectVariablesComponent first = Barrel("Barrel", false);
+			AutoMachineComponent machine = first.gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(new ChangeVariablesNode
+			{
+				change = { variable = new SchematicChangeVariable[] { Change(ListVariableOrigin.Object, "hp", VariableType.Int, FloatOperator.Sub, 1) } }
+			});
+			machine.startSetting.isStart = true;
+			TestHost.Step(2);
+			Assert.Equal(2, Maki.Game.GetObjectVariables("barrel").GetInt("hp"));
+
+			Assert.Equal(2, Barrel("Second Barrel", false).Handler.GetInt("hp"));
+			Assert.Equal(3, Barrel("Third Barrel", true).Handler.GetInt("hp"));
+			Assert.Equal(3, first.Handler.GetInt("hp"));
+		}
 }
 }
