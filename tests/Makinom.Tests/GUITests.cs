@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using Makinom.UI;
@@ -427,6 +428,163 @@ namespace Makinom.Tests
 			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
 			GUI.DrawnItem filled = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
 			Assert.Equal(25f / 400f, filled.Rect.width / box.Rect.width, 3);
+		}
+
+		// the HUD's toggle key (pressed for a frame) hides the HUD, pressed again shows it
+		[Fact]
+		public void HUDToggleKeyHidesAndShowsTheHUD()
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Toggle", KeyCode.H, KeyCode.None) };
+			HUDsSettings huds = ScoreHUD(false);
+			huds.data[0].toggleKey.useKey = true;
+
+			TestHost.Boot(TestHost.Project(keys, huds), TestHost.Schematic(Set("score", VariableType.Float, 10)), true);
+			TestHost.Step(5);
+			Assert.Contains("Score: 10", this.ShownText());
+			for(int i = 0; i < 2; i++)
+			{
+				Input.SetKey(KeyCode.H, true);
+				TestHost.Step(1);
+				Input.SetKey(KeyCode.H, false);
+				TestHost.Step(3);
+				if(i == 0)
+				{
+					Assert.DoesNotContain("Score", this.ShownText());
+				}
+			}
+			Assert.Contains("Score: 10", this.ShownText());
+		}
+
+		// each object with an Add HUD component gets a box of the HUD showing its own variable
+		[Fact]
+		public void AddHUDComponentShowsTheHUDForItsObject()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			huds.data[0].autoDisplay = false;
+			TextHUD text = ((TextInformationHUDElementSetting)((InformationHUDSetting)huds.data[0].settings).element[0].settings).text;
+			text.text = new string[] { "HP: <var.float=hp>" };
+			text.variableOrigin.origin = VariableOriginSimple.Object;
+			text.variableOrigin.fromObject = new GameObjectSelection();
+			TestHost.Boot(TestHost.Project(huds), null, true);
+			TestHost.Step(2);
+
+			for(int i = 1; i <= 2; i++)
+			{
+				GameObject enemy = new GameObject("Enemy " + i);
+				ObjectVariablesComponent variables = enemy.AddComponent<ObjectVariablesComponent>();
+				variables.localVariables = true;
+				variables.Handler.Set("hp", 10f * i);
+				enemy.AddComponent<AddHUDComponent>();
+			}
+			TestHost.Step(5);
+
+			string shown = this.ShownText();
+			Assert.Contains("HP: 10", shown);
+			Assert.Contains("HP: 20", shown);
+		}
+
+		// a control HUD's positive button, pressed with the mouse, presses its input key, which a
+		// waiting schematic takes
+		[Fact]
+		public void ControlHUDButtonPressesItsInputKey()
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Fire", KeyCode.None, KeyCode.None) };
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			WaitForInputForkNode wait = new WaitForInputForkNode();
+			wait.inputKey = new SchematicInputKeyCheck[] { new SchematicInputKeyCheck() };
+			wait.inputKey[0].next = 1;
+
+			TestHost.Boot(TestHost.Project(keys, huds), Schematic(wait, Log("fired")), true);
+			TestHost.Step(5);
+			Assert.False(Logged("fired"));
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			this.output.WriteLine(box.ToString());
+			Vector2 inside = box.Rect.position + new Vector2(box.Rect.width * 0.1f, box.Rect.height * 0.1f);
+			Input.SetMousePosition(new Vector3(inside.x, Screen.height - inside.y, 0));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(3);
+
+			Assert.True(Logged("fired"));
+		}
+
+		// an interaction HUD shows while an interaction is in the player's range
+		[Fact]
+		public void InteractionHUDShowsWhileAnInteractionIsInRange()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			TextInteractionHUDElementSetting text = new TextInteractionHUDElementSetting();
+			text.text.text = new string[] { "Open" };
+			InteractionHUDElement element = new InteractionHUDElement();
+			element.settings = text;
+			InteractionHUDSetting interaction = new InteractionHUDSetting();
+			interaction.element = new InteractionHUDElement[] { element };
+			huds.data[0].type = typeof(InteractionHUDSetting).ToString();
+			huds.data[0].settings = interaction;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds), null, true);
+			GameObject player = new GameObject("Player");
+			SphereCollider range = player.AddComponent<SphereCollider>();
+			range.isTrigger = true;
+			range.radius = 2;
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			player.AddComponent<InteractionController>();
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			GameObject door = new GameObject("Door");
+			door.transform.position = new Vector3(5, 0, 0);
+			door.AddComponent<BoxCollider>();
+			InteractionMachineComponent machine = door.AddComponent<InteractionMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(Log("opened"));
+			machine.startSetting.isInteract = true;
+			TestHost.Step(5);
+			Assert.DoesNotContain("Open", this.ShownText());
+
+			door.transform.position = new Vector3(1, 0, 0);
+			TestHost.Step(5);
+			Assert.Contains("Open", this.ShownText());
+			door.transform.position = new Vector3(5, 0, 0);
+			TestHost.Step(5);
+			Assert.DoesNotContain("Open", this.ShownText());
+		}
+
+		// a tooltip HUD shows a value bar of the scene object under the cursor
+		[Fact]
+		public void TooltipHUDShowsForTheSceneObjectUnderTheCursor()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			ValueBarTooltipHUDElementSetting bar = new ValueBarTooltipHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("hp");
+			bar.valueBar.maxValue = new FloatValue(100);
+			TooltipHUDElement element = new TooltipHUDElement();
+			element.settings = bar;
+			TooltipHUDSetting tooltip = new TooltipHUDSetting();
+			tooltip.element = new TooltipHUDElement[] { element };
+			huds.data[0].type = typeof(TooltipHUDSetting).ToString();
+			huds.data[0].settings = tooltip;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("hp", VariableType.Float, 50)), true);
+			GameObject camera = new GameObject("Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			GameObject chest = new GameObject("Chest");
+			chest.transform.position = new Vector3(0, 0, 10);
+			chest.AddComponent<BoxCollider>();
+			chest.AddComponent<SceneObjectComponent>();
+			Input.SetMousePosition(new Vector3(0, 0, 0));
+			TestHost.Step(5);
+			Assert.DoesNotContain(GUI.Drawn, item => item.Kind == "Texture");
+
+			Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
+			TestHost.Step(5);
+			Assert.Contains(GUI.Drawn, item => item.Kind == "Texture");
 		}
 	}
 }

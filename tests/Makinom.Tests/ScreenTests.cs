@@ -237,5 +237,35 @@ namespace Makinom.Tests
 			Assert.Equal(4, Maki.Game.Variables.GetFloat("volume"));
 			Assert.Equal("Volume: 4", text.text);
 		}
+
+		// a flash goes to the colour in half its time and back in the other half; a blink keeps
+		// going to the colour and back until stopped
+		[Theory]
+		[InlineData(FadeType.Flash)]
+		[InlineData(FadeType.Blink)]
+		public void ChangeColorFlashReturnsAndBlinkRepeats(FadeType fadeType)
+		{
+			GameObject player = new GameObject("Player");
+			Light light = player.AddComponent<Light>();
+			light.color = Color.white;
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			ChangeColorNode change = new ChangeColorNode();
+			change.type = ColorChangeType.Light;
+			change.usedObject.type = SchematicObjectType.Player;
+			change.fadeType = fadeType;
+			change.wait = true;
+			change.fadeSettings = new SchematicFadeColorSettings();
+			change.fadeSettings.time = new SchematicFloat(1);
+			change.fadeSettings.endColor = Color.red;
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(change));
+
+			TestHost.Step(30);
+			Assert.InRange(light.color.g, 0f, 0.05f);
+			TestHost.Step(31);
+			Assert.Equal(0, Maki.MachineHandler.Count);
+			Assert.InRange(light.color.g, 0.9f, 1f);
+			TestHost.Step(29);
+			Assert.InRange(light.color.g, fadeType == FadeType.Flash ? 0.95f : 0f, fadeType == FadeType.Flash ? 1f : 0.1f);
+		}
 	}
 }
