@@ -586,5 +586,28 @@ namespace Makinom.Tests
 			TestHost.Step(5);
 			Assert.Contains(GUI.Drawn, item => item.Kind == "Texture");
 		}
+
+		// the auto save slot dialogue lists the project's auto save slots; the clicked one becomes
+		// the game's auto save slot
+		[Fact]
+		public void AutoSaveSlotDialogueSetsTheClickedSlot()
+		{
+			SaveGameMenuSettings saveMenu = new SaveGameMenuSettings(null);
+			saveMenu.autoSaveSlots = 3;
+			AutoSaveSlotDialogueNode dialogue = new AutoSaveSlotDialogueNode();
+			dialogue.dialogue.message = new string[] { "Slot" };
+			dialogue.next = 1;
+			Maki.Game.AutoSaveSlot = 0;
+			TestHost.Boot(TestHost.Project(saveMenu), Schematic(dialogue, Log("picked")));
+			TestHost.Step(3);
+
+			List<GUI.DrawnItem> buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(GUI.Drawn, item => item.Kind == "Button"));
+			Assert.Equal(3, buttons.Count);
+			GUI.QueueClick(buttons[1].Rect.center);
+			TestHost.Step(3);
+
+			Assert.True(Logged("picked"));
+			Assert.Equal(1, Maki.Game.AutoSaveSlot);
+		}
 	}
 }
