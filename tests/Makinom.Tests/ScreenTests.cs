@@ -1,5 +1,6 @@
 using System.Linq;
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using Makinom.UI;
@@ -266,6 +267,183 @@ namespace Makinom.Tests
 			Assert.InRange(light.color.g, 0.9f, 1f);
 			TestHost.Step(29);
 			Assert.InRange(light.color.g, fadeType == FadeType.Flash ? 0.95f : 0f, fadeType == FadeType.Flash ? 1f : 0.1f);
+		}
+
+		// a child of the player holding a UI component of the given type
+		private static T UIChild<T>(GameObject player, string name) where T : Component
+		{
+			GameObject child = new GameObject(name);
+			child.AddComponent<RectTransform>();
+			child.transform.SetParent(player.transform);
+			return child.AddComponent<T>();
+		}
+
+		private static SchematicObjectSelection Child(string name)
+		{
+			SchematicObjectSelection selection = new SchematicObjectSelection();
+			selection.type = SchematicObjectType.Player;
+			selection.childName = name;
+			return selection;
+		}
+
+		private static SchematicVariableSet Global(string key)
+		{
+			SchematicVariableSet variable = new SchematicVariableSet();
+			variable.key = new SchematicString(key);
+			return variable;
+		}
+
+		// the nodes set a toggle, a scrollbar and an input field of the scene, their store nodes
+		// read them back into global variables
+		[Fact]
+		public void UIValueNodesSetAndStoreTogglesScrollbarsAndInputFields()
+		{
+			GameObject player = new GameObject("Player");
+			UnityEngine.UI.Toggle toggle = UIChild<UnityEngine.UI.Toggle>(player, "Toggle");
+			toggle.isOn = false;
+			UnityEngine.UI.Scrollbar scrollbar = UIChild<UnityEngine.UI.Scrollbar>(player, "Scrollbar");
+			UnityEngine.UI.InputField field = UIChild<UnityEngine.UI.InputField>(player, "Input");
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			UIToggleNode setToggle = new UIToggleNode();
+			setToggle.usedObject = Child("Toggle");
+			setToggle.setValue = true;
+			setToggle.value = new SchematicBool();
+			((SchematicBool_ValueType)setToggle.value.settings).value = true;
+			StoreUIToggleNode storeToggle = new StoreUIToggleNode();
+			storeToggle.usedObject = Child("Toggle");
+			storeToggle.variable = Global("on");
+			UIScrollbarNode setScrollbar = new UIScrollbarNode();
+			setScrollbar.usedObject = Child("Scrollbar");
+			setScrollbar.setValue = true;
+			setScrollbar.value = new SchematicFloat(0.75f);
+			setScrollbar.setSize = true;
+			setScrollbar.size = new SchematicFloat(0.2f);
+			StoreUIScrollbarNode storeScrollbar = new StoreUIScrollbarNode();
+			storeScrollbar.usedObject = Child("Scrollbar");
+			storeScrollbar.variable = Global("scroll");
+			UIInputFieldNode setField = new UIInputFieldNode();
+			setField.usedObject = Child("Input");
+			setField.setValue = true;
+			setField.value = new SchematicString("Alice");
+			StoreUIInputFieldNode storeField = new StoreUIInputFieldNode();
+			storeField.usedObject = Child("Input");
+			storeField.variable = Global("name");
+			Maki.Game.Variables.Set("on", false);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(setToggle, storeToggle, setScrollbar, storeScrollbar, setField, storeField));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(toggle.isOn);
+			Assert.Equal(0.2f, scrollbar.size);
+			Assert.Equal("Alice", field.text);
+			Assert.True(Maki.Game.Variables.GetBool("on"));
+			Assert.Equal(0.75f, Maki.Game.Variables.GetFloat("scroll"));
+			Assert.Equal("Alice", Maki.Game.Variables.GetString("name"));
+		}
+
+		// the rect transform node places and sizes a UI object; the store nodes read its anchored
+		// position and size
+		[Fact]
+		public void UIRectTransformNodeSetsAndTheStoreNodesReadPositionAndSize()
+		{
+			GameObject player = new GameObject("Player");
+			RectTransform panel = UIChild<RectTransform>(player, "Panel");
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			UIRectTransformNode set = new UIRectTransformNode();
+			set.usedObject = Child("Panel");
+			set.setAnchoredPosition = true;
+			set.anchoredPosition = new SchematicVector3(new Vector3(10, 20, 0));
+			set.setSizeDelta = true;
+			set.sizeDelta = new SchematicVector3(new Vector3(200, 50, 0));
+			StoreUIAnchoredPositionNode position = new StoreUIAnchoredPositionNode();
+			position.usedObject = Child("Panel");
+			position.variable = Global("position");
+			StoreUISizeDeltaNode size = new StoreUISizeDeltaNode();
+			size.usedObject = Child("Panel");
+			size.variable = Global("size");
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(set, position, size));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(new Vector2(200, 50), panel.sizeDelta);
+			Assert.Equal(new Vector3(10, 20, 0), Maki.Game.Variables.GetVector3("position"));
+			Assert.Equal(new Vector3(200, 50, 0), Maki.Game.Variables.GetVector3("size"));
+		}
+
+		// the image node gives an image of the scene its sprite, colour and fill amount
+		[Fact]
+		public void UIImageNodeSetsSpriteColourAndFill()
+		{
+			GameObject player = new GameObject("Player");
+			UnityEngine.UI.Image image = UIChild<UnityEngine.UI.Image>(player, "Icon");
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			Sprite sprite = new Sprite();
+			sprite.name = "Heart";
+			Resources.Register(sprite.name, sprite);
+			UIImageNode set = new UIImageNode();
+			set.usedObject = Child("Icon");
+			set.setSprite = true;
+			set.sprite = new SchematicSpriteSelection();
+			((ReferenceAssetSource<Sprite>)set.sprite.sprite.settings).asset = sprite;
+			set.setColor = true;
+			set.color = Color.red;
+			set.setFillAmount = true;
+			set.fillAmount = new SchematicFloat(1.5f);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(set));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal("Heart", image.sprite.name);
+			Assert.Equal(Color.red, image.color);
+			Assert.Equal(1f, image.fillAmount);
+		}
+
+		// the slider follows the variables of its value and maximum
+		[Fact]
+		public void UpdateUISliderFollowsItsValues()
+		{
+			TestHost.Boot(TestHost.Project(), null, true);
+			GameObject health = new GameObject("Health");
+			health.AddComponent<RectTransform>();
+			UnityEngine.UI.Slider slider = health.AddComponent<UnityEngine.UI.Slider>();
+			UpdateUISlider update = health.AddComponent<UpdateUISlider>();
+			update.sliderComponent = slider;
+			update.sliderValue.type = typeof(FloatValue_FloatVariableType).ToString();
+			update.sliderValue.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)update.sliderValue.settings).variable.key = new StringValue("hp");
+			update.sliderMaxValue = new FloatValue(200);
+			Maki.Game.Variables.Set("hp", 50f);
+			TestHost.Step(2);
+			Assert.Equal(200f, slider.maxValue);
+			Assert.Equal(50f, slider.value);
+
+			Maki.Game.Variables.Set("hp", 120f);
+			TestHost.Step(2);
+			Assert.Equal(120f, slider.value);
+		}
+
+		// a UI click component passes a left click to its left click call and a right click to its
+		// right click call
+		[Fact]
+		public void UIClickComponentPassesClicksByButton()
+		{
+			MenuSettings menu = new MenuSettings(null);
+			menu.guiSystemType = GUISystemType.NewUI;
+			TestHost.Boot(TestHost.Project(menu), null, true);
+			GameObject button = new GameObject("Button");
+			RectTransform rect = button.AddComponent<RectTransform>();
+			rect.SetParent(Maki.GUI.Canvas.transform, false);
+			rect.sizeDelta = new Vector2(100, 40);
+			button.AddComponent<UnityEngine.UI.Image>();
+			UIClickComponent click = button.AddComponent<UIClickComponent>();
+			string clicked = "";
+			click.onLeftClick = () => clicked += "left ";
+			click.onRightClick = () => clicked += "right ";
+			TestHost.Step(1);
+			Vector3[] corners = new Vector3[4];
+			rect.GetWorldCorners(corners);
+			Vector2 center = (corners[0] + corners[2]) / 2;
+
+			Assert.True(UnityEngine.EventSystems.EventSystem.current.Click(center));
+			Assert.True(UnityEngine.EventSystems.EventSystem.current.Click(center, UnityEngine.EventSystems.PointerEventData.InputButton.Right));
+			Assert.Equal("left right ", clicked);
 		}
 	}
 }
