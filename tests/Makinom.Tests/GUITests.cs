@@ -430,33 +430,32 @@ namespace Makinom.Tests
 			Assert.Equal(25f / 400f, filled.Rect.width / box.Rect.width, 3);
 		}
 
-		// the HUD's toggle key (pressed for a frame) hides the HUD, pressed again shows it
-		[Fact]
-		public void HUDToggleKeyHidesAndShowsTheHUD()
+		// the HUD starts in its toggle key's start state; each press of the key (for a frame)
+		// flips it
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void HUDToggleKeyFlipsTheHUDFromItsStartState(bool startShown)
 		{
 			InputKeysSettings keys = new InputKeysSettings(null);
 			keys.data = new InputKey[] { new InputKey("Toggle", KeyCode.H, KeyCode.None) };
 			HUDsSettings huds = ScoreHUD(false);
 			huds.data[0].toggleKey.useKey = true;
+			huds.data[0].toggleKey.toggleStartState = startShown;
 
 			TestHost.Boot(TestHost.Project(keys, huds), TestHost.Schematic(Set("score", VariableType.Float, 10)), true);
-			TestHost.Step(5);
-			Assert.Contains("Score: 10", this.ShownText());
-			for(int i = 0; i < 2; i++)
+			for(int i = 0; i < 3; i++)
 			{
+				TestHost.Step(4);
+				Assert.Equal(startShown == (i % 2 == 0), this.ShownText().Contains("Score: 10"));
 				Input.SetKey(KeyCode.H, true);
 				TestHost.Step(1);
 				Input.SetKey(KeyCode.H, false);
-				TestHost.Step(3);
-				if(i == 0)
-				{
-					Assert.DoesNotContain("Score", this.ShownText());
-				}
 			}
-			Assert.Contains("Score: 10", this.ShownText());
 		}
 
-		// each object with an Add HUD component gets a box of the HUD showing its own variable
+		// each object with an Add HUD component gets a box of the HUD showing its own variable,
+		// until the object is destroyed
 		[Fact]
 		public void AddHUDComponentShowsTheHUDForItsObject()
 		{
@@ -469,9 +468,10 @@ namespace Makinom.Tests
 			TestHost.Boot(TestHost.Project(huds), null, true);
 			TestHost.Step(2);
 
+			GameObject enemy = null;
 			for(int i = 1; i <= 2; i++)
 			{
-				GameObject enemy = new GameObject("Enemy " + i);
+				enemy = new GameObject("Enemy " + i);
 				ObjectVariablesComponent variables = enemy.AddComponent<ObjectVariablesComponent>();
 				variables.localVariables = true;
 				variables.Handler.Set("hp", 10f * i);
@@ -482,6 +482,11 @@ namespace Makinom.Tests
 			string shown = this.ShownText();
 			Assert.Contains("HP: 10", shown);
 			Assert.Contains("HP: 20", shown);
+
+			// a destroyed object's box goes, the others stay
+			Object.Destroy(enemy);
+			TestHost.Step(5);
+			Assert.Equal("HP: 10", this.ShownText());
 		}
 
 		// a control HUD's positive button, pressed with the mouse, presses its input key, which a
@@ -505,7 +510,6 @@ namespace Makinom.Tests
 			TestHost.Step(5);
 			Assert.False(Logged("fired"));
 			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
-			this.output.WriteLine(box.ToString());
 			Vector2 inside = box.Rect.position + new Vector2(box.Rect.width * 0.1f, box.Rect.height * 0.1f);
 			Input.SetMousePosition(new Vector3(inside.x, Screen.height - inside.y, 0));
 			Input.SetMouseButton(0, true);
@@ -608,6 +612,36 @@ namespace Makinom.Tests
 
 			Assert.True(Logged("picked"));
 			Assert.Equal(1, Maki.Game.AutoSaveSlot);
+		}
+
+		// with the new UI the HUD's box is an object on the canvas holding the text element's text
+		// and the value bar's filled image, a quarter of the bar's 100 wide
+		[Fact]
+		public void NewUIHUDBoxHoldsItsTextAndBarImage()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
+			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("score");
+			bar.valueBar.maxValue = new FloatValue(100);
+			InformationHUDElement element = new InformationHUDElement();
+			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
+			element.settings = bar;
+			element.bounds.position = new Vector2(0, 50);
+			information.element = new InformationHUDElement[] { information.element[0], element };
+
+			TestHost.Boot(TestHost.Project(huds, Menu(true)), TestHost.Schematic(Set("score", VariableType.Float, 25)), true);
+			TestHost.Step(5);
+
+			Makinom.Behaviours.GUIBoxComponent box = Object.FindObjectOfType<Makinom.Behaviours.GUIBoxComponent>();
+			Assert.NotNull(box);
+			Assert.Same(Maki.GUI.Canvas, box.GetComponentInParent<Canvas>());
+			UnityEngine.UI.Text[] texts = box.GetComponentsInChildren<UnityEngine.UI.Text>();
+			Assert.Contains(texts, text => text.text == "Score: 25");
+			Assert.Contains(box.GetComponentsInChildren<UnityEngine.UI.RawImage>(),
+				image => image.texture != null && Mathf.Approximately(image.rectTransform.rect.width, 25));
 		}
 	}
 }
