@@ -557,7 +557,8 @@ namespace Makinom.Tests
 			Assert.DoesNotContain("Open", this.ShownText());
 		}
 
-		// a tooltip HUD shows a value bar of the scene object under the cursor
+		// a tooltip HUD shows a value bar of the variable of the scene object under the cursor
+		// (filling its 100 of the box's 400 by it)
 		[Fact]
 		public void TooltipHUDShowsForTheSceneObjectUnderTheCursor()
 		{
@@ -565,7 +566,10 @@ namespace Makinom.Tests
 			ValueBarTooltipHUDElementSetting bar = new ValueBarTooltipHUDElementSetting();
 			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
 			bar.valueBar.value.EditorAutoSetup("settings");
-			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("hp");
+			BaseVariableGet hp = ((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable;
+			hp.key = new StringValue("hp");
+			hp.origin = ListVariableOriginSimple.Object;
+			hp.fromObject = new GameObjectSelection();
 			bar.valueBar.maxValue = new FloatValue(100);
 			TooltipHUDElement element = new TooltipHUDElement();
 			element.settings = bar;
@@ -574,21 +578,33 @@ namespace Makinom.Tests
 			huds.data[0].type = typeof(TooltipHUDSetting).ToString();
 			huds.data[0].settings = tooltip;
 			huds.data[0].autoDisplay = true;
-			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("hp", VariableType.Float, 50)), true);
+			TestHost.Boot(TestHost.Project(huds), null, true);
 			GameObject camera = new GameObject("Camera");
 			camera.tag = "MainCamera";
 			camera.AddComponent<Camera>();
-			GameObject chest = new GameObject("Chest");
-			chest.transform.position = new Vector3(0, 0, 10);
-			chest.AddComponent<BoxCollider>();
-			chest.AddComponent<SceneObjectComponent>();
+			Vector3[] at = new Vector3[] { new Vector3(-2, 0, 10), new Vector3(2, 0, 10) };
+			for(int i = 0; i < 2; i++)
+			{
+				GameObject chest = new GameObject("Chest " + i);
+				chest.transform.position = at[i];
+				chest.AddComponent<BoxCollider>();
+				chest.AddComponent<SceneObjectComponent>();
+				ObjectVariablesComponent variables = chest.AddComponent<ObjectVariablesComponent>();
+				variables.localVariables = true;
+				variables.Handler.Set("hp", 40f + 40 * i);
+			}
 			Input.SetMousePosition(new Vector3(0, 0, 0));
 			TestHost.Step(5);
 			Assert.DoesNotContain(GUI.Drawn, item => item.Kind == "Texture");
 
-			Input.SetMousePosition(new Vector3(Screen.width / 2, Screen.height / 2, 0));
-			TestHost.Step(5);
-			Assert.Contains(GUI.Drawn, item => item.Kind == "Texture");
+			for(int i = 0; i < 2; i++)
+			{
+				Input.SetMousePosition(Camera.main.WorldToScreenPoint(at[i]));
+				TestHost.Step(5);
+				GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+				GUI.DrawnItem filled = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
+				Assert.Equal((40f + 40 * i) / 400f, filled.Rect.width / box.Rect.width, 3);
+			}
 		}
 
 		// the auto save slot dialogue lists the project's auto save slots; the clicked one becomes
