@@ -495,15 +495,20 @@ namespace Makinom.Tests
 		public void ControlHUDButtonPressesItsInputKey()
 		{
 			InputKeysSettings keys = new InputKeysSettings(null);
-			keys.data = new InputKey[] { new InputKey("Fire", KeyCode.None, KeyCode.None) };
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.P, KeyCode.None), new InputKey("Interact", KeyCode.Return, KeyCode.None),
+				new InputKey("Fire", KeyCode.None, KeyCode.None) };
 			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting button = new ControlControlHUDElementSetting();
+			button.control.inputKeyID = 2;
 			ControlHUDSetting control = new ControlHUDSetting();
 			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = button;
 			huds.data[0].type = typeof(ControlHUDSetting).ToString();
 			huds.data[0].settings = control;
 			huds.data[0].autoDisplay = true;
 			WaitForInputForkNode wait = new WaitForInputForkNode();
 			wait.inputKey = new SchematicInputKeyCheck[] { new SchematicInputKeyCheck() };
+			wait.inputKey[0].inputKeyID = 2;
 			wait.inputKey[0].next = 1;
 
 			TestHost.Boot(TestHost.Project(keys, huds), Schematic(wait, Log("fired")), true);
@@ -516,6 +521,48 @@ namespace Makinom.Tests
 			TestHost.Step(3);
 
 			Assert.True(Logged("fired"));
+			Input.SetMouseButton(0, false);
+			TestHost.Step(2);
+		}
+
+		// a control HUD's joystick dragged from its centre sets its keys' axes by the offset
+		// within its range (up is positive)
+		[Fact]
+		public void ControlHUDJoystickSetsItsAxesByTheDrag()
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.P, KeyCode.None), new InputKey("Interact", KeyCode.Return, KeyCode.None),
+				new InputKey("Horizontal", KeyCode.None, KeyCode.None), new InputKey("Vertical", KeyCode.None, KeyCode.None) };
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting joystick = new ControlControlHUDElementSetting();
+			joystick.control.type = VirtualControlType.Joystick;
+			joystick.control.inputKeyID = 2;
+			joystick.control.verticalInputKeyID = 3;
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = joystick;
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(keys, huds), null, true);
+			TestHost.Step(5);
+
+			// the GUI layer is scaled to the screen: the drawn box's screen width against its 400
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			float scale = box.Rect.width / 400;
+			Vector4 padding = Maki.GUIBoxes.Get(0).boxPadding;
+			Vector2 center = box.Rect.position + new Vector2(padding.x + 50, padding.y + 50) * scale;
+			Input.SetMousePosition(new Vector3(center.x, Screen.height - center.y, 0));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(2);
+			Input.SetMousePosition(new Vector3(center.x + 25 * scale, Screen.height - center.y + 10 * scale, 0));
+			TestHost.Step(2);
+
+			Assert.Equal(0.5f, Maki.InputKeys.Get(2).GetAxis(Maki.Control.InputID), 3);
+			Assert.Equal(0.2f, Maki.InputKeys.Get(3).GetAxis(Maki.Control.InputID), 3);
+			// the runtime lives on between tests: let go of the mouse
+			Input.SetMouseButton(0, false);
+			TestHost.Step(2);
 		}
 
 		// an interaction HUD shows while an interaction is in the player's range
