@@ -565,6 +565,55 @@ namespace Makinom.Tests
 			TestHost.Step(2);
 		}
 
+		// with the new UI a control HUD's button is an image on the canvas, swapped for its pressed
+		// image while the mouse holds it
+		[Fact]
+		public void NewUIControlHUDShowsThePressedImageWhileHeld()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting button = new ControlControlHUDElementSetting();
+			button.control.image = Image("Button");
+			button.control.usePressed = true;
+			button.control.pressedImage = Image("Pressed");
+			button.control.pressedImageBounds = new HUDImageBounds();
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = button;
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds, Menu(true)), null, true);
+			TestHost.Step(5);
+			Assert.Equal("Button", ShownImage());
+
+			Vector2 inside = new Vector2(Screen.width * 0.02f, Screen.height * 0.98f);
+			Input.SetMousePosition(inside);
+			Input.SetMouseButton(0, true);
+			TestHost.Step(3);
+			Assert.Equal("Pressed", ShownImage());
+			Input.SetMouseButton(0, false);
+			TestHost.Step(3);
+			Assert.Equal("Button", ShownImage());
+		}
+
+		private static BaseImage Image(string name)
+		{
+			Texture2D texture = new Texture2D(4, 4);
+			texture.name = name;
+			Resources.Register(name, texture);
+			BaseImage image = new BaseImage();
+			((ReferenceAssetSource<Texture>)image.image.settings).asset = texture;
+			return image;
+		}
+
+		// the texture of the one active image of the HUD's box on the canvas
+		private static string ShownImage()
+		{
+			Makinom.Behaviours.GUIBoxComponent box = Object.FindObjectOfType<Makinom.Behaviours.GUIBoxComponent>();
+			return System.Linq.Enumerable.Single(box.GetComponentsInChildren<UnityEngine.UI.RawImage>(),
+				image => image.texture != null && image.gameObject.activeInHierarchy).texture.name;
+		}
+
 		// an interaction HUD shows while an interaction is in the player's range
 		[Fact]
 		public void InteractionHUDShowsWhileAnInteractionIsInRange()
@@ -654,27 +703,33 @@ namespace Makinom.Tests
 			}
 		}
 
-		// the auto save slot dialogue lists the project's auto save slots; the clicked one becomes
-		// the game's auto save slot
-		[Fact]
-		public void AutoSaveSlotDialogueSetsTheClickedSlot()
+		// the auto save slot dialogue lists the project's auto save slots and a cancel choice; the
+		// clicked slot becomes the game's auto save slot, the cancel choice keeps it
+		[Theory]
+		[InlineData(1, "picked", 1)]
+		[InlineData(3, "canceled", 0)]
+		public void AutoSaveSlotDialogueSetsTheClickedSlot(int button, string log, int slot)
 		{
 			SaveGameMenuSettings saveMenu = new SaveGameMenuSettings(null);
 			saveMenu.autoSaveSlots = 3;
 			AutoSaveSlotDialogueNode dialogue = new AutoSaveSlotDialogueNode();
 			dialogue.dialogue.message = new string[] { "Slot" };
+			dialogue.dialogue.allowCancel = true;
+			dialogue.dialogue.cancelButton.type = AddButtonType.Last;
+			dialogue.dialogue.cancelNext = 2;
 			dialogue.next = 1;
 			Maki.Game.AutoSaveSlot = 0;
-			TestHost.Boot(TestHost.Project(saveMenu), Schematic(dialogue, Log("picked")));
+			TestHost.Boot(TestHost.Project(saveMenu), Schematic(dialogue, Log("picked"), Log("canceled")));
 			TestHost.Step(3);
 
 			List<GUI.DrawnItem> buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(GUI.Drawn, item => item.Kind == "Button"));
-			Assert.Equal(3, buttons.Count);
-			GUI.QueueClick(buttons[1].Rect.center);
+			Assert.Equal(4, buttons.Count);
+			GUI.QueueClick(buttons[button].Rect.center);
 			TestHost.Step(3);
 
-			Assert.True(Logged("picked"));
-			Assert.Equal(1, Maki.Game.AutoSaveSlot);
+			Assert.True(Logged(log));
+			Assert.False(Logged(log == "picked" ? "canceled" : "picked"));
+			Assert.Equal(slot, Maki.Game.AutoSaveSlot);
 		}
 
 		// with the new UI the HUD's box is an object on the canvas holding the text element's text
