@@ -340,6 +340,29 @@ namespace Makinom.Tests
 			Assert.Equal("Alice", Maki.Game.Variables.GetString("name"));
 		}
 
+		// a store node whose variable lies on the UI object itself stores into that object's variables
+		[Fact]
+		public void StoreUINodeStoresIntoTheUIObjectsOwnVariables()
+		{
+			GameObject player = new GameObject("Player");
+			UnityEngine.UI.Toggle toggle = UIChild<UnityEngine.UI.Toggle>(player, "Toggle");
+			toggle.isOn = true;
+			ObjectVariablesComponent variables = toggle.gameObject.AddComponent<ObjectVariablesComponent>();
+			variables.localVariables = true;
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			StoreUIToggleNode store = new StoreUIToggleNode();
+			store.usedObject = Child("Toggle");
+			store.variable = Global("on");
+			store.variable.origin = ListVariableOrigin.Object;
+			store.variable.fromObject = Child("Toggle");
+			Maki.Game.Variables.Set("on", false);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(store));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(variables.Handler.GetBool("on"));
+			Assert.False(Maki.Game.Variables.GetBool("on"));
+		}
+
 		// the rect transform node places and sizes a UI object; the store nodes read its anchored
 		// position and size
 		[Fact]
