@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using Makinom.UI;
@@ -427,6 +428,338 @@ namespace Makinom.Tests
 			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
 			GUI.DrawnItem filled = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
 			Assert.Equal(25f / 400f, filled.Rect.width / box.Rect.width, 3);
+		}
+
+		// the HUD starts in its toggle key's start state; each press of the key (for a frame)
+		// flips it
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void HUDToggleKeyFlipsTheHUDFromItsStartState(bool startShown)
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Toggle", KeyCode.H, KeyCode.None) };
+			HUDsSettings huds = ScoreHUD(false);
+			huds.data[0].toggleKey.useKey = true;
+			huds.data[0].toggleKey.toggleStartState = startShown;
+
+			TestHost.Boot(TestHost.Project(keys, huds), TestHost.Schematic(Set("score", VariableType.Float, 10)), true);
+			for(int i = 0; i < 3; i++)
+			{
+				TestHost.Step(4);
+				Assert.Equal(startShown == (i % 2 == 0), this.ShownText().Contains("Score: 10"));
+				Input.SetKey(KeyCode.H, true);
+				TestHost.Step(1);
+				Input.SetKey(KeyCode.H, false);
+			}
+		}
+
+		// each object with an Add HUD component gets a box of the HUD showing its own variable,
+		// until the object is destroyed
+		[Fact]
+		public void AddHUDComponentShowsTheHUDForItsObject()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			huds.data[0].autoDisplay = false;
+			TextHUD text = ((TextInformationHUDElementSetting)((InformationHUDSetting)huds.data[0].settings).element[0].settings).text;
+			text.text = new string[] { "HP: <var.float=hp>" };
+			text.variableOrigin.origin = VariableOriginSimple.Object;
+			text.variableOrigin.fromObject = new GameObjectSelection();
+			TestHost.Boot(TestHost.Project(huds), null, true);
+			TestHost.Step(2);
+
+			GameObject enemy = null;
+			for(int i = 1; i <= 2; i++)
+			{
+				enemy = new GameObject("Enemy " + i);
+				ObjectVariablesComponent variables = enemy.AddComponent<ObjectVariablesComponent>();
+				variables.localVariables = true;
+				variables.Handler.Set("hp", 10f * i);
+				enemy.AddComponent<AddHUDComponent>();
+			}
+			TestHost.Step(5);
+
+			string shown = this.ShownText();
+			Assert.Contains("HP: 10", shown);
+			Assert.Contains("HP: 20", shown);
+
+			// a destroyed object's box goes, the others stay
+			Object.Destroy(enemy);
+			TestHost.Step(5);
+			Assert.Equal("HP: 10", this.ShownText());
+		}
+
+		// a control HUD's positive button, pressed with the mouse, presses its input key, which a
+		// waiting schematic takes
+		[Fact]
+		public void ControlHUDButtonPressesItsInputKey()
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.P, KeyCode.None), new InputKey("Interact", KeyCode.Return, KeyCode.None),
+				new InputKey("Fire", KeyCode.None, KeyCode.None) };
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting button = new ControlControlHUDElementSetting();
+			button.control.inputKeyID = 2;
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = button;
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			WaitForInputForkNode wait = new WaitForInputForkNode();
+			wait.inputKey = new SchematicInputKeyCheck[] { new SchematicInputKeyCheck() };
+			wait.inputKey[0].inputKeyID = 2;
+			wait.inputKey[0].next = 1;
+
+			TestHost.Boot(TestHost.Project(keys, huds), Schematic(wait, Log("fired")), true);
+			TestHost.Step(5);
+			Assert.False(Logged("fired"));
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			Vector2 inside = box.Rect.position + new Vector2(box.Rect.width * 0.1f, box.Rect.height * 0.1f);
+			Input.SetMousePosition(new Vector3(inside.x, Screen.height - inside.y, 0));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(3);
+
+			Assert.True(Logged("fired"));
+			Input.SetMouseButton(0, false);
+			TestHost.Step(2);
+		}
+
+		// a control HUD's joystick dragged from its centre sets its keys' axes by the offset
+		// within its range (up is positive)
+		[Fact]
+		public void ControlHUDJoystickSetsItsAxesByTheDrag()
+		{
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.P, KeyCode.None), new InputKey("Interact", KeyCode.Return, KeyCode.None),
+				new InputKey("Horizontal", KeyCode.None, KeyCode.None), new InputKey("Vertical", KeyCode.None, KeyCode.None) };
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting joystick = new ControlControlHUDElementSetting();
+			joystick.control.type = VirtualControlType.Joystick;
+			joystick.control.inputKeyID = 2;
+			joystick.control.verticalInputKeyID = 3;
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = joystick;
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(keys, huds), null, true);
+			TestHost.Step(5);
+
+			// the GUI layer is scaled to the screen: the drawn box's screen width against its 400
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			float scale = box.Rect.width / 400;
+			Vector4 padding = Maki.GUIBoxes.Get(0).boxPadding;
+			Vector2 center = box.Rect.position + new Vector2(padding.x + 50, padding.y + 50) * scale;
+			Input.SetMousePosition(new Vector3(center.x, Screen.height - center.y, 0));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(2);
+			Input.SetMousePosition(new Vector3(center.x + 25 * scale, Screen.height - center.y + 10 * scale, 0));
+			TestHost.Step(2);
+
+			Assert.Equal(0.5f, Maki.InputKeys.Get(2).GetAxis(Maki.Control.InputID), 3);
+			Assert.Equal(0.2f, Maki.InputKeys.Get(3).GetAxis(Maki.Control.InputID), 3);
+			// the runtime lives on between tests: let go of the mouse
+			Input.SetMouseButton(0, false);
+			TestHost.Step(2);
+		}
+
+		// with the new UI a control HUD's button is an image on the canvas, swapped for its pressed
+		// image while the mouse holds it
+		[Fact]
+		public void NewUIControlHUDShowsThePressedImageWhileHeld()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			ControlControlHUDElementSetting button = new ControlControlHUDElementSetting();
+			button.control.image = Image("Button");
+			button.control.usePressed = true;
+			button.control.pressedImage = Image("Pressed");
+			button.control.pressedImageBounds = new HUDImageBounds();
+			ControlHUDSetting control = new ControlHUDSetting();
+			control.element = new ControlHUDElement[] { new ControlHUDElement() };
+			control.element[0].settings = button;
+			huds.data[0].type = typeof(ControlHUDSetting).ToString();
+			huds.data[0].settings = control;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds, Menu(true)), null, true);
+			TestHost.Step(5);
+			Assert.Equal("Button", ShownImage());
+
+			Vector2 inside = new Vector2(Screen.width * 0.02f, Screen.height * 0.98f);
+			Input.SetMousePosition(inside);
+			Input.SetMouseButton(0, true);
+			TestHost.Step(3);
+			Assert.Equal("Pressed", ShownImage());
+			Input.SetMouseButton(0, false);
+			TestHost.Step(3);
+			Assert.Equal("Button", ShownImage());
+		}
+
+		private static BaseImage Image(string name)
+		{
+			Texture2D texture = new Texture2D(4, 4);
+			texture.name = name;
+			Resources.Register(name, texture);
+			BaseImage image = new BaseImage();
+			((ReferenceAssetSource<Texture>)image.image.settings).asset = texture;
+			return image;
+		}
+
+		// the texture of the one active image of the HUD's box on the canvas
+		private static string ShownImage()
+		{
+			Makinom.Behaviours.GUIBoxComponent box = Object.FindObjectOfType<Makinom.Behaviours.GUIBoxComponent>();
+			return System.Linq.Enumerable.Single(box.GetComponentsInChildren<UnityEngine.UI.RawImage>(),
+				image => image.texture != null && image.gameObject.activeInHierarchy).texture.name;
+		}
+
+		// an interaction HUD shows while an interaction is in the player's range
+		[Fact]
+		public void InteractionHUDShowsWhileAnInteractionIsInRange()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			TextInteractionHUDElementSetting text = new TextInteractionHUDElementSetting();
+			text.text.text = new string[] { "Open" };
+			InteractionHUDElement element = new InteractionHUDElement();
+			element.settings = text;
+			InteractionHUDSetting interaction = new InteractionHUDSetting();
+			interaction.element = new InteractionHUDElement[] { element };
+			huds.data[0].type = typeof(InteractionHUDSetting).ToString();
+			huds.data[0].settings = interaction;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds), null, true);
+			GameObject player = new GameObject("Player");
+			SphereCollider range = player.AddComponent<SphereCollider>();
+			range.isTrigger = true;
+			range.radius = 2;
+			player.AddComponent<Rigidbody>().isKinematic = true;
+			player.AddComponent<InteractionController>();
+			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			GameObject door = new GameObject("Door");
+			door.transform.position = new Vector3(5, 0, 0);
+			door.AddComponent<BoxCollider>();
+			InteractionMachineComponent machine = door.AddComponent<InteractionMachineComponent>();
+			machine.assetSetting.schematicAsset = TestHost.Schematic(Log("opened"));
+			machine.startSetting.isInteract = true;
+			TestHost.Step(5);
+			Assert.DoesNotContain("Open", this.ShownText());
+
+			door.transform.position = new Vector3(1, 0, 0);
+			TestHost.Step(5);
+			Assert.Contains("Open", this.ShownText());
+			door.transform.position = new Vector3(5, 0, 0);
+			TestHost.Step(5);
+			Assert.DoesNotContain("Open", this.ShownText());
+		}
+
+		// a tooltip HUD shows a value bar of the variable of the scene object under the cursor
+		// (filling its 100 of the box's 400 by it)
+		[Fact]
+		public void TooltipHUDShowsForTheSceneObjectUnderTheCursor()
+		{
+			HUDsSettings huds = new HUDsSettings(null);
+			ValueBarTooltipHUDElementSetting bar = new ValueBarTooltipHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			BaseVariableGet hp = ((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable;
+			hp.key = new StringValue("hp");
+			hp.origin = ListVariableOriginSimple.Object;
+			hp.fromObject = new GameObjectSelection();
+			bar.valueBar.maxValue = new FloatValue(100);
+			TooltipHUDElement element = new TooltipHUDElement();
+			element.settings = bar;
+			TooltipHUDSetting tooltip = new TooltipHUDSetting();
+			tooltip.element = new TooltipHUDElement[] { element };
+			huds.data[0].type = typeof(TooltipHUDSetting).ToString();
+			huds.data[0].settings = tooltip;
+			huds.data[0].autoDisplay = true;
+			TestHost.Boot(TestHost.Project(huds), null, true);
+			GameObject camera = new GameObject("Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			Vector3[] at = new Vector3[] { new Vector3(-2, 0, 10), new Vector3(2, 0, 10) };
+			for(int i = 0; i < 2; i++)
+			{
+				GameObject chest = new GameObject("Chest " + i);
+				chest.transform.position = at[i];
+				chest.AddComponent<BoxCollider>();
+				chest.AddComponent<SceneObjectComponent>();
+				ObjectVariablesComponent variables = chest.AddComponent<ObjectVariablesComponent>();
+				variables.localVariables = true;
+				variables.Handler.Set("hp", 40f + 40 * i);
+			}
+			Input.SetMousePosition(new Vector3(0, 0, 0));
+			TestHost.Step(5);
+			Assert.DoesNotContain(GUI.Drawn, item => item.Kind == "Texture");
+
+			for(int i = 0; i < 2; i++)
+			{
+				Input.SetMousePosition(Camera.main.WorldToScreenPoint(at[i]));
+				TestHost.Step(5);
+				GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+				GUI.DrawnItem filled = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
+				Assert.Equal((40f + 40 * i) / 400f, filled.Rect.width / box.Rect.width, 3);
+			}
+		}
+
+		// the auto save slot dialogue lists the project's auto save slots and a cancel choice; the
+		// clicked slot becomes the game's auto save slot, the cancel choice keeps it
+		[Theory]
+		[InlineData(1, "picked", 1)]
+		[InlineData(3, "canceled", 0)]
+		public void AutoSaveSlotDialogueSetsTheClickedSlot(int button, string log, int slot)
+		{
+			SaveGameMenuSettings saveMenu = new SaveGameMenuSettings(null);
+			saveMenu.autoSaveSlots = 3;
+			AutoSaveSlotDialogueNode dialogue = new AutoSaveSlotDialogueNode();
+			dialogue.dialogue.message = new string[] { "Slot" };
+			dialogue.dialogue.allowCancel = true;
+			dialogue.dialogue.cancelButton.type = AddButtonType.Last;
+			dialogue.dialogue.cancelNext = 2;
+			dialogue.next = 1;
+			Maki.Game.AutoSaveSlot = 0;
+			TestHost.Boot(TestHost.Project(saveMenu), Schematic(dialogue, Log("picked"), Log("canceled")));
+			TestHost.Step(3);
+
+			List<GUI.DrawnItem> buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(GUI.Drawn, item => item.Kind == "Button"));
+			Assert.Equal(4, buttons.Count);
+			GUI.QueueClick(buttons[button].Rect.center);
+			TestHost.Step(3);
+
+			Assert.True(Logged(log));
+			Assert.False(Logged(log == "picked" ? "canceled" : "picked"));
+			Assert.Equal(slot, Maki.Game.AutoSaveSlot);
+		}
+
+		// with the new UI the HUD's box is an object on the canvas holding the text element's text
+		// and the value bar's filled image, a quarter of the bar's 100 wide
+		[Fact]
+		public void NewUIHUDBoxHoldsItsTextAndBarImage()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
+			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("score");
+			bar.valueBar.maxValue = new FloatValue(100);
+			InformationHUDElement element = new InformationHUDElement();
+			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
+			element.settings = bar;
+			element.bounds.position = new Vector2(0, 50);
+			information.element = new InformationHUDElement[] { information.element[0], element };
+
+			TestHost.Boot(TestHost.Project(huds, Menu(true)), TestHost.Schematic(Set("score", VariableType.Float, 25)), true);
+			TestHost.Step(5);
+
+			Makinom.Behaviours.GUIBoxComponent box = Object.FindObjectOfType<Makinom.Behaviours.GUIBoxComponent>();
+			Assert.NotNull(box);
+			Assert.Same(Maki.GUI.Canvas, box.GetComponentInParent<Canvas>());
+			UnityEngine.UI.Text[] texts = box.GetComponentsInChildren<UnityEngine.UI.Text>();
+			Assert.Contains(texts, text => text.text == "Score: 25");
+			Assert.Contains(box.GetComponentsInChildren<UnityEngine.UI.RawImage>(),
+				image => image.texture != null && Mathf.Approximately(image.rectTransform.rect.width, 25));
 		}
 	}
 }
