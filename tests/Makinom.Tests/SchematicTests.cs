@@ -99,6 +99,36 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void CheckVariablesNodeNeedingOneSucceedsOnItsSecondCheck()
+		{
+			// 0: set 'lit' true; 1: is 'unset' or 'lit' true? Success: 2, Failed: 3
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			SchematicChangeVariable lit = new SchematicChangeVariable();
+			lit.variable.type = VariableType.Bool;
+			lit.variable.variable.key = new SchematicString("lit");
+			lit.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)lit.variable.boolValue.settings).value = true;
+			change.change.variable = new SchematicChangeVariable[] { lit };
+			change.next = 1;
+
+			CheckVariablesNode check = new CheckVariablesNode();
+			check.condition.needed = Needed.One;
+			check.condition.variable = new SchematicCheckVariable[] { new SchematicCheckVariable(), new SchematicCheckVariable() };
+			check.condition.variable[0].checkVariable.type = VariableType.Bool;
+			check.condition.variable[0].checkVariable.variable.key = new SchematicString("unset");
+			check.condition.variable[1].checkVariable.type = VariableType.Bool;
+			check.condition.variable[1].checkVariable.variable.key = new SchematicString("lit");
+			check.next = 2;
+			check.nextFail = 3;
+
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { change, check, Log("one holds", -1), Log("none holds", -1) };
+			TestHost.Boot(null, Asset(schematic));
+
+			Assert.Equal(new string[] { "one holds@0" }, Logged());
+		}
+
+		[Fact]
 		public void NodeLimitSpreadsALongChainOverTicks()
 		{
 			Schematic schematic = new Schematic();
