@@ -6,6 +6,7 @@ using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -241,6 +242,77 @@ namespace Makinom.Tests
 			Assert.True(TestHost.RunMachines(60));
 			TestHost.Step(1);
 			Assert.True(spawned == null);
+		}
+
+		private static GameSettings HeroGame()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			Resources.Register("Hero", hero);
+			GameSettings game = new GameSettings(null);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			return game;
+		}
+
+		private static SpawnPlayerNode SpawnAt(Vector3 position)
+		{
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(position);
+			return spawn;
+		}
+
+		[Fact]
+		public void SetPlayerTakesTheOldPlayersPlaceAndDestroyPlayerRemovesIt()
+		{
+			GameSettings game = HeroGame();
+			GameObject knight = EngineHost.CreatePrefab("Knight");
+			Resources.Register("Knight", knight);
+			SpawnPrefabNode prefab = new SpawnPrefabNode();
+			prefab.targetType = SpawnTarget.Position;
+			prefab.position = new SchematicVector3(Vector3.zero);
+			SetPlayerNode set = new SetPlayerNode();
+			set.usedObject.type = SchematicObjectType.Prefab;
+			set.destroyOld = true;
+			set.usePosition = true;
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			TestHost.Boot(TestHost.Project(game), WithPrefab(knight, SpawnAt(new Vector3(5, 0, 0)), prefab, set, wait, new DestroyPlayerNode()));
+
+			TestHost.Step(2);
+			GameObject player = Maki.Game.Player.GameObject;
+			Assert.StartsWith("Knight", player.name);
+			Assert.Equal(new Vector3(5, 0, 0), player.transform.position);
+			Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g.name.StartsWith("Hero"));
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(1);
+			Assert.True(player == null);
+		}
+
+		[Fact]
+		public void StoredSceneIsLoadedBackWithThePlayerWhereItStood()
+		{
+			GameSettings game = HeroGame();
+			SceneManager.RegisterScene("Cave", () => Spawn(1, new Vector3(0, 0, 9)));
+			StoreSceneNode store = new StoreSceneNode();
+			LoadSceneNode cave = new LoadSceneNode();
+			cave.useFadeIn = false;
+			cave.useFadeOut = false;
+			cave.target[0].sceneName = new SchematicString("Cave");
+			cave.target[0].positionType = SceneTargetType.SpawnID;
+			cave.target[0].spawnID = new SchematicFloat(1);
+			LoadSceneNode back = new LoadSceneNode();
+			back.origin = SceneOrigin.Stored;
+			back.useFadeIn = false;
+			back.useFadeOut = false;
+			SceneManager.RegisterScene("Town", () => new GameObject("Town Hall"));
+			SceneManager.LoadScene("Town");
+			TestHost.Boot(TestHost.Project(game),
+				TestHost.Schematic(SpawnAt(new Vector3(3, 0, 2)), store, cave, Log("in cave"), back));
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(Logged("in cave"));
+			Assert.Equal("Town", SceneManager.GetActiveScene().name);
+			Assert.Equal(new Vector3(3, 0, 2), Maki.Game.Player.GameObject.transform.position);
 		}
 	}
 }
