@@ -314,5 +314,44 @@ namespace Makinom.Tests
 			Assert.Equal("Town", SceneManager.GetActiveScene().name);
 			Assert.Equal(new Vector3(3, 0, 2), Maki.Game.Player.GameObject.transform.position);
 		}
+
+		private static LoadSceneNode LoadPlain(string scene)
+		{
+			LoadSceneNode load = new LoadSceneNode();
+			load.useFadeIn = false;
+			load.useFadeOut = false;
+			load.target[0].sceneName = new SchematicString(scene);
+			load.target[0].positionType = SceneTargetType.None;
+			return load;
+		}
+
+		[Fact]
+		public void PoolWithItsOwnSceneCheckIsBuiltOnlyWhenItsSceneLoads()
+		{
+			GameObject gem = EngineHost.CreatePrefab("Gem");
+			Resources.Register("Gem", gem);
+			PoolsSettings pools = new PoolsSettings(null);
+			pools.data[0].startSize = 2;
+			((ReferenceAssetSource<GameObject>)pools.data[0].prefab.settings).asset = gem;
+			pools.data[0].ownSceneCheck = true;
+			pools.data[0].sceneCheck = new PoolingSceneCheck();
+			pools.data[0].sceneCheck.inclusion = InclusionType.Include;
+			pools.data[0].sceneCheck.sceneName = new string[] { "Arena" };
+			SceneManager.RegisterScene("Lobby", () => { });
+			SceneManager.RegisterScene("Arena", () => { });
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			TestHost.Boot(TestHost.Project(pools), TestHost.Schematic(LoadPlain("Lobby"), wait, LoadPlain("Arena")));
+
+			TestHost.Step(10);
+			Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+			Assert.False(Maki.Pooling.IsPooled(gem));
+			Assert.True(TestHost.RunMachines(120));
+			Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+			Assert.True(Maki.Pooling.IsPooled(gem));
+			GameObject pooled = Maki.Pooling.Get(gem, Vector3.zero, Vector3.zero);
+			Assert.False(pooled.activeSelf);
+			Assert.True(Maki.Pooling.IsPooled(gem, pooled));
+		}
 	}
 }
