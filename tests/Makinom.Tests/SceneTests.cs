@@ -353,5 +353,62 @@ namespace Makinom.Tests
 			Assert.False(pooled.activeSelf);
 			Assert.True(Maki.Pooling.IsPooled(gem, pooled));
 		}
+
+		// checks whether the starter's child of that name is selected
+		private static IsSelectedObjectNode IsSelected(string child, int next)
+		{
+			IsSelectedObjectNode check = new IsSelectedObjectNode();
+			check.usedObject.childName = child;
+			check.next = next;
+			check.nextFail = -1;
+			return check;
+		}
+
+		[Fact]
+		public void SelectionNodesPickTheNearestAndTheNextLeftAndRightObjectsFromThePlayer()
+		{
+			GameSettings game = HeroGame();
+			SelectNearestObjectNode nearest = new SelectNearestObjectNode();
+			nearest.usedObject.type = SchematicObjectType.Player;
+			nearest.next = 2;
+			SelectLeftObjectNode left = new SelectLeftObjectNode();
+			left.usedObject.type = SchematicObjectType.Player;
+			left.usedObject2.type = SchematicObjectType.SelectedObject;
+			left.next = 5;
+			SelectRightObjectNode right = new SelectRightObjectNode();
+			right.usedObject.type = SchematicObjectType.Player;
+			right.usedObject2.type = SchematicObjectType.SelectedObject;
+			right.next = 8;
+			IsSelectedObjectNode none = new IsSelectedObjectNode();
+			none.any = true;
+			none.next = -1;
+			none.nextFail = 12;
+			SpawnPlayerNode spawn = SpawnAt(Vector3.zero);
+			// the selectables below wake after the start schematic began: it waits a frame for them
+			spawn.next = 13;
+			WaitNode wait = Wait(0);
+			wait.next = 1;
+			RemoveSelectedObjectNode remove = new RemoveSelectedObjectNode();
+			remove.next = 11;
+			GameStarter starter = TestHost.Boot(TestHost.Project(game), TestHost.Linked(
+				spawn, nearest, IsSelected("B", 3), Log("nearest B", 4),
+				left, IsSelected("A", 6), Log("left A", 7),
+				right, IsSelected("B", 9), Log("right B", 10),
+				remove, none, Log("none selected"), wait));
+			foreach(var (name, x, z) in new[] { ("A", -2f, 3f), ("B", 1f, 1f), ("C", 3f, 2f) })
+			{
+				GameObject selectable = new GameObject(name);
+				selectable.transform.SetParent(starter.transform);
+				selectable.transform.position = new Vector3(x, 0, z);
+				selectable.AddComponent<SelectableObject>();
+			}
+			Maki.Game.Interactions.Selected = null;
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(Logged("nearest B"));
+			Assert.True(Logged("left A"));
+			Assert.True(Logged("right B"));
+			Assert.True(Logged("none selected"));
+		}
 	}
 }
