@@ -410,5 +410,68 @@ namespace Makinom.Tests
 			Assert.True(Logged("right B"));
 			Assert.True(Logged("none selected"));
 		}
+
+		// steps until the console holds the text (or the frame limit)
+		private static void StepUntil(string text, int maxFrames)
+		{
+			for(int i = 0; i < maxFrames && !Logged(text); i++)
+			{
+				TestHost.Step(1);
+			}
+			Assert.True(Logged(text), text);
+		}
+
+		private static FollowPathNode Follow(PathStartType start, PathFollowType type, float value)
+		{
+			FollowPathNode follow = new FollowPathNode();
+			follow.usedObject.childName = "Mover";
+			follow.pathObject.childName = "Path";
+			follow.startSettings.type = start;
+			follow.followType = type;
+			follow.value = new SchematicFloat(value);
+			return follow;
+		}
+
+		[Fact]
+		public void FollowPathStartsAtTheStartTheEndTheNearestPlaceOrAPathPointAndReachesTheEnd()
+		{
+			FollowPathNode end = Follow(PathStartType.End, PathFollowType.Speed, 0.6f);
+			end.startSettings.reverseDirection = true;
+			ChangePositionNode aside = new ChangePositionNode();
+			aside.usedObject.childName = "Mover";
+			aside.position = new SchematicVector3(new Vector3(12, 0, -1));
+			FollowPathNode point = Follow(PathStartType.PathPoint, PathFollowType.Speed, 0.6f);
+			point.startSettings.pointIndex = 1;
+			point.startSettings.pathValue = 0.5f;
+			FollowPathNode whole = Follow(PathStartType.Start, PathFollowType.Time, 0.25f);
+			whole.wait = true;
+			// each slow follow is looked at shortly after it began, then the next one starts
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				Follow(PathStartType.Start, PathFollowType.Speed, 0.6f), Wait(0.1f), Log("start"), Wait(0.1f),
+				end, Wait(0.1f), Log("end"), Wait(0.1f),
+				aside, Follow(PathStartType.Nearest, PathFollowType.Speed, 0.6f), Wait(0.1f), Log("nearest"), Wait(0.1f),
+				point, Wait(0.1f), Log("point"), Wait(0.1f),
+				whole, Log("done")));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			GameObject pathObject = new GameObject("Path");
+			pathObject.transform.SetParent(starter.transform);
+			pathObject.transform.position = new Vector3(10, 0, 0);
+			WaypointPathComponent path = pathObject.AddComponent<WaypointPathComponent>();
+			path.pathPoint = new[] { new PathPoint(), new PathPoint(), new PathPoint() };
+			path.pathPoint[1].position = new Vector3(4, 0, 0);
+			path.pathPoint[2].position = new Vector3(4, 0, 4);
+
+			StepUntil("start", 30);
+			Assert.True(Vector3.Distance(new Vector3(10, 0, 0), mover.position) < 0.1f);
+			StepUntil("end", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 4), mover.position) < 0.1f);
+			StepUntil("nearest", 30);
+			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), mover.position) < 0.1f);
+			StepUntil("point", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 2), mover.position) < 0.1f);
+			StepUntil("done", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 4), mover.position) < 0.01f);
+		}
 	}
 }
