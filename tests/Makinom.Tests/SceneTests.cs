@@ -473,5 +473,29 @@ namespace Makinom.Tests
 			StepUntil("done", 30);
 			Assert.True(Vector3.Distance(new Vector3(14, 0, 4), mover.position) < 0.01f);
 		}
+
+		[Fact]
+		public void CurveMoveFollowsItsCurveInLocalSpaceOverItsTimeAndRotateTurnsTheObject()
+		{
+			CurveMoveNode curve = new CurveMoveNode();
+			curve.zMove = true;
+			curve.zCurve = AnimationCurve.Linear(0, 0, 1, 4);
+			curve.useMoveTime = true;
+			curve.moveTimeValue = new SchematicFloat(2);
+			curve.wait = true;
+			RotateNode rotate = new RotateNode();
+			rotate.change = new SchematicVector3(new Vector3(0, -45, 0));
+			rotate.useDeltaTime = false;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0), curve, rotate));
+			Transform mover = starter.transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			TestHost.Step(61);
+			Assert.InRange(mover.position.x, 1.8f, 2.2f);
+			Assert.Equal(0, mover.position.z, 3);
+			Assert.True(TestHost.RunMachines(90));
+			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.001f);
+			Assert.Equal(45, mover.eulerAngles.y, 2);
+		}
 	}
 }
