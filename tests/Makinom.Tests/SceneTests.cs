@@ -497,5 +497,48 @@ namespace Makinom.Tests
 			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.001f);
 			Assert.Equal(45, mover.eulerAngles.y, 2);
 		}
+
+		private static RigidbodyStoreVelocityNode StoreVelocity(string key)
+		{
+			RigidbodyStoreVelocityNode store = new RigidbodyStoreVelocityNode();
+			store.variable.key = new SchematicString(key);
+			return store;
+		}
+
+		private static RigidbodyKinematicNode Kinematic(bool kinematic)
+		{
+			RigidbodyKinematicNode node = new RigidbodyKinematicNode();
+			((SchematicBool_ValueType)node.kinematic.settings).value = kinematic;
+			return node;
+		}
+
+		[Fact]
+		public void RigidbodyNodesSetGravityConstraintsVelocityAndMoveAKinematicBody()
+		{
+			ChangeGravityNode gravity = new ChangeGravityNode();
+			gravity.gravity = new SchematicVector3(new Vector3(0, -20, 0));
+			RigidbodyConstraintsNode constraints = new RigidbodyConstraintsNode();
+			constraints.constraints = RigidbodyConstraints.FreezePositionY;
+			RigidbodyChangeVelocityNode velocity = new RigidbodyChangeVelocityNode();
+			velocity.velocity = new SchematicVector3(new Vector3(2, 5, 0));
+			RigidbodyMovePositionNode position = new RigidbodyMovePositionNode();
+			position.position = new SchematicVector3(new Vector3(0, 0, 10));
+			RigidbodyMoveRotationNode rotation = new RigidbodyMoveRotationNode();
+			rotation.rotation = new SchematicVector3(new Vector3(0, 90, 0));
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				gravity, constraints, velocity, Wait(0.5f), StoreVelocity("flying"), Log("flown"),
+				Kinematic(true), position, rotation, Wait(0.5f)));
+			Rigidbody body = starter.gameObject.AddComponent<Rigidbody>();
+
+			StepUntil("flown", 60);
+			Assert.Equal(new Vector3(0, -20, 0), Physics.gravity);
+			Assert.Equal(new Vector3(2, 0, 0), Maki.Game.Variables.GetVector3("flying"));
+			Assert.Equal(0, starter.transform.position.y);
+			Assert.InRange(starter.transform.position.x, 0.9f, 1.1f);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.True(body.isKinematic);
+			Assert.Equal(new Vector3(0, 0, 10), starter.transform.position);
+			Assert.Equal(90, starter.transform.eulerAngles.y, 2);
+		}
 	}
 }
