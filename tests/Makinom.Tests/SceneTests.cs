@@ -540,5 +540,39 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(0, 0, 10), starter.transform.position);
 			Assert.Equal(90, starter.transform.eulerAngles.y, 2);
 		}
+
+		private static RigidbodyPositionForceNode Force(Vector3 force)
+		{
+			RigidbodyPositionForceNode node = new RigidbodyPositionForceNode();
+			node.force = new SchematicVector3(force);
+			node.forceMode = ForceMode.Acceleration;
+			node.continueForce = true;
+			return node;
+		}
+
+		[Fact]
+		public void ForceNodesPushTheBodyForTheirTimeUntilStoppedAndAnExplosionBlowsItAway()
+		{
+			RigidbodyPositionForceNode timed = Force(new Vector3(0, 0, 4));
+			timed.limitTime = true;
+			timed.timeValue = new SchematicFloat(0.5f);
+			timed.wait = true;
+			RigidbodyExplosionForceNode explosion = new RigidbodyExplosionForceNode();
+			explosion.force = new SchematicFloat(10);
+			explosion.forceMode = ForceMode.VelocityChange;
+			explosion.localPosition = new LocalSpace(true);
+			explosion.position = new SchematicVector3(new Vector3(0, -1, 0));
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				timed, StoreVelocity("pushed"), Force(new Vector3(4, 0, 0)), Wait(0.25f), new RigidbodyStopNode(),
+				StoreVelocity("stopped"), Wait(0.25f), StoreVelocity("later"), explosion, Wait(0.1f), StoreVelocity("blown")));
+			Rigidbody body = starter.gameObject.AddComponent<Rigidbody>();
+			body.useGravity = false;
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.InRange(Maki.Game.Variables.GetVector3("pushed").z, 1.9f, 2.1f);
+			Assert.InRange(Maki.Game.Variables.GetVector3("stopped").x, 0.9f, 1.2f);
+			Assert.Equal(Maki.Game.Variables.GetVector3("stopped"), Maki.Game.Variables.GetVector3("later"));
+			Assert.Equal(9, Maki.Game.Variables.GetVector3("blown").y - Maki.Game.Variables.GetVector3("later").y, 3);
+		}
 	}
 }

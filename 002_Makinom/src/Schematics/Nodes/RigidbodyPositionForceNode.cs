@@ -237,7 +237,11 @@ namespace Makinom.Schematics.Nodes
                 target = null;
                 index = 0;
 
-                if (waitBetween) schematic.NodeFinished(next);
+                if (waitBetween)
+                {
+                    if (wait) schematic.StartTime(tmpTime, next);
+                    else schematic.NodeFinished(next);
+                }
             }
         }
         
