@@ -574,5 +574,40 @@ namespace Makinom.Tests
 			Assert.Equal(Maki.Game.Variables.GetVector3("stopped"), Maki.Game.Variables.GetVector3("later"));
 			Assert.Equal(9, Maki.Game.Variables.GetVector3("blown").y - Maki.Game.Variables.GetVector3("later").y, 3);
 		}
+
+		[Fact]
+		public void SmoothFollowEasesTheObjectToTheOffsetBehindItsTargetFrameByFrame()
+		{
+			SmoothFollowNode follow = new SmoothFollowNode();
+			follow.usedObject.childName = "Mover";
+			follow.usedObject2.childName = "Target";
+			follow.positionOffset = new SchematicVector3(new Vector3(0, 0, -2));
+			follow.next = 2;
+			// followed each frame until the mover is within reach of the offset place
+			CheckDistanceNode near = new CheckDistanceNode();
+			near.usedObject.childName = "Mover";
+			near.usedObject2.childName = "Target";
+			near.check = new SchematicValueCheck(2.05f);
+			near.check.type = ValueCheckType.IsLess;
+			near.next = 3;
+			near.nextFail = 4;
+			WaitNode first = Wait(0);
+			first.next = 1;
+			WaitNode frame = Wait(0);
+			frame.next = 1;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(first, follow, near, Log("arrived"), frame));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(6, 0, 0);
+			target.eulerAngles = new Vector3(0, 90, 0);
+
+			TestHost.Step(10);
+			Assert.InRange(mover.position.x, 0.1f, 3.9f);
+			Assert.True(TestHost.RunMachines(300));
+			Assert.True(Logged("arrived"));
+			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.05f);
+		}
 	}
 }
