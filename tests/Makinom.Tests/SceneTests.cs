@@ -609,5 +609,46 @@ namespace Makinom.Tests
 			Assert.True(Logged("arrived"));
 			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.05f);
 		}
+
+		[Fact]
+		public void CameraIsMountedShakenUnmountedAndFadedBackToItsInitialPosition()
+		{
+			GameObject cameraObject = new GameObject("Main Camera");
+			cameraObject.tag = "MainCamera";
+			cameraObject.AddComponent<Camera>();
+			Transform camera = cameraObject.transform;
+			camera.position = new Vector3(0, 5, -10);
+			MountCameraNode mount = new MountCameraNode();
+			mount.mount = true;
+			mount.usedObject = new SchematicObjectSelection();
+			mount.usedObject.childName = "Car";
+			mount.mountSettings = new MountSettings();
+			mount.mountSettings.positionOffset = new Vector3(0, 2, -4);
+			ShakeCameraNode shake = new ShakeCameraNode();
+			shake.wait = true;
+			InitialCameraPositionNode initial = new InitialCameraPositionNode();
+			initial.fade = true;
+			initial.timeValue = new SchematicFloat(0.5f);
+			initial.wait = true;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				mount, Log("mounted"), shake, Log("shaken"), new MountCameraNode(), Log("unmounted"), initial, Log("back")));
+			Transform car = new GameObject("Car").transform;
+			car.SetParent(starter.transform);
+			car.position = new Vector3(3, 0, 0);
+
+			StepUntil("mounted", 10);
+			Assert.Same(car, camera.parent);
+			Assert.Equal(new Vector3(3, 2, -4), camera.position);
+			TestHost.Step(5);
+			Assert.NotEqual(0, camera.localPosition.x);
+			// the shake ends where it began and the camera is unmounted there
+			StepUntil("unmounted", 40);
+			Assert.Null(camera.parent);
+			Assert.True(Vector3.Distance(new Vector3(3, 2, -4), camera.position) < 0.0001f);
+			TestHost.Step(15);
+			Assert.InRange(camera.position.x, 0.5f, 2.5f);
+			StepUntil("back", 30);
+			Assert.True(Vector3.Distance(new Vector3(0, 5, -10), camera.position) < 0.001f);
+		}
 	}
 }

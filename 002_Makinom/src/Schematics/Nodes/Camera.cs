@@ -326,7 +326,7 @@ namespace Makinom.Schematics.Nodes
 	{
 		[EditorInfo(separator=true, titleLabel="Target Object")]
 		[EditorLayout("mount", true, autoInit=true)]
-		public SchematicObjectSelection usedObject;
+		public SchematicObjectSelection usedObject = new SchematicObjectSelection();
 		[EditorLayout(endCheckGroup=true, autoInit=true)]
 		public MountSettings mountSettings;
 		[EditorHelp("Mount", "If enabled, the camera will be mounted to a game object.\nIf disabled, the camera will be unmounted from it's current parent object.", "")]
