@@ -576,6 +576,42 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void RigidbodyNodesDriveA2DBodyAndMoveItOnceKinematic()
+		{
+			ChangeGravityNode gravity = new ChangeGravityNode();
+			gravity.use2D = true;
+			gravity.gravity = new SchematicVector3(Vector3.zero);
+			RigidbodyChangeVelocityNode velocity = new RigidbodyChangeVelocityNode();
+			velocity.velocity = new SchematicVector3(new Vector3(3, 0, 0));
+			RigidbodyPositionForceNode force = Force(new Vector3(0, 4, 0));
+			force.is2D = true;
+			force.forceMode2D = ForceMode2D.Force;
+			force.limitTime = true;
+			force.timeValue = new SchematicFloat(0.5f);
+			force.wait = true;
+			Rigidbody2DBodyTypeNode bodyType = new Rigidbody2DBodyTypeNode();
+			bodyType.type = RigidbodyType2D.Kinematic;
+			RigidbodyChangeVelocityNode halt = new RigidbodyChangeVelocityNode();
+			halt.velocity = new SchematicVector3(Vector3.zero);
+			RigidbodyMovePositionNode position = new RigidbodyMovePositionNode();
+			position.is2D = true;
+			position.position = new SchematicVector3(new Vector3(1, 1, 0));
+			RigidbodyMoveRotationNode rotation = new RigidbodyMoveRotationNode();
+			rotation.is2D = true;
+			rotation.rotation2D = new SchematicFloat(45);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				gravity, velocity, force, StoreVelocity("flat"), bodyType, halt, position, rotation, Wait(0.1f)));
+			Rigidbody2D body = starter.gameObject.AddComponent<Rigidbody2D>();
+
+			Assert.True(TestHost.RunMachines(90));
+			Assert.Equal(3, Maki.Game.Variables.GetVector3("flat").x, 3);
+			Assert.InRange(Maki.Game.Variables.GetVector3("flat").y, 1.9f, 2.1f);
+			Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
+			Assert.Equal(new Vector3(1, 1, 0), starter.transform.position);
+			Assert.Equal(45, starter.transform.eulerAngles.z, 2);
+		}
+
+		[Fact]
 		public void SmoothFollowEasesTheObjectToTheOffsetBehindItsTargetFrameByFrame()
 		{
 			SmoothFollowNode follow = new SmoothFollowNode();
