@@ -6,6 +6,7 @@ using Makinom.Schematics.Nodes;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Makinom.Tests.TestHost;
 
 namespace Makinom.Tests
 {
@@ -241,6 +242,449 @@ namespace Makinom.Tests
 			Assert.True(TestHost.RunMachines(60));
 			TestHost.Step(1);
 			Assert.True(spawned == null);
+		}
+
+		private static GameSettings HeroGame()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			Resources.Register("Hero", hero);
+			GameSettings game = new GameSettings(null);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			return game;
+		}
+
+		private static SpawnPlayerNode SpawnAt(Vector3 position)
+		{
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(position);
+			return spawn;
+		}
+
+		[Fact]
+		public void SetPlayerTakesTheOldPlayersPlaceAndDestroyPlayerRemovesIt()
+		{
+			GameSettings game = HeroGame();
+			GameObject knight = EngineHost.CreatePrefab("Knight");
+			Resources.Register("Knight", knight);
+			SpawnPrefabNode prefab = new SpawnPrefabNode();
+			prefab.targetType = SpawnTarget.Position;
+			prefab.position = new SchematicVector3(Vector3.zero);
+			SetPlayerNode set = new SetPlayerNode();
+			set.usedObject.type = SchematicObjectType.Prefab;
+			set.destroyOld = true;
+			set.usePosition = true;
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			TestHost.Boot(TestHost.Project(game), WithPrefab(knight, SpawnAt(new Vector3(5, 0, 0)), prefab, set, wait, new DestroyPlayerNode()));
+
+			TestHost.Step(2);
+			GameObject player = Maki.Game.Player.GameObject;
+			Assert.StartsWith("Knight", player.name);
+			Assert.Equal(new Vector3(5, 0, 0), player.transform.position);
+			Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g.name.StartsWith("Hero"));
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(1);
+			Assert.True(player == null);
+		}
+
+		[Fact]
+		public void StoredSceneIsLoadedBackWithThePlayerWhereItStood()
+		{
+			GameSettings game = HeroGame();
+			SceneManager.RegisterScene("Cave", () => Spawn(1, new Vector3(0, 0, 9)));
+			StoreSceneNode store = new StoreSceneNode();
+			LoadSceneNode cave = new LoadSceneNode();
+			cave.useFadeIn = false;
+			cave.useFadeOut = false;
+			cave.target[0].sceneName = new SchematicString("Cave");
+			cave.target[0].positionType = SceneTargetType.SpawnID;
+			cave.target[0].spawnID = new SchematicFloat(1);
+			LoadSceneNode back = new LoadSceneNode();
+			back.origin = SceneOrigin.Stored;
+			back.useFadeIn = false;
+			back.useFadeOut = false;
+			SceneManager.RegisterScene("Town", () => new GameObject("Town Hall"));
+			SceneManager.LoadScene("Town");
+			TestHost.Boot(TestHost.Project(game),
+				TestHost.Schematic(SpawnAt(new Vector3(3, 0, 2)), store, cave, Log("in cave"), back));
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(Logged("in cave"));
+			Assert.Equal("Town", SceneManager.GetActiveScene().name);
+			Assert.Equal(new Vector3(3, 0, 2), Maki.Game.Player.GameObject.transform.position);
+		}
+
+		private static LoadSceneNode LoadPlain(string scene)
+		{
+			LoadSceneNode load = new LoadSceneNode();
+			load.useFadeIn = false;
+			load.useFadeOut = false;
+			load.target[0].sceneName = new SchematicString(scene);
+			load.target[0].positionType = SceneTargetType.None;
+			return load;
+		}
+
+		[Fact]
+		public void PoolWithItsOwnSceneCheckIsBuiltOnlyWhenItsSceneLoads()
+		{
+			GameObject gem = EngineHost.CreatePrefab("Gem");
+			Resources.Register("Gem", gem);
+			PoolsSettings pools = new PoolsSettings(null);
+			pools.data[0].startSize = 2;
+			((ReferenceAssetSource<GameObject>)pools.data[0].prefab.settings).asset = gem;
+			pools.data[0].ownSceneCheck = true;
+			pools.data[0].sceneCheck = new PoolingSceneCheck();
+			pools.data[0].sceneCheck.inclusion = InclusionType.Include;
+			pools.data[0].sceneCheck.sceneName = new string[] { "Arena" };
+			SceneManager.RegisterScene("Lobby", () => { });
+			SceneManager.RegisterScene("Arena", () => { });
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.5f);
+			TestHost.Boot(TestHost.Project(pools), TestHost.Schematic(LoadPlain("Lobby"), wait, LoadPlain("Arena")));
+
+			TestHost.Step(10);
+			Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+			Assert.False(Maki.Pooling.IsPooled(gem));
+			Assert.True(TestHost.RunMachines(120));
+			Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+			Assert.True(Maki.Pooling.IsPooled(gem));
+			GameObject pooled = Maki.Pooling.Get(gem, Vector3.zero, Vector3.zero);
+			Assert.False(pooled.activeSelf);
+			Assert.True(Maki.Pooling.IsPooled(gem, pooled));
+		}
+
+		// checks whether the starter's child of that name is selected
+		private static IsSelectedObjectNode IsSelected(string child, int next)
+		{
+			IsSelectedObjectNode check = new IsSelectedObjectNode();
+			check.usedObject.childName = child;
+			check.next = next;
+			check.nextFail = -1;
+			return check;
+		}
+
+		[Fact]
+		public void SelectionNodesPickTheNearestAndTheNextLeftAndRightObjectsFromThePlayer()
+		{
+			GameSettings game = HeroGame();
+			SelectNearestObjectNode nearest = new SelectNearestObjectNode();
+			nearest.usedObject.type = SchematicObjectType.Player;
+			nearest.next = 2;
+			SelectLeftObjectNode left = new SelectLeftObjectNode();
+			left.usedObject.type = SchematicObjectType.Player;
+			left.usedObject2.type = SchematicObjectType.SelectedObject;
+			left.next = 5;
+			SelectRightObjectNode right = new SelectRightObjectNode();
+			right.usedObject.type = SchematicObjectType.Player;
+			right.usedObject2.type = SchematicObjectType.SelectedObject;
+			right.next = 8;
+			IsSelectedObjectNode none = new IsSelectedObjectNode();
+			none.any = true;
+			none.next = -1;
+			none.nextFail = 12;
+			SpawnPlayerNode spawn = SpawnAt(Vector3.zero);
+			// the selectables below wake after the start schematic began: it waits a frame for them
+			spawn.next = 13;
+			WaitNode wait = Wait(0);
+			wait.next = 1;
+			RemoveSelectedObjectNode remove = new RemoveSelectedObjectNode();
+			remove.next = 11;
+			GameStarter starter = TestHost.Boot(TestHost.Project(game), TestHost.Linked(
+				spawn, nearest, IsSelected("B", 3), Log("nearest B", 4),
+				left, IsSelected("A", 6), Log("left A", 7),
+				right, IsSelected("B", 9), Log("right B", 10),
+				remove, none, Log("none selected"), wait));
+			foreach(var (name, x, z) in new[] { ("A", -2f, 3f), ("B", 1f, 1f), ("C", 3f, 2f) })
+			{
+				GameObject selectable = new GameObject(name);
+				selectable.transform.SetParent(starter.transform);
+				selectable.transform.position = new Vector3(x, 0, z);
+				selectable.AddComponent<SelectableObject>();
+			}
+			Maki.Game.Interactions.Selected = null;
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(Logged("nearest B"));
+			Assert.True(Logged("left A"));
+			Assert.True(Logged("right B"));
+			Assert.True(Logged("none selected"));
+		}
+
+		// steps until the console holds the text (or the frame limit)
+		private static void StepUntil(string text, int maxFrames)
+		{
+			for(int i = 0; i < maxFrames && !Logged(text); i++)
+			{
+				TestHost.Step(1);
+			}
+			Assert.True(Logged(text), text);
+		}
+
+		private static FollowPathNode Follow(PathStartType start, PathFollowType type, float value)
+		{
+			FollowPathNode follow = new FollowPathNode();
+			follow.usedObject.childName = "Mover";
+			follow.pathObject.childName = "Path";
+			follow.startSettings.type = start;
+			follow.followType = type;
+			follow.value = new SchematicFloat(value);
+			return follow;
+		}
+
+		[Fact]
+		public void FollowPathStartsAtTheStartTheEndTheNearestPlaceOrAPathPointAndReachesTheEnd()
+		{
+			FollowPathNode end = Follow(PathStartType.End, PathFollowType.Speed, 0.6f);
+			end.startSettings.reverseDirection = true;
+			ChangePositionNode aside = new ChangePositionNode();
+			aside.usedObject.childName = "Mover";
+			aside.position = new SchematicVector3(new Vector3(12, 0, -1));
+			FollowPathNode point = Follow(PathStartType.PathPoint, PathFollowType.Speed, 0.6f);
+			point.startSettings.pointIndex = 1;
+			point.startSettings.pathValue = 0.5f;
+			FollowPathNode whole = Follow(PathStartType.Start, PathFollowType.Time, 0.25f);
+			whole.wait = true;
+			// each slow follow is looked at shortly after it began, then the next one starts
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				Follow(PathStartType.Start, PathFollowType.Speed, 0.6f), Wait(0.1f), Log("start"), Wait(0.1f),
+				end, Wait(0.1f), Log("end"), Wait(0.1f),
+				aside, Follow(PathStartType.Nearest, PathFollowType.Speed, 0.6f), Wait(0.1f), Log("nearest"), Wait(0.1f),
+				point, Wait(0.1f), Log("point"), Wait(0.1f),
+				whole, Log("done")));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			GameObject pathObject = new GameObject("Path");
+			pathObject.transform.SetParent(starter.transform);
+			pathObject.transform.position = new Vector3(10, 0, 0);
+			WaypointPathComponent path = pathObject.AddComponent<WaypointPathComponent>();
+			path.pathPoint = new[] { new PathPoint(), new PathPoint(), new PathPoint() };
+			path.pathPoint[1].position = new Vector3(4, 0, 0);
+			path.pathPoint[2].position = new Vector3(4, 0, 4);
+
+			StepUntil("start", 30);
+			Assert.True(Vector3.Distance(new Vector3(10, 0, 0), mover.position) < 0.1f);
+			StepUntil("end", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 4), mover.position) < 0.1f);
+			StepUntil("nearest", 30);
+			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), mover.position) < 0.1f);
+			StepUntil("point", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 2), mover.position) < 0.1f);
+			StepUntil("done", 30);
+			Assert.True(Vector3.Distance(new Vector3(14, 0, 4), mover.position) < 0.01f);
+		}
+
+		[Fact]
+		public void CurveMoveFollowsItsCurveInLocalSpaceOverItsTimeAndRotateTurnsTheObject()
+		{
+			CurveMoveNode curve = new CurveMoveNode();
+			curve.zMove = true;
+			curve.zCurve = AnimationCurve.Linear(0, 0, 1, 4);
+			curve.useMoveTime = true;
+			curve.moveTimeValue = new SchematicFloat(2);
+			curve.wait = true;
+			RotateNode rotate = new RotateNode();
+			rotate.change = new SchematicVector3(new Vector3(0, -45, 0));
+			rotate.useDeltaTime = false;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0), curve, rotate));
+			Transform mover = starter.transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			TestHost.Step(61);
+			Assert.InRange(mover.position.x, 1.8f, 2.2f);
+			Assert.Equal(0, mover.position.z, 3);
+			Assert.True(TestHost.RunMachines(90));
+			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.001f);
+			Assert.Equal(45, mover.eulerAngles.y, 2);
+		}
+
+		private static RigidbodyStoreVelocityNode StoreVelocity(string key)
+		{
+			RigidbodyStoreVelocityNode store = new RigidbodyStoreVelocityNode();
+			store.variable.key = new SchematicString(key);
+			return store;
+		}
+
+		private static RigidbodyKinematicNode Kinematic(bool kinematic)
+		{
+			RigidbodyKinematicNode node = new RigidbodyKinematicNode();
+			((SchematicBool_ValueType)node.kinematic.settings).value = kinematic;
+			return node;
+		}
+
+		[Fact]
+		public void RigidbodyNodesSetGravityConstraintsVelocityAndMoveAKinematicBody()
+		{
+			ChangeGravityNode gravity = new ChangeGravityNode();
+			gravity.gravity = new SchematicVector3(new Vector3(0, -20, 0));
+			RigidbodyConstraintsNode constraints = new RigidbodyConstraintsNode();
+			constraints.constraints = RigidbodyConstraints.FreezePositionY;
+			RigidbodyChangeVelocityNode velocity = new RigidbodyChangeVelocityNode();
+			velocity.velocity = new SchematicVector3(new Vector3(2, 5, 0));
+			RigidbodyMovePositionNode position = new RigidbodyMovePositionNode();
+			position.position = new SchematicVector3(new Vector3(0, 0, 10));
+			RigidbodyMoveRotationNode rotation = new RigidbodyMoveRotationNode();
+			rotation.rotation = new SchematicVector3(new Vector3(0, 90, 0));
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				gravity, constraints, velocity, Wait(0.5f), StoreVelocity("flying"), Log("flown"),
+				Kinematic(true), position, rotation, Wait(0.5f)));
+			Rigidbody body = starter.gameObject.AddComponent<Rigidbody>();
+
+			StepUntil("flown", 60);
+			Assert.Equal(new Vector3(0, -20, 0), Physics.gravity);
+			Assert.Equal(new Vector3(2, 0, 0), Maki.Game.Variables.GetVector3("flying"));
+			Assert.Equal(0, starter.transform.position.y);
+			Assert.InRange(starter.transform.position.x, 0.9f, 1.1f);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.True(body.isKinematic);
+			Assert.Equal(new Vector3(0, 0, 10), starter.transform.position);
+			Assert.Equal(90, starter.transform.eulerAngles.y, 2);
+		}
+
+		private static RigidbodyPositionForceNode Force(Vector3 force)
+		{
+			RigidbodyPositionForceNode node = new RigidbodyPositionForceNode();
+			node.force = new SchematicVector3(force);
+			node.forceMode = ForceMode.Acceleration;
+			node.continueForce = true;
+			return node;
+		}
+
+		[Fact]
+		public void ForceNodesPushTheBodyForTheirTimeUntilStoppedAndAnExplosionBlowsItAway()
+		{
+			RigidbodyPositionForceNode timed = Force(new Vector3(0, 0, 4));
+			timed.limitTime = true;
+			timed.timeValue = new SchematicFloat(0.5f);
+			timed.wait = true;
+			RigidbodyExplosionForceNode explosion = new RigidbodyExplosionForceNode();
+			explosion.force = new SchematicFloat(10);
+			explosion.forceMode = ForceMode.VelocityChange;
+			explosion.localPosition = new LocalSpace(true);
+			explosion.position = new SchematicVector3(new Vector3(0, -1, 0));
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				timed, StoreVelocity("pushed"), Force(new Vector3(4, 0, 0)), Wait(0.25f), new RigidbodyStopNode(),
+				StoreVelocity("stopped"), Wait(0.25f), StoreVelocity("later"), explosion, Wait(0.1f), StoreVelocity("blown")));
+			Rigidbody body = starter.gameObject.AddComponent<Rigidbody>();
+			body.useGravity = false;
+
+			Assert.True(TestHost.RunMachines(120));
+			Assert.InRange(Maki.Game.Variables.GetVector3("pushed").z, 1.9f, 2.1f);
+			Assert.InRange(Maki.Game.Variables.GetVector3("stopped").x, 0.9f, 1.2f);
+			Assert.Equal(Maki.Game.Variables.GetVector3("stopped"), Maki.Game.Variables.GetVector3("later"));
+			Assert.Equal(9, Maki.Game.Variables.GetVector3("blown").y - Maki.Game.Variables.GetVector3("later").y, 3);
+		}
+
+		[Fact]
+		public void RigidbodyNodesDriveA2DBodyAndMoveItOnceKinematic()
+		{
+			ChangeGravityNode gravity = new ChangeGravityNode();
+			gravity.use2D = true;
+			gravity.gravity = new SchematicVector3(Vector3.zero);
+			RigidbodyChangeVelocityNode velocity = new RigidbodyChangeVelocityNode();
+			velocity.velocity = new SchematicVector3(new Vector3(3, 0, 0));
+			RigidbodyPositionForceNode force = Force(new Vector3(0, 4, 0));
+			force.is2D = true;
+			force.forceMode2D = ForceMode2D.Force;
+			force.limitTime = true;
+			force.timeValue = new SchematicFloat(0.5f);
+			force.wait = true;
+			Rigidbody2DBodyTypeNode bodyType = new Rigidbody2DBodyTypeNode();
+			bodyType.type = RigidbodyType2D.Kinematic;
+			RigidbodyChangeVelocityNode halt = new RigidbodyChangeVelocityNode();
+			halt.velocity = new SchematicVector3(Vector3.zero);
+			RigidbodyMovePositionNode position = new RigidbodyMovePositionNode();
+			position.is2D = true;
+			position.position = new SchematicVector3(new Vector3(1, 1, 0));
+			RigidbodyMoveRotationNode rotation = new RigidbodyMoveRotationNode();
+			rotation.is2D = true;
+			rotation.rotation2D = new SchematicFloat(45);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				gravity, velocity, force, StoreVelocity("flat"), bodyType, halt, position, rotation, Wait(0.1f)));
+			Rigidbody2D body = starter.gameObject.AddComponent<Rigidbody2D>();
+
+			Assert.True(TestHost.RunMachines(90));
+			Assert.Equal(3, Maki.Game.Variables.GetVector3("flat").x, 3);
+			Assert.InRange(Maki.Game.Variables.GetVector3("flat").y, 1.9f, 2.1f);
+			Assert.Equal(RigidbodyType2D.Kinematic, body.bodyType);
+			Assert.Equal(new Vector3(1, 1, 0), starter.transform.position);
+			Assert.Equal(45, starter.transform.eulerAngles.z, 2);
+		}
+
+		[Fact]
+		public void SmoothFollowEasesTheObjectToTheOffsetBehindItsTargetFrameByFrame()
+		{
+			SmoothFollowNode follow = new SmoothFollowNode();
+			follow.usedObject.childName = "Mover";
+			follow.usedObject2.childName = "Target";
+			follow.positionOffset = new SchematicVector3(new Vector3(0, 0, -2));
+			follow.next = 2;
+			// followed each frame until the mover is within reach of the offset place
+			CheckDistanceNode near = new CheckDistanceNode();
+			near.usedObject.childName = "Mover";
+			near.usedObject2.childName = "Target";
+			near.check = new SchematicValueCheck(2.05f);
+			near.check.type = ValueCheckType.IsLess;
+			near.next = 3;
+			near.nextFail = 4;
+			WaitNode first = Wait(0);
+			first.next = 1;
+			WaitNode frame = Wait(0);
+			frame.next = 1;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(first, follow, near, Log("arrived"), frame));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(6, 0, 0);
+			target.eulerAngles = new Vector3(0, 90, 0);
+
+			TestHost.Step(10);
+			Assert.InRange(mover.position.x, 0.1f, 3.9f);
+			Assert.True(TestHost.RunMachines(300));
+			Assert.True(Logged("arrived"));
+			Assert.True(Vector3.Distance(new Vector3(4, 0, 0), mover.position) < 0.05f);
+		}
+
+		[Fact]
+		public void CameraIsMountedShakenUnmountedAndFadedBackToItsInitialPosition()
+		{
+			GameObject cameraObject = new GameObject("Main Camera");
+			cameraObject.tag = "MainCamera";
+			cameraObject.AddComponent<Camera>();
+			Transform camera = cameraObject.transform;
+			camera.position = new Vector3(0, 5, -10);
+			MountCameraNode mount = new MountCameraNode();
+			mount.mount = true;
+			mount.usedObject = new SchematicObjectSelection();
+			mount.usedObject.childName = "Car";
+			mount.mountSettings = new MountSettings();
+			mount.mountSettings.positionOffset = new Vector3(0, 2, -4);
+			ShakeCameraNode shake = new ShakeCameraNode();
+			shake.wait = true;
+			InitialCameraPositionNode initial = new InitialCameraPositionNode();
+			initial.fade = true;
+			initial.timeValue = new SchematicFloat(0.5f);
+			initial.wait = true;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0),
+				mount, Log("mounted"), shake, Log("shaken"), new MountCameraNode(), Log("unmounted"), initial, Log("back")));
+			Transform car = new GameObject("Car").transform;
+			car.SetParent(starter.transform);
+			car.position = new Vector3(3, 0, 0);
+
+			StepUntil("mounted", 10);
+			Assert.Same(car, camera.parent);
+			Assert.Equal(new Vector3(3, 2, -4), camera.position);
+			TestHost.Step(5);
+			Assert.NotEqual(0, camera.localPosition.x);
+			// the shake ends where it began and the camera is unmounted there
+			StepUntil("unmounted", 40);
+			Assert.Null(camera.parent);
+			Assert.True(Vector3.Distance(new Vector3(3, 2, -4), camera.position) < 0.0001f);
+			TestHost.Step(15);
+			Assert.InRange(camera.position.x, 0.5f, 2.5f);
+			StepUntil("back", 30);
+			Assert.True(Vector3.Distance(new Vector3(0, 5, -10), camera.position) < 0.001f);
 		}
 	}
 }
