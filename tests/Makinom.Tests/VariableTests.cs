@@ -499,5 +499,347 @@ namespace Makinom.Tests
 			Assert.Equal(3, Barrel("Third Barrel", true).Handler.GetInt("hp"));
 			Assert.Equal(3, first.Handler.GetInt("hp"));
 		}
+
+		// A change of the global variable 'key' of the given type.
+		private static SchematicChangeVariable Global(string key, VariableType type)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.type = type;
+			return change;
+		}
+
+		private static ChangeVariablesNode Changes(List<SchematicChangeVariable> changes)
+		{
+			ChangeVariablesNode node = new ChangeVariablesNode();
+			node.change.variable = changes.ToArray();
+			return node;
+		}
+
+		[Fact]
+		public void FloatOperatorsOfAChangeDoTheirMathOnFloatsAndInts()
+		{
+			// each operator changes 7.5 (float) and 7 (int) by 2; dividing by 0 keeps the value
+			FloatOperator[] ops = { FloatOperator.Add, FloatOperator.Sub, FloatOperator.Multiply, FloatOperator.Divide,
+				FloatOperator.Modulo, FloatOperator.PowerOf, FloatOperator.Log, FloatOperator.Set };
+			float[] floats = { 9.5f, 5.5f, 15, 3.75f, 1.5f, 56.25f, (float)System.Math.Log(7.5, 2), 2 };
+			int[] ints = { 9, 5, 14, 3, 1, 49, 2, 2 };
+			List<SchematicChangeVariable> changes = new List<SchematicChangeVariable>();
+			for(int i = 0; i < ops.Length; i++)
+			{
+				changes.Add(Change(ListVariableOrigin.Global, "f " + ops[i], VariableType.Float, FloatOperator.Set, 7.5f));
+				changes.Add(Change(ListVariableOrigin.Global, "f " + ops[i], VariableType.Float, ops[i], 2));
+				changes.Add(Change(ListVariableOrigin.Global, "i " + ops[i], VariableType.Int, FloatOperator.Set, 7));
+				changes.Add(Change(ListVariableOrigin.Global, "i " + ops[i], VariableType.Int, ops[i], 2));
+			}
+			changes.Add(Change(ListVariableOrigin.Global, "f zero", VariableType.Float, FloatOperator.Set, 7.5f));
+			changes.Add(Change(ListVariableOrigin.Global, "f zero", VariableType.Float, FloatOperator.Divide, 0));
+			changes.Add(Change(ListVariableOrigin.Global, "i zero", VariableType.Int, FloatOperator.Set, 7));
+			changes.Add(Change(ListVariableOrigin.Global, "i zero", VariableType.Int, FloatOperator.Divide, 0));
+			TestHost.Boot(null, TestHost.Schematic(Changes(changes)));
+
+			for(int i = 0; i < ops.Length; i++)
+			{
+				Assert.Equal(floats[i], Maki.Game.Variables.GetFloat("f " + ops[i]), 4);
+				Assert.Equal(ints[i], Maki.Game.Variables.GetInt("i " + ops[i]));
+			}
+			Assert.Equal(7.5f, Maki.Game.Variables.GetFloat("f zero"));
+			Assert.Equal(7, Maki.Game.Variables.GetInt("i zero"));
+		}
+
+		[Fact]
+		public void MathFunctionsOfAFloatValueMatchThePlainMath()
+		{
+			// (Asin has its own test above)
+			(FloatMathType type, float value, double expected)[] cases =
+			{
+				(FloatMathType.None, 2.5f, 2.5),
+				(FloatMathType.Abs, -2.5f, 2.5),
+				(FloatMathType.Acos, 0.3f, System.Math.Acos(0.3)),
+				(FloatMathType.Atan, 0.3f, System.Math.Atan(0.3)),
+				(FloatMathType.Ceil, 2.3f, 3),
+				(FloatMathType.Clamp01, 1.7f, 1),
+				(FloatMathType.Clamp01, -0.5f, 0),
+				(FloatMathType.ClosestPowerOf2, 5, 4),
+				(FloatMathType.ClosestPowerOf2, 7, 8),
+				(FloatMathType.Cos, 0.3f, System.Math.Cos(0.3)),
+				(FloatMathType.Exp, 1.5f, System.Math.Exp(1.5)),
+				(FloatMathType.Floor, -2.3f, -3),
+				(FloatMathType.GammaToLinearSpace, 0.5f, System.Math.Pow(0.555 / 1.055, 2.4)),
+				(FloatMathType.LinearToGammaSpace, 0.2f, 1.055 * System.Math.Pow(0.2, 1 / 2.4) - 0.055),
+				(FloatMathType.Log10, 1000, 3),
+				(FloatMathType.Negate, 4, -4),
+				(FloatMathType.NextPowerOf2, 5, 8),
+				(FloatMathType.Round, 2.5f, 2),
+				(FloatMathType.Round, 2.6f, 3),
+				(FloatMathType.Sign, -3, -1),
+				(FloatMathType.Sign, 0, 1),
+				(FloatMathType.Sin, 0.3f, System.Math.Sin(0.3)),
+				(FloatMathType.Sqrt, 16, 4),
+				(FloatMathType.Sum, 5, 15),
+				(FloatMathType.Tan, 0.3f, System.Math.Tan(0.3)),
+				(FloatMathType.MinusOne, 4, 3),
+				(FloatMathType.PlusOne, 4, 5),
+				(FloatMathType.Direction360, 480, 120),
+				(FloatMathType.Direction360, -100, 260),
+				(FloatMathType.Direction4, 180, 2),
+				(FloatMathType.Direction4, 350, 0),
+				(FloatMathType.Direction8, 180, 4),
+				(FloatMathType.Direction8, 100, 2),
+			};
+			List<SchematicChangeVariable> changes = new List<SchematicChangeVariable>();
+			for(int i = 0; i < cases.Length; i++)
+			{
+				SchematicChangeVariable change = Change(ListVariableOrigin.Global, "math " + i, VariableType.Float, FloatOperator.Set, cases[i].value);
+				change.variable.floatValue.mathType = cases[i].type;
+				changes.Add(change);
+			}
+			TestHost.Boot(null, TestHost.Schematic(Changes(changes)));
+
+			for(int i = 0; i < cases.Length; i++)
+			{
+				Assert.True(System.Math.Abs(cases[i].expected - Maki.Game.Variables.GetFloat("math " + i)) < 1e-5,
+					cases[i].type + " of " + cases[i].value + ": " + Maki.Game.Variables.GetFloat("math " + i));
+			}
+		}
+
+		private static CheckValueNode CheckValue(float value, ValueCheckType type, float checkFor, float checkFor2)
+		{
+			CheckValueNode node = new CheckValueNode();
+			node.value = new SchematicFloat(value);
+			node.check.type = type;
+			node.check.value = new SchematicFloat(checkFor);
+			node.check.value2 = new SchematicFloat(checkFor2);
+			return node;
+		}
+
+		[Fact]
+		public void ValueChecksPassAndFailAsTheirComparisonSays()
+		{
+			// a check value node per case, each logging '<case> pass' or '<case> fail'; then variable
+			// checks: 'hp' 3 equals 3.7 cut to an int, a missing variable must exist unless 'exists'
+			// is off, 'is valid' off turns the check around; 'name' is 'knight'
+			(BaseSchematicCheckNode node, bool pass)[] cases =
+			{
+				(CheckValue(3, ValueCheckType.IsEqual, 3, 0), true),
+				(CheckValue(3, ValueCheckType.IsEqual, 4, 0), false),
+				(CheckValue(3, ValueCheckType.NotEqual, 4, 0), true),
+				(CheckValue(3, ValueCheckType.NotEqual, 3, 0), false),
+				(CheckValue(2, ValueCheckType.IsLess, 3, 0), true),
+				(CheckValue(3, ValueCheckType.IsLess, 3, 0), false),
+				(CheckValue(3, ValueCheckType.IsLessEqual, 3, 0), true),
+				(CheckValue(4, ValueCheckType.IsLessEqual, 3, 0), false),
+				(CheckValue(4, ValueCheckType.IsGreater, 3, 0), true),
+				(CheckValue(3, ValueCheckType.IsGreater, 3, 0), false),
+				(CheckValue(3, ValueCheckType.IsGreaterEqual, 3, 0), true),
+				(CheckValue(2, ValueCheckType.IsGreaterEqual, 3, 0), false),
+				(CheckValue(3, ValueCheckType.RangeInclusive, 3, 5), true),
+				(CheckValue(6, ValueCheckType.RangeInclusive, 3, 5), false),
+				(CheckValue(4, ValueCheckType.RangeExclusive, 3, 5), true),
+				(CheckValue(3, ValueCheckType.RangeExclusive, 3, 5), false),
+				(CheckValue(1.0000001f, ValueCheckType.Approximately, 1, 0), true),
+				(CheckValue(1.01f, ValueCheckType.Approximately, 1, 0), false),
+				(CheckValue(1.01f, ValueCheckType.NotApproximately, 1, 0), true),
+				(CheckValue(1.0000001f, ValueCheckType.NotApproximately, 1, 0), false),
+				(IntCheck("hp", 3.7f, true, true), true),
+				(IntCheck("none", 0, true, true), false),
+				(IntCheck("none", 0, false, true), true),
+				(IntCheck("hp", 3, true, false), false),
+				(StringCheck(StringValueCheck.IsEqual, "knight"), true),
+				(StringCheck(StringValueCheck.StartsWith, "kni"), true),
+				(StringCheck(StringValueCheck.EndsWith, "ght"), true),
+				(StringCheck(StringValueCheck.Contains, "nig"), true),
+				(StringCheck(StringValueCheck.Contains, "mage"), false),
+				// 'pos' (1, 2, 3) is 4 from (1, 2, 7), its z above 2.5; 'marks' [2, 9] holds 9 at 1 and last
+				(VectorCheck(VariableType.Vector3, ValueCheckType.IsEqual, 4), true),
+				(VectorCheck(VariableType.Vector3, ValueCheckType.IsLess, 3), false),
+				(VectorCheck(VariableType.AxisVector3, ValueCheckType.IsGreater, 2.5f), true),
+				(ListCheck(VariableListGetType.Index, 1, 9), true),
+				(ListCheck(VariableListGetType.Last, 0, 2), false),
+			};
+			List<BaseSchematicNode> nodes = new List<BaseSchematicNode>();
+			SchematicChangeVariable none = Global("none", VariableType.Int);
+			none.variable.remove = true;
+			SchematicChangeVariable name = Global("name", VariableType.String);
+			name.variable.stringValue = new SchematicString("knight");
+			SchematicChangeVariable pos = Global("pos", VariableType.Vector3);
+			pos.variable.vector3Value = new SchematicVector3(new Vector3(1, 2, 3));
+			SchematicChangeVariable noMarks = Change(ListVariableOrigin.GlobalList, "marks", VariableType.Int, FloatOperator.Set, 0);
+			noMarks.variable.remove = true;
+			nodes.Add(Changes(new List<SchematicChangeVariable> { Change(ListVariableOrigin.Global, "hp", VariableType.Int, FloatOperator.Set, 3), none, name, pos, noMarks,
+				Change(ListVariableOrigin.GlobalList, "marks", VariableType.Int, FloatOperator.Set, 2), Change(ListVariableOrigin.GlobalList, "marks", VariableType.Int, FloatOperator.Set, 9) }));
+			nodes[0].next = 1;
+			for(int i = 0; i < cases.Length; i++)
+			{
+				int after = i + 1 < cases.Length ? nodes.Count + 3 : -1;
+				cases[i].node.next = nodes.Count + 1;
+				cases[i].node.nextFail = nodes.Count + 2;
+				nodes.Add(cases[i].node);
+				nodes.Add(Log(i + " pass", after));
+				nodes.Add(Log(i + " fail", after));
+			}
+			TestHost.Boot(null, TestHost.Linked(nodes.ToArray()));
+
+			for(int i = 0; i < cases.Length; i++)
+			{
+				Assert.True(Logged(i + (cases[i].pass ? " pass" : " fail")), "case " + i);
+			}
+		}
+
+		private static CheckVariablesNode IntCheck(string key, float value, bool exists, bool isValid)
+		{
+			SchematicCheckVariable check = Check(ListVariableOrigin.Global, key, VariableType.Int, value);
+			check.checkVariable.exists = exists;
+			check.checkVariable.isValid = isValid;
+			return Checks(check);
+		}
+
+		private static CheckVariablesNode Checks(SchematicCheckVariable check)
+		{
+			CheckVariablesNode node = new CheckVariablesNode();
+			node.condition.variable = new SchematicCheckVariable[] { check };
+			return node;
+		}
+
+		private static CheckVariablesNode StringCheck(StringValueCheck type, string value)
+		{
+			SchematicCheckVariable check = Check(ListVariableOrigin.Global, "name", VariableType.String, 0);
+			check.checkVariable.stringCheck = type;
+			check.checkVariable.stringValue = new SchematicString(value);
+			return Checks(check);
+		}
+
+		private static CheckVariablesNode VectorCheck(VariableType type, ValueCheckType checkType, float value)
+		{
+			SchematicCheckVariable check = Check(ListVariableOrigin.Global, "pos", type, value);
+			check.checkVariable.check.type = checkType;
+			check.checkVariable.vector3Value = new SchematicVector3(new Vector3(1, 2, 7));
+			check.checkVariable.axisType = AxisType.Z;
+			return Checks(check);
+		}
+
+		private static CheckVariablesNode ListCheck(VariableListGetType get, int index, float value)
+		{
+			SchematicCheckVariable check = Check(ListVariableOrigin.GlobalList, "marks", VariableType.Int, value);
+			check.checkVariable.variable.listOrigin = get;
+			check.checkVariable.variable.listIndex = new SchematicFloat(index);
+			return Checks(check);
+		}
+
+		[Fact]
+		public void StringVector3AndBoolChangesUseTheirOperators()
+		{
+			List<SchematicChangeVariable> changes = new List<SchematicChangeVariable>();
+			// '[a---ba]', the first 'a' replaced by 'o', every '--' by '-' until none is left
+			(StringOperator op, string value, string value2)[] texts =
+			{
+				(StringOperator.Set, "a---b", ""),
+				(StringOperator.AppendFront, "[", ""),
+				(StringOperator.AppendBack, "a]", ""),
+				(StringOperator.Replace, "a", "o"),
+				(StringOperator.ReplaceAll, "--", "-"),
+			};
+			foreach((StringOperator op, string value, string value2) text in texts)
+			{
+				SchematicChangeVariable change = Global("text", VariableType.String);
+				change.variable.stringOperator = text.op;
+				change.variable.stringValue = new SchematicString(text.value);
+				change.variable.stringValue2 = new SchematicString(text.value2);
+				changes.Add(change);
+			}
+			// each Vector3 operator on (1, 2, 3)
+			(Vector3Operator op, Vector3 value, Vector3 expected)[] vectors =
+			{
+				(Vector3Operator.Add, new Vector3(2, 0, 1), new Vector3(3, 2, 4)),
+				(Vector3Operator.Sub, new Vector3(2, 0, 1), new Vector3(-1, 2, 2)),
+				(Vector3Operator.Set, new Vector3(2, 0, 1), new Vector3(2, 0, 1)),
+				(Vector3Operator.Cross, new Vector3(2, 0, 1), new Vector3(2, 5, -4)),
+				(Vector3Operator.Min, new Vector3(2, 0, 1), new Vector3(1, 0, 1)),
+				(Vector3Operator.Max, new Vector3(2, 0, 1), new Vector3(2, 2, 3)),
+				(Vector3Operator.Scale, new Vector3(2, 0, 1), new Vector3(2, 0, 3)),
+				(Vector3Operator.Project, new Vector3(0, 0, 2), new Vector3(0, 0, 3)),
+				(Vector3Operator.Reflect, new Vector3(0, 0, 1), new Vector3(1, 2, -3)),
+			};
+			for(int i = 0; i < vectors.Length; i++)
+			{
+				SchematicChangeVariable set = Global("v " + i, VariableType.Vector3);
+				set.variable.vector3Value = new SchematicVector3(new Vector3(1, 2, 3));
+				SchematicChangeVariable change = Global("v " + i, VariableType.Vector3);
+				change.variable.vector3Operator = vectors[i].op;
+				change.variable.vector3Value = new SchematicVector3(vectors[i].value);
+				changes.Add(set);
+				changes.Add(change);
+			}
+			// (3, 0, 4) normalized; the y axis of (1, 2, 3) times 4; the bool 'flag' true
+			SchematicChangeVariable normalized = Global("unit", VariableType.Vector3);
+			normalized.variable.vector3Value = new SchematicVector3(new Vector3(3, 0, 4));
+			normalized.variable.normalize = true;
+			SchematicChangeVariable axis = Change(ListVariableOrigin.Global, "v 0", VariableType.AxisVector3, FloatOperator.Multiply, 4);
+			axis.variable.axisType = AxisType.Y;
+			SchematicChangeVariable flag = Global("flag", VariableType.Bool);
+			flag.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)flag.variable.boolValue.settings).value = true;
+			SchematicChangeVariable noFlag = Global("flag", VariableType.Bool);
+			noFlag.variable.remove = true;
+			changes.Add(normalized);
+			changes.Add(axis);
+			changes.Add(noFlag);
+			changes.Add(flag);
+			TestHost.Boot(null, TestHost.Schematic(Changes(changes)));
+
+			Assert.Equal("[o-ba]", Maki.Game.Variables.GetString("text"));
+			for(int i = 1; i < vectors.Length; i++)
+			{
+				Assert.True(Vector3.Distance(vectors[i].expected, Maki.Game.Variables.GetVector3("v " + i)) < 1e-5f, vectors[i].op.ToString());
+			}
+			Assert.Equal(new Vector3(3, 8, 4), Maki.Game.Variables.GetVector3("v 0"));
+			Assert.True(Vector3.Distance(new Vector3(0.6f, 0, 0.8f), Maki.Game.Variables.GetVector3("unit")) < 1e-5f);
+			Assert.True(Maki.Game.Variables.GetBool("flag"));
+		}
+
+		// A change of the global int list 'slots' (by the list change and index), or its removal.
+		private static SchematicChangeVariable Slot(VariableListChangeType listChange, int index, FloatOperator op, float value, bool remove = false)
+		{
+			SchematicChangeVariable change = Change(ListVariableOrigin.GlobalList, "slots", VariableType.Int, op, value);
+			change.variable.variable.listChange = listChange;
+			change.variable.variable.listIndex = new SchematicFloat(index);
+			change.variable.remove = remove;
+			change.variable.removeType = VariableRemoveType.Int;
+			return change;
+		}
+
+		[Fact]
+		public void ListChangesAddInsertSetAndRemoveByIndexOrTheWholeList()
+		{
+			List<SchematicChangeVariable> changes = new List<SchematicChangeVariable>
+			{
+				Slot(VariableListChangeType.Add, 0, FloatOperator.Set, 5, true),
+				Slot(VariableListChangeType.Add, 0, FloatOperator.Set, 5),
+				Slot(VariableListChangeType.Add, 0, FloatOperator.Set, 7),
+				Slot(VariableListChangeType.Insert, 1, FloatOperator.Set, 6),
+				Slot(VariableListChangeType.Set, 0, FloatOperator.Set, 4),
+				Slot(VariableListChangeType.Set, 1, FloatOperator.Add, 10),
+				Slot(VariableListChangeType.Set, 5, FloatOperator.Set, 9),
+				Slot(VariableListChangeType.Last, 0, FloatOperator.Sub, 1),
+			};
+			ChangeVariablesNode fill = Changes(changes);
+			// [4, 16, 7, 0, 0, 8], then remove index 1 and the last
+			ChangeVariablesNode remove = Changes(new List<SchematicChangeVariable>
+			{
+				Slot(VariableListChangeType.Insert, 1, FloatOperator.Set, 0, true),
+				Slot(VariableListChangeType.Last, 0, FloatOperator.Set, 0, true),
+			});
+			// the list 'gone' removed whole
+			SchematicChangeVariable add = Change(ListVariableOrigin.GlobalList, "gone", VariableType.Int, FloatOperator.Set, 1);
+			SchematicChangeVariable removeAll = Change(ListVariableOrigin.GlobalList, "gone", VariableType.Int, FloatOperator.Set, 0);
+			removeAll.variable.remove = true;
+			ChangeVariablesNode gone = Changes(new List<SchematicChangeVariable> { add, removeAll });
+			TestHost.Boot(null, TestHost.Schematic(fill, Wait(0.05f), remove, gone));
+
+			Assert.Equal(new List<int> { 4, 16, 7, 0, 0, 8 }, Maki.Game.Variables.Lists.GetInt("slots"));
+			TestHost.Step(10);
+			Assert.Equal(new List<int> { 4, 7, 0, 0 }, Maki.Game.Variables.Lists.GetInt("slots"));
+			Assert.False(Maki.Game.Variables.Lists.KeyExistsInt("gone"));
+		}
 }
 }
