@@ -809,7 +809,7 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
-		public void ListChangesAddInsertSetAndRemoveByIndexOrTheWholeList()
+		public void ListChangesAddInsertSetRemoveByIndexOrTheWholeListAndClear()
 		{
 			List<SchematicChangeVariable> changes = new List<SchematicChangeVariable>
 			{
@@ -833,13 +833,20 @@ namespace Makinom.Tests
 			SchematicChangeVariable add = Change(ListVariableOrigin.GlobalList, "gone", VariableType.Int, FloatOperator.Set, 1);
 			SchematicChangeVariable removeAll = Change(ListVariableOrigin.GlobalList, "gone", VariableType.Int, FloatOperator.Set, 0);
 			removeAll.variable.remove = true;
-			ChangeVariablesNode gone = Changes(new List<SchematicChangeVariable> { add, removeAll });
-			TestHost.Boot(null, TestHost.Schematic(fill, Wait(0.05f), remove, gone));
+			// the object ID 'shelf' gets the list 'books' [1], then its variables are cleared
+			SchematicChangeVariable book = Change(ListVariableOrigin.ObjectIDList, "books", VariableType.Int, FloatOperator.Set, 1);
+			book.variable.variable.objectID = "shelf";
+			ChangeVariablesNode gone = Changes(new List<SchematicChangeVariable> { add, removeAll, book });
+			ClearVariablesNode clear = new ClearVariablesNode();
+			clear.variable.origin = VariableOrigin.ObjectID;
+			clear.variable.objectID = "shelf";
+			TestHost.Boot(null, TestHost.Schematic(fill, Wait(0.05f), remove, gone, clear));
 
 			Assert.Equal(new List<int> { 4, 16, 7, 0, 0, 8 }, Maki.Game.Variables.Lists.GetInt("slots"));
 			TestHost.Step(10);
 			Assert.Equal(new List<int> { 4, 7, 0, 0 }, Maki.Game.Variables.Lists.GetInt("slots"));
 			Assert.False(Maki.Game.Variables.Lists.KeyExistsInt("gone"));
+			Assert.False(Maki.Game.GetObjectVariables("shelf").Lists.KeyExistsInt("books"));
 		}
 }
 }
