@@ -264,13 +264,25 @@ namespace Makinom
             {
                 // Count is read on every pass, so a machine appended to this list during a tick is
                 // ticked in the same pass.
-                priorityMachines[i].Tick();
+                CoreSchematic machine = priorityMachines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < priorityMachines.Count && priorityMachines[i] != machine)
+                {
+                    i--;
+                }
             }
 
             // Update ALL the machines!
             for (int i = 0; i < machines.Count; i++)
             {
-                machines[i].Tick();
+                CoreSchematic machine = machines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < machines.Count && machines[i] != machine)
+                {
+                    i--;
+                }
             }
         }
 
@@ -289,13 +301,25 @@ namespace Makinom
             // Update the priority machines
             for (int i = 0; i < latePriorityMachines.Count; i++)
             {
-                latePriorityMachines[i].Tick();
+                CoreSchematic machine = latePriorityMachines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < latePriorityMachines.Count && latePriorityMachines[i] != machine)
+                {
+                    i--;
+                }
             }
 
             // Update ALL the machines!
             for (int i = 0; i < lateMachines.Count; i++)
             {
-                lateMachines[i].Tick();
+                CoreSchematic machine = lateMachines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < lateMachines.Count && lateMachines[i] != machine)
+                {
+                    i--;
+                }
             }
         }
 
@@ -314,13 +338,25 @@ namespace Makinom
             // Update the priority machines
             for (int i = 0; i < fixedPriorityMachines.Count; i++)
             {
-                fixedPriorityMachines[i].Tick();
+                CoreSchematic machine = fixedPriorityMachines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < fixedPriorityMachines.Count && fixedPriorityMachines[i] != machine)
+                {
+                    i--;
+                }
             }
 
             // Update ALL the machines!
             for (int i = 0; i < fixedMachines.Count; i++)
             {
-                fixedMachines[i].Tick();
+                CoreSchematic machine = fixedMachines[i];
+                machine.Tick();
+                // a machine that ended left the list: the one now at its place ticks next
+                if (i < fixedMachines.Count && fixedMachines[i] != machine)
+                {
+                    i--;
+                }
             }
         }
 

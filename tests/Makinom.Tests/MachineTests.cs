@@ -472,5 +472,176 @@ namespace Makinom.Tests
 			Assert.All(orders, o => Assert.Equal("xyz", string.Concat(o.OrderBy(c => c))));
 			Assert.True(orders.Distinct().Count() > 1);
 		}
+
+		// A schematic asset of the given schematic's settings and nodes, keeping the links they hold.
+		private static MakinomSchematicAsset Built(Schematic schematic, params BaseSchematicNode[] nodes)
+		{
+			schematic.node = nodes;
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			return asset;
+		}
+
+		// Logs the text in each tick.
+		private static MakinomSchematicAsset Ticking(string text)
+		{
+			WaitNode wait = Wait(0);
+			wait.next = 0;
+			return Linked(Log(text, 1), wait);
+		}
+
+		// An auto machine on a new inactive object, playing the schematic on start.
+		private static AutoMachineComponent Auto(string name, MakinomSchematicAsset asset)
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.SetActive(false);
+			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = asset;
+			machine.startSetting.isStart = true;
+			return machine;
+		}
+
+		private static string[] Texts(params string[] texts)
+		{
+			return Debug.Messages.Select(m => m.text).Where(t => texts.Contains(t)).ToArray();
+		}
+
+		[Fact]
+		public void PriorityMachinesTickBeforeTheOthersTheHighestFirst()
+		{
+			TestHost.Boot(null);
+			AutoMachineComponent plain = Auto("Plain", Ticking("plain"));
+			AutoMachineComponent low = Auto("Low", Ticking("low"));
+			low.assetSetting.setPriority = true;
+			low.assetSetting.priority = 1;
+			AutoMachineComponent high = Auto("High", Ticking("high"));
+			high.assetSetting.setPriority = true;
+			high.assetSetting.priority = 5;
+			plain.gameObject.SetActive(true);
+			low.gameObject.SetActive(true);
+			high.gameObject.SetActive(true);
+			TestHost.Step(3);
+
+			string[] texts = Texts("plain", "low", "high");
+			Assert.Equal(new string[] { "high", "low", "plain" }, texts.Skip(texts.Length - 3));
+		}
+
+		[Fact]
+		public void MachineEndingInTheTickWalkLeavesTheNextOneItsTick()
+		{
+			TestHost.Boot(null);
+			AutoMachineComponent first = Auto("First", Ticking("first"));
+			AutoMachineComponent ending = Auto("Ending", TestHost.Schematic(Wait(0.1f)));
+			AutoMachineComponent next = Auto("Next", Ticking("next"));
+			first.gameObject.SetActive(true);
+			ending.gameObject.SetActive(true);
+			next.gameObject.SetActive(true);
+			TestHost.Step(20);
+
+			Assert.False(ending.IsRunning);
+			Assert.Equal(Count("first"), Count("next"));
+		}
+		[Fact]
+		public void MachinePlayedWithPriorityThenWithoutLeavesTheHandlerAtItsEnd()
+		{
+			TestHost.Boot(null);
+			AutoMachineComponent machine = Auto("Switched", TestHost.Schematic(Wait(0.1f)));
+			machine.assetSetting.setPriority = true;
+			machine.gameObject.SetActive(true);
+			Assert.True(TestHost.RunMachines(30));
+
+			machine.assetSetting.setPriority = false;
+			Assert.True(machine.StartMachine(null, null));
+			Assert.True(TestHost.RunMachines(30));
+		}
+
+		[Fact]
+		public void FrozenPauseHaltsTheWaitsOnGameTimeButNotThoseOnRealTime()
+		{
+			GameControlsSettings controls = new GameControlsSettings(null);
+			controls.freezePause = true;
+			PauseGameNode pause = new PauseGameNode();
+			((SchematicBool_ValueType)pause.pause.settings).value = true;
+			TestHost.Boot(TestHost.Project(controls), TestHost.Schematic(pause));
+			Schematic realTime = new Schematic();
+			realTime.useUnityTimeScale = false;
+			realTime.useMakinomTimeScale = false;
+			WaitNode realWait = Wait(0.2f);
+			realWait.next = 1;
+			Auto("Real Time", Built(realTime, realWait, Log("real time"))).gameObject.SetActive(true);
+			Auto("Game Time", TestHost.Schematic(Wait(0.2f), Log("game time"))).gameObject.SetActive(true);
+
+			TestHost.Step(30);
+			Assert.True(Maki.Game.Paused);
+			Assert.True(Logged("real time"));
+			Assert.False(Logged("game time"));
+			Maki.Game.PauseGame(false, true, true);
+			TestHost.Step(30);
+			Assert.True(Logged("game time"));
+		}
+
+		[Fact]
+		public void StopMachineComponentNodeStopsTheObjectsRunIntoItsStopSlot()
+		{
+			Schematic door = new Schematic();
+			door.useEndSlots = true;
+			door.stopIndex = 2;
+			WaitNode wait = Wait(1);
+			wait.next = 1;
+			AutoMachineComponent machine = Auto("Hero", Built(door, wait, Log("opened"), Log("stopped")));
+			StopMachineComponentNode stop = new StopMachineComponentNode();
+			stop.usedObject.type = SchematicObjectType.Player;
+			TestHost.Boot(null, TestHost.Schematic(Wait(0.2f), stop));
+			Maki.Game.Player.SetPlayer(machine.gameObject, false, false, false, false);
+			machine.gameObject.SetActive(true);
+
+			TestHost.Step(90);
+			Assert.True(Logged("stopped"));
+			Assert.False(Logged("opened"));
+			Assert.False(machine.IsRunning);
+		}
+
+		[Fact]
+		public void AutoStopEndsTheRunWhenItsConditionsFailAndTheEndActionDestroysTheObject()
+		{
+			TestHost.Boot(null);
+			Maki.Game.Variables.Set("open", true);
+			AutoMachineComponent machine = Auto("Auto Stopped", TestHost.Schematic(Wait(1), Log("finished")));
+			machine.conditionSetting.variableCondition = OpenCondition();
+			machine.conditionSetting.checkVariables = true;
+			machine.assetSetting.autoStop = true;
+			machine.assetSetting.autoStopCheckTime = 0.1f;
+			machine.assetSetting.endAction = MachineConditionFailType.Destroy;
+			GameObject gameObject = machine.gameObject;
+			gameObject.SetActive(true);
+
+			TestHost.Step(10);
+			Assert.True(machine.IsRunning);
+			Maki.Game.Variables.Set("open", false);
+			TestHost.Step(10);
+			Assert.False(Logged("finished"));
+			Assert.True(gameObject == null);
+		}
+
+		[Fact]
+		public void RestartSchematicNodeRunsAgainUntilTheMachinesConditionsFail()
+		{
+			TestHost.Boot(null);
+			Maki.Game.Variables.Set("open", true);
+			RestartSchematicNode restart = new RestartSchematicNode();
+			restart.checkConditions = true;
+			AutoMachineComponent machine = Auto("Restarting", TestHost.Schematic(Log("run"), restart));
+			machine.conditionSetting.variableCondition = OpenCondition();
+			machine.conditionSetting.checkVariables = true;
+			machine.gameObject.SetActive(true);
+
+			TestHost.Step(5);
+			int runs = Count("run");
+			Assert.True(runs > 1);
+			Maki.Game.Variables.Set("open", false);
+			TestHost.Step(5);
+			Assert.Equal(runs + 1, Count("run"));
+			Assert.False(machine.IsRunning);
+		}
 	}
 }

@@ -282,6 +282,7 @@ namespace Makinom.Schematics
 				this.startingObject = startingObject;
 				this.updateType = updateType;
 				this.inputID = inputID;
+				isPriority = false;
 				Maki.MachineHandler.Add(this);
 				StartSetup();
 				Start();
