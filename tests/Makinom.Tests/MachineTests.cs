@@ -643,5 +643,41 @@ namespace Makinom.Tests
 			Assert.Equal(runs + 1, Count("run"));
 			Assert.False(machine.IsRunning);
 		}
+		[Fact]
+		public void StopGlobalMachineNodeStopsTheRunAndTheWaitingStarterGoesOn()
+		{
+			MakinomSchematicAsset asset = TestHost.Schematic(Wait(1), Log("global done"));
+			asset.name = "Stopped Global";
+			Resources.Register(asset.name, asset);
+			GlobalMachine global = new GlobalMachine();
+			global.type = GlobalMachineType.Call;
+			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { global };
+			StartGlobalMachineNode call = new StartGlobalMachineNode();
+			call.wait = true;
+			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(call, Log("after global")));
+			Auto("Stopper", TestHost.Schematic(Wait(0.2f), new StopGlobalMachineNode())).gameObject.SetActive(true);
+
+			TestHost.Step(30);
+			Assert.True(Logged("after global"));
+			Assert.False(Logged("global done"));
+		}
+		[Fact]
+		public void PriorityGlobalMachineStoppedBeforeItsFirstTickStillEnds()
+		{
+			MakinomSchematicAsset asset = Logging("Early Stopped Global", "global ran");
+			GlobalMachine global = new GlobalMachine();
+			global.type = GlobalMachineType.Call;
+			global.setPriority = true;
+			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { global };
+			StartGlobalMachineNode call = new StartGlobalMachineNode();
+			call.wait = false;
+			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(call, new StopGlobalMachineNode()));
+
+			Assert.True(TestHost.RunMachines(30));
+		}
 	}
 }

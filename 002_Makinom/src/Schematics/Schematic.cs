@@ -334,6 +334,8 @@ namespace Makinom.Schematics
 
 		public override void Stop()
 		{
+			if (!Executing)
+			{ return; }
 			state = SchematicState.Stop;
 			if (currentNode >= 0 && currentNode < node.Length)
 			{ node[currentNode].SchematicStopped(this); }
