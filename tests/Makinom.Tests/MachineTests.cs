@@ -679,5 +679,30 @@ namespace Makinom.Tests
 
 			Assert.True(TestHost.RunMachines(30));
 		}
+		[Fact]
+		public void WaitsFollowTheMakinomTimeScaleUnlessTheSchematicIgnoresItAndTheSchematicsOwnScale()
+		{
+			ChangeTimeScaleNode slow = new ChangeTimeScaleNode();
+			slow.origin = SchematicTimeOriginType.Makinom;
+			slow.scaleValue = new SchematicFloat(0.5f);
+			TestHost.Boot(null, TestHost.Schematic(slow));
+			Schematic unscaled = new Schematic();
+			unscaled.useMakinomTimeScale = false;
+			WaitNode wait = Wait(0.5f);
+			wait.next = 1;
+			Auto("Unscaled", Built(unscaled, wait, Log("unscaled"))).gameObject.SetActive(true);
+			ChangeTimeScaleNode fast = new ChangeTimeScaleNode();
+			fast.origin = SchematicTimeOriginType.Schematic;
+			fast.scaleValue = new SchematicFloat(2);
+			Auto("Own Scale", TestHost.Schematic(fast, Wait(0.5f), Log("own scale"))).gameObject.SetActive(true);
+			Auto("Scaled", TestHost.Schematic(Wait(0.5f), Log("scaled"))).gameObject.SetActive(true);
+
+			TestHost.Step(40);
+			Assert.True(Logged("unscaled") && Logged("own scale"));
+			Assert.False(Logged("scaled"));
+			TestHost.Step(30);
+			Assert.True(Logged("scaled"));
+			Maki.Game.ResetTimeScale();
+		}
 	}
 }
