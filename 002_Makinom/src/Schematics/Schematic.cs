@@ -282,6 +282,7 @@ namespace Makinom.Schematics
 				this.startingObject = startingObject;
 				this.updateType = updateType;
 				this.inputID = inputID;
+				isPriority = false;
 				Maki.MachineHandler.Add(this);
 				StartSetup();
 				Start();
@@ -333,6 +334,8 @@ namespace Makinom.Schematics
 
 		public override void Stop()
 		{
+			if (!Executing)
+			{ return; }
 			state = SchematicState.Stop;
 			if (currentNode >= 0 && currentNode < node.Length)
 			{ node[currentNode].SchematicStopped(this); }
