@@ -260,30 +260,10 @@ namespace Makinom
             }
 
             // Update the priority machines
-            for (int i = 0; i < priorityMachines.Count; i++)
-            {
-                // Count is read on every pass, so a machine appended to this list during a tick is
-                // ticked in the same pass.
-                CoreSchematic machine = priorityMachines[i];
-                machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < priorityMachines.Count && priorityMachines[i] != machine)
-                {
-                    i--;
-                }
-            }
+            TickAll(priorityMachines);
 
             // Update ALL the machines!
-            for (int i = 0; i < machines.Count; i++)
-            {
-                CoreSchematic machine = machines[i];
-                machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < machines.Count && machines[i] != machine)
-                {
-                    i--;
-                }
-            }
+            TickAll(machines);
         }
 
         /// <summary>
@@ -299,28 +279,10 @@ namespace Makinom
             }
 
             // Update the priority machines
-            for (int i = 0; i < latePriorityMachines.Count; i++)
-            {
-                CoreSchematic machine = latePriorityMachines[i];
-                machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < latePriorityMachines.Count && latePriorityMachines[i] != machine)
-                {
-                    i--;
-                }
-            }
+            TickAll(latePriorityMachines);
 
             // Update ALL the machines!
-            for (int i = 0; i < lateMachines.Count; i++)
-            {
-                CoreSchematic machine = lateMachines[i];
-                machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < lateMachines.Count && lateMachines[i] != machine)
-                {
-                    i--;
-                }
-            }
+            TickAll(lateMachines);
         }
 
         /// <summary>
@@ -336,24 +298,24 @@ namespace Makinom
             }
 
             // Update the priority machines
-            for (int i = 0; i < fixedPriorityMachines.Count; i++)
-            {
-                CoreSchematic machine = fixedPriorityMachines[i];
-                machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < fixedPriorityMachines.Count && fixedPriorityMachines[i] != machine)
-                {
-                    i--;
-                }
-            }
+            TickAll(fixedPriorityMachines);
 
             // Update ALL the machines!
-            for (int i = 0; i < fixedMachines.Count; i++)
+            TickAll(fixedMachines);
+        }
+
+        /// <summary>
+        /// Ticks the machines of a list in order. Count is read on every pass, so a machine appended
+        /// to the list during a tick is ticked in the same pass; a machine that ended left the list,
+        /// and the one now at its place ticks next.
+        /// </summary>
+        private static void TickAll(List<CoreSchematic> list)
+        {
+            for (int i = 0; i < list.Count; i++)
             {
-                CoreSchematic machine = fixedMachines[i];
+                CoreSchematic machine = list[i];
                 machine.Tick();
-                // a machine that ended left the list: the one now at its place ticks next
-                if (i < fixedMachines.Count && fixedMachines[i] != machine)
+                if (i < list.Count && list[i] != machine)
                 {
                     i--;
                 }
