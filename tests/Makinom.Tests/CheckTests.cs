@@ -1,0 +1,190 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Makinom;
+using Makinom.Behaviours;
+using Makinom.Schematics;
+using Makinom.Schematics.Nodes;
+using UnityEngine;
+using Xunit;
+using static Makinom.Tests.TestHost;
+
+namespace Makinom.Tests
+{
+	// The all-versus-one rules of the checks: each check runs on one valid and one invalid case,
+	// once needing all of them (fails) and once needing one (passes).
+	[Collection("Engine")]
+	public class CheckTests
+	{
+		public CheckTests()
+		{
+			EngineHost.Reset();
+		}
+
+		// A check that logs '<label> pass' or '<label> fail' and goes on with the following step.
+		private class Fork
+		{
+			public string label;
+			public BaseSchematicCheckNode check;
+		}
+
+		private static object[] AllAndOne(string label, Func<Needed, BaseSchematicCheckNode> check)
+		{
+			return new object[]
+			{
+				new Fork { label = label + " all", check = check(Needed.All) },
+				new Fork { label = label + " one", check = check(Needed.One) }
+			};
+		}
+
+		// What the forks of AllAndOne log when one case is valid and one is not.
+		private static string[] AllFailOnePasses(params string[] labels)
+		{
+			return labels.SelectMany(label => new string[] { label + " all fail", label + " one pass" }).ToArray();
+		}
+
+		// A schematic of the given steps (nodes, forks or arrays of them) run in order.
+		private static MakinomSchematicAsset Forks(params object[] steps)
+		{
+			List<BaseSchematicNode> nodes = new List<BaseSchematicNode>();
+			List<BaseSchematicNode> open = new List<BaseSchematicNode>();
+			foreach(object step in steps.SelectMany(s => s is object[] array ? array : new object[] { s }))
+			{
+				open.ForEach(node => node.next = nodes.Count);
+				open.Clear();
+				if(step is Fork fork)
+				{
+					fork.check.next = nodes.Count + 1;
+					fork.check.nextFail = nodes.Count + 2;
+					nodes.Add(fork.check);
+					nodes.Add(Log(fork.label + " pass"));
+					nodes.Add(Log(fork.label + " fail"));
+					open.Add(nodes[nodes.Count - 2]);
+					open.Add(nodes[nodes.Count - 1]);
+				}
+				else
+				{
+					nodes.Add((BaseSchematicNode)step);
+					open.Add((BaseSchematicNode)step);
+				}
+			}
+			open.ForEach(node => node.next = -1);
+			return Linked(nodes.ToArray());
+		}
+
+		private static string[] Results()
+		{
+			return Debug.Messages.Select(m => m.text).Where(t => t.EndsWith(" pass") || t.EndsWith(" fail")).ToArray();
+		}
+
+		private static GameStatesSettings States()
+		{
+			GameStatesSettings states = new GameStatesSettings(null);
+			states.data = new GameState[] { new GameState("day"), new GameState("rain") };
+			return states;
+		}
+
+		// Day becomes active, rain inactive.
+		private static ChangeGameStateNode DayWithoutRain()
+		{
+			ChangeGameStateNode change = new ChangeGameStateNode();
+			GameStateChange rain = new GameStateChange();
+			rain.stateID = 1;
+			rain.change = ActiveType.Inactive;
+			change.stateChange = new GameStateChange[] { new GameStateChange(), rain };
+			return change;
+		}
+
+		// Both states must be active: day is, rain isn't.
+		private static GameStateCondition DayAndRain(Needed needed)
+		{
+			GameStateConditionCheck day = new GameStateConditionCheck();
+			GameStateConditionCheck rain = new GameStateConditionCheck();
+			rain.gameState.stateID = 1;
+			GameStateCondition condition = new GameStateCondition();
+			condition.needed = needed;
+			condition.gameState = new GameStateConditionCheck[] { day, rain };
+			return condition;
+		}
+
+		// A condition holding one entry of nested conditions on both states.
+		private static GameStateCondition Nested(Needed needed)
+		{
+			GameStateCheck rain = new GameStateCheck();
+			rain.stateID = 1;
+			GameStateConditionCheck check = new GameStateConditionCheck();
+			check.conditionType = GameStateConditionType.Conditions;
+			check.condition = new SimpleGameStateCondition();
+			check.condition.needed = needed;
+			check.condition.gameState = new GameStateCheck[] { new GameStateCheck(), rain };
+			GameStateCondition condition = new GameStateCondition();
+			condition.gameState = new GameStateConditionCheck[] { check };
+			return condition;
+		}
+
+		[Fact]
+		public void GameStateChecksNeedEveryOrOneOfTheirStates()
+		{
+			TestHost.Boot(Project(States()), Forks(DayWithoutRain(),
+				AllAndOne("states", needed => new CheckGameStateNode { gameState = DayAndRain(needed) }),
+				AllAndOne("nested", needed => new CheckGameStateNode { gameState = Nested(needed) })));
+
+			Assert.Equal(AllFailOnePasses("states", "nested"), Results());
+		}
+
+		private static CheckVariable IsTrue(string key)
+		{
+			CheckVariable check = new CheckVariable();
+			check.checkVariable.type = VariableType.Bool;
+			check.checkVariable.variable.key = new StringValue(key);
+			return check;
+		}
+
+		private static SchematicChangeVariable SetBool(string key, bool value)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.type = VariableType.Bool;
+			change.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)change.variable.boolValue.settings).value = value;
+			return change;
+		}
+
+		// An auto machine logging its name, started once its object is enabled.
+		private static AutoMachineComponent Machine(string name)
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.SetActive(false);
+			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = Schematic(Log(name + " pass"));
+			machine.startSetting.isStart = true;
+			return machine;
+		}
+
+		[Fact]
+		public void MachineStartsWhenItsVariableOrGameStateConditionsHoldAsNeeded()
+		{
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { SetBool("gate open", true), SetBool("gate locked", false) };
+			TestHost.Boot(Project(States()), Schematic(change, DayWithoutRain()));
+
+			foreach(Needed needed in new Needed[] { Needed.All, Needed.One })
+			{
+				string label = needed == Needed.All ? " all" : " one";
+				AutoMachineComponent variables = Machine("variables" + label);
+				variables.conditionSetting.checkVariables = true;
+				variables.conditionSetting.variableCondition = new VariableCondition();
+				variables.conditionSetting.variableCondition.needed = needed;
+				variables.conditionSetting.variableCondition.variable = new CheckVariable[] { IsTrue("gate open"), IsTrue("gate locked") };
+				AutoMachineComponent states = Machine("states" + label);
+				states.startSetting.checkGameStates = true;
+				states.startSetting.gameStates = DayAndRain(needed);
+				variables.gameObject.SetActive(true);
+				states.gameObject.SetActive(true);
+			}
+			Step(3);
+
+			Assert.Equal(new string[] { "variables one pass", "states one pass" }, Results());
+		}
+	}
+}
