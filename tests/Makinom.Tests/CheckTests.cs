@@ -186,5 +186,105 @@ namespace Makinom.Tests
 
 			Assert.Equal(new string[] { "variables one pass", "states one pass" }, Results());
 		}
+
+		// The objects stored in the schematic's local selected data under the key.
+		private static SchematicObjectSelection Stored(string key, string childName = "")
+		{
+			SchematicObjectSelection selection = new SchematicObjectSelection(SchematicObjectType.SelectedData);
+			selection.selectedData = new SchematicSelectedData();
+			selection.selectedData.origin = SelectedDataOrigin.Local;
+			selection.selectedData.key = new SchematicString(key);
+			selection.childName = childName;
+			return selection;
+		}
+
+		// A child of the machine object (the game starter's object).
+		private static SchematicObjectSelection Child(string name)
+		{
+			SchematicObjectSelection selection = new SchematicObjectSelection();
+			selection.childName = name;
+			return selection;
+		}
+
+		// Stores the objects found by tag or name under the key.
+		private static SearchObjectsNode Search(FindObjectType type, string name, string key)
+		{
+			SearchObjectsNode search = new SearchObjectsNode();
+			search.findObject.type = type;
+			search.findObject.multiple = true;
+			search.findObject.name = new SchematicString(name);
+			search.dataChange.selectedData = Stored(key).selectedData;
+			return search;
+		}
+
+		// Two crates tagged Crate: A (layer 8, with a door machine) and B (10 to the right, with a lid).
+		private static void Crates()
+		{
+			GameObject a = new GameObject("Crate A");
+			a.tag = "Crate";
+			a.layer = 8;
+			TaggedMachineComponent door = a.AddComponent<TaggedMachineComponent>();
+			door.startSetting.startTag = new string[] { "door" };
+			GameObject b = new GameObject("Crate B");
+			b.tag = "Crate";
+			b.transform.position = new Vector3(10, 0, 0);
+			new GameObject("Lid").transform.SetParent(b.transform);
+		}
+
+		[Fact]
+		public void ObjectChecksNeedAllOrOneOfTheObjects()
+		{
+			Crates();
+			CallHUDNode users = new CallHUDNode();
+			users.changeType = ListChangeType.Set;
+			users.usedObject = Stored("a");
+			ActivateObjectNode deactivate = new ActivateObjectNode();
+			deactivate.usedObject = Stored("b");
+			DestroyObjectNode destroy = new DestroyObjectNode();
+			destroy.usedObject = Stored("b");
+			TestHost.Boot(Project(), Forks(Search(FindObjectType.Tag, "Crate", "crates"),
+				Search(FindObjectType.Name, "Crate A", "a"), Search(FindObjectType.Name, "Crate B", "b"), users,
+				AllAndOne("is object", needed => new IsObjectNode { usedObject = Stored("crates"), usedObject2 = Stored("crates", "Lid"), needed = needed }),
+				AllAndOne("name", needed => new CheckObjectNameNode { value = new SchematicString("Crate A"), usedObject = Stored("crates"), needed = needed }),
+				AllAndOne("layer", needed => new CheckObjectLayerNode { layer = new SchematicFloat(8), usedObject = Stored("crates"), needed = needed }),
+				AllAndOne("child", needed => new CheckObjectHierarchyNode { checkType = HierarchyCheckType.Child, usedObject = Stored("crates"), needed = needed }),
+				AllAndOne("hud user", needed => new IsHUDUserNode { usedObject = Stored("crates"), needed = needed }),
+				AllAndOne("door", needed => new HasTaggedMachineNode { tag = new string[] { "door" }, usedObject = Stored("crates"), neededObject = needed }),
+				deactivate,
+				AllAndOne("active", needed => new IsObjectActiveNode { usedObject = Stored("crates"), needed = needed }),
+				destroy, Wait(0.02f),
+				AllAndOne("exists", needed => new ObjectExistsNode { usedObject = Stored("crates"), needed = needed })));
+			Step(3);
+
+			Assert.Equal(AllFailOnePasses("is object", "name", "layer", "child", "hud user", "door", "active", "exists"), Results());
+		}
+
+		[Fact]
+		public void PlaceChecksNeedAllOrOneOfTheObjects()
+		{
+			Crates();
+			GameStarter starter = TestHost.Boot(Project(), Forks(Wait(0), Search(FindObjectType.Tag, "Crate", "crates"),
+				AllAndOne("bounds", needed => new InColliderBoundsNode { usedObject = Child("Zone"), useObject = true, checkObject = Stored("crates"), needed = needed }),
+				AllAndOne("front", needed => new CheckOrientationNode { usedObject = Stored("crates"), usedObject2 = Child("Target"), needed = needed }),
+				AllAndOne("angle", needed => new CheckAngleNode { usedObject = Stored("crates"), usedObject2 = Child("Target"), useAbs = true, check = Less(10), needed = needed }),
+				AllAndOne("distance", needed => new CheckDistanceNode { usedObject = Stored("crates"), usedObject2 = Child("Target"), check = Less(6), needed = needed })));
+			// a zone around crate A and a target 5 ahead of it
+			GameObject zone = new GameObject("Zone");
+			zone.AddComponent<BoxCollider>();
+			zone.transform.SetParent(starter.transform);
+			GameObject target = new GameObject("Target");
+			target.transform.SetParent(starter.transform);
+			target.transform.position = new Vector3(0, 0, 5);
+			Step(3);
+
+			Assert.Equal(AllFailOnePasses("bounds", "front", "angle", "distance"), Results());
+		}
+
+		private static SchematicValueCheck Less(float value)
+		{
+			SchematicValueCheck check = new SchematicValueCheck(value);
+			check.type = ValueCheckType.IsLess;
+			return check;
+		}
 	}
 }
