@@ -280,6 +280,111 @@ namespace Makinom.Tests
 			Assert.Equal(AllFailOnePasses("bounds", "front", "angle", "distance"), Results());
 		}
 
+		private static MachineStartObjectCheck StartCheck(FindObjectTypeSimple type, string name)
+		{
+			MachineStartObjectCheck check = new MachineStartObjectCheck();
+			check.type = type;
+			check.name = name;
+			return check;
+		}
+
+		[Fact]
+		public void TriggerMachineStartsForAnObjectPassingEveryOrOneOfItsChecks()
+		{
+			TestHost.Boot(null);
+			foreach(Needed needed in new Needed[] { Needed.All, Needed.One })
+			{
+				GameObject door = new GameObject("Door");
+				door.AddComponent<BoxCollider>().isTrigger = true;
+				TriggerMachineComponent machine = door.AddComponent<TriggerMachineComponent>();
+				machine.assetSetting.schematicAsset = Schematic(Log(needed == Needed.All ? "door all pass" : "door one pass"));
+				machine.startSetting.isTriggerEnter = true;
+				machine.startSetting.startByOther = true;
+				machine.startSetting.needed = needed;
+				// the hero's tag is Hero, its name isn't Boss
+				machine.startSetting.startObjectCheck = new MachineStartObjectCheck[] { StartCheck(FindObjectTypeSimple.Tag, "Hero"), StartCheck(FindObjectTypeSimple.Name, "Boss") };
+			}
+			GameObject hero = new GameObject("Hero");
+			hero.tag = "Hero";
+			hero.transform.position = new Vector3(-3, 0, 0);
+			hero.AddComponent<BoxCollider>();
+			Rigidbody body = hero.AddComponent<Rigidbody>();
+			body.useGravity = false;
+			body.velocity = new Vector3(10, 0, 0);
+			Step(30);
+
+			Assert.Equal(new string[] { "door one pass" }, Results());
+		}
+
+		private static CheckGameObjectName NameCheck(FindObjectTypeSimple type, string name)
+		{
+			CheckGameObjectName check = new CheckGameObjectName();
+			check.type = type;
+			check.name = new SchematicString(name);
+			return check;
+		}
+
+		// Stores the 2D colliders' objects around the point that pass the filter (named Crate A,
+		// tagged Crate) under the global key.
+		private static CheckShapeNode Shape(Vector3 point, Needed needed, string key)
+		{
+			CheckShapeNode shape = new CheckShapeNode();
+			shape.shapeType = ShapeCheckType.Circle2D;
+			shape.circleOrigin = new SchematicVector3(point);
+			shape.circleRadius = new SchematicFloat(2);
+			shape.all = true;
+			shape.useFilter = true;
+			shape.filter = new GameObjectFilter();
+			shape.filter.needed = needed;
+			shape.filter.objectCheck = new CheckGameObjectName[] { NameCheck(FindObjectTypeSimple.Name, "Crate A"), NameCheck(FindObjectTypeSimple.Tag, "Crate") };
+			shape.useObjectChange = UsedObjectChange.SelectedData;
+			shape.dataChange = new SchematicSelectedDataChange();
+			shape.dataChange.selectedData.key = new SchematicString(key);
+			shape.dataChange.changeType = ListChangeType.Set;
+			return shape;
+		}
+
+		[Fact]
+		public void ShapeCheckUsesTheOverlapsItsFilterAllowsAndFailsWhereNoneIs()
+		{
+			GameObject a = new GameObject("Crate A");
+			a.tag = "Crate";
+			a.AddComponent<BoxCollider2D>();
+			GameObject b = new GameObject("Crate B");
+			b.tag = "Crate";
+			b.transform.position = new Vector3(1, 0, 0);
+			b.AddComponent<BoxCollider2D>();
+			TestHost.Boot(Project(), Forks(new Fork { label = "all", check = Shape(Vector3.zero, Needed.All, "shape all") },
+				new Fork { label = "one", check = Shape(Vector3.zero, Needed.One, "shape one") },
+				new Fork { label = "nothing", check = Shape(new Vector3(20, 0, 0), Needed.One, "shape none") }));
+
+			Assert.Equal(new string[] { "all pass", "one pass", "nothing fail" }, Results());
+			Assert.Equal(new GameObject[] { a }, Maki.Game.SelectedData.GetGameObjects("shape all"));
+			Assert.Equal(new GameObject[] { a, b }, Maki.Game.SelectedData.GetGameObjects("shape one"));
+		}
+
+		private static CheckDateAndTimeNode Date(string value, DateTimeCheck type, string checkValue, string checkValue2)
+		{
+			CheckDateAndTimeNode date = new CheckDateAndTimeNode();
+			date.value = new SchematicString(value);
+			date.check = type;
+			date.checkValue = new SchematicString(checkValue);
+			date.checkValue2 = new SchematicString(checkValue2);
+			return date;
+		}
+
+		[Fact]
+		public void DateCheckComparesWithinItsRangeAndFailsOnAnUnreadableDate()
+		{
+			TestHost.Boot(Project(), Forks(
+				new Fork { label = "inclusive", check = Date("2026-12-31 00:00:00", DateTimeCheck.RangeInclusive, "2026-12-01 00:00:00", "2026-12-31 00:00:00") },
+				new Fork { label = "exclusive", check = Date("2026-12-31 00:00:00", DateTimeCheck.RangeExclusive, "2026-12-01 00:00:00", "2026-12-31 00:00:00") },
+				new Fork { label = "unreadable", check = Date("soon", DateTimeCheck.NotEqual, "2026-12-01 00:00:00", "") }));
+
+			Assert.Equal(new string[] { "inclusive pass", "exclusive fail", "unreadable fail" }, Results());
+			Assert.True(Logged("Error while trying to parse a date/time value."));
+		}
+
 		private static SchematicValueCheck Less(float value)
 		{
 			SchematicValueCheck check = new SchematicValueCheck(value);
