@@ -122,14 +122,30 @@ namespace Makinom.Tests
 			return condition;
 		}
 
+		// A condition using the template of the ID (0: day and rain, 1: day or rain).
+		private static GameStateCondition Template(int id)
+		{
+			GameStateConditionCheck check = new GameStateConditionCheck();
+			check.conditionType = GameStateConditionType.Template;
+			check.templateID = id;
+			GameStateCondition condition = new GameStateCondition();
+			condition.gameState = new GameStateConditionCheck[] { check };
+			return condition;
+		}
+
 		[Fact]
 		public void GameStateChecksNeedEveryOrOneOfTheirStates()
 		{
-			TestHost.Boot(Project(States()), Forks(DayWithoutRain(),
+			GameStateConditionTemplatesSettings templates = new GameStateConditionTemplatesSettings(null);
+			templates.data = new GameStateConditionTemplate[] { new GameStateConditionTemplate("day and rain"), new GameStateConditionTemplate("day or rain") };
+			templates.data[0].condition = DayAndRain(Needed.All);
+			templates.data[1].condition = DayAndRain(Needed.One);
+			TestHost.Boot(Project(States(), templates), Forks(DayWithoutRain(),
 				AllAndOne("states", needed => new CheckGameStateNode { gameState = DayAndRain(needed) }),
-				AllAndOne("nested", needed => new CheckGameStateNode { gameState = Nested(needed) })));
+				AllAndOne("nested", needed => new CheckGameStateNode { gameState = Nested(needed) }),
+				AllAndOne("template", needed => new CheckGameStateNode { gameState = Template(needed == Needed.All ? 0 : 1) })));
 
-			Assert.Equal(AllFailOnePasses("states", "nested"), Results());
+			Assert.Equal(AllFailOnePasses("states", "nested", "template"), Results());
 		}
 
 		private static CheckVariable IsTrue(string key)
