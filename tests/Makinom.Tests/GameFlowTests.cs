@@ -216,12 +216,7 @@ namespace Makinom.Tests
 			for(int seed = 1; seed <= 20; seed++)
 			{
 				Random.InitState(seed);
-				GameObject gameObject = new GameObject("Random");
-				gameObject.SetActive(false);
-				AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
-				machine.assetSetting.schematicAsset = asset;
-				machine.startSetting.isStart = true;
-				gameObject.SetActive(true);
+				Auto("Random", asset).gameObject.SetActive(true);
 				TestHost.Step(1);
 			}
 			Assert.Equal(20, Count("r0") + Count("r1") + Count("r2"));
@@ -276,13 +271,9 @@ namespace Makinom.Tests
 			TestHost.Boot(null);
 			foreach(float value in new float[] { 3, 5 })
 			{
-				GameObject gameObject = new GameObject("Machine");
-				gameObject.SetActive(false);
-				AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
-				machine.assetSetting.schematicAsset = asset;
-				machine.startSetting.isStart = true;
+				AutoMachineComponent machine = Auto("Machine", asset);
 				machine.startVariableSetting.startVariable = new MachineBaseStartVariable[] { new MachineFloatStartVariable("speed", value) };
-				gameObject.SetActive(true);
+				machine.gameObject.SetActive(true);
 				TestHost.Step(1);
 			}
 			Assert.Equal(new string[] { "three", "other" }, Debug.Messages.Select(m => m.text).Where(t => t == "three" || t == "other"));

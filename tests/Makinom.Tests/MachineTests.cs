@@ -132,16 +132,7 @@ namespace Makinom.Tests
 		// An auto machine on a new inactive object, playing a schematic that waits, then logs.
 		private static AutoMachineComponent Waiting(float time, string text)
 		{
-			WaitNode wait = new WaitNode();
-			wait.time = new SchematicFloat(time);
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = text;
-			GameObject gameObject = new GameObject("Machine");
-			gameObject.SetActive(false);
-			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
-			machine.assetSetting.schematicAsset = TestHost.Schematic(wait, log);
-			machine.startSetting.isStart = true;
-			return machine;
+			return Auto("Machine", TestHost.Schematic(Wait(time), Log(text)));
 		}
 
 		private static int Count(string text)
@@ -458,12 +449,7 @@ namespace Makinom.Tests
 			for(int seed = 1; seed <= 10; seed++)
 			{
 				Random.InitState(seed);
-				GameObject gameObject = new GameObject("Shuffling");
-				gameObject.SetActive(false);
-				AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
-				machine.assetSetting.schematicAsset = asset;
-				machine.startSetting.isStart = true;
-				gameObject.SetActive(true);
+				Auto("Shuffling", asset).gameObject.SetActive(true);
 				TestHost.Step(1);
 			}
 			string[] orders = string.Concat(Debug.Messages.Select(m => m.text).Where(t => "xyz|".Contains(t) && t.Length == 1))
@@ -488,17 +474,6 @@ namespace Makinom.Tests
 			WaitNode wait = Wait(0);
 			wait.next = 0;
 			return Linked(Log(text, 1), wait);
-		}
-
-		// An auto machine on a new inactive object, playing the schematic on start.
-		private static AutoMachineComponent Auto(string name, MakinomSchematicAsset asset)
-		{
-			GameObject gameObject = new GameObject(name);
-			gameObject.SetActive(false);
-			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
-			machine.assetSetting.schematicAsset = asset;
-			machine.startSetting.isStart = true;
-			return machine;
 		}
 
 		private static string[] Texts(params string[] texts)

@@ -58,6 +58,17 @@ namespace Makinom.Tests
 			return starter;
 		}
 
+		// An auto machine on a new inactive object, playing the schematic on start.
+		public static AutoMachineComponent Auto(string name, MakinomSchematicAsset asset)
+		{
+			GameObject gameObject = new GameObject(name);
+			gameObject.SetActive(false);
+			AutoMachineComponent machine = gameObject.AddComponent<AutoMachineComponent>();
+			machine.assetSetting.schematicAsset = asset;
+			machine.startSetting.isStart = true;
+			return machine;
+		}
+
 		public static UnityConsoleNode Log(string text, int next = -1)
 		{
 			UnityConsoleNode node = new UnityConsoleNode();
