@@ -70,12 +70,185 @@ namespace Makinom.Tests
 			return change;
 		}
 
-		// a check node leading to a log of the given text when it passes (next node follows either way)
-		private static BaseSchematicNode[] Checked(BaseSchematicCheckNode check, string text, int at)
+		// the objects in local selected data under the key
+		private static SchematicObjectSelection Selected(string key)
 		{
-			check.next = at + 1;
-			check.nextFail = at + 2;
-			return new BaseSchematicNode[] { check, Log(text, at + 2) };
+			SchematicObjectSelection selection = new SchematicObjectSelection(SchematicObjectType.SelectedData);
+			selection.selectedData = new SchematicSelectedData();
+			selection.selectedData.key = new SchematicString(key);
+			return selection;
+		}
+
+		// the named components of the machine object
+		private static SchematicComponentSelection Named(string name)
+		{
+			SchematicComponentSelection component = new SchematicComponentSelection();
+			component.componentName = name;
+			return component;
+		}
+
+		// nodes in order, each check node followed by a text passing on to a log of it, then on
+		private static BaseSchematicNode[] Chain(params object[] items)
+		{
+			System.Collections.Generic.List<BaseSchematicNode> nodes = new System.Collections.Generic.List<BaseSchematicNode>();
+			for(int i = 0; i < items.Length; i++)
+			{
+				BaseSchematicNode node = (BaseSchematicNode)items[i];
+				nodes.Add(node);
+				if(node is BaseSchematicCheckNode && i + 1 < items.Length && items[i + 1] is string)
+				{
+					node.next = nodes.Count;
+					nodes.Add(Log((string)items[++i]));
+					((BaseSchematicCheckNode)node).nextFail = items.Length > i + 1 ? nodes.Count : -1;
+				}
+				nodes[nodes.Count - 1].next = items.Length > i + 1 ? nodes.Count : -1;
+			}
+			return nodes.ToArray();
+		}
+
+		[Fact]
+		public void CreatedObjectIsNamedLayeredAndMountedAndTheChecksSeeIt()
+		{
+			CreateEmptyObjectNode create = new CreateEmptyObjectNode();
+			create.name = new SchematicString("Lamp");
+			create.position = new SchematicVector3(new Vector3(1, 2, 3));
+			create.layer = new SchematicFloat(4);
+			create.changeSelectedData = true;
+			create.dataChange = new SchematicSelectedDataChange();
+			create.dataChange.selectedData.key = new SchematicString("made");
+			SetObjectNameNode name = new SetObjectNameNode();
+			name.value = new SchematicString("Lantern");
+			name.usedObject = Selected("made");
+			SetObjectLayerNode layer = new SetObjectLayerNode();
+			layer.layer = new SchematicFloat(8);
+			layer.usedObject = Selected("made");
+			MountObjectNode mount = new MountObjectNode();
+			mount.mount = true;
+			mount.usedObject = Selected("made");
+			mount.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			mount.mountSettings = new MountSettings();
+			mount.mountSettings.positionOffset = new Vector3(0, 1, 0);
+			CheckObjectNameNode checkName = new CheckObjectNameNode();
+			checkName.value = new SchematicString("Lant");
+			checkName.check = StringValueCheck.StartsWith;
+			checkName.usedObject = Selected("made");
+			CheckObjectLayerNode checkLayer = new CheckObjectLayerNode();
+			checkLayer.layer = new SchematicFloat(8);
+			checkLayer.usedObject = Selected("made");
+			CheckObjectHierarchyNode parent = new CheckObjectHierarchyNode();
+			parent.checkType = HierarchyCheckType.ParentAndChild;
+			parent.usedObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			CheckObjectHierarchyNode child = new CheckObjectHierarchyNode();
+			child.usedObject = Selected("made");
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(create, name, layer, mount,
+				checkName, "named", checkLayer, "layered", parent, "machine has parent and child", child, "lantern has parent")));
+
+			Assert.True(TestHost.RunMachines(10));
+			Transform lantern = starter.transform.Find("Lantern");
+			Assert.NotNull(lantern);
+			Assert.Equal(8, lantern.gameObject.layer);
+			Assert.Equal(new Vector3(0, 1, 0), lantern.position);
+			Assert.True(Logged("named"));
+			Assert.True(Logged("layered"));
+			Assert.False(Logged("machine has parent and child"));
+			Assert.True(Logged("lantern has parent"));
+		}
+
+		[Fact]
+		public void ComponentsAreAddedDisabledCheckedAndRemoved()
+		{
+			AddComponentNode addCollider = new AddComponentNode();
+			addCollider.componentName = "BoxCollider";
+			AddComponentNode addSource = new AddComponentNode();
+			addSource.componentName = "AudioSource";
+			EnableComponentNode disable = new EnableComponentNode();
+			disable.component = Named("BoxCollider");
+			IsComponentEnableNode enabled = new IsComponentEnableNode();
+			enabled.component = Named("BoxCollider");
+			RemoveComponentNode remove = new RemoveComponentNode();
+			remove.component = Named("AudioSource");
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(addCollider, addSource, disable,
+				enabled, "still enabled", remove)));
+
+			Assert.True(TestHost.RunMachines(10));
+			TestHost.Step(1);
+			BoxCollider collider = starter.GetComponent<BoxCollider>();
+			Assert.NotNull(collider);
+			Assert.False(collider.enabled);
+			Assert.False(Logged("still enabled"));
+			Assert.True(starter.GetComponent<AudioSource>() == null);
+		}
+
+		private static GameObject Solid(string name, Vector3 position)
+		{
+			GameObject solid = new GameObject(name);
+			solid.transform.position = position;
+			solid.AddComponent<BoxCollider>();
+			return solid;
+		}
+
+		[Fact]
+		public void ShapeCastsAndOverlapsFindTheSceneCollidersAndStoreTheirHits()
+		{
+			Solid("Wall", new Vector3(0, 0, 5));
+			GameObject pillar = Solid("Pillar", new Vector3(0, 0, 9));
+			GameObject crate = new GameObject("Crate");
+			crate.transform.position = new Vector3(3, 0, 0);
+			crate.AddComponent<BoxCollider2D>();
+			// a sphere of radius 0.5 cast ahead meets the wall's near face (z 4.5) after 4
+			ShapecastNode sphere = new ShapecastNode();
+			sphere.shapeType = ShapeCastType.Sphere3D;
+			sphere.sphereOrigin = new SchematicVector3(Vector3.zero);
+			sphere.sphereRadius = new SchematicFloat(0.5f);
+			sphere.storeVariables.storeDistance = true;
+			sphere.storeVariables.distanceKey = new SchematicString("sphere");
+			// a capsule cast ahead hitting all: both distances into the global list
+			ShapecastNode capsule = new ShapecastNode();
+			capsule.capsulePoint1 = new SchematicVector3(Vector3.zero);
+			capsule.capsulePoint2 = new SchematicVector3(new Vector3(0, 1, 0));
+			capsule.capsuleRadius = new SchematicFloat(0.5f);
+			capsule.all = true;
+			capsule.allVariableOrigin = new SchematicVariableOrigin();
+			capsule.storeVariables.storeDistance = true;
+			capsule.storeVariables.distanceKey = new SchematicString("capsule");
+			// a 1x1 box cast right meets the 2D crate after 2
+			ShapecastNode box = new ShapecastNode();
+			box.shapeType = ShapeCastType.Box2D;
+			box.boxOrigin = new SchematicVector3(Vector3.zero);
+			box.boxSize = new SchematicVector3(Vector3.one);
+			box.boxAngle = new SchematicFloat(0);
+			box.direction = new SchematicVector3(Vector3.right);
+			box.storeVariables.storeDistance = true;
+			box.storeVariables.distanceKey = new SchematicString("box");
+			// the collider overlapping a sphere at the pillar goes into selected data and is renamed
+			CheckShapeNode overlap = new CheckShapeNode();
+			overlap.shapeType = ShapeCheckType.Sphere3D;
+			overlap.sphereOrigin = new SchematicVector3(new Vector3(0, 0, 10));
+			overlap.sphereRadius = new SchematicFloat(1);
+			overlap.useObjectChange = UsedObjectChange.SelectedData;
+			overlap.dataChange = new SchematicSelectedDataChange();
+			overlap.dataChange.selectedData.key = new SchematicString("near");
+			SetObjectNameNode name = new SetObjectNameNode();
+			name.value = new SchematicString("Found");
+			name.usedObject = Selected("near");
+			// nothing within a capsule far behind
+			CheckShapeNode empty = new CheckShapeNode();
+			empty.capsulePoint1 = new SchematicVector3(new Vector3(0, 0, -20));
+			empty.capsulePoint2 = new SchematicVector3(new Vector3(0, 1, -20));
+			empty.capsuleRadius = new SchematicFloat(0.5f);
+			TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(sphere, "sphere hit", capsule, "capsule hit",
+				box, "box hit", overlap, "overlapped", name, empty, "behind")));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(4, Maki.Game.Variables.GetFloat("sphere"), 3);
+			Assert.Equal(new float[] { 4, 8 }, Maki.Game.Variables.Lists.GetFloat("capsule").OrderBy(f => f).Select(f => (float)System.Math.Round(f, 3)));
+			Assert.Equal(2, Maki.Game.Variables.GetFloat("box"), 3);
+			Assert.Equal("Found", pillar.name);
+			foreach(string text in new string[] { "sphere hit", "capsule hit", "box hit", "overlapped" })
+			{
+				Assert.True(Logged(text), text);
+			}
+			Assert.False(Logged("behind"));
 		}
 
 		[Fact]
@@ -125,7 +298,6 @@ namespace Makinom.Tests
 				Store("cell", VariableType.Vector3, cellPosition),
 				Store("found", VariableType.Vector3, objectIndex),
 			};
-			BaseSchematicNode[] nodes = new BaseSchematicNode[] { create, fill, block, move, hide, remove, values };
 			// 7..: the checks, each logging when it passes
 			GridExistsNode exists = new GridExistsNode();
 			exists.gridKey = new SchematicString("board");
@@ -143,14 +315,8 @@ namespace Makinom.Tests
 			IsGridCellObjectNode isObject = new IsGridCellObjectNode();
 			isObject.usedObject = new SchematicObjectSelection(SchematicObjectType.Prefab);
 			isObject.gridIndex = Cells(GridIndexType.SingleIndex, 2);
-			nodes = nodes.Concat(Checked(exists, "exists", 7)).Concat(Checked(blocked, "blocked", 9))
-				.Concat(Checked(hidden, "hidden", 11)).Concat(Checked(empty, "empty", 13))
-				.Concat(Checked(canMove, "can move", 15)).Concat(Checked(isObject, "is object", 17)).ToArray();
-			for(int i = 0; i < 7; i++)
-			{
-				nodes[i].next = i + 1;
-			}
-			TestHost.Boot(TestHost.Project(), LinkedWithPrefab(coin, nodes));
+			TestHost.Boot(TestHost.Project(), LinkedWithPrefab(coin, Chain(create, fill, block, move, hide, remove, values,
+				exists, "exists", blocked, "blocked", hidden, "hidden", empty, "empty", canMove, "can move", isObject, "is object")));
 
 			Assert.True(TestHost.RunMachines(60));
 			TestHost.Step(1);
