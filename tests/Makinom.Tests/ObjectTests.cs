@@ -252,6 +252,39 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void ColliderNodesMakeATriggerExpandItAndStoreAndCheckItsBounds()
+		{
+			GameObject rock = Solid("Rock", new Vector3(1.4f, 0, 0));
+			ColliderChangeTriggerNode trigger = new ColliderChangeTriggerNode();
+			trigger.isTrigger = new SchematicBool();
+			((SchematicBool_ValueType)trigger.isTrigger.settings).value = true;
+			ColliderCheckTriggerNode isTrigger = new ColliderCheckTriggerNode();
+			ColliderExpandNode expand = new ColliderExpandNode();
+			expand.vector3Value = new SchematicVector3(Vector3.one);
+			expand.useDeltaTime = false;
+			StoreColliderBoundsNode store = new StoreColliderBoundsNode();
+			store.variable.key = new SchematicString("bounds");
+			store.type = BoundsValueType.Size;
+			InColliderBoundsNode inside = new InColliderBoundsNode();
+			inside.value = new SchematicVector3(new Vector3(0.9f, 0, 0));
+			ColliderIntersectBoundsNode intersect = new ColliderIntersectBoundsNode();
+			intersect.boundsObject.childName = "Rock";
+			// the start schematic runs in the starter's Awake: it waits a frame for the collider
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), trigger, isTrigger, "trigger",
+				expand, store, inside, "inside", intersect, "intersects")));
+			BoxCollider box = starter.gameObject.AddComponent<BoxCollider>();
+			rock.transform.SetParent(starter.transform);
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(box.isTrigger);
+			Assert.Equal(new Vector3(2, 2, 2), box.size);
+			Assert.Equal(new Vector3(2, 2, 2), Maki.Game.Variables.GetVector3("bounds"));
+			Assert.True(Logged("trigger"));
+			Assert.True(Logged("inside"));
+			Assert.True(Logged("intersects"));
+		}
+
+		[Fact]
 		public void GridCellsAreFilledMovedBlockedHiddenRemovedAndReadByGridValues()
 		{
 			GameObject coin = EngineHost.CreatePrefab("Coin");
