@@ -284,6 +284,59 @@ namespace Makinom.Tests
 			Assert.True(Logged("intersects"));
 		}
 
+		// a registered asset as the data names it
+		private static T Asset<T>(T asset, string name) where T : Object
+		{
+			asset.name = name;
+			Resources.Register(name, asset);
+			return asset;
+		}
+
+		[Fact]
+		public void LightRendererMaterialAndSpriteNodesChangeTheirComponents()
+		{
+			Material glass = Asset(new Material(), "Glass");
+			Sprite star = Asset(Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero), "Star");
+			Texture2D cookie = Asset(new Texture2D(2, 2), "Cookie");
+			ChangeLightFloatNode intensity = new ChangeLightFloatNode();
+			intensity.value = new SchematicFloat(3);
+			ChangeLightModeNode mode = new ChangeLightModeNode();
+			mode.lightType = LightType.Point;
+			LightCullingMaskNode mask = new LightCullingMaskNode();
+			mask.cullingMask = new SchematicFloat(5);
+			ChangeLightCookieNode lightCookie = new ChangeLightCookieNode();
+			((ReferenceAssetSource<Texture>)lightCookie.texture.texture.settings).asset = cookie;
+			ChangeMaterialNode material = new ChangeMaterialNode();
+			((ReferenceAssetSource<Material>)material.material.material.settings).asset = glass;
+			MaterialColorNode color = new MaterialColorNode();
+			color.color = Color.red;
+			ChangeSpriteNode sprite = new ChangeSpriteNode();
+			((ReferenceAssetSource<Sprite>)sprite.sprite.sprite.settings).asset = star;
+			sprite.usedObject.childName = "Icon";
+			ChangeSortingLayerNode sorting = new ChangeSortingLayerNode();
+			sorting.changeLayer = false;
+			sorting.changeOrder = true;
+			sorting.order = new SchematicFloat(7);
+			sorting.usedObject.childName = "Icon";
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), intensity, mode, mask,
+				lightCookie, material, color, sprite, sorting));
+			Light light = starter.gameObject.AddComponent<Light>();
+			MeshRenderer renderer = starter.gameObject.AddComponent<MeshRenderer>();
+			GameObject icon = new GameObject("Icon");
+			icon.transform.SetParent(starter.transform);
+			SpriteRenderer iconRenderer = icon.AddComponent<SpriteRenderer>();
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(3, light.intensity);
+			Assert.Equal(LightType.Point, light.type);
+			Assert.Equal(5, light.cullingMask);
+			Assert.Same(cookie, light.cookie);
+			Assert.Equal("Glass", renderer.material.name.Replace(" (Instance)", ""));
+			Assert.Equal(Color.red, renderer.material.GetColor("_Color"));
+			Assert.Same(star, iconRenderer.sprite);
+			Assert.Equal(7, iconRenderer.sortingOrder);
+		}
+
 		[Fact]
 		public void GridCellsAreFilledMovedBlockedHiddenRemovedAndReadByGridValues()
 		{
