@@ -4,6 +4,7 @@ using Makinom.Behaviours;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
 using UnityEngine;
+using UnityEngine.Playables;
 using Xunit;
 using static Makinom.Tests.TestHost;
 
@@ -335,6 +336,84 @@ namespace Makinom.Tests
 			Assert.Equal(Color.red, renderer.material.GetColor("_Color"));
 			Assert.Same(star, iconRenderer.sprite);
 			Assert.Equal(7, iconRenderer.sortingOrder);
+		}
+
+		private static SchematicVariableSet Global(string key)
+		{
+			SchematicVariableSet variable = new SchematicVariableSet();
+			variable.key = new SchematicString(key);
+			return variable;
+		}
+
+		[Fact]
+		public void LegacyAnimationMecanimAndPlayableDirectorNodesPlayChangeAndStoreTheirValues()
+		{
+			PlayableAsset timeline = Asset(EngineHost.CreatePlayableAsset("Cutscene", 10), "Cutscene");
+			// legacy: 'Walk' (2 s) at double speed, its duration stored; then its time set and stored
+			PlayLegacyAnimationNode walk = new PlayLegacyAnimationNode();
+			walk.legacy.name = new SchematicString("Walk");
+			walk.legacy.setSpeed = true;
+			walk.legacy.speed = new SchematicFloat(2);
+			walk.storeDuration.store = true;
+			walk.storeDuration.variable = Global("walk");
+			LegacyIsAnimationPlayingNode walking = new LegacyIsAnimationPlayingNode();
+			walking.name = new SchematicString("Walk");
+			LegacyAnimationTimeNode walkTime = new LegacyAnimationTimeNode();
+			walkTime.name = new SchematicString("Walk");
+			walkTime.time = new SchematicFloat(0.5f);
+			LegacyStoreAnimationValueNode storeWalk = new LegacyStoreAnimationValueNode();
+			storeWalk.name = new SchematicString("Walk");
+			storeWalk.valueType = AnimationClipValue.Time;
+			storeWalk.variable = Global("walk time");
+			// mecanim: 'Run' (3 s) played with the float parameter 'speed' 4; the animator's speed 1.5
+			PlayMecanimAnimationNode run = new PlayMecanimAnimationNode();
+			run.playMode = MecanimPlayMode.Play;
+			run.name = "Run";
+			run.durationType = MecanimDurationType.AnimationClip;
+			run.storeDuration.store = true;
+			run.storeDuration.variable = Global("run");
+			SchematicMecanimParameter speed = new SchematicMecanimParameter();
+			speed.name = new SchematicString("speed");
+			speed.type = MecanimParameterType.Float;
+			speed.floatValue = new SchematicFloat(4);
+			run.parameter = new SchematicMecanimParameter[] { speed };
+			MecanimAnimatorSpeedNode animatorSpeed = new MecanimAnimatorSpeedNode();
+			animatorSpeed.speed = new SchematicFloat(1.5f);
+			MecanimStoreParameterNode storeSpeed = new MecanimStoreParameterNode();
+			storeSpeed.name = new SchematicString("speed");
+			storeSpeed.type = MecanimGetParameterType.Float;
+			storeSpeed.variable = Global("speed");
+			// playables: the cutscene played from 2 s, its duration stored
+			ChangePlayableDirectorStateNode play = new ChangePlayableDirectorStateNode();
+			play.setPlayableAsset = true;
+			play.playableAsset = timeline;
+			ChangePlayableDirectorTimeNode from = new ChangePlayableDirectorTimeNode();
+			from.value = new SchematicFloat(2);
+			IsPlayableDirectorPlayingNode playing = new IsPlayableDirectorPlayingNode();
+			StoreDirectorTimeNode duration = new StoreDirectorTimeNode();
+			duration.timeType = PlayableDirectorTimeType.Duration;
+			duration.variable = Global("duration");
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), walk, walking, "walking",
+				walkTime, storeWalk, run, animatorSpeed, storeSpeed, play, from, playing, "directing", duration)));
+			Animation animation = starter.gameObject.AddComponent<Animation>();
+			animation.AddClip(EngineHost.CreateAnimationClip("Walk", 2, WrapMode.Loop), "Walk");
+			Animator animator = starter.gameObject.AddComponent<Animator>();
+			animator.runtimeAnimatorController = EngineHost.CreateAnimatorController("Hero", EngineHost.CreateAnimationClip("Run", 3, WrapMode.Loop));
+			PlayableDirector director = starter.gameObject.AddComponent<PlayableDirector>();
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(1, Maki.Game.Variables.GetFloat("walk"), 3);
+			Assert.Equal(0.5f, Maki.Game.Variables.GetFloat("walk time"), 3);
+			Assert.Equal(3, Maki.Game.Variables.GetFloat("run"), 3);
+			Assert.Equal(4, Maki.Game.Variables.GetFloat("speed"), 3);
+			Assert.Equal(1.5f, animator.speed);
+			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+			Assert.Equal(10, Maki.Game.Variables.GetFloat("duration"), 3);
+			Assert.True(Logged("walking"));
+			Assert.True(Logged("directing"));
+			Assert.Same(timeline, director.playableAsset);
+			TestHost.Step(30);
+			Assert.InRange(director.time, 2.4, 2.6);
 		}
 
 		[Fact]
