@@ -417,6 +417,56 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void TerrainNodesCheckTransformAndChangeHeightsAndTextures()
+		{
+			Texture2D grass = Asset(new Texture2D(2, 2), "Grass");
+			Texture2D sand = Asset(new Texture2D(2, 2), "Sand");
+			TerrainData data = new TerrainData();
+			data.size = new Vector3(32, 60, 32);
+			data.splatPrototypes = new SplatPrototype[] { new SplatPrototype { texture = grass }, new SplatPrototype { texture = sand } };
+			Vector3 middle = new Vector3(16, 0, 16);
+			IsTerrainNode isTerrain = new IsTerrainNode();
+			IsInTerrainSpaceNode inSpace = new IsInTerrainSpaceNode();
+			inSpace.position = new SchematicVector3(middle);
+			TransformTerrainSpaceNode transform = new TransformTerrainSpaceNode();
+			transform.variable = Global("terrain position");
+			transform.position = new SchematicVector3(new Vector3(16, 0, 8));
+			// the middle raised by 6 and turned from grass to sand
+			ChangeTerrainHeightNode height = new ChangeTerrainHeightNode();
+			height.position = new SchematicVector3(middle);
+			height.height = new SchematicFloat(6);
+			ChangeTerrainAlphaMapNode toSand = new ChangeTerrainAlphaMapNode();
+			toSand.position = new SchematicVector3(middle);
+			toSand.textureIndex = new SchematicFloat(1);
+			toSand.alpha = new SchematicFloat(1);
+			ChangeTerrainAlphaMapNode noGrass = new ChangeTerrainAlphaMapNode();
+			noGrass.position = new SchematicVector3(middle);
+			noGrass.alpha = new SchematicFloat(0);
+			TerrainTextureForkNode fork = new TerrainTextureForkNode();
+			fork.position = new SchematicVector3(middle);
+			SchematicTextureCheck isSand = new SchematicTextureCheck();
+			((ReferenceAssetSource<Texture>)isSand.texture.texture.settings).asset = sand;
+			fork.textureCheck = new SchematicTextureCheck[] { isSand };
+			UnityConsoleNode notSand = Log("not sand");
+			BaseSchematicNode[] nodes = Chain(Wait(0.01f), isTerrain, "terrain", inSpace, "in terrain", transform, height, toSand, noGrass, fork, notSand, Log("sand"));
+			notSand.next = -1;
+			isSand.next = nodes.Length - 1;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(nodes));
+			starter.gameObject.AddComponent<Terrain>().terrainData = data;
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(Logged("terrain"));
+			Assert.True(Logged("in terrain"));
+			Assert.Equal(new Vector3(0.5f, 0, 0.25f), Maki.Game.Variables.GetVector3("terrain position"));
+			Assert.Equal(6, data.GetHeight(16, 16), 3);
+			Assert.Equal(0, data.GetHeight(15, 16));
+			float[,,] alphas = data.GetAlphamaps(8, 8, 1, 1);
+			Assert.Equal(new float[] { 0, 1 }, new float[] { alphas[0, 0, 0], alphas[0, 0, 1] });
+			Assert.True(Logged("sand"));
+			Assert.False(Logged("not sand"));
+		}
+
+		[Fact]
 		public void GridCellsAreFilledMovedBlockedHiddenRemovedAndReadByGridValues()
 		{
 			GameObject coin = EngineHost.CreatePrefab("Coin");
