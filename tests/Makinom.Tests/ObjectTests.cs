@@ -319,15 +319,36 @@ namespace Makinom.Tests
 			sorting.changeOrder = true;
 			sorting.order = new SchematicFloat(7);
 			sorting.usedObject.childName = "Icon";
+			MaterialTextureNode texture = new MaterialTextureNode();
+			((ReferenceAssetSource<Texture>)texture.texture.texture.settings).asset = cookie;
+			MaterialTextureOffsetNode offset = new MaterialTextureOffsetNode();
+			offset.offset = new SchematicVector3(new Vector3(0.25f, 0.5f, 0));
+			// the sprite tinted green at once, the light's colour faded to blue over a second
+			ChangeColorNode tint = new ChangeColorNode();
+			tint.color = Color.green;
+			tint.usedObject.childName = "Icon";
+			ChangeColorNode fade = new ChangeColorNode();
+			fade.type = ColorChangeType.Light;
+			fade.fadeType = FadeType.Fade;
+			fade.fadeSettings = new SchematicFadeColorSettings();
+			fade.fadeSettings.time = new SchematicFloat(1);
+			fade.fadeSettings.endColor = Color.blue;
+			fade.wait = true;
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), intensity, mode, mask,
-				lightCookie, material, color, sprite, sorting));
+				lightCookie, material, color, texture, offset, sprite, sorting, tint, fade));
 			Light light = starter.gameObject.AddComponent<Light>();
 			MeshRenderer renderer = starter.gameObject.AddComponent<MeshRenderer>();
 			GameObject icon = new GameObject("Icon");
 			icon.transform.SetParent(starter.transform);
 			SpriteRenderer iconRenderer = icon.AddComponent<SpriteRenderer>();
 
-			Assert.True(TestHost.RunMachines(10));
+			light.color = Color.red;
+
+			TestHost.Step(32);
+			Assert.InRange(light.color.r, 0.4f, 0.6f);
+			Assert.InRange(light.color.b, 0.4f, 0.6f);
+			Assert.True(TestHost.RunMachines(40));
+			Assert.Equal(Color.blue, light.color);
 			Assert.Equal(3, light.intensity);
 			Assert.Equal(LightType.Point, light.type);
 			Assert.Equal(5, light.cullingMask);
@@ -336,6 +357,9 @@ namespace Makinom.Tests
 			Assert.Equal(Color.red, renderer.material.GetColor("_Color"));
 			Assert.Same(star, iconRenderer.sprite);
 			Assert.Equal(7, iconRenderer.sortingOrder);
+			Assert.Equal(Color.green, iconRenderer.color);
+			Assert.Same(cookie, renderer.material.GetTexture("_MainTex"));
+			Assert.Equal(new Vector2(0.25f, 0.5f), renderer.material.GetTextureOffset("_MainTex"));
 		}
 
 		private static SchematicVariableSet Global(string key)
@@ -464,6 +488,50 @@ namespace Makinom.Tests
 			Assert.Equal(new float[] { 0, 1 }, new float[] { alphas[0, 0, 0], alphas[0, 0, 1] });
 			Assert.True(Logged("sand"));
 			Assert.False(Logged("not sand"));
+		}
+
+		[Fact]
+		public void FormulaPicksTheVariablesOfTheObjectInTheGridsLastCell()
+		{
+			// the formula selects the variables of the object in cell 'Grid Max Index(board)'
+			Makinom.Formulas.Nodes.SelectVariableHandlersNode select = new Makinom.Formulas.Nodes.SelectVariableHandlersNode();
+			select.dataChange.selectedData.key = new Makinom.Formulas.FormulaString("picked");
+			select.variable.origin = VariableOrigin.Object;
+			select.variable.fromObject = new Makinom.Formulas.FormulaObjectSelection();
+			select.variable.fromObject.type = FormulaObjectType.GridCell;
+			select.variable.fromObject.gridIndex = new Makinom.Formulas.FormulaGridIndex();
+			select.variable.fromObject.gridIndex.gridKey = new Makinom.Formulas.FormulaString("board");
+			Makinom.Formulas.FormulaVector3 last = new Makinom.Formulas.FormulaVector3();
+			last.type = typeof(Makinom.Formulas.FormulaVector3_GridMaxIndexType).ToString();
+			last.EditorAutoSetup("settings");
+			((Makinom.Formulas.FormulaVector3_GridMaxIndexType)last.settings).gridKey = new Makinom.Formulas.FormulaString("board");
+			select.variable.fromObject.gridIndex.index = last;
+			Makinom.Formulas.Formula picking = new Makinom.Formulas.Formula("Picking");
+			picking.node = new Makinom.Formulas.Nodes.BaseFormulaNode[] { select };
+			FormulasSettings formulas = new FormulasSettings(null);
+			formulas.data = new Makinom.Formulas.Formula[] { new Makinom.Formulas.Formula("Default"), picking };
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(3, 1, 1));
+			SetGridCellNode set = new SetGridCellNode();
+			set.gridIndex = Cells(GridIndexType.SingleIndex, 2);
+			set.usedObject.childName = "Chest";
+			// the schematic's float value runs the formula, then sets 'gold' of what it picked
+			SchematicFloat formula = new SchematicFloat(typeof(SchematicFloat_FormulaType));
+			((SchematicFloat_FormulaType)formula.settings).formulaID = 1;
+			SchematicChangeVariable gold = Store("gold", VariableType.Int, new SchematicFloat(9));
+			gold.variable.variable.origin = ListVariableOrigin.SelectedData;
+			gold.variable.variable.selectedData = new SchematicSelectedData();
+			gold.variable.variable.selectedData.key = new SchematicString("picked");
+			ChangeVariablesNode change = new ChangeVariablesNode();
+			change.change.variable = new SchematicChangeVariable[] { Store("formula", VariableType.Float, formula), gold };
+			GameStarter starter = TestHost.Boot(TestHost.Project(formulas), TestHost.Schematic(Wait(0.01f), create, set, change));
+			GameObject box = new GameObject("Chest");
+			box.transform.SetParent(starter.transform);
+			ObjectVariablesComponent chest = box.AddComponent<ObjectVariablesComponent>();
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(9, chest.Handler.GetInt("gold"));
 		}
 
 		[Fact]
