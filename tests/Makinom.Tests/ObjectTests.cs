@@ -622,5 +622,60 @@ namespace Makinom.Tests
 				Assert.True(Logged(text), text);
 			}
 		}
+
+		[Fact]
+		public void GridMovesRepeatUntilNoCellCanMoveLoopAroundAndTheGridIsResizedAndRemoved()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(4, 1, 1));
+			FillGridCellsNode fill = new FillGridCellsNode();
+			fill.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			// one cell up, again and again while any can move: from 0 to the end (3)
+			MoveGridCellNode toEnd = new MoveGridCellNode();
+			toEnd.indexChange = new SchematicVector3(new Vector3(1, 0, 0));
+			toEnd.movingCell = GridCellMode.Assigned;
+			toEnd.repeat = GridMoveRepeat.UntilAllUnmovable;
+			toEnd.repeatTimeValue = new SchematicFloat(0);
+			toEnd.gridIndex = Cells(GridIndexType.WholeGrid, 0);
+			SchematicChangeVariable atEnd = Store("at end", VariableType.Vector3, new SchematicVector3(typeof(SchematicVector3_GridObjectIndexType)));
+			SchematicVector3_GridObjectIndexType index = (SchematicVector3_GridObjectIndexType)atEnd.variable.vector3Value.settings;
+			index.gridKey = new SchematicString("board");
+			index.usedObject = new SchematicObjectSelection(SchematicObjectType.Prefab);
+			ChangeVariablesNode store = new ChangeVariablesNode();
+			store.change.variable = new SchematicChangeVariable[] { atEnd };
+			// two cells up, looping around the X axis: from 3 to 1
+			MoveGridCellNode around = new MoveGridCellNode();
+			around.indexChange = new SchematicVector3(new Vector3(2, 0, 0));
+			around.loop.x = true;
+			around.gridIndex = Cells(GridIndexType.SingleIndex, 3);
+			// the grid cut to 2 cells keeps the coin in cell 1; removing the grid destroys it
+			ChangeGridNode resize = new ChangeGridNode();
+			resize.gridKey = new SchematicString("board");
+			resize.size = new SchematicVector3(new Vector3(2, 1, 1));
+			IsGridCellEmptyNode kept = new IsGridCellEmptyNode();
+			kept.gridIndex = Cells(GridIndexType.SingleIndex, 1);
+			RemoveGridNode remove = new RemoveGridNode();
+			remove.gridKey = new SchematicString("board");
+			GridExistsNode exists = new GridExistsNode();
+			exists.gridKey = new SchematicString("board");
+			TestHost.Boot(TestHost.Project(), LinkedWithPrefab(coin, Chain(create, fill, toEnd, store, around, resize,
+				kept, "lost", remove, exists, "still there")));
+			// the start schematic ran in the starter's Awake; the destroyed objects go at the frame's end
+			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
+			GameObject root = GameObject.Find("_Grid_board");
+			Assert.Same(root.transform, spawned.transform.parent);
+			Assert.Equal(new Vector3(1, 0, 0), spawned.transform.position);
+
+			TestHost.Step(1);
+			Assert.Equal(new Vector3(3, 0, 0), Maki.Game.Variables.GetVector3("at end"));
+			Assert.True(spawned == null);
+			Assert.True(root == null);
+			Assert.False(Maki.Game.HasGrid("board"));
+			Assert.False(Logged("lost"));
+			Assert.False(Logged("still there"));
+		}
 	}
 }
