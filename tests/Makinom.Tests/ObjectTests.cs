@@ -407,18 +407,32 @@ namespace Makinom.Tests
 			storeSpeed.name = new SchematicString("speed");
 			storeSpeed.type = MecanimGetParameterType.Float;
 			storeSpeed.variable = Global("speed");
-			// playables: the cutscene played from 2 s, its duration stored
+			MecanimAnimatorLayerWeightNode weight = new MecanimAnimatorLayerWeightNode();
+			weight.layer = new SchematicFloat(1);
+			weight.weight = new SchematicFloat(0.25f);
+			// the left hand's IK goal set and read back
+			MecanimAnimatorSetVector3Node setHand = new MecanimAnimatorSetVector3Node();
+			setHand.type = MecanimVector3Type.IKPosition;
+			setHand.goal = AvatarIKGoal.LeftHand;
+			setHand.value = new SchematicVector3(new Vector3(1, 2, 3));
+			MecanimAnimatorGetVector3Node getHand = new MecanimAnimatorGetVector3Node();
+			getHand.type = MecanimGetVector3Type.IKPosition;
+			getHand.goal = AvatarIKGoal.LeftHand;
+			getHand.variable = Global("hand");
+			// playables: the cutscene played from 2 s, looping, its duration stored
 			ChangePlayableDirectorStateNode play = new ChangePlayableDirectorStateNode();
 			play.setPlayableAsset = true;
 			play.playableAsset = timeline;
 			ChangePlayableDirectorTimeNode from = new ChangePlayableDirectorTimeNode();
 			from.value = new SchematicFloat(2);
+			ChangePlayableDirectorWrapModeNode loop = new ChangePlayableDirectorWrapModeNode();
+			loop.mode = DirectorWrapMode.Loop;
 			IsPlayableDirectorPlayingNode playing = new IsPlayableDirectorPlayingNode();
 			StoreDirectorTimeNode duration = new StoreDirectorTimeNode();
 			duration.timeType = PlayableDirectorTimeType.Duration;
 			duration.variable = Global("duration");
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), walk, walking, "walking",
-				walkTime, storeWalk, run, animatorSpeed, storeSpeed, play, from, playing, "directing", duration)));
+				walkTime, storeWalk, run, animatorSpeed, storeSpeed, weight, setHand, getHand, play, from, loop, playing, "directing", duration)));
 			Animation animation = starter.gameObject.AddComponent<Animation>();
 			animation.AddClip(EngineHost.CreateAnimationClip("Walk", 2, WrapMode.Loop), "Walk");
 			Animator animator = starter.gameObject.AddComponent<Animator>();
@@ -432,6 +446,9 @@ namespace Makinom.Tests
 			Assert.Equal(4, Maki.Game.Variables.GetFloat("speed"), 3);
 			Assert.Equal(1.5f, animator.speed);
 			Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Run"));
+			Assert.Equal(0.25f, animator.GetLayerWeight(1));
+			Assert.Equal(new Vector3(1, 2, 3), Maki.Game.Variables.GetVector3("hand"));
+			Assert.Equal(DirectorWrapMode.Loop, director.extrapolationMode);
 			Assert.Equal(10, Maki.Game.Variables.GetFloat("duration"), 3);
 			Assert.True(Logged("walking"));
 			Assert.True(Logged("directing"));
