@@ -270,9 +270,15 @@ namespace Makinom.Tests
 			inside.value = new SchematicVector3(new Vector3(0.9f, 0, 0));
 			ColliderIntersectBoundsNode intersect = new ColliderIntersectBoundsNode();
 			intersect.boundsObject.childName = "Rock";
+			// a ray from above the rock down to below it crosses its bounds
+			ColliderIntersectRayNode ray = new ColliderIntersectRayNode();
+			ray.usedObject.childName = "Rock";
+			ray.start = new SchematicVector3(new Vector3(1.4f, 5, 0));
+			ray.useAsPosition = true;
+			ray.direction = new SchematicVector3(new Vector3(1.4f, -5, 0));
 			// the start schematic runs in the starter's Awake: it waits a frame for the collider
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), trigger, isTrigger, "trigger",
-				expand, store, inside, "inside", intersect, "intersects")));
+				expand, store, inside, "inside", intersect, "intersects", ray, "ray crosses")));
 			BoxCollider box = starter.gameObject.AddComponent<BoxCollider>();
 			rock.transform.SetParent(starter.transform);
 
@@ -283,6 +289,7 @@ namespace Makinom.Tests
 			Assert.True(Logged("trigger"));
 			Assert.True(Logged("inside"));
 			Assert.True(Logged("intersects"));
+			Assert.True(Logged("ray crosses"));
 		}
 
 		// a registered asset as the data names it
