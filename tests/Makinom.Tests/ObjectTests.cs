@@ -330,6 +330,11 @@ namespace Makinom.Tests
 			((ReferenceAssetSource<Texture>)texture.texture.texture.settings).asset = cookie;
 			MaterialTextureOffsetNode offset = new MaterialTextureOffsetNode();
 			offset.offset = new SchematicVector3(new Vector3(0.25f, 0.5f, 0));
+			// the mesh blinks invisible for 0.3 s while the schematic goes on
+			ObjectBlinkVisibleNode blink = new ObjectBlinkVisibleNode();
+			blink.blinkCount = new SchematicFloat(1);
+			blink.invisibleTime = new SchematicFloat(0.3f);
+			blink.waitBetween = false;
 			// the sprite tinted green at once, the light's colour faded to blue over a second
 			ChangeColorNode tint = new ChangeColorNode();
 			tint.color = Color.green;
@@ -342,7 +347,7 @@ namespace Makinom.Tests
 			fade.fadeSettings.endColor = Color.blue;
 			fade.wait = true;
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), intensity, mode, mask,
-				lightCookie, material, color, texture, offset, sprite, sorting, tint, fade));
+				lightCookie, material, color, texture, offset, sprite, sorting, blink, tint, fade));
 			Light light = starter.gameObject.AddComponent<Light>();
 			MeshRenderer renderer = starter.gameObject.AddComponent<MeshRenderer>();
 			GameObject icon = new GameObject("Icon");
@@ -351,7 +356,10 @@ namespace Makinom.Tests
 
 			light.color = Color.red;
 
-			TestHost.Step(32);
+			TestHost.Step(10);
+			Assert.False(renderer.enabled);
+			TestHost.Step(22);
+			Assert.True(renderer.enabled);
 			Assert.InRange(light.color.r, 0.4f, 0.6f);
 			Assert.InRange(light.color.b, 0.4f, 0.6f);
 			Assert.True(TestHost.RunMachines(40));
