@@ -276,9 +276,19 @@ namespace Makinom.Tests
 			ray.start = new SchematicVector3(new Vector3(1.4f, 5, 0));
 			ray.useAsPosition = true;
 			ray.direction = new SchematicVector3(new Vector3(1.4f, -5, 0));
+			// layers 8 and 9 stop colliding; the check reads it the other way round and stores it
+			IgnoreLayerCollisionNode ignore = new IgnoreLayerCollisionNode();
+			ignore.layer = new SchematicFloat(8);
+			ignore.layer2 = new SchematicFloat(9);
+			((SchematicBool_ValueType)ignore.ignore.settings).value = true;
+			CheckIgnoreLayerCollisionNode ignored = new CheckIgnoreLayerCollisionNode();
+			ignored.layer = new SchematicFloat(9);
+			ignored.layer2 = new SchematicFloat(8);
+			ignored.store = true;
+			ignored.variable = Global("layers ignored");
 			// the start schematic runs in the starter's Awake: it waits a frame for the collider
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), trigger, isTrigger, "trigger",
-				expand, store, inside, "inside", intersect, "intersects", ray, "ray crosses")));
+				expand, store, inside, "inside", intersect, "intersects", ray, "ray crosses", ignore, ignored, "layers ignored")));
 			BoxCollider box = starter.gameObject.AddComponent<BoxCollider>();
 			rock.transform.SetParent(starter.transform);
 
@@ -290,6 +300,8 @@ namespace Makinom.Tests
 			Assert.True(Logged("inside"));
 			Assert.True(Logged("intersects"));
 			Assert.True(Logged("ray crosses"));
+			Assert.True(Logged("layers ignored"));
+			Assert.True(Maki.Game.Variables.GetBool("layers ignored"));
 		}
 
 		// a registered asset as the data names it
