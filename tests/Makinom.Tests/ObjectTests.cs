@@ -721,5 +721,35 @@ namespace Makinom.Tests
 			Assert.False(Logged("lost"));
 			Assert.False(Logged("still there"));
 		}
+
+		[Fact]
+		public void AnimatedGridMoveInterpolatesTheObjectToItsNewCellBeforeGoingOn()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(2, 1, 1));
+			create.cellPosition = new SchematicVector3(new Vector3(4, 0, 0));
+			FillGridCellsNode fill = new FillGridCellsNode();
+			fill.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			MoveGridCellNode move = new MoveGridCellNode();
+			move.indexChange = new SchematicVector3(new Vector3(1, 0, 0));
+			move.setRotation = false;
+			move.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			move.animate = GridAnimateType.Interpolate;
+			move.moveTimeValue = new SchematicFloat(1);
+			move.waitMove = true;
+			TestHost.Boot(TestHost.Project(), WithPrefab(coin, create, fill, move, Log("moved")));
+			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
+
+			TestHost.Step(30);
+			Assert.InRange(spawned.transform.position.x, 1.5f, 2.5f);
+			Assert.Same(spawned, Maki.Game.GetGrid("board").Get(1, 0, 0).GameObject);
+			Assert.False(Logged("moved"));
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new Vector3(4, 0, 0), spawned.transform.position);
+			Assert.True(Logged("moved"));
+		}
 	}
 }
