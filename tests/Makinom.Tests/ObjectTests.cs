@@ -751,5 +751,38 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(4, 0, 0), spawned.transform.position);
 			Assert.True(Logged("moved"));
 		}
+
+		[Fact]
+		public void GridMoveAnimatedByAMachineMovesTheObjectWhenTheMachineEnds()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			MakinomSchematicAsset animation = TestHost.Schematic(Wait(0.2f), Log("animating"));
+			animation.name = "Animate";
+			Resources.Register("Animate", animation);
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(2, 1, 1));
+			create.cellPosition = new SchematicVector3(new Vector3(4, 0, 0));
+			FillGridCellsNode fill = new FillGridCellsNode();
+			fill.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			MoveGridCellNode move = new MoveGridCellNode();
+			move.indexChange = new SchematicVector3(new Vector3(1, 0, 0));
+			move.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			move.animate = GridAnimateType.Machine;
+			move.machineStart = new SchematicMachineStart();
+			((ReferenceAssetSource<MakinomSchematicAsset>)move.machineStart.schematicAsset.settings).asset = animation;
+			TestHost.Boot(TestHost.Project(), WithPrefab(coin, create, fill, move, Log("moved")));
+			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
+
+			TestHost.Step(6);
+			Assert.Same(spawned, Maki.Game.GetGrid("board").Get(0, 0, 0).GameObject);
+			Assert.False(Logged("moved"));
+			Assert.True(TestHost.RunMachines(60));
+			Assert.True(Logged("animating"));
+			Assert.True(Logged("moved"));
+			Assert.Same(spawned, Maki.Game.GetGrid("board").Get(1, 0, 0).GameObject);
+			Assert.Equal(new Vector3(4, 0, 0), spawned.transform.position);
+		}
 	}
 }
