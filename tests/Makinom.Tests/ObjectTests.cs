@@ -232,20 +232,33 @@ namespace Makinom.Tests
 			SetObjectNameNode name = new SetObjectNameNode();
 			name.value = new SchematicString("Found");
 			name.usedObject = Selected("near");
+			// all 2D colliders within a circle round the crate into selected data, renamed too
+			CheckShapeNode circle = new CheckShapeNode();
+			circle.shapeType = ShapeCheckType.Circle2D;
+			circle.circleOrigin = new SchematicVector3(new Vector3(3.5f, 0, 0));
+			circle.circleRadius = new SchematicFloat(0.5f);
+			circle.all = true;
+			circle.useObjectChange = UsedObjectChange.SelectedData;
+			circle.dataChange = new SchematicSelectedDataChange();
+			circle.dataChange.selectedData.key = new SchematicString("crates");
+			SetObjectNameNode crateName = new SetObjectNameNode();
+			crateName.value = new SchematicString("Crate Found");
+			crateName.usedObject = Selected("crates");
 			// nothing within a capsule far behind
 			CheckShapeNode empty = new CheckShapeNode();
 			empty.capsulePoint1 = new SchematicVector3(new Vector3(0, 0, -20));
 			empty.capsulePoint2 = new SchematicVector3(new Vector3(0, 1, -20));
 			empty.capsuleRadius = new SchematicFloat(0.5f);
 			TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(sphere, "sphere hit", capsule, "capsule hit",
-				box, "box hit", overlap, "overlapped", name, empty, "behind")));
+				box, "box hit", overlap, "overlapped", name, circle, "circled", crateName, empty, "behind")));
 
 			Assert.True(TestHost.RunMachines(10));
 			Assert.Equal(4, Maki.Game.Variables.GetFloat("sphere"), 3);
 			Assert.Equal(new float[] { 4, 8 }, Maki.Game.Variables.Lists.GetFloat("capsule").OrderBy(f => f).Select(f => (float)System.Math.Round(f, 3)));
 			Assert.Equal(2, Maki.Game.Variables.GetFloat("box"), 3);
 			Assert.Equal("Found", pillar.name);
-			foreach(string text in new string[] { "sphere hit", "capsule hit", "box hit", "overlapped" })
+			Assert.Equal("Crate Found", crate.name);
+			foreach(string text in new string[] { "sphere hit", "capsule hit", "box hit", "overlapped", "circled" })
 			{
 				Assert.True(Logged(text), text);
 			}
