@@ -355,6 +355,13 @@ namespace Makinom.Tests
 			((ReferenceAssetSource<Texture>)texture.texture.texture.settings).asset = cookie;
 			MaterialTextureOffsetNode offset = new MaterialTextureOffsetNode();
 			offset.offset = new SchematicVector3(new Vector3(0.25f, 0.5f, 0));
+			// the main camera sees the mesh; the icon behind it is out of its viewport
+			IsVisibleNode seen = new IsVisibleNode();
+			IsVisibleNode iconSeen = new IsVisibleNode();
+			iconSeen.customCheck = true;
+			iconSeen.check = new VisibilityCheck();
+			iconSeen.check.type = VisibilityCheckType.CameraViewport;
+			iconSeen.usedObject.childName = "Icon";
 			// the mesh blinks invisible for 0.3 s while the schematic goes on
 			ObjectBlinkVisibleNode blink = new ObjectBlinkVisibleNode();
 			blink.blinkCount = new SchematicFloat(1);
@@ -371,12 +378,17 @@ namespace Makinom.Tests
 			fade.fadeSettings.time = new SchematicFloat(1);
 			fade.fadeSettings.endColor = Color.blue;
 			fade.wait = true;
-			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), intensity, mode, mask,
-				lightCookie, material, color, texture, offset, sprite, sorting, blink, tint, fade));
+			GameObject view = new GameObject("Main Camera");
+			view.tag = "MainCamera";
+			view.transform.position = new Vector3(0, 0, -10);
+			view.AddComponent<Camera>();
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(Wait(0.01f), intensity, mode, mask,
+				lightCookie, material, color, texture, offset, sprite, sorting, seen, "seen", iconSeen, "icon seen", blink, tint, fade)));
 			Light light = starter.gameObject.AddComponent<Light>();
 			MeshRenderer renderer = starter.gameObject.AddComponent<MeshRenderer>();
 			GameObject icon = new GameObject("Icon");
 			icon.transform.SetParent(starter.transform);
+			icon.transform.position = new Vector3(0, 0, -20);
 			SpriteRenderer iconRenderer = icon.AddComponent<SpriteRenderer>();
 
 			light.color = Color.red;
@@ -398,6 +410,8 @@ namespace Makinom.Tests
 			Assert.Same(star, iconRenderer.sprite);
 			Assert.Equal(7, iconRenderer.sortingOrder);
 			Assert.Equal(Color.green, iconRenderer.color);
+			Assert.True(Logged("seen"));
+			Assert.False(Logged("icon seen"));
 			Assert.Same(cookie, renderer.material.GetTexture("_MainTex"));
 			Assert.Equal(new Vector2(0.25f, 0.5f), renderer.material.GetTextureOffset("_MainTex"));
 		}
