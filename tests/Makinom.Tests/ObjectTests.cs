@@ -811,5 +811,35 @@ namespace Makinom.Tests
 			Assert.Same(spawned, Maki.Game.GetGrid("board").Get(1, 0, 0).GameObject);
 			Assert.Equal(new Vector3(4, 0, 0), spawned.transform.position);
 		}
+
+		[Fact]
+		public void IgnoredCollidersSendNoTriggerMessagesUntilTheyCollideAgain()
+		{
+			IgnoreCollisionNode ignore = new IgnoreCollisionNode();
+			ignore.usedObject2 = new SchematicObjectSelection(SchematicObjectType.Player);
+			((SchematicBool_ValueType)ignore.ignore.settings).value = true;
+			IgnoreCollisionNode collide = new IgnoreCollisionNode();
+			collide.usedObject2 = new SchematicObjectSelection(SchematicObjectType.Player);
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), ignore, Wait(0.5f), collide));
+			starter.gameObject.AddComponent<BoxCollider>();
+			starter.gameObject.AddComponent<Rigidbody>().useGravity = false;
+			// the player is a door's trigger round the starter, whose machine plays on entering
+			GameObject door = new GameObject("Door");
+			door.AddComponent<BoxCollider>().isTrigger = true;
+			MakinomSchematicAsset opened = TestHost.Schematic(Log("door opened"));
+			opened.name = "Door";
+			Resources.Register("Door", opened);
+			TriggerMachineComponent machine = door.AddComponent<TriggerMachineComponent>();
+			machine.assetSetting.schematicAsset = opened;
+			machine.startSetting.isTriggerEnter = true;
+			machine.startSetting.startByOther = true;
+			Maki.Game.Player.SetPlayer(door, false, false, false, false);
+
+			TestHost.Step(20);
+			Assert.False(Logged("door opened"));
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(5);
+			Assert.True(Logged("door opened"));
+		}
 	}
 }

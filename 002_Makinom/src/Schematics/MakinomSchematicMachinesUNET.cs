@@ -304,7 +304,7 @@ namespace Makinom.Schematics
         [EditorArray(true, "Add Check", "Adds a check to determine if the object can start this machine.", "", "Remove", "Removes this check.", "")]
         [EditorInfo(endFoldout = true)]
         [EditorLayout(endCheckGroup = true, autoInit = true)]
-        public MachineStartObjectCheck[] startObjectCheck;
+        public MachineStartObjectCheck[] startObjectCheck = new MachineStartObjectCheck[0];
 
         [EditorHelp("Limit Layers", "Limit the layers that can start this machine.")]
         [EditorInfo("Layer Limitation", "Optionally limit the layers that can start the machine.", foldoutDefault = false)]
