@@ -129,6 +129,17 @@ namespace Makinom.Tests
 			mount.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
 			mount.mountSettings = new MountSettings();
 			mount.mountSettings.positionOffset = new Vector3(0, 1, 0);
+			// its radius set to 2 and read back; then reset, which removes the added radius
+			ChangeRadiusNode radius = new ChangeRadiusNode();
+			radius.radius = new SchematicFloat(2);
+			radius.usedObject = Selected("made");
+			SchematicFloat radiusValue = new SchematicFloat(typeof(SchematicFloat_RadiusType));
+			((SchematicFloat_RadiusType)radiusValue.settings).usedObject = Selected("made");
+			ChangeVariablesNode storeRadius = new ChangeVariablesNode();
+			storeRadius.change.variable = new SchematicChangeVariable[] { Store("radius", VariableType.Float, radiusValue) };
+			ChangeRadiusNode reset = new ChangeRadiusNode();
+			reset.reset = true;
+			reset.usedObject = Selected("made");
 			CheckObjectNameNode checkName = new CheckObjectNameNode();
 			checkName.value = new SchematicString("Lant");
 			checkName.check = StringValueCheck.StartsWith;
@@ -141,7 +152,7 @@ namespace Makinom.Tests
 			parent.usedObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
 			CheckObjectHierarchyNode child = new CheckObjectHierarchyNode();
 			child.usedObject = Selected("made");
-			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(create, name, layer, mount,
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(create, name, layer, mount, radius, storeRadius, reset,
 				checkName, "named", checkLayer, "layered", parent, "machine has parent and child", child, "lantern has parent")));
 
 			Assert.True(TestHost.RunMachines(10));
@@ -149,6 +160,9 @@ namespace Makinom.Tests
 			Assert.NotNull(lantern);
 			Assert.Equal(8, lantern.gameObject.layer);
 			Assert.Equal(new Vector3(0, 1, 0), lantern.position);
+			Assert.Equal(2, Maki.Game.Variables.GetFloat("radius"));
+			TestHost.Step(1);
+			Assert.Null(lantern.GetComponent<RadiusComponent>());
 			Assert.True(Logged("named"));
 			Assert.True(Logged("layered"));
 			Assert.False(Logged("machine has parent and child"));
