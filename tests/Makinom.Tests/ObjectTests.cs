@@ -120,6 +120,14 @@ namespace Makinom.Tests
 			SetObjectNameNode name = new SetObjectNameNode();
 			name.value = new SchematicString("Lantern");
 			name.usedObject = Selected("made");
+			SetObjectNameNode tag = new SetObjectNameNode();
+			tag.setTag = true;
+			tag.value = new SchematicString("Light");
+			tag.usedObject = Selected("made");
+			CheckObjectNameNode checkTag = new CheckObjectNameNode();
+			checkTag.checkTag = true;
+			checkTag.value = new SchematicString("Light");
+			checkTag.usedObject = Selected("made");
 			SetObjectLayerNode layer = new SetObjectLayerNode();
 			layer.layer = new SchematicFloat(8);
 			layer.usedObject = Selected("made");
@@ -153,7 +161,7 @@ namespace Makinom.Tests
 			CheckObjectHierarchyNode child = new CheckObjectHierarchyNode();
 			child.usedObject = Selected("made");
 			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Linked(Chain(create, name, layer, mount, radius, storeRadius, reset,
-				checkName, "named", checkLayer, "layered", parent, "machine has parent and child", child, "lantern has parent")));
+				checkName, "named", tag, checkTag, "tagged", checkLayer, "layered", parent, "machine has parent and child", child, "lantern has parent")));
 
 			Assert.True(TestHost.RunMachines(10));
 			Transform lantern = starter.transform.Find("Lantern");
@@ -164,6 +172,8 @@ namespace Makinom.Tests
 			TestHost.Step(1);
 			Assert.Null(lantern.GetComponent<RadiusComponent>());
 			Assert.True(Logged("named"));
+			Assert.True(Logged("tagged"));
+			Assert.Equal("Light", lantern.tag);
 			Assert.True(Logged("layered"));
 			Assert.False(Logged("machine has parent and child"));
 			Assert.True(Logged("lantern has parent"));
