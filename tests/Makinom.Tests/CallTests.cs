@@ -283,33 +283,29 @@ namespace Makinom.Tests
 			return false;
 		}
 
-		[Fact]
-		public void WebNodesFetchAFileAndALoopbackServer()
+		// A server on a free loopback port answering each request with the body for its path
+		// (404 and "no" where there is none) until it is stopped.
+		private static HttpListener Serve(Func<string, byte[]> body, out string server)
 		{
-			string path = Path.Combine(Path.GetTempPath(), "j17-web-" + Guid.NewGuid().ToString("N") + ".txt");
-			File.WriteAllText(path, "from file");
-			string file = new Uri(path).AbsoluteUri;
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
-			string server = "http://127.0.0.1:" + port + "/";
+			server = "http://127.0.0.1:" + port + "/";
 			HttpListener listener = new HttpListener();
 			listener.Prefixes.Add(server);
 			listener.Start();
-			int served = 0;
 			Thread thread = new Thread(() =>
 			{
 				try
 				{
-					while(listener.IsListening && served < 20)
+					while(listener.IsListening)
 					{
 						HttpListenerContext context = listener.GetContext();
-						served++;
-						bool missing = context.Request.Url.AbsolutePath == "/missing";
-						context.Response.StatusCode = missing ? 404 : 200;
-						byte[] body = Encoding.UTF8.GetBytes(missing ? "no" : "served " + context.Request.Url.AbsolutePath);
-						context.Response.OutputStream.Write(body, 0, body.Length);
+						byte[] found = body(context.Request.Url.AbsolutePath);
+						context.Response.StatusCode = found != null ? 200 : 404;
+						byte[] data = found != null ? found : Encoding.UTF8.GetBytes("no");
+						context.Response.OutputStream.Write(data, 0, data.Length);
 						context.Response.Close();
 					}
 				}
@@ -320,6 +316,18 @@ namespace Makinom.Tests
 			});
 			thread.IsBackground = true;
 			thread.Start();
+			return listener;
+		}
+
+		[Fact]
+		public void WebNodesFetchAFileAndALoopbackServer()
+		{
+			string path = Path.Combine(Path.GetTempPath(), "j17-web-" + Guid.NewGuid().ToString("N") + ".txt");
+			File.WriteAllText(path, "from file");
+			string file = new Uri(path).AbsoluteUri;
+			int served = 0;
+			string server;
+			HttpListener listener = Serve(url => { served++; return url == "/missing" ? null : Encoding.UTF8.GetBytes("served " + url); }, out server);
 			try
 			{
 				// 0: web request text of the file into 'a'; 1: WWW text of /www into 'b'
@@ -385,35 +393,8 @@ namespace Makinom.Tests
 			string path = Path.Combine(Path.GetTempPath(), "red-" + Guid.NewGuid().ToString("N") + ".png");
 			File.WriteAllBytes(path, Png(Color.red));
 			byte[] blue = Png(Color.blue);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			string server = "http://127.0.0.1:" + port + "/";
-			HttpListener listener = new HttpListener();
-			listener.Prefixes.Add(server);
-			listener.Start();
-			Thread thread = new Thread(() =>
-			{
-				try
-				{
-					while(listener.IsListening)
-					{
-						HttpListenerContext context = listener.GetContext();
-						bool found = context.Request.Url.AbsolutePath == "/blue.png";
-						context.Response.StatusCode = found ? 200 : 404;
-						byte[] body = found ? blue : Encoding.UTF8.GetBytes("no");
-						context.Response.OutputStream.Write(body, 0, body.Length);
-						context.Response.Close();
-					}
-				}
-				catch(Exception)
-				{
-					// the listener was stopped
-				}
-			});
-			thread.IsBackground = true;
-			thread.Start();
+			string server;
+			HttpListener listener = Serve(url => url == "/blue.png" ? blue : null, out server);
 			try
 			{
 				// 1: web request texture of the red file into texture 0, its progress into 'progress'
