@@ -202,7 +202,8 @@ namespace MakinomUpgradeTool
 
                 // Upgrade the schematics and save them
                 if (debug) Debug.Log("Upgrading and saving schematic assets");
-                foreach (KeyValuePair<MakinomSchematicAsset, GamingIsLove.Makinom.MakinomSchematicAsset> it in schematics)
+                // Walk a copy: a schematic referring to one not in the asset list adds it to the dictionary
+                foreach (KeyValuePair<MakinomSchematicAsset, GamingIsLove.Makinom.MakinomSchematicAsset> it in new List<KeyValuePair<MakinomSchematicAsset, GamingIsLove.Makinom.MakinomSchematicAsset>>(schematics))
                 {
                     // Upgrade the data
                     it.Value.SetData(UpgradeDataSerializer.GetDataObject(new Makinom.Schematics.Schematic(it.Key)));

@@ -974,7 +974,7 @@ namespace MakinomUpgradeTool
             data.Get(oldName, out value);
             data.RemoveArray<string>(oldName);
             DataObject texts = new DataObject();
-            if (value.Length > 0)
+            if (value != null && value.Length > 0)
             {
                 DataObject data0 = new DataObject();
                 UpgradeTextCodes.SetUpgradedTextContent(data0, value[0]);
@@ -1004,7 +1004,7 @@ namespace MakinomUpgradeTool
 
             DataObject texts = new DataObject();
             DataObject mainContent = new DataObject();
-            if (value.Length > 0)
+            if (value != null && value.Length > 0)
             {
                 DataObject dataObject = new DataObject();
                 DataObject data0 = new DataObject();

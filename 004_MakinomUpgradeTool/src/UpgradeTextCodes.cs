@@ -24,6 +24,8 @@ namespace MakinomUpgradeTool
             text = Remove(text, TextCode.IconSize);
             text = Remove(text, TextCode.Text);
             text = Remove(text, TextCode.Reset);
+            // An ID with leading zeros is read as the number, so the code is found again by the number's digits
+            text = System.Text.RegularExpressions.Regex.Replace(text, @"(<(sceneobject|sceneobjecttype|language|inputkey)\.[a-z]+=)0+(?=\d)", "$1");
 
             // Create a list of any generic assets to save with this text
             List<IMakinomGenericAsset> referencedAssets = new List<IMakinomGenericAsset>();

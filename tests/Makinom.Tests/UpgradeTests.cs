@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using Makinom;
 using Makinom.Behaviours;
@@ -41,13 +42,13 @@ namespace Makinom.Tests
 		}
 
 		// two languages, and the machine template as the editor leaves it (the start setting of its type made)
-		private static ProjectAsset OldProject()
+		private static ProjectAsset OldProject(params BaseSettings[] more)
 		{
 			LanguagesSettings languages = new LanguagesSettings(null);
 			languages.data = new Language[] { new Language("English"), new Language("Deutsch") };
 			MachineTemplatesSettings templates = new MachineTemplatesSettings(null);
 			templates.data[0].machineSetup.interaction = new InteractionMachineStartSetting();
-			return TestHost.Project(languages, templates);
+			return TestHost.Project(new List<BaseSettings>(more) { languages, templates }.ToArray());
 		}
 
 		[Fact]
@@ -154,6 +155,148 @@ namespace Makinom.Tests
 
 			Assert.Contains(Debug.Messages, m => m.type == LogType.Error && m.text.StartsWith("An error occured while upgrading the project"));
 			Assert.DoesNotContain(Debug.Messages, m => m.text == "Project upgrade finished");
+		}
+
+		// the upgraded text of each console node of a schematic at Assets/Text.asset
+		private static New.DataObject[] UpgradedTexts(UpgradeDataHandler handler, params string[] texts)
+		{
+			UnityConsoleNode[] nodes = new UnityConsoleNode[texts.Length];
+			for(int i = 0; i < texts.Length; i++)
+			{
+				nodes[i] = new UnityConsoleNode();
+				nodes[i].text = texts[i];
+			}
+			AssetDatabase.CreateAsset(TestHost.Schematic(nodes), "Assets/Text.asset");
+			Assert.Equal(UpgradeResult.FinishedSuccess, handler.Upgrade(OldProject(), false, true));
+			New.DataObject[] data = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Text.asset").GetData().GetFileArray("node");
+			New.DataObject[] result = new New.DataObject[texts.Length];
+			for(int i = 0; i < texts.Length; i++)
+			{
+				result[i] = data[i].GetFile("text");
+			}
+			return result;
+		}
+
+		private static string Text(New.DataObject data)
+		{
+			string text = null;
+			data.Get("text", ref text);
+			return text;
+		}
+
+		[Fact]
+		public void EachIDTextCodeFamilyNamesItsAssetByGUIDAndKeepsTheAsset()
+		{
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+			New.DataObject[] texts = UpgradedTexts(handler,
+				"<sceneobject.name=0><sceneobject.type=0>",
+				"<sceneobjecttype.desc=0>",
+				"<language.shortname=1>",
+				"<inputkey.name=1>, <inputkey.icon=3 w=16 h=8> and <inputkey.name=1>");
+
+			string so = handler.sceneObject[0].EditorSettings.GUID;
+			Assert.Equal("<sceneobject.name=" + so + "><sceneobject.type.name=" + so + ">", Text(texts[0]));
+			Assert.Same(handler.sceneObject[0], texts[0].GetFile("assets").GetAsset("0"));
+			Assert.Null(texts[0].GetFile("assets").GetAsset("1"));
+			Assert.Equal("<sceneobjecttype.description=" + handler.sceneObjectType[0].EditorSettings.GUID + ">", Text(texts[1]));
+			Assert.Equal("<language.shortname=" + handler.language[1].EditorSettings.GUID + ">", Text(texts[2]));
+			string key1 = handler.inputKey[1].EditorSettings.GUID;
+			Assert.Equal("<inputkey.name=" + key1 + ">, <inputkey.icon=" + handler.inputKey[3].EditorSettings.GUID + "> and <inputkey.name=" + key1 + ">", Text(texts[3]));
+			Assert.Same(handler.inputKey[3], texts[3].GetFile("assets").GetAsset("1"));
+		}
+
+		[Fact]
+		public void TextWithoutIDCodesKeepsItsOtherCodesAndUnknownIDsBecomeUnknown()
+		{
+			New.DataObject[] texts = UpgradedTexts(new UpgradeDataHandler(),
+				"Score: <var.int=score> <text.bold>now<!all><x=4>",
+				"<language.name=7><inputkey.desc=9>");
+
+			Assert.Equal("Score: <var.int=score> now", Text(texts[0]));
+			Assert.Null(texts[0].GetFile("assets"));
+			Assert.Equal("<language.name=UNKNOWN><inputkey.description=UNKNOWN>", Text(texts[1]));
+			Assert.Null(texts[1].GetFile("assets"));
+		}
+
+		[Fact]
+		public void TextCodesWithLeadingZerosNameTheSameAssets()
+		{
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+			System.Threading.Tasks.Task<New.DataObject[]> upgrade = System.Threading.Tasks.Task.Run(() => UpgradedTexts(handler, "<language.name=01> <inputkey.icon=002 w=8>"));
+			Assert.True(upgrade.Wait(30000));
+
+			Assert.Equal("<language.name=" + handler.language[1].EditorSettings.GUID + "> <inputkey.icon=" + handler.inputKey[2].EditorSettings.GUID + ">", Text(upgrade.Result[0]));
+		}
+
+		private static RemoveSchematicFromStackNode Removing(MakinomSchematicAsset asset)
+		{
+			RemoveSchematicFromStackNode node = new RemoveSchematicFromStackNode();
+			((ReferenceAssetSource<MakinomSchematicAsset>)node.schematicAsset.settings).asset = asset;
+			return node;
+		}
+
+		private static UnityEngine.Object ReferencedAsset(New.DataObject data)
+		{
+			return data.GetFile("settings").GetAsset("asset");
+		}
+
+		[Fact]
+		public void EachKindOfAssetReferencePointsAtItsUpgradedAsset()
+		{
+			MakinomSchematicAsset other = TestHost.Schematic(TestHost.Log("Other"));
+			AssetDatabase.CreateAsset(other, "Assets/Other.asset");
+			Resources.Register("Other", other);
+			IsInputKeyBlockedNode key = new IsInputKeyBlockedNode();
+			key.inputKeyID = 2;
+			SynchronizeGameStatesNode states = new SynchronizeGameStatesNode();
+			states.gameStateID = new int[] { 4, 1 };
+			AssetDatabase.CreateAsset(TestHost.Schematic(Removing(other), key, states), "Assets/Main.asset");
+			AudioClip clip = AudioClip.Create("Step", 10, 1, 1000, false);
+			Resources.Register("Step", clip);
+			SoundTemplatesSettings sounds = new SoundTemplatesSettings(null);
+			Sound sound = new Sound();
+			sound.audioClip = clip;
+			sounds.data[0].sound = new Sound[] { sound };
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, handler.Upgrade(OldProject(sounds), false, true));
+
+			New.DataObject[] nodes = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node");
+			Assert.Same(AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Other.asset"), ReferencedAsset(nodes[0].GetFile("schematicAsset")));
+			Assert.Same(handler.inputKey[2], nodes[1].GetFile("inputKey").GetAsset("asset"));
+			Assert.Same(handler.gameState[4], nodes[2].GetFileArray("gameState")[0].GetAsset("asset"));
+			Assert.Same(handler.gameState[1], nodes[2].GetFileArray("gameState")[1].GetAsset("asset"));
+			Assert.Same(clip, handler.soundTemplate[0].GetData().GetFileArray("sound")[0].GetAsset("audioClip"));
+		}
+
+		[Fact]
+		public void ASchematicReferringToOneOutsideTheAssetListUpgrades()
+		{
+			MakinomSchematicAsset outside = TestHost.Schematic(TestHost.Log("Outside"));
+			outside.name = "Outside";
+			Resources.Register("Outside", outside);
+			AssetDatabase.CreateAsset(TestHost.Schematic(Removing(outside)), "Assets/Main.asset");
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, handler.Upgrade(OldProject(), false, true));
+
+			New.DataObject node = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node")[0];
+			Assert.Same(handler.schematics[outside], ReferencedAsset(node.GetFile("schematicAsset")));
+		}
+
+		[Fact]
+		public void MissingStringArraysUpgradeToEmptyContent()
+		{
+			ProjectAsset project = OldProject();
+			Maki.Initialize(project);
+			ShowFlyingTextNode flying = new ShowFlyingTextNode();
+			flying.textSettings.text = null;
+			AssetDatabase.CreateAsset(TestHost.Schematic(flying), "Assets/Main.asset");
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(project, false, true));
+
+			New.DataObject node = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node")[0];
+			Assert.Null(node.GetFile("content").GetFile("mainContent").GetFile("data"));
 		}
 	}
 }
