@@ -502,7 +502,9 @@ namespace MakinomUpgradeTool
         public static void UpgradeSoundAssignmentComponent(SoundAssignmentComponent component)
         {
             GamingIsLove.Makinom.Components.SoundAssignmentComponent soundAssignmentComponent = component.gameObject.AddComponent<GamingIsLove.Makinom.Components.SoundAssignmentComponent>();
-            soundAssignmentComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.SoundTemplate, component.templateID).GetData());
+            // templateID -1 selects no template
+            if (component.templateID >= 0)
+                soundAssignmentComponent.settings.template.SetData(UpgradeDataHandler.GetAssetSelection(DataType.SoundTemplate, component.templateID).GetData());
             soundAssignmentComponent.settings.sound = new GamingIsLove.Makinom.Sound[component.sound.Length];
             for (int b = 0; b < soundAssignmentComponent.settings.sound.Length; b++)
             {

@@ -298,5 +298,153 @@ namespace Makinom.Tests
 			New.DataObject node = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node")[0];
 			Assert.Null(node.GetFile("content").GetFile("mainContent").GetFile("data"));
 		}
+
+		// a prefab the upgrade finds, holding one child object per component
+		private static GameObject Prefab(string name)
+		{
+			GameObject prefab = new GameObject(name);
+			Resources.Register("Prefabs/" + name, prefab);
+			return prefab;
+		}
+
+		private static T Add<T>(GameObject prefab) where T : Component
+		{
+			GameObject child = new GameObject(typeof(T).Name);
+			child.transform.SetParent(prefab.transform);
+			return child.AddComponent<T>();
+		}
+
+		private static T Upgraded<T>(GameObject prefab, string child) where T : Component
+		{
+			return prefab.transform.Find(child).GetComponent<T>();
+		}
+
+		[Fact]
+		public void PlainComponentsKeepTheirSettings()
+		{
+			GameObject prefab = Prefab("Plain");
+			CollisionCamera collisionCamera = Add<CollisionCamera>(prefab);
+			collisionCamera.viewSize = 2;
+			collisionCamera.childName = "Lens";
+			InteractionController interaction = Add<InteractionController>(prefab);
+			interaction.interactWithNearest = true;
+			interaction.nearestOffset = new Vector3(0, 1, 0);
+			Add<SimpleMove>(prefab).speedSmoothing = 3;
+			Add<PlaceOnGround>(prefab).distance = 7;
+			SpawnPoint spawn = Add<SpawnPoint>(prefab);
+			spawn.distance = 4;
+			spawn.useXScale = true;
+			Add<StoreTerrainChanges>(prefab).objectID = "T1";
+			ObjectVariablesComponent variables = Add<ObjectVariablesComponent>(prefab);
+			variables.localVariables = true;
+			variables.objectID = "box";
+			Add<RadiusComponent>(prefab).radius = new FloatValue(3);
+			WaypointPathComponent path = Add<WaypointPathComponent>(prefab);
+			path.loopPath = true;
+			path.pathPoint = new PathPoint[] { new PathPoint() };
+			path.pathPoint[0].position = new Vector3(1, 2, 3);
+			Add<NoControl>(prefab);
+			Add<SelectableObject>(prefab);
+			Add<NoFlashComponent>(prefab);
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(OldProject(), false, true));
+
+			Assert.DoesNotContain(prefab.GetComponentsInChildren<MonoBehaviour>(), c => c.GetType().Assembly == typeof(GameStarter).Assembly);
+			Assert.Equal(2, Upgraded<New.Components.CollisionCamera>(prefab, "CollisionCamera").settings.viewSize);
+			Assert.Equal("Lens", Upgraded<New.Components.CollisionCamera>(prefab, "CollisionCamera").settings.childName);
+			Assert.True(Upgraded<New.Components.InteractionController>(prefab, "InteractionController").settings.interactWithNearest);
+			Assert.Equal(new Vector3(0, 1, 0), Upgraded<New.Components.InteractionController>(prefab, "InteractionController").settings.positionOffset);
+			Assert.Equal(3, Upgraded<New.Components.SimpleMove>(prefab, "SimpleMove").settings.speedSmoothing);
+			Assert.Equal(7, Upgraded<New.Components.PlaceOnGround>(prefab, "PlaceOnGround").settings.distance);
+			Assert.Equal(4, Upgraded<New.Components.SpawnPoint>(prefab, "SpawnPoint").settings.distance);
+			Assert.True(Upgraded<New.Components.SpawnPoint>(prefab, "SpawnPoint").settings.useScale.x);
+			Assert.Equal("T1", Upgraded<New.Components.StoreTerrainChanges>(prefab, "StoreTerrainChanges").objectID);
+			Assert.True(Upgraded<New.Components.ObjectVariablesComponent>(prefab, "ObjectVariablesComponent").settings.isLocal);
+			Assert.Equal("box", Upgraded<New.Components.ObjectVariablesComponent>(prefab, "ObjectVariablesComponent").settings.objectID);
+			float radius = 0;
+			Upgraded<New.Components.RadiusComponent>(prefab, "RadiusComponent").settings.radius.GetData().GetFile("settings").Get("value", ref radius);
+			Assert.Equal(3, radius);
+			Assert.True(Upgraded<New.Components.WaypointPathComponent>(prefab, "WaypointPathComponent").loopPath);
+			Assert.Equal(new Vector3(1, 2, 3), Upgraded<New.Components.WaypointPathComponent>(prefab, "WaypointPathComponent").pathPoint[0].position);
+			Assert.NotNull(Upgraded<New.Components.NoControl>(prefab, "NoControl"));
+			Assert.NotNull(Upgraded<New.Components.SelectableObject>(prefab, "SelectableObject"));
+			Assert.NotNull(Upgraded<New.Components.NoFlashComponent>(prefab, "NoFlashComponent"));
+		}
+
+		[Fact]
+		public void MachineComponentsKeepTheirStartSettingAndSchematic()
+		{
+			MakinomSchematicAsset schematic = TestHost.Schematic(TestHost.Log("Run"));
+			AssetDatabase.CreateAsset(schematic, "Assets/Machine.asset");
+			GameObject prefab = Prefab("Machines");
+			System.Type[] kinds = { typeof(AnimationMachineComponent), typeof(ApplicationMachineComponent), typeof(AutoMachineComponent),
+				typeof(CollisionMachineComponent), typeof(InteractionMachineComponent), typeof(RenderMachineComponent),
+				typeof(TaggedMachineComponent), typeof(TickMachineComponent), typeof(TriggerMachineComponent) };
+			foreach(System.Type kind in kinds)
+			{
+				GameObject child = new GameObject(kind.Name);
+				child.transform.SetParent(prefab.transform);
+				((BaseMachineComponent)child.AddComponent(kind)).assetSetting.schematicAsset = schematic;
+			}
+			prefab.transform.Find("AutoMachineComponent").GetComponent<AutoMachineComponent>().startSetting.autoStartDelay = 2;
+			Add<TemplateMachineComponent>(prefab).delayTime = 1.5f;
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, handler.Upgrade(OldProject(), false, true));
+
+			New.MakinomSchematicAsset upgraded = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Machine.asset");
+			foreach(System.Type kind in kinds)
+			{
+				System.Type newKind = typeof(New.Components.GameStarter).Assembly.GetType("GamingIsLove.Makinom.Components." + kind.Name);
+				New.Components.BaseMachineComponent machine = (New.Components.BaseMachineComponent)prefab.transform.Find(kind.Name).GetComponent(newKind);
+				Assert.Same(upgraded, machine.assetSetting.GetData().GetAsset("schematicAsset"));
+				Assert.NotNull(machine.conditionSetting.GetData().GetFileArray("condition"));
+				Assert.Null(prefab.transform.Find(kind.Name).GetComponent(kind));
+			}
+			float delay = 0;
+			Upgraded<New.Components.AutoMachineComponent>(prefab, "AutoMachineComponent").settings.startSetting.GetData().Get("autoStartDelay", ref delay);
+			Assert.Equal(2, delay);
+			New.Components.TemplateMachineComponent template = Upgraded<New.Components.TemplateMachineComponent>(prefab, "TemplateMachineComponent");
+			Assert.Same(handler.machineTemplate[0], template.settings.template.settings.EditorAsset);
+			Assert.Equal(1.5f, template.settings.delayTime);
+		}
+
+		[Fact]
+		public void ComponentsSelectingDataKeepTheirSelectionAndSettings()
+		{
+			GameObject prefab = Prefab("Selecting");
+			SceneChanger changer = Add<SceneChanger>(prefab);
+			changer.target[0].sceneName = "Level 2";
+			changer.target[0].spawnID = 3;
+			changer.volume = 0.5f;
+			SceneObjectComponent sceneObject = Add<SceneObjectComponent>(prefab);
+			sceneObject.sceneObjectID = 0;
+			SoundAssignmentComponent sounds = Add<SoundAssignmentComponent>(prefab);
+			AudioClip clip = AudioClip.Create("Step", 10, 1, 1000, false);
+			sounds.sound = new Sound[] { new Sound() };
+			sounds.sound[0].audioClip = clip;
+			CameraEvent cameraEvent = Add<CameraEvent>(prefab);
+			cameraEvent.cameraTag = "Cam";
+			cameraEvent.interpolate = true;
+			cameraEvent.time = 2;
+			Add<AddHUDComponent>(prefab);
+			UpgradeDataHandler handler = new UpgradeDataHandler();
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, handler.Upgrade(OldProject(), false, true));
+
+			New.Components.SceneChanger newChanger = Upgraded<New.Components.SceneChanger>(prefab, "SceneChanger");
+			Assert.Equal("Level 2", newChanger.settings.target[0].sceneName.value);
+			Assert.Equal(3, newChanger.settings.target[0].spawnID.value);
+			Assert.Equal(0.5f, newChanger.settings.volume);
+			Assert.Same(handler.sceneObject[0], Upgraded<New.Components.SceneObjectComponent>(prefab, "SceneObjectComponent").settings.sceneObject.settings.EditorAsset);
+			New.Components.SoundAssignmentComponent newSounds = Upgraded<New.Components.SoundAssignmentComponent>(prefab, "SoundAssignmentComponent");
+			Assert.Null(newSounds.settings.template.settings.EditorAsset);
+			Assert.Same(clip, newSounds.settings.sound[0].audioClip.settings.EditorAsset);
+			Assert.Same(handler.soundType[0], newSounds.settings.sound[0].soundType.settings.EditorAsset);
+			New.Components.CameraEvent newEvent = Upgraded<New.Components.CameraEvent>(prefab, "CameraEvent");
+			Assert.Equal("Cam", newEvent.settings.cameraTag);
+			Assert.Equal(2, newEvent.settings.time);
+			Assert.Same(handler.hud[0], Upgraded<New.Components.AddHUDComponent>(prefab, "AddHUDComponent").settings.hud.settings.EditorAsset);
+		}
 	}
 }
