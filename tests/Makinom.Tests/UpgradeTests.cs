@@ -446,5 +446,38 @@ namespace Makinom.Tests
 			Assert.Equal(2, newEvent.settings.time);
 			Assert.Same(handler.hud[0], Upgraded<New.Components.AddHUDComponent>(prefab, "AddHUDComponent").settings.hud.settings.EditorAsset);
 		}
+
+		private static StartMachineStackNode StackKey(SchematicString_BaseType key)
+		{
+			StartMachineStackNode node = new StartMachineStackNode();
+			node.key.type = key.GetType().ToString();
+			node.key.settings = key;
+			return node;
+		}
+
+		[Fact]
+		public void VariableStringValuesBecomeStringVariablesOfTheirOrigin()
+		{
+			SchematicString_GlobalVariableListType globalList = new SchematicString_GlobalVariableListType();
+			globalList.value = "names";
+			AssetDatabase.CreateAsset(TestHost.Schematic(StackKey(globalList), StackKey(new SchematicString_LocalVariableType())), "Assets/Main.asset");
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(OldProject(), false, true));
+
+			New.DataObject[] nodes = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node");
+			int[] origins = { (int)New.VariableOriginType.GlobalList, (int)New.VariableOriginType.Local };
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				string type = null;
+				nodes[i].GetFile("key").Get("type", ref type);
+				Assert.Equal("GamingIsLove.Makinom.StringValue_StringVariableType`1", type);
+				int origin = -1;
+				nodes[i].GetFile("key").GetFile("settings").GetFile("origin").Get("origin", ref origin);
+				Assert.Equal(origins[i], origin);
+			}
+			string name = null;
+			nodes[0].GetFile("key").GetFile("settings").GetFile("origin").Get("value", ref name);
+			Assert.Equal("names", name);
+		}
 	}
 }
