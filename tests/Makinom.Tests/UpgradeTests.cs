@@ -221,6 +221,7 @@ namespace Makinom.Tests
 		[Fact]
 		public void TextCodesWithLeadingZerosNameTheSameAssets()
 		{
+			// a code not found again by its number's digits would be searched for ever: the upgrade runs with a time limit
 			UpgradeDataHandler handler = new UpgradeDataHandler();
 			System.Threading.Tasks.Task<New.DataObject[]> upgrade = System.Threading.Tasks.Task.Run(() => UpgradedTexts(handler, "<language.name=01> <inputkey.icon=002 w=8>"));
 			Assert.True(upgrade.Wait(30000));
