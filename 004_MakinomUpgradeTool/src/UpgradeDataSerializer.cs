@@ -431,8 +431,12 @@ namespace MakinomUpgradeTool
                         raycastTypeData.Set<RaycastType>("raycastType", raycastType);
                     }
 
-                    raycastTypeData.Set("layerMask", data.GetFile("layerMask"));
-                    raycastTypeData.Set("originOffset", data.GetFile("originOffset"));
+                    int layerMask = -1;
+                    data.Get("layerMask", ref layerMask);
+                    raycastTypeData.Set("layerMask", layerMask);
+                    float[] originOffset = null;
+                    data.Get<float[]>("originOffset", ref originOffset);
+                    raycastTypeData.Set("originOffset", originOffset);
 
                     if (origin == RaycastOriginType.GameObject)
                     {

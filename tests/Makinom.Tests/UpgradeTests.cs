@@ -301,6 +301,25 @@ namespace Makinom.Tests
 		}
 
 		// a prefab the upgrade finds, holding one child object per component
+		[Fact]
+		public void RaycastKeepsItsLayerMaskAndOriginOffset()
+		{
+			RaycastNode raycast = new RaycastNode();
+			raycast.layerMask = 5;
+			raycast.originOffset = new Vector3(1, 2, 3);
+			AssetDatabase.CreateAsset(TestHost.Schematic(raycast), "Assets/Main.asset");
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(OldProject(), false, true));
+
+			New.DataObject data = AssetDatabase.LoadAssetAtPath<New.MakinomSchematicAsset>("Assets/Main.asset").GetData().GetFileArray("node")[0].GetFile("raycast");
+			int layerMask = -1;
+			data.Get("layerMask", ref layerMask);
+			float[] originOffset = null;
+			data.Get<float[]>("originOffset", ref originOffset);
+			Assert.Equal(5, layerMask);
+			Assert.Equal(new float[] { 1, 2, 3 }, originOffset);
+		}
+
 		private static GameObject Prefab(string name)
 		{
 			GameObject prefab = new GameObject(name);
