@@ -440,5 +440,236 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(4, 0, 2), Maki.Game.Player.GameObject.transform.position);
 			Assert.NotSame(NetworkServer.connections.Last().playerControllers[0].gameObject, Maki.Game.Player.GameObject);
 		}
+
+		// A project that syncs only the variable keys it marks ("secret" stays local) and two game
+		// states, "Day" marked for sync and "Storm" not.
+		private static ProjectAsset SyncProject(int port)
+		{
+			NetworkingSettings networking = new NetworkingSettings(null);
+			networking.serverPort = new FloatValue(port);
+			networking.variableSelector = InclusionType.Include;
+			networking.syncVariableKey = new string[] { "name", "alive", "lives", "speed", "spot", "bag" };
+			GameStatesSettings states = new GameStatesSettings(null);
+			GameState day = new GameState("Day");
+			day.initialState = true;
+			day.networkSynchronize = true;
+			states.data = new GameState[] { day, new GameState("Storm") };
+			return TestHost.Project(networking, states);
+		}
+
+		private static string Text(FormattableString text)
+		{
+			return FormattableString.Invariant(text);
+		}
+
+		// A client that another game would connect: it notes what arrives, read with the program's
+		// message classes.
+		private static List<string> Listen(out NetworkClient client)
+		{
+			List<string> got = new List<string>();
+			client = new NetworkClient();
+			client.RegisterHandler(NetMsgType.StringVariable, m => { StringVariableNetMsg v = m.ReadMessage<StringVariableNetMsg>(); got.Add(Text($"String {v.key} {v.value}")); });
+			client.RegisterHandler(NetMsgType.BoolVariable, m => { BoolVariableNetMsg v = m.ReadMessage<BoolVariableNetMsg>(); got.Add(Text($"Bool {v.key} {v.value}")); });
+			client.RegisterHandler(NetMsgType.IntVariable, m => { IntVariableNetMsg v = m.ReadMessage<IntVariableNetMsg>(); got.Add(Text($"Int {v.key} {v.value}")); });
+			client.RegisterHandler(NetMsgType.FloatVariable, m => { FloatVariableNetMsg v = m.ReadMessage<FloatVariableNetMsg>(); got.Add(Text($"Float {v.key} {v.value}")); });
+			client.RegisterHandler(NetMsgType.Vector3Variable, m => { Vector3VariableNetMsg v = m.ReadMessage<Vector3VariableNetMsg>(); got.Add(Text($"Vector3 {v.key} {v.value.x},{v.value.y},{v.value.z}")); });
+			client.RegisterHandler(NetMsgType.StringVariableList, m => { StringVariableListNetMsg v = m.ReadMessage<StringVariableListNetMsg>(); got.Add(Text($"StringList {v.key} {v.index} {v.value} {v.insert}")); });
+			client.RegisterHandler(NetMsgType.BoolVariableList, m => { BoolVariableListNetMsg v = m.ReadMessage<BoolVariableListNetMsg>(); got.Add(Text($"BoolList {v.key} {v.index} {v.value} {v.insert}")); });
+			client.RegisterHandler(NetMsgType.IntVariableList, m => { IntVariableListNetMsg v = m.ReadMessage<IntVariableListNetMsg>(); got.Add(Text($"IntList {v.key} {v.index} {v.value} {v.insert}")); });
+			client.RegisterHandler(NetMsgType.FloatVariableList, m => { FloatVariableListNetMsg v = m.ReadMessage<FloatVariableListNetMsg>(); got.Add(Text($"FloatList {v.key} {v.index} {v.value} {v.insert}")); });
+			client.RegisterHandler(NetMsgType.Vector3VariableList, m => { Vector3VariableListNetMsg v = m.ReadMessage<Vector3VariableListNetMsg>(); got.Add(Text($"Vector3List {v.key} {v.index} {v.value.x},{v.value.y},{v.value.z} {v.insert}")); });
+			client.RegisterHandler(NetMsgType.RemoveVariable, m => { RemoveVariableNetMsg v = m.ReadMessage<RemoveVariableNetMsg>(); got.Add(Text($"Remove {v.key} {v.type}")); });
+			client.RegisterHandler(NetMsgType.RemoveVariableList, m => { RemoveVariableListNetMsg v = m.ReadMessage<RemoveVariableListNetMsg>(); got.Add(Text($"RemoveList {v.key} {v.changeType} {v.index} {v.type}")); });
+			client.RegisterHandler(NetMsgType.VariableSynced, m => got.Add(Text($"Synced {m.ReadMessage<CallbackNetMsg>().callbackID}")));
+			client.RegisterHandler(NetMsgType.GameStateSync, m => got.Add("States " + string.Join(",", m.ReadMessage<GameStateSyncNetMsg>().state.Select(s => s.Key + "=" + s.Value))));
+			client.RegisterHandler(NetMsgType.GameStateChanged, m => { GameStateChangedNetMsg v = m.ReadMessage<GameStateChangedNetMsg>(); got.Add(Text($"State {v.gameStateID} {v.isActive}")); });
+			DataCall call = new DataCall();
+			client.Connect(Maki.Networking.serverIP.GetValue(call), (int)Maki.Networking.serverPort.GetValue(call));
+			return got;
+		}
+
+		// One value of each type under the marked keys, a list of each type, and an unmarked value.
+		private static void SetEveryType(VariableHandler vars)
+		{
+			vars.Set("name", "Ann");
+			vars.Set("alive", true);
+			vars.Set("lives", 3);
+			vars.Set("speed", 2.5f);
+			vars.Set("spot", new Vector3(1, 2, 3));
+			vars.Lists.SetList("bag", new List<string> { "a" });
+			vars.Lists.SetList("bag", new List<bool> { true });
+			vars.Lists.SetList("bag", new List<int> { 5, 6 });
+			vars.Lists.SetList("bag", new List<float> { 1.5f });
+			vars.Lists.SetList("bag", new List<Vector3> { new Vector3(4, 5, 6) });
+			vars.Set("secret", 7);
+		}
+
+		// Blanks what SetEveryType stored without a message of its own.
+		private static void BlankEveryType(VariableHandler vars)
+		{
+			vars.SetWithoutNotify("name", "");
+			vars.SetWithoutNotify("alive", false);
+			vars.SetWithoutNotify("lives", 0);
+			vars.SetWithoutNotify("speed", 0f);
+			vars.SetWithoutNotify("spot", Vector3.zero);
+			vars.Lists.SetWithoutNotify("bag", 0, "", false);
+			vars.Lists.SetWithoutNotify("bag", 0, false, false);
+			vars.Lists.SetWithoutNotify("bag", 1, 0, false);
+			vars.Lists.SetWithoutNotify("bag", 0, 0f, false);
+			vars.Lists.SetWithoutNotify("bag", 0, Vector3.zero, false);
+			vars.SetWithoutNotify("secret", 0);
+		}
+
+		private static void AssertEveryType(VariableHandler vars)
+		{
+			Assert.Equal(new object[] { "Ann", true, 3, 2.5f, new Vector3(1, 2, 3), 0 },
+				new object[] { vars.GetString("name"), vars.GetBool("alive"), vars.GetInt("lives"), vars.GetFloat("speed"), vars.GetVector3("spot"), vars.GetInt("secret") });
+			Assert.Equal(new object[] { "a", true, 5, 6, 1.5f, new Vector3(4, 5, 6) },
+				new object[] { vars.Lists.GetString("bag")[0], vars.Lists.GetBool("bag")[0], vars.Lists.GetInt("bag")[0], vars.Lists.GetInt("bag")[1], vars.Lists.GetFloat("bag")[0], vars.Lists.GetVector3("bag")[0] });
+		}
+
+		[Fact]
+		public void ConnectingClientGetsTheServersMarkedVariablesOfEveryTypeAndNotTheUnmarkedOnes()
+		{
+			TestHost.Boot(SyncProject(7801), TestHost.Schematic(new StartServerNode(), new StartClientNode()));
+			VariableHandler vars = Maki.Game.Variables;
+			SetEveryType(vars);
+
+			// the server writes its variables the frame the client connects; the client reads them
+			// the next frame
+			Assert.True(StepUntil(ClientConnected, 10));
+			BlankEveryType(vars);
+			TestHost.Step(1);
+			AssertEveryType(vars);
+		}
+
+		[Fact]
+		public void ClientSendsItsMarkedVariableChangesAndRemovalsToTheServerWhichPassesThemOn()
+		{
+			TestHost.Boot(SyncProject(7802), TestHost.Schematic(new StartServerNode(), new StartClientNode()));
+			List<string> got = Listen(out NetworkClient other);
+			Assert.True(StepUntil(() => ClientConnected() && other.isConnected, 10));
+			TestHost.Step(2);
+			got.Clear();
+
+			VariableHandler vars = Maki.Game.Variables;
+			SetEveryType(vars);
+			BlankEveryType(vars);
+			TestHost.Step(1);
+			AssertEveryType(vars);
+			TestHost.Step(1);
+			Assert.Equal(new string[] { "String name Ann", "Bool alive True", "Int lives 3", "Float speed 2.5", "Vector3 spot 1,2,3",
+				"StringList bag 0 a False", "BoolList bag 0 True False", "IntList bag 0 5 False", "IntList bag 1 6 False",
+				"FloatList bag 0 1.5 False", "Vector3List bag 0 4,5,6 False" }, got);
+
+			got.Clear();
+			vars.Remove("lives", VariableRemoveType.Int);
+			vars.Lists.Remove("bag", VariableListChangeType.Set, 0, VariableRemoveType.Int);
+			vars.SetWithoutNotify("lives", 9);
+			vars.Lists.SetWithoutNotify("bag", 0, 5, true);
+			TestHost.Step(2);
+			Assert.False(vars.KeyExistsInt("lives"));
+			Assert.Equal(new List<int> { 6 }, vars.Lists.GetInt("bag"));
+			Assert.Equal(new string[] { "Remove lives Int", "RemoveList bag Set 0 Int" }, got);
+		}
+
+		[Fact]
+		public void OnlyGameStatesMarkedForSyncGoBetweenServerAndClients()
+		{
+			SynchronizeGameStatesNode ask = new SynchronizeGameStatesNode();
+			ask.gameStateID = new int[] { 0, 1 };
+			TestHost.Boot(SyncProject(7803), TestHost.Schematic(new StartServerNode(), new StartClientNode(), TestHost.Wait(0.5f), LogNode("asking"), ask, LogNode("states got")));
+			List<string> got = Listen(out NetworkClient other);
+			Assert.True(StepUntil(() => ClientConnected() && other.isConnected, 10));
+			TestHost.Step(2);
+			Assert.Equal(new string[] { "States 0=True" }, got);
+
+			// the client's change of the marked state reaches the server and the other client
+			GameState day = Maki.GameStates.Get(0);
+			day.IsActive = false;
+			Maki.GameStates.Get(1).IsActive = true;
+			day.SetStateNoNotify(true);
+			TestHost.Step(2);
+			Assert.False(day.IsActive);
+			Assert.Equal(new string[] { "States 0=True", "State 0 False" }, got);
+
+			// asked for both states, the server answers with the marked one and the node goes on
+			Assert.True(StepUntil(() => TestHost.Logged("asking"), 40));
+			TestHost.Step(1);
+			day.SetStateNoNotify(true);
+			Assert.False(TestHost.Logged("states got"));
+			TestHost.Step(1);
+			Assert.False(day.IsActive);
+			Assert.True(TestHost.Logged("states got"));
+		}
+
+		private static NetworkSyncVariable SyncVariable(string key, Makinom.Networking.VariableBaseType type, bool isList = false)
+		{
+			NetworkSyncVariable variable = new NetworkSyncVariable();
+			variable.key = new SchematicString(key);
+			variable.type = type;
+			variable.isList = isList;
+			return variable;
+		}
+
+		[Fact]
+		public void SynchronizeVariablesNodeGetsTheListedMarkedVariablesOfTheirTypeFromTheServer()
+		{
+			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
+			sync.variable = new NetworkSyncVariable[] {
+				SyncVariable("name", Makinom.Networking.VariableBaseType.String), SyncVariable("alive", Makinom.Networking.VariableBaseType.Bool),
+				SyncVariable("lives", Makinom.Networking.VariableBaseType.Int), SyncVariable("speed", Makinom.Networking.VariableBaseType.Float),
+				SyncVariable("spot", Makinom.Networking.VariableBaseType.Vector3), SyncVariable("bag", Makinom.Networking.VariableBaseType.String, true),
+				SyncVariable("bag", Makinom.Networking.VariableBaseType.Bool, true), SyncVariable("bag", Makinom.Networking.VariableBaseType.Int, true),
+				SyncVariable("bag", Makinom.Networking.VariableBaseType.Float, true), SyncVariable("bag", Makinom.Networking.VariableBaseType.Vector3, true),
+				SyncVariable("secret", Makinom.Networking.VariableBaseType.Int) };
+			TestHost.Boot(SyncProject(7804), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("vars got")));
+			VariableHandler vars = Maki.Game.Variables;
+			SetEveryType(vars);
+
+			// the frame after the client asked the server answers; the client reads it the next frame
+			Assert.True(StepUntil(() => TestHost.Logged("asking"), 20));
+			TestHost.Step(1);
+			BlankEveryType(vars);
+			Assert.False(TestHost.Logged("vars got"));
+			TestHost.Step(1);
+			AssertEveryType(vars);
+			Assert.True(TestHost.Logged("vars got"));
+		}
+
+		[Fact]
+		public void ServerAnswersAClientAskingForAnUnknownVariableOrTypeAndStillReportsTheSync()
+		{
+			TestHost.Boot(SyncProject(7805), TestHost.Schematic(new StartServerNode()));
+			List<string> got = Listen(out NetworkClient other);
+			Assert.True(StepUntil(() => other.isConnected, 10));
+			TestHost.Step(2);
+			got.Clear();
+
+			GetVariableNetMsg unknownKey = new GetVariableNetMsg("nothing", Makinom.Networking.VariableBaseType.Int);
+			unknownKey.callbackID = 4;
+			GetVariableNetMsg unknownType = new GetVariableNetMsg("lives", (Makinom.Networking.VariableBaseType)9);
+			unknownType.callbackID = 5;
+			other.Send(NetMsgType.GetVariable, unknownKey);
+			other.Send(NetMsgType.GetVariable, unknownType);
+			TestHost.Step(2);
+			Assert.Equal(new string[] { "Int nothing 0", "Synced 4", "Synced 5" }, got);
+			Assert.False(Maki.Game.Variables.KeyExistsInt("nothing"));
+		}
+
+		[Fact]
+		public void SchematicWaitingForTheServersAnswerGoesOnWhenTheConnectionDrops()
+		{
+			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
+			sync.all = true;
+			TestHost.Boot(SyncProject(7806), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("went on")));
+			Assert.True(StepUntil(() => TestHost.Logged("asking"), 20));
+
+			// the connection drops before the server reads the request
+			NetworkServer.DisconnectAll();
+			TestHost.Step(2);
+			Assert.True(TestHost.Logged("went on"));
+			Assert.Null(Maki.Networking.Client);
+		}
 	}
 }
