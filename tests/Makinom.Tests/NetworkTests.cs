@@ -671,5 +671,38 @@ namespace Makinom.Tests
 			Assert.True(TestHost.Logged("went on"));
 			Assert.Null(Maki.Networking.Client);
 		}
+
+		private static SchematicChangeVariable SetLocalInt(string key, int value)
+		{
+			SchematicChangeVariable set = new SchematicChangeVariable();
+			set.variable.variable.key = new SchematicString(key);
+			set.variable.variable.origin = ListVariableOrigin.Local;
+			set.variable.type = VariableType.Int;
+			set.variable.floatValue = new SchematicFloat(value);
+			return set;
+		}
+
+		[Fact]
+		public void TaggedMachineStartedOverTheNetworkGetsTheForwardedMarkedLocalVariables()
+		{
+			ChangeVariablesNode local = new ChangeVariablesNode();
+			local.change.variable = new SchematicChangeVariable[] { SetLocalInt("lives", 3), SetLocalInt("secret", 7) };
+			StartTaggedMachineNode startTagged = new StartTaggedMachineNode();
+			startTagged.networkStart = true;
+			startTagged.all = true;
+			startTagged.useSameObject = true;
+			startTagged.tag = new string[] { "door" };
+			startTagged.networkVariable = new NetworkSyncVariable[] {
+				SyncVariable("lives", Makinom.Networking.VariableBaseType.Int), SyncVariable("secret", Makinom.Networking.VariableBaseType.Int) };
+			TestHost.Boot(SyncProject(7807), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), local, startTagged, LogNode("tagged done")));
+			UnityConsoleNode log = LogNode("door <var.int=lives> <var.int=secret>");
+			log.variable.origin = VariableOrigin.Local;
+			TaggedMachineComponent door = new GameObject("Door").AddComponent<TaggedMachineComponent>();
+			door.startSetting.startTag = new string[] { "door" };
+			door.assetSetting.schematicAsset = TestHost.Schematic(log);
+
+			Assert.True(StepUntil(() => TestHost.Logged("tagged done"), 30));
+			Assert.True(TestHost.Logged("door 3 0"));
+		}
 	}
 }
