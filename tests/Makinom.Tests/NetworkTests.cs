@@ -704,5 +704,39 @@ namespace Makinom.Tests
 			Assert.True(StepUntil(() => TestHost.Logged("tagged done"), 30));
 			Assert.True(TestHost.Logged("door 3 0"));
 		}
+
+		[Fact]
+		public void ClientSpawningWithClientAuthorityGetsAuthorityOverTheServersObject()
+		{
+			GameObject crate = EngineHost.CreatePrefab("Crate");
+			crate.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
+			Resources.Register("Crate", crate);
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.networkSpawn = true;
+			spawn.networkClientAuthority = true;
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(7808);
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = crate;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+
+			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
+			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
+			Assert.Equal(2, crates.Length);
+			Assert.Contains(crates, c => c.GetComponent<NetworkIdentity>().clientAuthorityOwner == NetworkServer.connections.Last());
+		}
 	}
 }

@@ -68,6 +68,7 @@ namespace Makinom.Networking
 			rotation		= reader.ReadVector3();
 			setScale		= reader.ReadBoolean();
 			scale			= reader.ReadVector3();
+			setClientAuthority	= reader.ReadBoolean();
 			spawnCallbackID	= reader.ReadInt32();
 		}
 
@@ -78,6 +79,7 @@ namespace Makinom.Networking
 			writer.Write( rotation );
 			writer.Write( setScale );
 			writer.Write( scale );
+			writer.Write( setClientAuthority );
 			writer.Write( spawnCallbackID );
 		}
 	}
