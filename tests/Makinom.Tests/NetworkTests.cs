@@ -738,5 +738,52 @@ namespace Makinom.Tests
 			Assert.Equal(2, crates.Length);
 			Assert.Contains(crates, c => c.GetComponent<NetworkIdentity>().clientAuthorityOwner == NetworkServer.connections.Last());
 		}
+
+		[Fact]
+		public void ClientsActivateAndDestroyRequestsReachTheServerWhichDoesThemForAll()
+		{
+			GameObject crate = EngineHost.CreatePrefab("Crate");
+			crate.AddComponent<NetworkIdentity>();
+			Resources.Register("Crate", crate);
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.networkSpawn = true;
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			ActivateObjectNode hide = new ActivateObjectNode();
+			hide.networkActivate = true;
+			hide.usedObject.type = SchematicObjectType.Prefab;
+			DestroyPrefabNode destroy = new DestroyPrefabNode();
+			destroy.networkDestroy = true;
+			destroy.destroyAfter = true;
+			destroy.timeValue = new SchematicFloat(0.5f);
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), 5),
+				Go(Wait(), 6), Go(hide, 7), Go(Wait(), 8), Go(destroy, 9), Go(LogNode("destroying"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(7809);
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = crate;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+
+			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
+			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
+			Assert.Equal(2, crates.Length);
+			Assert.True(StepUntil(() => TestHost.Logged("destroying"), 30));
+			Assert.All(crates, c => Assert.False(c.activeSelf));
+			// the server waits the time the client asked for before it destroys them
+			TestHost.Step(20);
+			Assert.All(crates, c => Assert.True(c != null));
+			TestHost.Step(20);
+			Assert.All(crates, c => Assert.True(c == null));
+		}
 	}
 }
