@@ -785,5 +785,58 @@ namespace Makinom.Tests
 			TestHost.Step(20);
 			Assert.All(crates, c => Assert.True(c == null));
 		}
+
+		[Fact]
+		public void NetworkSetPlayerNodeHasTheServerReplaceTheConnectionsPlayerAtTheOldOnesPlace()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			hero.AddComponent<NetworkIdentity>();
+			Resources.Register("Hero", hero);
+			GameObject ghost = EngineHost.CreatePrefab("Ghost");
+			ghost.AddComponent<NetworkIdentity>();
+			Resources.Register("Ghost", ghost);
+			SpawnPlayerNode spawnHero = new SpawnPlayerNode();
+			spawnHero.networkSpawn = true;
+			spawnHero.targetType = SpawnTarget.Position;
+			spawnHero.position = new SchematicVector3(new Vector3(4, 0, 2));
+			SpawnPrefabNode spawnGhost = new SpawnPrefabNode();
+			spawnGhost.networkSpawn = true;
+			spawnGhost.targetType = SpawnTarget.Position;
+			spawnGhost.position = new SchematicVector3(Vector3.zero);
+			SetPlayerNode setPlayer = new SetPlayerNode();
+			setPlayer.networkSet = true;
+			setPlayer.destroyOld = true;
+			setPlayer.usePosition = true;
+			setPlayer.usedObject.type = SchematicObjectType.Prefab;
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawnHero, 4), Go(spawnGhost, 5),
+				Go(setPlayer, 6), Go(LogNode("player set"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = ghost;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(7810);
+			GameSettings game = new GameSettings(project);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = ghost;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+
+			Assert.True(StepUntil(() => TestHost.Logged("player set"), 30));
+			TestHost.Step(3);
+			GameObject serverGhost = NetworkServer.connections.Last().playerControllers[0].gameObject;
+			Assert.Equal("Ghost(Clone)", serverGhost.name);
+			Assert.True(serverGhost.GetComponent<NetworkIdentity>().isServer);
+			Assert.Equal(new Vector3(4, 0, 2), serverGhost.transform.position);
+			Assert.Equal("Ghost(Clone)", Maki.Game.Player.GameObject.name);
+			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Hero(Clone)");
+		}
 	}
 }
