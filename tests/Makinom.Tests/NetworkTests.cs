@@ -838,5 +838,68 @@ namespace Makinom.Tests
 			Assert.Equal("Ghost(Clone)", Maki.Game.Player.GameObject.name);
 			Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<GameObject>(), g => g.name == "Hero(Clone)");
 		}
+
+		[Fact]
+		public void SynchronizeVariablesNodeGetsAllTheServersMarkedVariables()
+		{
+			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
+			sync.all = true;
+			TestHost.Boot(SyncProject(7811), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("vars got")));
+			VariableHandler vars = Maki.Game.Variables;
+			SetEveryType(vars);
+
+			Assert.True(StepUntil(() => TestHost.Logged("asking"), 20));
+			TestHost.Step(1);
+			BlankEveryType(vars);
+			TestHost.Step(1);
+			AssertEveryType(vars);
+			Assert.True(TestHost.Logged("vars got"));
+		}
+
+		[Fact]
+		public void PrefabSpawnedOverTheNetworkMountedOnThePlayerIsMountedOnServerAndClient()
+		{
+			GameObject hero = EngineHost.CreatePrefab("Hero");
+			hero.AddComponent<NetworkIdentity>();
+			Resources.Register("Hero", hero);
+			GameObject hat = EngineHost.CreatePrefab("Hat");
+			hat.AddComponent<NetworkIdentity>();
+			Resources.Register("Hat", hat);
+			SpawnPlayerNode spawnHero = new SpawnPlayerNode();
+			spawnHero.networkSpawn = true;
+			spawnHero.targetType = SpawnTarget.Position;
+			spawnHero.position = new SchematicVector3(new Vector3(4, 0, 2));
+			SpawnPrefabNode spawnHat = new SpawnPrefabNode();
+			spawnHat.networkSpawn = true;
+			spawnHat.useObject.type = SchematicObjectType.Player;
+			spawnHat.mount = true;
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawnHero, 4), Go(spawnHat, 5),
+				Go(LogNode("hat on"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = hat;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(7812);
+			GameSettings game = new GameSettings(project);
+			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
+			project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = hat;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+
+			Assert.True(StepUntil(() => TestHost.Logged("hat on"), 30));
+			TestHost.Step(2);
+			GameObject[] hats = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Hat(Clone)").ToArray();
+			Assert.Equal(2, hats.Length);
+			Assert.All(hats, h => Assert.Equal("Hero(Clone)", h.transform.parent != null ? h.transform.parent.name : null));
+			Assert.NotSame(hats[0].transform.parent, hats[1].transform.parent);
+		}
 	}
 }
