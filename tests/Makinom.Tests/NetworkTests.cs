@@ -567,10 +567,13 @@ namespace Makinom.Tests
 			vars.Lists.Remove("bag", VariableListChangeType.Set, 0, VariableRemoveType.Int);
 			vars.SetWithoutNotify("lives", 9);
 			vars.Lists.SetWithoutNotify("bag", 0, 5, true);
+			// an inserted list value goes as an insert
+			vars.Lists.ChangeInt("bag", VariableListChangeType.Insert, 0, 4, FloatOperator.Set);
+			vars.Lists.RemoveWithoutNotify("bag", VariableListChangeType.Set, 0, VariableRemoveType.Int);
 			TestHost.Step(2);
 			Assert.False(vars.KeyExistsInt("lives"));
-			Assert.Equal(new List<int> { 6 }, vars.Lists.GetInt("bag"));
-			Assert.Equal(new string[] { "Remove lives Int", "RemoveList bag Set 0 Int" }, got);
+			Assert.Equal(new List<int> { 4, 6 }, vars.Lists.GetInt("bag"));
+			Assert.Equal(new string[] { "Remove lives Int", "RemoveList bag Set 0 Int", "IntList bag 0 4 True" }, got);
 		}
 
 		[Fact]
