@@ -443,9 +443,13 @@ namespace Makinom.Tests
 
 		// A project that syncs only the variable keys it marks ("secret" stays local) and two game
 		// states, "Day" marked for sync and "Storm" not.
-		private static ProjectAsset SyncProject(int port)
+		private static ProjectAsset SyncProject(int port, bool sync = true)
 		{
 			NetworkingSettings networking = new NetworkingSettings(null);
+			networking.syncStartGameStates = sync;
+			networking.syncChangeGameStates = sync;
+			networking.syncStartGlobalVariables = sync;
+			networking.syncChangeGlobalVariables = sync;
 			networking.serverPort = new FloatValue(port);
 			networking.variableSelector = InclusionType.Include;
 			networking.syncVariableKey = new string[] { "name", "alive", "lives", "speed", "spot", "bag" };
@@ -903,6 +907,20 @@ namespace Makinom.Tests
 			Assert.Equal(2, hats.Length);
 			Assert.All(hats, h => Assert.Equal("Hero(Clone)", h.transform.parent != null ? h.transform.parent.name : null));
 			Assert.NotSame(hats[0].transform.parent, hats[1].transform.parent);
+		}
+
+		[Fact]
+		public void NothingIsSyncedWhenTheProjectSyncsNeitherVariablesNorGameStates()
+		{
+			TestHost.Boot(SyncProject(7813, false), TestHost.Schematic(new StartServerNode()));
+			Maki.Game.Variables.Set("lives", 3);
+			List<string> got = Listen(out NetworkClient other);
+			Assert.True(StepUntil(() => other.isConnected, 10));
+
+			Maki.Game.Variables.Set("lives", 4);
+			Maki.GameStates.Get(0).IsActive = !Maki.GameStates.Get(0).IsActive;
+			TestHost.Step(3);
+			Assert.Empty(got);
 		}
 	}
 }
