@@ -922,5 +922,58 @@ namespace Makinom.Tests
 			TestHost.Step(3);
 			Assert.Empty(got);
 		}
+
+		[Fact]
+		public void ObjectVariablesGoBetweenTheServersObjectAndTheClientsCopy()
+		{
+			GameObject chest = EngineHost.CreatePrefab("Chest");
+			chest.AddComponent<NetworkIdentity>();
+			chest.AddComponent<ObjectVariablesComponent>().localVariables = true;
+			Resources.Register("Chest", chest);
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.networkSpawn = true;
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			SynchronizeVariablesNode get = new SynchronizeVariablesNode();
+			get.all = true;
+			get.useObject = true;
+			get.usedObject = new SchematicObjectSelection();
+			get.usedObject.type = SchematicObjectType.Prefab;
+			SynchronizeVariablesNode send = new SynchronizeVariablesNode();
+			send.route = NetworkSendRoute.ToServer;
+			send.useObject = true;
+			send.usedObject = get.usedObject;
+			send.variable = new NetworkSyncVariable[] { SyncVariable("name", Makinom.Networking.VariableBaseType.String) };
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), 5),
+				Go(Wait(), 6), Go(get, 7), Go(send, 8), Go(LogNode("synced"), -1) };
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = chest;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(7814);
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = chest;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+
+			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
+			GameObject[] chests = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Chest(Clone)").ToArray();
+			VariableHandler onServer = chests.Single(c => c.GetComponent<NetworkIdentity>().isServer).GetComponent<ObjectVariablesComponent>().Handler;
+			VariableHandler onClient = chests.Single(c => !c.GetComponent<NetworkIdentity>().isServer).GetComponent<ObjectVariablesComponent>().Handler;
+			onServer.Set("lives", 3);
+			onServer.Set("secret", 7);
+			onClient.Set("name", "Ann");
+
+			Assert.True(StepUntil(() => TestHost.Logged("synced"), 30));
+			Assert.Equal(3, onClient.GetInt("lives"));
+			Assert.False(onClient.KeyExistsInt("secret"));
+			Assert.Equal("Ann", onServer.GetString("name"));
+		}
 	}
 }
