@@ -712,12 +712,50 @@ namespace Makinom.Tests
 			Assert.True(TestHost.Logged("door 3 0"));
 		}
 
+		// A prefab with a network identity that the data names.
+		private static GameObject NetworkObject(string name)
+		{
+			GameObject prefab = EngineHost.CreatePrefab(name);
+			prefab.AddComponent<NetworkIdentity>();
+			Resources.Register(name, prefab);
+			return prefab;
+		}
+
+		// Boots the sync project, with the prefab registered for network spawning (and the player
+		// prefab, if given), and a start schematic of the nodes in order whose prefab 0 is the prefab.
+		private static void BootWithPrefab(int port, GameObject prefab, GameObject player, params BaseSchematicNode[] nodes)
+		{
+			Schematic schematic = new Schematic();
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			schematic.node = nodes;
+			SchematicPrefab used = new SchematicPrefab();
+			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
+			schematic.prefab = new SchematicPrefab[] { used };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			ProjectAsset project = SyncProject(port);
+			if(player != null)
+			{
+				GameSettings game = new GameSettings(project);
+				((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = player;
+				project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
+			}
+			NetworkingSettings networking = new NetworkingSettings(project);
+			NetworkPrefab registered = new NetworkPrefab();
+			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = prefab;
+			networking.registerPrefab = new NetworkPrefab[] { registered };
+			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
+			TestHost.Boot(project, asset);
+		}
+
 		[Fact]
 		public void ClientSpawningWithClientAuthorityGetsAuthorityOverTheServersObject()
 		{
-			GameObject crate = EngineHost.CreatePrefab("Crate");
-			crate.AddComponent<NetworkIdentity>().localPlayerAuthority = true;
-			Resources.Register("Crate", crate);
+			GameObject crate = NetworkObject("Crate");
+			crate.GetComponent<NetworkIdentity>().localPlayerAuthority = true;
 			SpawnPrefabNode spawn = new SpawnPrefabNode();
 			spawn.networkSpawn = true;
 			spawn.networkClientAuthority = true;
@@ -725,20 +763,7 @@ namespace Makinom.Tests
 			spawn.position = new SchematicVector3(Vector3.zero);
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			ProjectAsset project = SyncProject(7808);
-			NetworkingSettings networking = new NetworkingSettings(project);
-			NetworkPrefab registered = new NetworkPrefab();
-			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = crate;
-			networking.registerPrefab = new NetworkPrefab[] { registered };
-			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
-			TestHost.Boot(project, asset);
+			BootWithPrefab(7808, crate, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
@@ -749,9 +774,7 @@ namespace Makinom.Tests
 		[Fact]
 		public void ClientsActivateAndDestroyRequestsReachTheServerWhichDoesThemForAll()
 		{
-			GameObject crate = EngineHost.CreatePrefab("Crate");
-			crate.AddComponent<NetworkIdentity>();
-			Resources.Register("Crate", crate);
+			GameObject crate = NetworkObject("Crate");
 			SpawnPrefabNode spawn = new SpawnPrefabNode();
 			spawn.networkSpawn = true;
 			spawn.targetType = SpawnTarget.Position;
@@ -765,21 +788,7 @@ namespace Makinom.Tests
 			destroy.timeValue = new SchematicFloat(0.5f);
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), 5),
-				Go(Wait(), 6), Go(hide, 7), Go(Wait(), 8), Go(destroy, 9), Go(LogNode("destroying"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			ProjectAsset project = SyncProject(7809);
-			NetworkingSettings networking = new NetworkingSettings(project);
-			NetworkPrefab registered = new NetworkPrefab();
-			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = crate;
-			networking.registerPrefab = new NetworkPrefab[] { registered };
-			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
-			TestHost.Boot(project, asset);
+			BootWithPrefab(7809, crate, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"), Wait(), hide, Wait(), destroy, LogNode("destroying"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
@@ -796,12 +805,8 @@ namespace Makinom.Tests
 		[Fact]
 		public void NetworkSetPlayerNodeHasTheServerReplaceTheConnectionsPlayerAtTheOldOnesPlace()
 		{
-			GameObject hero = EngineHost.CreatePrefab("Hero");
-			hero.AddComponent<NetworkIdentity>();
-			Resources.Register("Hero", hero);
-			GameObject ghost = EngineHost.CreatePrefab("Ghost");
-			ghost.AddComponent<NetworkIdentity>();
-			Resources.Register("Ghost", ghost);
+			GameObject hero = NetworkObject("Hero");
+			GameObject ghost = NetworkObject("Ghost");
 			SpawnPlayerNode spawnHero = new SpawnPlayerNode();
 			spawnHero.networkSpawn = true;
 			spawnHero.targetType = SpawnTarget.Position;
@@ -817,24 +822,7 @@ namespace Makinom.Tests
 			setPlayer.usedObject.type = SchematicObjectType.Prefab;
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawnHero, 4), Go(spawnGhost, 5),
-				Go(setPlayer, 6), Go(LogNode("player set"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = ghost;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			ProjectAsset project = SyncProject(7810);
-			GameSettings game = new GameSettings(project);
-			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
-			project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
-			NetworkingSettings networking = new NetworkingSettings(project);
-			NetworkPrefab registered = new NetworkPrefab();
-			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = ghost;
-			networking.registerPrefab = new NetworkPrefab[] { registered };
-			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
-			TestHost.Boot(project, asset);
+			BootWithPrefab(7810, ghost, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnGhost, setPlayer, LogNode("player set"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("player set"), 30));
 			TestHost.Step(3);
@@ -866,12 +854,8 @@ namespace Makinom.Tests
 		[Fact]
 		public void PrefabSpawnedOverTheNetworkMountedOnThePlayerIsMountedOnServerAndClient()
 		{
-			GameObject hero = EngineHost.CreatePrefab("Hero");
-			hero.AddComponent<NetworkIdentity>();
-			Resources.Register("Hero", hero);
-			GameObject hat = EngineHost.CreatePrefab("Hat");
-			hat.AddComponent<NetworkIdentity>();
-			Resources.Register("Hat", hat);
+			GameObject hero = NetworkObject("Hero");
+			GameObject hat = NetworkObject("Hat");
 			SpawnPlayerNode spawnHero = new SpawnPlayerNode();
 			spawnHero.networkSpawn = true;
 			spawnHero.targetType = SpawnTarget.Position;
@@ -882,24 +866,7 @@ namespace Makinom.Tests
 			spawnHat.mount = true;
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawnHero, 4), Go(spawnHat, 5),
-				Go(LogNode("hat on"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = hat;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			ProjectAsset project = SyncProject(7812);
-			GameSettings game = new GameSettings(project);
-			((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset = hero;
-			project.SetData(game.Filename, game.GetData().GetDataFile(game.Filename, false));
-			NetworkingSettings networking = new NetworkingSettings(project);
-			NetworkPrefab registered = new NetworkPrefab();
-			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = hat;
-			networking.registerPrefab = new NetworkPrefab[] { registered };
-			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
-			TestHost.Boot(project, asset);
+			BootWithPrefab(7812, hat, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnHat, LogNode("hat on"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("hat on"), 30));
 			TestHost.Step(2);
@@ -926,10 +893,8 @@ namespace Makinom.Tests
 		[Fact]
 		public void ObjectVariablesGoBetweenTheServersObjectAndTheClientsCopy()
 		{
-			GameObject chest = EngineHost.CreatePrefab("Chest");
-			chest.AddComponent<NetworkIdentity>();
+			GameObject chest = NetworkObject("Chest");
 			chest.AddComponent<ObjectVariablesComponent>().localVariables = true;
-			Resources.Register("Chest", chest);
 			SpawnPrefabNode spawn = new SpawnPrefabNode();
 			spawn.networkSpawn = true;
 			spawn.targetType = SpawnTarget.Position;
@@ -946,21 +911,7 @@ namespace Makinom.Tests
 			send.variable = new NetworkSyncVariable[] { SyncVariable("name", Makinom.Networking.VariableBaseType.String) };
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), 5),
-				Go(Wait(), 6), Go(get, 7), Go(send, 8), Go(LogNode("synced"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = chest;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			ProjectAsset project = SyncProject(7814);
-			NetworkingSettings networking = new NetworkingSettings(project);
-			NetworkPrefab registered = new NetworkPrefab();
-			((ReferenceAssetSource<GameObject>)registered.prefab.settings).asset = chest;
-			networking.registerPrefab = new NetworkPrefab[] { registered };
-			project.SetData(networking.Filename, networking.GetData().GetDataFile(networking.Filename, false));
-			TestHost.Boot(project, asset);
+			BootWithPrefab(7814, chest, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"), Wait(), get, send, LogNode("synced"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] chests = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Chest(Clone)").ToArray();
