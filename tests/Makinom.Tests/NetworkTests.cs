@@ -926,5 +926,25 @@ namespace Makinom.Tests
 			Assert.False(onClient.KeyExistsInt("secret"));
 			Assert.Equal("Ann", onServer.GetString("name"));
 		}
+
+		[Fact]
+		public void ClientSettingAllClientsNotReadyHasTheServerSetEveryConnectionNotReady()
+		{
+			StartClientNode startClient = new StartClientNode();
+			startClient.setReady = true;
+			SetClientReadyNode notReady = new SetClientReadyNode();
+			notReady.isReady = false;
+			notReady.all = true;
+			TestHost.Boot(SyncProject(7815), TestHost.Schematic(new StartServerNode(), startClient, TestHost.Wait(0.3f), notReady, LogNode("not ready")));
+			Listen(out NetworkClient other);
+			Assert.True(StepUntil(() => other.isConnected, 10));
+			ClientScene.Ready(other.connection);
+			Assert.True(StepUntil(() => NetworkServer.connections.Count(c => c != null && c.isReady) == 2, 10));
+			Assert.False(TestHost.Logged("not ready"));
+
+			Assert.True(StepUntil(() => TestHost.Logged("not ready"), 30));
+			TestHost.Step(1);
+			Assert.DoesNotContain(NetworkServer.connections, c => c != null && c.isReady);
+		}
 	}
 }
