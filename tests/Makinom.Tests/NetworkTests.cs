@@ -11,6 +11,7 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using Xunit;
 using static Makinom.Tests.TestHost;
+using SyncType = Makinom.Networking.VariableBaseType;
 
 namespace Makinom.Tests
 {
@@ -610,7 +611,7 @@ namespace Makinom.Tests
 			Assert.True(TestHost.Logged("states got"));
 		}
 
-		private static NetworkSyncVariable SyncVariable(string key, Makinom.Networking.VariableBaseType type, bool isList = false)
+		private static NetworkSyncVariable SyncVariable(string key, SyncType type, bool isList = false)
 		{
 			NetworkSyncVariable variable = new NetworkSyncVariable();
 			variable.key = new SchematicString(key);
@@ -624,12 +625,12 @@ namespace Makinom.Tests
 		{
 			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
 			sync.variable = new NetworkSyncVariable[] {
-				SyncVariable("name", Makinom.Networking.VariableBaseType.String), SyncVariable("alive", Makinom.Networking.VariableBaseType.Bool),
-				SyncVariable("lives", Makinom.Networking.VariableBaseType.Int), SyncVariable("speed", Makinom.Networking.VariableBaseType.Float),
-				SyncVariable("spot", Makinom.Networking.VariableBaseType.Vector3), SyncVariable("bag", Makinom.Networking.VariableBaseType.String, true),
-				SyncVariable("bag", Makinom.Networking.VariableBaseType.Bool, true), SyncVariable("bag", Makinom.Networking.VariableBaseType.Int, true),
-				SyncVariable("bag", Makinom.Networking.VariableBaseType.Float, true), SyncVariable("bag", Makinom.Networking.VariableBaseType.Vector3, true),
-				SyncVariable("secret", Makinom.Networking.VariableBaseType.Int) };
+				SyncVariable("name", SyncType.String), SyncVariable("alive", SyncType.Bool),
+				SyncVariable("lives", SyncType.Int), SyncVariable("speed", SyncType.Float),
+				SyncVariable("spot", SyncType.Vector3), SyncVariable("bag", SyncType.String, true),
+				SyncVariable("bag", SyncType.Bool, true), SyncVariable("bag", SyncType.Int, true),
+				SyncVariable("bag", SyncType.Float, true), SyncVariable("bag", SyncType.Vector3, true),
+				SyncVariable("secret", SyncType.Int) };
 			TestHost.Boot(SyncProject(7804), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("vars got")));
 			VariableHandler vars = Maki.Game.Variables;
 			SetEveryType(vars);
@@ -653,9 +654,9 @@ namespace Makinom.Tests
 			TestHost.Step(2);
 			got.Clear();
 
-			GetVariableNetMsg unknownKey = new GetVariableNetMsg("nothing", Makinom.Networking.VariableBaseType.Int);
+			GetVariableNetMsg unknownKey = new GetVariableNetMsg("nothing", SyncType.Int);
 			unknownKey.callbackID = 4;
-			GetVariableNetMsg unknownType = new GetVariableNetMsg("lives", (Makinom.Networking.VariableBaseType)9);
+			GetVariableNetMsg unknownType = new GetVariableNetMsg("lives", (SyncType)9);
 			unknownType.callbackID = 5;
 			other.Send(NetMsgType.GetVariable, unknownKey);
 			other.Send(NetMsgType.GetVariable, unknownType);
@@ -700,7 +701,7 @@ namespace Makinom.Tests
 			startTagged.useSameObject = true;
 			startTagged.tag = new string[] { "door" };
 			startTagged.networkVariable = new NetworkSyncVariable[] {
-				SyncVariable("lives", Makinom.Networking.VariableBaseType.Int), SyncVariable("secret", Makinom.Networking.VariableBaseType.Int) };
+				SyncVariable("lives", SyncType.Int), SyncVariable("secret", SyncType.Int) };
 			TestHost.Boot(SyncProject(7807), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), local, startTagged, LogNode("tagged done")));
 			UnityConsoleNode log = LogNode("door <var.int=lives> <var.int=secret>");
 			log.variable.origin = VariableOrigin.Local;
@@ -908,7 +909,7 @@ namespace Makinom.Tests
 			send.route = NetworkSendRoute.ToServer;
 			send.useObject = true;
 			send.usedObject = get.usedObject;
-			send.variable = new NetworkSyncVariable[] { SyncVariable("name", Makinom.Networking.VariableBaseType.String) };
+			send.variable = new NetworkSyncVariable[] { SyncVariable("name", SyncType.String) };
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
 			BootWithPrefab(7814, chest, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"), Wait(), get, send, LogNode("synced"));
