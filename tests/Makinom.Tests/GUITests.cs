@@ -29,17 +29,6 @@ namespace Makinom.Tests
 			Maki.Game.Language = 0;
 		}
 
-		// A schematic asset of the nodes as linked (node 0 starts).
-		private static MakinomSchematicAsset Schematic(params BaseSchematicNode[] nodes)
-		{
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.name = "GUI Schematic";
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			return asset;
-		}
-
 		// Clicks the button with that text, or drawn under the label with it, in the last OnGUI pass.
 		private void Click(string text)
 		{
@@ -84,7 +73,7 @@ namespace Makinom.Tests
 			dialogue.dialogue.allowCancel = true;
 			dialogue.dialogue.cancelNext = 2;
 			dialogue.dialogue.cancelButton.type = AddButtonType.Last;
-			TestHost.Boot(TestHost.Project(languages, boxes, Menu(newUI)), Schematic(dialogue, Log("chosen"), Log("canceled")));
+			TestHost.Boot(TestHost.Project(languages, boxes, Menu(newUI)), TestHost.Linked(dialogue, Log("chosen"), Log("canceled")));
 			TestHost.Step(3);
 		}
 
@@ -219,7 +208,7 @@ namespace Makinom.Tests
 			dialogue.dialogue.allowCancel = true;
 			dialogue.dialogue.cancelNext = 2;
 			dialogue.next = 1;
-			TestHost.Boot(TestHost.Project(), Schematic(dialogue, Log("done"), Log("canceled")));
+			TestHost.Boot(TestHost.Project(), TestHost.Linked(dialogue, Log("done"), Log("canceled")));
 			TestHost.Step(3);
 
 			GUI.DrawnItem field = System.Linq.Enumerable.Last(GUI.Drawn, item => item.Kind == "HorizontalSlider");
@@ -511,7 +500,7 @@ namespace Makinom.Tests
 			wait.inputKey[0].inputKeyID = 2;
 			wait.inputKey[0].next = 1;
 
-			TestHost.Boot(TestHost.Project(keys, huds), Schematic(wait, Log("fired")), true);
+			TestHost.Boot(TestHost.Project(keys, huds), TestHost.Linked(wait, Log("fired")), true);
 			TestHost.Step(5);
 			Assert.False(Logged("fired"));
 			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
@@ -719,7 +708,7 @@ namespace Makinom.Tests
 			dialogue.dialogue.cancelNext = 2;
 			dialogue.next = 1;
 			Maki.Game.AutoSaveSlot = 0;
-			TestHost.Boot(TestHost.Project(saveMenu), Schematic(dialogue, Log("picked"), Log("canceled")));
+			TestHost.Boot(TestHost.Project(saveMenu), TestHost.Linked(dialogue, Log("picked"), Log("canceled")));
 			TestHost.Step(3);
 
 			List<GUI.DrawnItem> buttons = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Where(GUI.Drawn, item => item.Kind == "Button"));

@@ -214,15 +214,7 @@ namespace Makinom.Tests
 			spawn.audio = new PlayAudioSettings();
 			spawn.audio.setVolume = true;
 			spawn.audio.volume = 0.8f;
-			Schematic schematic = new Schematic();
-			schematic.node = new BaseSchematicNode[] { volume, spawn };
-			volume.next = 1;
-			SchematicPrefab prefab = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)prefab.prefab[0].prefab.settings).asset = drum;
-			schematic.prefab = new SchematicPrefab[] { prefab };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			TestHost.Boot(TestHost.Project(), asset);
+			TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(drum, volume, spawn));
 
 			Assert.True(TestHost.RunMachines(30));
 			AudioSource source = GameObject.Find("Drum(Clone)").GetComponent<AudioSource>();

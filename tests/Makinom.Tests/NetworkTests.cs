@@ -43,13 +43,6 @@ namespace Makinom.Tests
 			return TestHost.Project(networking, states);
 		}
 
-		private static UnityConsoleNode LogNode(string text)
-		{
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = text;
-			return log;
-		}
-
 		private static bool StepUntil(Func<bool> done, int maxFrames)
 		{
 			for(int i = 0; i < maxFrames; i++)
@@ -91,12 +84,12 @@ namespace Makinom.Tests
 		{
 			SynchronizeGameStatesNode syncStates = new SynchronizeGameStatesNode();
 			syncStates.all = true;
-			TestHost.Boot(Project(7781), TestHost.Schematic(new StartServerNode(), new StartClientNode(), syncStates, LogNode("states synced")));
+			TestHost.Boot(Project(7781), TestHost.Schematic(new StartServerNode(), new StartClientNode(), syncStates, Log("states synced")));
 			Maki.Game.Variables.Set("gold", 100);
 			GameObject lobby = new GameObject("Lobby");
 			NetworkMachineComponent machine = lobby.AddComponent<NetworkMachineComponent>();
 			machine.startSetting.isServerConnect = true;
-			machine.assetSetting.schematicAsset = TestHost.Schematic(LogNode("server connect"));
+			machine.assetSetting.schematicAsset = TestHost.Schematic(Log("server connect"));
 			GameState day = Maki.GameStates.Get(0);
 			Assert.True(NetworkServer.active);
 
@@ -163,7 +156,7 @@ namespace Makinom.Tests
 			StartClientNode startClient = new StartClientNode();
 			startClient.time = new SchematicFloat(0.5f);
 			startClient.nextFail = 2;
-			TestHost.Boot(Project(7783), TestHost.Schematic(startClient, LogNode("connected"), LogNode("failed")));
+			TestHost.Boot(Project(7783), TestHost.Schematic(startClient, Log("connected"), Log("failed")));
 
 			Assert.True(TestHost.RunMachines(60));
 			Assert.Contains(Debug.Messages, m => m.text == "failed");
@@ -180,7 +173,7 @@ namespace Makinom.Tests
 			door.AddComponent<MakinomNetworkForwardComponent>();
 			AutoMachineComponent machine = door.AddComponent<AutoMachineComponent>();
 			machine.startSetting.isStartServer = true;
-			machine.assetSetting.schematicAsset = TestHost.Schematic(LogNode("door on server"));
+			machine.assetSetting.schematicAsset = TestHost.Schematic(Log("door on server"));
 			MakinomNetworkManager manager = new GameObject("Network Manager").AddComponent<MakinomNetworkManager>();
 			manager.networkPort = 7784;
 			TestHost.Step(2);
@@ -203,9 +196,7 @@ namespace Makinom.Tests
 
 		private static WaitNode Wait()
 		{
-			WaitNode wait = new WaitNode();
-			wait.time = new SchematicFloat(0.1f);
-			return wait;
+			return TestHost.Wait(0.1f);
 		}
 
 		[Fact]
@@ -219,7 +210,7 @@ namespace Makinom.Tests
 				Go(new IsClientActiveNode(), 4, W),
 				Go(new IsClientConnectedNode(), 5, W),
 				Go(new SetClientReadyNode(), 6),
-				Go(LogNode("up"), 7),
+				Go(Log("up"), 7),
 				Go(Wait(), 8),
 				Go(new DisconnectAllClientsNode(), 9),
 				Go(Wait(), 10),
@@ -228,8 +219,8 @@ namespace Makinom.Tests
 				Go(new IsClientActiveNode(), W, 13),
 				Go(new StopServerNode(), 14),
 				Go(new IsServerActiveNode(), W, 15),
-				Go(LogNode("down"), -1),
-				Go(LogNode("wrong"), -1)));
+				Go(Log("down"), -1),
+				Go(Log("wrong"), -1)));
 
 			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "up"), 10));
 			TestHost.Step(1);
@@ -247,7 +238,7 @@ namespace Makinom.Tests
 			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
 			sync.route = NetworkSendRoute.ToServer;
 			sync.all = true;
-			TestHost.Boot(Project(7787), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), sync, LogNode("vars synced")));
+			TestHost.Boot(Project(7787), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), sync, Log("vars synced")));
 			Maki.Game.Variables.Set("gold", 100);
 			Maki.Game.Variables.Set("secret", 7);
 			List<string> received = ConnectSecondClient();
@@ -266,7 +257,7 @@ namespace Makinom.Tests
 			sync.gameStateID = new int[] { 0 };
 			WaitNode wait = new WaitNode();
 			wait.time = new SchematicFloat(0.3f);
-			TestHost.Boot(Project(7794), TestHost.Schematic(new StartServerNode(), new StartClientNode(), wait, sync, LogNode("states sent")));
+			TestHost.Boot(Project(7794), TestHost.Schematic(new StartServerNode(), new StartClientNode(), wait, sync, Log("states sent")));
 			List<string> received = ConnectSecondClient();
 			Assert.True(StepUntil(() => received.Contains("Day True"), 5));
 			// the client's state changed without a message of its own
@@ -304,15 +295,9 @@ namespace Makinom.Tests
 			spawn.networkSpawn = true;
 			spawn.targetType = SpawnTarget.Position;
 			spawn.position = new SchematicVector3(new Vector3(1, 2, 3));
-			Schematic schematic = new Schematic();
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			schematic.node = new BaseSchematicNode[] { Go(new StartServerNode(), 1), Go(startClient, 2), Go(Wait(), 3), Go(spawn, 4), Go(LogNode("spawned"), -1) };
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = crate;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			MakinomSchematicAsset asset = TestHost.WithPrefab(crate, new StartServerNode(), startClient, Wait(), spawn, Log("spawned"));
 			ProjectAsset project = Project(7789);
 			NetworkingSettings networking = new NetworkingSettings(project);
 			NetworkPrefab registered = new NetworkPrefab();
@@ -338,7 +323,7 @@ namespace Makinom.Tests
 		public void NetworkMachineComponentGetsTheReadyConnectionInItsStartVariables()
 		{
 			TestHost.Boot(Project(7790), TestHost.Schematic(new StartServerNode()));
-			UnityConsoleNode log = LogNode("ready <var.int=connectionId> <var.bool=isReady>");
+			UnityConsoleNode log = Log("ready <var.int=connectionId> <var.bool=isReady>");
 			log.variable.origin = VariableOrigin.Local;
 			NetworkMachineComponent machine = new GameObject("Lobby").AddComponent<NetworkMachineComponent>();
 			machine.startSetting.isServerReady = true;
@@ -355,7 +340,7 @@ namespace Makinom.Tests
 		// A network machine whose schematic logs the text (with the local variables the event gave it).
 		private static NetworkMachineStartSetting On(string text)
 		{
-			UnityConsoleNode log = LogNode(text);
+			UnityConsoleNode log = Log(text);
 			log.variable.origin = VariableOrigin.Local;
 			NetworkMachineComponent machine = new GameObject(text).AddComponent<NetworkMachineComponent>();
 			machine.assetSetting.schematicAsset = TestHost.Schematic(log);
@@ -407,10 +392,10 @@ namespace Makinom.Tests
 			startTagged.useSameObject = true;
 			startTagged.tag = new string[] { "door" };
 			startTagged.networkVariable = new NetworkSyncVariable[0];
-			TestHost.Boot(Project(7791), TestHost.Schematic(new StartServerNode(), new StartClientNode(), startTagged, LogNode("tagged done")));
+			TestHost.Boot(Project(7791), TestHost.Schematic(new StartServerNode(), new StartClientNode(), startTagged, Log("tagged done")));
 			TaggedMachineComponent door = new GameObject("Door").AddComponent<TaggedMachineComponent>();
 			door.startSetting.startTag = new string[] { "door" };
-			door.assetSetting.schematicAsset = TestHost.Schematic(LogNode("door opened"));
+			door.assetSetting.schematicAsset = TestHost.Schematic(Log("door opened"));
 
 			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "tagged done"), 30));
 			Assert.Equal(new string[] { "door opened", "tagged done" }, Debug.Messages.Select(m => m.text).Where(t => t.Contains("door") || t.Contains("tagged")).ToArray());
@@ -432,7 +417,7 @@ namespace Makinom.Tests
 			spawn.position = new SchematicVector3(new Vector3(4, 0, 2));
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			TestHost.Boot(project, TestHost.Schematic(new StartServerNode(), startClient, Wait(), spawn, LogNode("player spawned")));
+			TestHost.Boot(project, TestHost.Schematic(new StartServerNode(), startClient, Wait(), spawn, Log("player spawned")));
 
 			Assert.True(StepUntil(() => Debug.Messages.Any(m => m.text == "player spawned"), 30));
 			// the server spawned it as the connection's player, the client got its copy and made it the player
@@ -586,7 +571,7 @@ namespace Makinom.Tests
 		{
 			SynchronizeGameStatesNode ask = new SynchronizeGameStatesNode();
 			ask.gameStateID = new int[] { 0, 1 };
-			TestHost.Boot(SyncProject(7803), TestHost.Schematic(new StartServerNode(), new StartClientNode(), TestHost.Wait(0.5f), LogNode("asking"), ask, LogNode("states got")));
+			TestHost.Boot(SyncProject(7803), TestHost.Schematic(new StartServerNode(), new StartClientNode(), TestHost.Wait(0.5f), Log("asking"), ask, Log("states got")));
 			List<string> got = Listen(out NetworkClient other);
 			Assert.True(StepUntil(() => ClientConnected() && other.isConnected, 10));
 			TestHost.Step(2);
@@ -631,7 +616,7 @@ namespace Makinom.Tests
 				SyncVariable("bag", SyncType.Bool, true), SyncVariable("bag", SyncType.Int, true),
 				SyncVariable("bag", SyncType.Float, true), SyncVariable("bag", SyncType.Vector3, true),
 				SyncVariable("secret", SyncType.Int) };
-			TestHost.Boot(SyncProject(7804), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("vars got")));
+			TestHost.Boot(SyncProject(7804), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), Log("asking"), sync, Log("vars got")));
 			VariableHandler vars = Maki.Game.Variables;
 			SetEveryType(vars);
 
@@ -670,7 +655,7 @@ namespace Makinom.Tests
 		{
 			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
 			sync.all = true;
-			TestHost.Boot(SyncProject(7806), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("went on")));
+			TestHost.Boot(SyncProject(7806), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), Log("asking"), sync, Log("went on")));
 			Assert.True(StepUntil(() => TestHost.Logged("asking"), 20));
 
 			// the connection drops before the server reads the request
@@ -702,8 +687,8 @@ namespace Makinom.Tests
 			startTagged.tag = new string[] { "door" };
 			startTagged.networkVariable = new NetworkSyncVariable[] {
 				SyncVariable("lives", SyncType.Int), SyncVariable("secret", SyncType.Int) };
-			TestHost.Boot(SyncProject(7807), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), local, startTagged, LogNode("tagged done")));
-			UnityConsoleNode log = LogNode("door <var.int=lives> <var.int=secret>");
+			TestHost.Boot(SyncProject(7807), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), local, startTagged, Log("tagged done")));
+			UnityConsoleNode log = Log("door <var.int=lives> <var.int=secret>");
 			log.variable.origin = VariableOrigin.Local;
 			TaggedMachineComponent door = new GameObject("Door").AddComponent<TaggedMachineComponent>();
 			door.startSetting.startTag = new string[] { "door" };
@@ -726,17 +711,7 @@ namespace Makinom.Tests
 		// prefab, if given), and a start schematic of the nodes in order whose prefab 0 is the prefab.
 		private static void BootWithPrefab(int port, GameObject prefab, GameObject player, params BaseSchematicNode[] nodes)
 		{
-			Schematic schematic = new Schematic();
-			for(int i = 0; i < nodes.Length; i++)
-			{
-				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
-			}
-			schematic.node = nodes;
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			MakinomSchematicAsset asset = TestHost.WithPrefab(prefab, nodes);
 			ProjectAsset project = SyncProject(port);
 			if(player != null)
 			{
@@ -764,7 +739,7 @@ namespace Makinom.Tests
 			spawn.position = new SchematicVector3(Vector3.zero);
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			BootWithPrefab(7808, crate, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"));
+			BootWithPrefab(7808, crate, null, new StartServerNode(), startClient, Wait(), spawn, Log("spawned"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
@@ -789,7 +764,7 @@ namespace Makinom.Tests
 			destroy.timeValue = new SchematicFloat(0.5f);
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			BootWithPrefab(7809, crate, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"), Wait(), hide, Wait(), destroy, LogNode("destroying"));
+			BootWithPrefab(7809, crate, null, new StartServerNode(), startClient, Wait(), spawn, Log("spawned"), Wait(), hide, Wait(), destroy, Log("destroying"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] crates = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Crate(Clone)").ToArray();
@@ -823,7 +798,7 @@ namespace Makinom.Tests
 			setPlayer.usedObject.type = SchematicObjectType.Prefab;
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			BootWithPrefab(7810, ghost, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnGhost, setPlayer, LogNode("player set"));
+			BootWithPrefab(7810, ghost, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnGhost, setPlayer, Log("player set"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("player set"), 30));
 			TestHost.Step(3);
@@ -840,7 +815,7 @@ namespace Makinom.Tests
 		{
 			SynchronizeVariablesNode sync = new SynchronizeVariablesNode();
 			sync.all = true;
-			TestHost.Boot(SyncProject(7811), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), LogNode("asking"), sync, LogNode("vars got")));
+			TestHost.Boot(SyncProject(7811), TestHost.Schematic(new StartServerNode(), new StartClientNode(), Wait(), Log("asking"), sync, Log("vars got")));
 			VariableHandler vars = Maki.Game.Variables;
 			SetEveryType(vars);
 
@@ -867,7 +842,7 @@ namespace Makinom.Tests
 			spawnHat.mount = true;
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			BootWithPrefab(7812, hat, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnHat, LogNode("hat on"));
+			BootWithPrefab(7812, hat, hero, new StartServerNode(), startClient, Wait(), spawnHero, spawnHat, Log("hat on"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("hat on"), 30));
 			TestHost.Step(2);
@@ -912,7 +887,7 @@ namespace Makinom.Tests
 			send.variable = new NetworkSyncVariable[] { SyncVariable("name", SyncType.String) };
 			StartClientNode startClient = new StartClientNode();
 			startClient.setReady = true;
-			BootWithPrefab(7814, chest, null, new StartServerNode(), startClient, Wait(), spawn, LogNode("spawned"), Wait(), get, send, LogNode("synced"));
+			BootWithPrefab(7814, chest, null, new StartServerNode(), startClient, Wait(), spawn, Log("spawned"), Wait(), get, send, Log("synced"));
 
 			Assert.True(StepUntil(() => TestHost.Logged("spawned"), 30));
 			GameObject[] chests = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.name == "Chest(Clone)").ToArray();
@@ -936,7 +911,7 @@ namespace Makinom.Tests
 			SetClientReadyNode notReady = new SetClientReadyNode();
 			notReady.isReady = false;
 			notReady.all = true;
-			TestHost.Boot(SyncProject(7815), TestHost.Schematic(new StartServerNode(), startClient, TestHost.Wait(0.3f), notReady, LogNode("not ready")));
+			TestHost.Boot(SyncProject(7815), TestHost.Schematic(new StartServerNode(), startClient, TestHost.Wait(0.3f), notReady, Log("not ready")));
 			Listen(out NetworkClient other);
 			Assert.True(StepUntil(() => other.isConnected, 10));
 			ClientScene.Ready(other.connection);

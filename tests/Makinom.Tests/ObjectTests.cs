@@ -19,29 +19,6 @@ namespace Makinom.Tests
 			EngineHost.Reset();
 		}
 
-		// a schematic like TestHost.Schematic's whose prefab 0 is the given prefab
-		private static MakinomSchematicAsset WithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
-		{
-			for(int i = 0; i < nodes.Length; i++)
-			{
-				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
-			}
-			return LinkedWithPrefab(prefab, nodes);
-		}
-
-		// the same, keeping the links the nodes hold
-		private static MakinomSchematicAsset LinkedWithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
-		{
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			return asset;
-		}
-
 		private static SchematicGridIndex Cells(GridIndexType type, int from, int to = 0)
 		{
 			SchematicGridIndex cells = new SchematicGridIndex();
@@ -693,7 +670,7 @@ namespace Makinom.Tests
 			IsGridCellObjectNode isObject = new IsGridCellObjectNode();
 			isObject.usedObject = new SchematicObjectSelection(SchematicObjectType.Prefab);
 			isObject.gridIndex = Cells(GridIndexType.SingleIndex, 2);
-			TestHost.Boot(TestHost.Project(), LinkedWithPrefab(coin, Chain(create, fill, block, move, hide, remove, values,
+			TestHost.Boot(TestHost.Project(), TestHost.LinkedWithPrefab(coin, Chain(create, fill, block, move, hide, remove, values,
 				exists, "exists", blocked, "blocked", hidden, "hidden", empty, "empty", canMove, "can move", isObject, "is object")));
 
 			Assert.True(TestHost.RunMachines(60));
@@ -756,7 +733,7 @@ namespace Makinom.Tests
 			remove.gridKey = new SchematicString("board");
 			GridExistsNode exists = new GridExistsNode();
 			exists.gridKey = new SchematicString("board");
-			TestHost.Boot(TestHost.Project(), LinkedWithPrefab(coin, Chain(create, fill, toEnd, store, around, resize,
+			TestHost.Boot(TestHost.Project(), TestHost.LinkedWithPrefab(coin, Chain(create, fill, toEnd, store, around, resize,
 				kept, "lost", remove, exists, "still there")));
 			// the start schematic ran in the starter's Awake; the destroyed objects go at the frame's end
 			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
@@ -791,7 +768,7 @@ namespace Makinom.Tests
 			move.animate = GridAnimateType.Interpolate;
 			move.moveTimeValue = new SchematicFloat(1);
 			move.waitMove = true;
-			TestHost.Boot(TestHost.Project(), WithPrefab(coin, create, fill, move, Log("moved")));
+			TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(coin, create, fill, move, Log("moved")));
 			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
 
 			TestHost.Step(30);
@@ -823,7 +800,7 @@ namespace Makinom.Tests
 			move.animate = GridAnimateType.Machine;
 			move.machineStart = new SchematicMachineStart();
 			((ReferenceAssetSource<MakinomSchematicAsset>)move.machineStart.schematicAsset.settings).asset = animation;
-			TestHost.Boot(TestHost.Project(), WithPrefab(coin, create, fill, move, Log("moved")));
+			TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(coin, create, fill, move, Log("moved")));
 			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
 
 			TestHost.Step(6);

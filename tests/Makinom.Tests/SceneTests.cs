@@ -29,23 +29,6 @@ namespace Makinom.Tests
 			return spawn;
 		}
 
-		// a schematic like TestHost.Schematic's whose prefab 0 is the given prefab
-		private static MakinomSchematicAsset WithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
-		{
-			for(int i = 0; i < nodes.Length; i++)
-			{
-				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
-			}
-			Schematic schematic = new Schematic();
-			schematic.node = nodes;
-			SchematicPrefab used = new SchematicPrefab();
-			((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
-			schematic.prefab = new SchematicPrefab[] { used };
-			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
-			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
-			return asset;
-		}
-
 		[Fact]
 		public void PlayerSpawnsAtItsPointAndArrivesAtTheTargetPointOfTheLoadedScene()
 		{
@@ -97,7 +80,7 @@ namespace Makinom.Tests
 				TestHost.Boot(TestHost.Project(pools));
 				AutoMachineComponent machine = new GameObject("Machine").AddComponent<AutoMachineComponent>();
 				machine.startSetting.isStart = true;
-				machine.assetSetting.schematicAsset = WithPrefab(coin, spawn, wait, destroy);
+				machine.assetSetting.schematicAsset = TestHost.WithPrefab(coin, spawn, wait, destroy);
 			});
 			SceneManager.LoadScene("Main");
 
@@ -231,7 +214,7 @@ namespace Makinom.Tests
 			wait2.time = new SchematicFloat(0.5f);
 			DestroyObjectNode destroy = new DestroyObjectNode();
 			destroy.usedObject.type = SchematicObjectType.Prefab;
-			TestHost.Boot(TestHost.Project(), WithPrefab(box, spawn, wait, activate, wait2, destroy));
+			TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(box, spawn, wait, activate, wait2, destroy));
 
 			TestHost.Step(1);
 			GameObject spawned = Object.FindObjectsOfType<SpawnedPrefabObject>().Single().gameObject;
@@ -276,7 +259,7 @@ namespace Makinom.Tests
 			set.usePosition = true;
 			WaitNode wait = new WaitNode();
 			wait.time = new SchematicFloat(0.5f);
-			TestHost.Boot(TestHost.Project(game), WithPrefab(knight, SpawnAt(new Vector3(5, 0, 0)), prefab, set, wait, new DestroyPlayerNode()));
+			TestHost.Boot(TestHost.Project(game), TestHost.WithPrefab(knight, SpawnAt(new Vector3(5, 0, 0)), prefab, set, wait, new DestroyPlayerNode()));
 
 			TestHost.Step(2);
 			GameObject player = Maki.Game.Player.GameObject;

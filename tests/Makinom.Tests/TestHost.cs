@@ -26,18 +26,36 @@ namespace Makinom.Tests
 		// A schematic asset whose nodes run in the given order (each node's next is the following one).
 		public static MakinomSchematicAsset Schematic(params BaseSchematicNode[] nodes)
 		{
-			for(int i = 0; i < nodes.Length; i++)
-			{
-				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
-			}
-			return Linked(nodes);
+			return WithPrefab(null, nodes);
 		}
 
 		// A schematic asset of the given nodes, keeping the links they hold.
 		public static MakinomSchematicAsset Linked(params BaseSchematicNode[] nodes)
 		{
+			return LinkedWithPrefab(null, nodes);
+		}
+
+		// A schematic like Schematic's whose prefab 0 is the given prefab.
+		public static MakinomSchematicAsset WithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
+		{
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			return LinkedWithPrefab(prefab, nodes);
+		}
+
+		// A schematic like Linked's whose prefab 0 is the given prefab (none if null).
+		public static MakinomSchematicAsset LinkedWithPrefab(GameObject prefab, params BaseSchematicNode[] nodes)
+		{
 			Schematic schematic = new Schematic();
 			schematic.node = nodes;
+			if(prefab != null)
+			{
+				SchematicPrefab used = new SchematicPrefab();
+				((ReferenceAssetSource<GameObject>)used.prefab[0].prefab.settings).asset = prefab;
+				schematic.prefab = new SchematicPrefab[] { used };
+			}
 			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
 			asset.name = "Test Schematic";
 			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
