@@ -255,6 +255,41 @@ namespace Makinom.Tests
 			Assert.True(Count("tick") > 0);
 		}
 
+		// StartMachineNode on two gates (an actor found by tag): single runs one machine after the
+		// other, multi runs both at once; either way the node waits for them all.
+		[Fact]
+		public void StartMachineNodeRunsSingleMachinesInTurnAndMultiMachinesTogether()
+		{
+			foreach(MachineExecutionType type in new MachineExecutionType[] { MachineExecutionType.Single, MachineExecutionType.Multi })
+			{
+				EngineHost.Reset();
+				new GameObject("Gate A").tag = "Gate";
+				new GameObject("Gate B").tag = "Gate";
+				StartMachineNode start = new StartMachineNode();
+				((ReferenceAssetSource<MakinomSchematicAsset>)start.machineStart.schematicAsset.settings).asset = TestHost.Schematic(Wait(0.2f), Log("gate"));
+				start.machineStart.executionType = type;
+				start.usedObject = new SchematicObjectSelection(SchematicObjectType.Actor);
+				start.useSameObject = true;
+				Schematic schematic = new Schematic();
+				SchematicActor gates = Actor(FindObjectType.Tag, "Gate");
+				gates.findObject.multiple = true;
+				schematic.actor = new SchematicActor[] { gates };
+				schematic.node = new BaseSchematicNode[] { start, Log("all") };
+				start.next = 1;
+				MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+				asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+				TestHost.Boot(null, asset);
+
+				TestHost.Step(6);
+				Assert.Equal(0, Count("all"));
+				TestHost.Step(12);
+				Assert.Equal(type == MachineExecutionType.Multi ? 2 : 1, Count("gate"));
+				Assert.True(TestHost.RunMachines(60));
+				Assert.Equal(2, Count("gate"));
+				Assert.Equal(1, Count("all"));
+			}
+		}
+
 		[Fact]
 		public void CheckValueNodeBranchesOnALocalStartVariableHandedInByTheMachineComponent()
 		{
