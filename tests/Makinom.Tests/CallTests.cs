@@ -45,6 +45,69 @@ public class CallTestPlugin : BasePluginSettings
 	}
 }
 
+// a user's script with overloads, members of several types and a nested object
+public enum CallShape
+{
+	Square,
+	Round,
+	Star
+}
+
+public class CallMembers : MonoBehaviour
+{
+	public static CallMembers shared;
+	public string picked = "";
+	public CallShape shape = CallShape.Square;
+	public CallShape backShape = CallShape.Square;
+	public bool active = false;
+	public int count = 0;
+	public Vector2 size = Vector2.zero;
+	public int[] values = new int[] { 4, 5, 6 };
+	public System.Collections.Generic.List<string> names = new System.Collections.Generic.List<string> { "a", "b" };
+	public CallInner inner = new CallInner();
+
+	public void Pick(int value)
+	{
+		picked += "int " + value + ";";
+	}
+
+	public void Pick(float value)
+	{
+		picked += "float " + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
+	}
+
+	public void Pick(string value)
+	{
+		picked += "string " + value + ";";
+	}
+
+	public void Pick(bool value)
+	{
+		picked += "bool " + value + ";";
+	}
+
+	public void Scale(float value)
+	{
+		picked += "scale " + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
+	}
+
+	public void Fail()
+	{
+		throw new InvalidOperationException("broken");
+	}
+}
+
+public class CallInner
+{
+	public int count = 0;
+	public string Name { get; set; } = "";
+
+	public void Add(int amount)
+	{
+		count += amount;
+	}
+}
+
 namespace Makinom.Tests
 {
 	// Schematic nodes that call out of the runtime: reflection calls and field changes on a
@@ -57,6 +120,7 @@ namespace Makinom.Tests
 			EngineHost.Reset();
 			CallTarget.lastStatic = "";
 			CallTestPlugin.called = "";
+			CallMembers.shared = null;
 		}
 
 		private static ExternalCallParameter Parameter(ExternalCallParameterType type, object value)
@@ -259,6 +323,180 @@ namespace Makinom.Tests
 			Assert.Equal("old", Maki.Game.Variables.GetString("void"));
 			Assert.True(Logged("nothing to store"));
 			Assert.False(Logged("stored"));
+		}
+
+		private static CallFunctionNode Call(string className, string function, params ExternalCallParameter[] parameter)
+		{
+			CallFunctionNode node = new CallFunctionNode();
+			node.method.className = className;
+			node.method.functionName = function;
+			node.method.parameter = parameter;
+			return node;
+		}
+
+		private static ExternalCallParameter BoolParameter(bool value)
+		{
+			ExternalCallParameter parameter = new ExternalCallParameter();
+			parameter.type = ExternalCallParameterType.Bool;
+			parameter.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)parameter.boolValue.settings).value = value;
+			return parameter;
+		}
+
+		private static StoreFieldNode Store(string key, string field, bool isProperty)
+		{
+			StoreFieldNode node = new StoreFieldNode();
+			node.variable = Variable(key);
+			node.field.className = "CallMembers";
+			node.field.fieldName = field;
+			node.field.isProperty = isProperty;
+			node.nextFail = -1;
+			return node;
+		}
+
+		// Whether the console holds a warning starting with the text.
+		private static bool Warned(string start)
+		{
+			foreach(Debug.Message message in Debug.Messages)
+			{
+				if(message.type == LogType.Warning && message.text.StartsWith(start))
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		[Fact]
+		public void CallFunctionNodePicksTheOverloadByTheParametersTypes()
+		{
+			// 1-4: Pick(int 2.9), Pick(float 2.5), Pick("a"), Pick(true); 5: Scale(float) given an int
+			// 6: inner.Add(5) along the member path; 7: static Debug.Log("by name") (Unity's Debug, not the framework's)
+			CallFunctionNode log = Call("Debug", "Log", Parameter(ExternalCallParameterType.String, "by name"));
+			log.isStatic = true;
+			TestHost.Boot(null, TestHost.Schematic(Wait(0.01f),
+				Call("CallMembers", "Pick", Parameter(ExternalCallParameterType.Int, 2.9f)),
+				Call("CallMembers", "Pick", Parameter(ExternalCallParameterType.Float, 2.5f)),
+				Call("CallMembers", "Pick", Parameter(ExternalCallParameterType.String, "a")),
+				Call("CallMembers", "Pick", BoolParameter(true)),
+				Call("CallMembers", "Scale", Parameter(ExternalCallParameterType.Int, 3)),
+				Call("CallMembers", "inner.Add", Parameter(ExternalCallParameterType.Int, 5)),
+				log)).gameObject.AddComponent<CallMembers>();
+
+			CallMembers target = UnityEngine.Object.FindObjectOfType<CallMembers>();
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal("int 2;float 2.5;string a;bool True;scale 3;", target.picked);
+			Assert.Equal(5, target.inner.count);
+			Assert.True(Logged("by name"));
+		}
+
+		[Fact]
+		public void ChangeFieldsNodeConvertsValuesToTheMembersTypesAndCheckFieldsNodeReadsThem()
+		{
+			// 1: a missing field (skipped), shape = 2, backShape = "round", active = true, inner.count = 7, inner.Name = "deep"
+			ChangeFieldsNode change = new ChangeFieldsNode();
+			change.fields.className = "CallMembers";
+			change.fields.field = new SchematicFieldChange[] {
+				Field("missing", false, ExternalCallParameterType.Int, 1),
+				Field("shape", false, ExternalCallParameterType.Int, 2),
+				Field("backShape", false, ExternalCallParameterType.String, "round"),
+				Field("active", false, ExternalCallParameterType.Bool, null),
+				Field("inner.count", false, ExternalCallParameterType.Int, 7),
+				Field("inner.Name", true, ExternalCallParameterType.String, "deep") };
+			change.fields.field[3].boolValue = new SchematicBool();
+			((SchematicBool_ValueType)change.fields.field[3].boolValue.settings).value = true;
+			// 2: shape == 2, active == true, inner.Name == "deep"? success: 3, failed: end
+			CheckFieldsNode check = new CheckFieldsNode();
+			check.fields.className = "CallMembers";
+			SchematicFieldCheck active = new SchematicFieldCheck();
+			active.fieldName = "active";
+			active.type = ExternalCallParameterType.Bool;
+			active.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)active.boolValue.settings).value = true;
+			SchematicFieldCheck name = new SchematicFieldCheck();
+			name.fieldName = "inner.Name";
+			name.isProperty = true;
+			name.type = ExternalCallParameterType.String;
+			name.stringValue = new SchematicString("deep");
+			check.fields.field = new SchematicFieldCheck[] { FieldCheck("shape", false, 2), active, name };
+			check.nextFail = -1;
+			TestHost.Boot(null, TestHost.Schematic(Wait(0.01f), change, check, Log("checked"))).gameObject.AddComponent<CallMembers>();
+
+			CallMembers target = UnityEngine.Object.FindObjectOfType<CallMembers>();
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(CallShape.Star, target.shape);
+			Assert.Equal(CallShape.Round, target.backShape);
+			Assert.True(target.active);
+			Assert.Equal(7, target.inner.count);
+			Assert.Equal("deep", target.inner.Name);
+			Assert.True(Logged("Field not found (CallMembers): missing"));
+			Assert.True(Logged("checked"));
+		}
+
+		[Fact]
+		public void StoreFieldNodeReadsArraysEnumsVectorsAndMemberPaths()
+		{
+			// values[1], the length of the names list, shape (an enum: its int), transform.position,
+			// size (a Vector2), static shared.count (a path from a static field)
+			StoreFieldNode entry = Store("entry", "values", false);
+			entry.field.isArray = true;
+			entry.field.arrayIndex = new SchematicFloat(1);
+			StoreFieldNode length = Store("length", "names", false);
+			length.field.isArray = true;
+			length.field.useArrayLength = true;
+			StoreFieldNode shared = Store("shared", "shared.count", false);
+			shared.isStatic = true;
+			GameObject machine = TestHost.Boot(null, TestHost.Schematic(Wait(0.01f), entry, length,
+				Store("shape", "shape", false), Store("position", "transform.position", true),
+				Store("size", "size", false), shared, Log("stored"))).gameObject;
+			CallMembers target = machine.AddComponent<CallMembers>();
+			target.shape = CallShape.Round;
+			target.size = new Vector2(1, 4);
+			target.count = 9;
+			CallMembers.shared = target;
+			machine.transform.position = new Vector3(3, 2, 1);
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(5, Maki.Game.Variables.GetInt("entry"));
+			Assert.Equal(2, Maki.Game.Variables.GetInt("length"));
+			Assert.Equal(1, Maki.Game.Variables.GetInt("shape"));
+			Assert.Equal(new Vector3(3, 2, 1), Maki.Game.Variables.GetVector3("position"));
+			Assert.Equal(new Vector3(1, 4, 0), Maki.Game.Variables.GetVector3("size"));
+			Assert.Equal(9, Maki.Game.Variables.GetInt("shared"));
+			Assert.True(Logged("stored"));
+		}
+
+		[Fact]
+		public void ReflectionNodesWarnAndGoOnOrTakeTheFailedBranchWhenAClassMemberIsMissing()
+		{
+			// 1: a missing class, 2: a missing function, 3: a throwing function: each warns and goes on
+			// 4: check of a missing function, 5: check of a missing field, 6: store of a missing field:
+			// each fails to the next; 7: log
+			CheckFunctionNode checkFunction = new CheckFunctionNode();
+			checkFunction.method.className = "CallMembers";
+			checkFunction.method.functionName = "Missing";
+			CheckFieldsNode checkFields = new CheckFieldsNode();
+			checkFields.fields.className = "CallMembers";
+			checkFields.fields.field = new SchematicFieldCheck[] { FieldCheck("missing", false, 0) };
+			BaseSchematicNode[] nodes = { Wait(0.01f), Call("NoSuchClass", "Run"), Call("CallMembers", "Missing"),
+				Call("CallMembers", "Fail"), checkFunction, checkFields, Store("stored", "missing", false), Log("all failed") };
+			for(int i = 0; i < nodes.Length; i++)
+			{
+				nodes[i].next = i + 1 < nodes.Length ? i + 1 : -1;
+			}
+			for(int i = 4; i < 7; i++)
+			{
+				((BaseSchematicCheckNode)nodes[i]).nextFail = i + 1;
+				nodes[i].next = -1;
+			}
+			TestHost.Boot(null, Linked(nodes)).gameObject.AddComponent<CallMembers>();
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.True(Logged("Component type not found: NoSuchClass"));
+			Assert.True(Logged("Function not found (CallMembers): CallMembers.Missing()"));
+			Assert.True(Warned("Calling function failed (CallMembers): Fail\nbroken"));
+			Assert.True(Logged("Field not found (CallMembers): missing"));
+			Assert.True(Logged("all failed"));
 		}
 
 		private static SchematicVariableSet Variable(string key)

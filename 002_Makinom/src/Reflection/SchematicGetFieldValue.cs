@@ -99,17 +99,17 @@ namespace Makinom.Reflection {
 
                                     try {
                                         if (isArray) {
-                                            return GetArrayValue(schematic, prop.GetValue(isStatic ? null : instance, null));
+                                            return GetArrayValue(schematic, prop.GetValue(instance, null));
                                         }
                                         else {
                                             // Unboxing to int works for enums whose underlying
                                             // type is int; any other underlying type throws and is
                                             // logged by the catch.
                                             if (prop.PropertyType.IsEnum) {
-                                                return (int)prop.GetValue(isStatic ? null : instance,null);
+                                                return (int)prop.GetValue(instance,null);
                                             }
                                             else {
-                                                return prop.GetValue(isStatic ? null : instance, null);
+                                                return prop.GetValue(instance, null);
                                             }
                                         }
                                     }
@@ -134,16 +134,16 @@ namespace Makinom.Reflection {
 
                                     try {
                                         if (isArray) {
-                                            return GetArrayValue(schematic, field.GetValue(isStatic ? null : instance));
+                                            return GetArrayValue(schematic, field.GetValue(instance));
                                         }
                                         else {
                                             if (field.FieldType.IsEnum) {
                                                 // The same int unboxing rule applies here as for
                                                 // enum properties.
-                                                return (int)field.GetValue(isStatic ? null : instance);
+                                                return (int)field.GetValue(instance);
                                             }
                                             else {
-                                                return field.GetValue(isStatic ? null : instance);
+                                                return field.GetValue(instance);
                                             }
                                         }
                                     }
