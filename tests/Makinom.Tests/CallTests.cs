@@ -420,10 +420,17 @@ namespace Makinom.Tests
 			name.stringValue = new SchematicString("deep");
 			check.fields.field = new SchematicFieldCheck[] { FieldCheck("shape", false, 2), active, name };
 			check.nextFail = -1;
-			TestHost.Boot(null, TestHost.Schematic(Wait(0.01f), change, check, Log("checked"))).gameObject.AddComponent<CallMembers>();
+			// 4: static: shared.count = 4 (a path from a static field to an instance field)
+			ChangeFieldsNode shared = new ChangeFieldsNode();
+			shared.isStatic = true;
+			shared.fields.className = "CallMembers";
+			shared.fields.field = new SchematicFieldChange[] { Field("shared.count", false, ExternalCallParameterType.Int, 4) };
+			TestHost.Boot(null, TestHost.Schematic(Wait(0.01f), change, check, shared, Log("checked"))).gameObject.AddComponent<CallMembers>();
 
 			CallMembers target = UnityEngine.Object.FindObjectOfType<CallMembers>();
+			CallMembers.shared = target;
 			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(4, target.count);
 			Assert.Equal(CallShape.Star, target.shape);
 			Assert.Equal(CallShape.Round, target.backShape);
 			Assert.True(target.active);
@@ -431,6 +438,36 @@ namespace Makinom.Tests
 			Assert.Equal("deep", target.inner.Name);
 			Assert.True(Logged("Field not found (CallMembers): missing"));
 			Assert.True(Logged("checked"));
+		}
+
+		[Fact]
+		public void ChangeFieldsNodeChangesEachObjectFoundByItsComponentsTypeName()
+		{
+			CallMembers first = new GameObject("First").AddComponent<CallMembers>();
+			CallMembers second = new GameObject("Second").AddComponent<CallMembers>();
+			// actor 0: all objects with a CallMembers component; 0: their count = 3
+			SchematicActor actor = new SchematicActor();
+			actor.type = ActorType.GameObject;
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.type = FindObjectType.Component;
+			actor.findObject.multiple = true;
+			actor.findObject.name = new SchematicString("CallMembers");
+			ChangeFieldsNode change = new ChangeFieldsNode();
+			change.fields.className = "CallMembers";
+			change.fields.field = new SchematicFieldChange[] { Field("count", false, ExternalCallParameterType.Int, 3) };
+			change.usedObject.type = SchematicObjectType.Actor;
+			change.next = -1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { actor };
+			schematic.node = new BaseSchematicNode[] { change };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+
+			TestHost.Boot(null, asset);
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(3, first.count);
+			Assert.Equal(3, second.count);
 		}
 
 		[Fact]
@@ -464,6 +501,43 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(1, 4, 0), Maki.Game.Variables.GetVector3("size"));
 			Assert.Equal(9, Maki.Game.Variables.GetInt("shared"));
 			Assert.True(Logged("stored"));
+		}
+
+		[Fact]
+		public void AnimationTemplateNodeCallsTheCustomAnimationsFunctionsWithTheirParameters()
+		{
+			// template 1: a custom animation of 0.5 s, played by Pick(true) and stopped by Pick(int 2.9)
+			AnimationTemplatesSettings templates = new AnimationTemplatesSettings(null);
+			AnimationTemplate template = new AnimationTemplate("Custom");
+			template.useCustom = true;
+			template.custom.duration = 0.5f;
+			template.custom.playMethod.className = "CallMembers";
+			template.custom.playMethod.functionName = "Pick";
+			CallFunctionParameter playParameter = new CallFunctionParameter();
+			playParameter.type = ExternalCallParameterType.Bool;
+			playParameter.boolValue = new BoolValue(true);
+			template.custom.playMethod.parameter = new CallFunctionParameter[] { playParameter };
+			template.custom.stopMethod.className = "CallMembers";
+			template.custom.stopMethod.functionName = "Pick";
+			CallFunctionParameter stopParameter = new CallFunctionParameter();
+			stopParameter.type = ExternalCallParameterType.Int;
+			stopParameter.floatValue = new FloatValue(2.9f);
+			template.custom.stopMethod.parameter = new CallFunctionParameter[] { stopParameter };
+			templates.data = new AnimationTemplate[] { templates.data[0], template };
+			// 1: play template 1 on the machine object, waiting for it; 2: stop it
+			AnimationTemplateNode play = new AnimationTemplateNode();
+			play.tempalteID = 1;
+			play.wait = true;
+			AnimationTemplateNode stop = new AnimationTemplateNode();
+			stop.tempalteID = 1;
+			stop.play = false;
+			CallMembers target = TestHost.Boot(TestHost.Project(templates), TestHost.Schematic(Wait(0.01f), play, stop))
+				.gameObject.AddComponent<CallMembers>();
+
+			TestHost.Step(10);
+			Assert.Equal("bool True;", target.picked);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal("bool True;int 2;", target.picked);
 		}
 
 		[Fact]
