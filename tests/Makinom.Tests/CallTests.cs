@@ -5,6 +5,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using Makinom;
+using Makinom.Behaviours;
 using Makinom.Reflection;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
@@ -89,6 +90,11 @@ public class CallMembers : MonoBehaviour
 	public void Scale(float value)
 	{
 		picked += "scale " + value.ToString(System.Globalization.CultureInfo.InvariantCulture) + ";";
+	}
+
+	public int Twice()
+	{
+		return count * 2;
 	}
 
 	public void Fail()
@@ -501,6 +507,55 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(1, 4, 0), Maki.Game.Variables.GetVector3("size"));
 			Assert.Equal(9, Maki.Game.Variables.GetInt("shared"));
 			Assert.True(Logged("stored"));
+		}
+
+		[Fact]
+		public void StoreNodesPutEachObjectsOwnValueIntoItsOwnObjectVariables()
+		{
+			ObjectVariablesComponent[] variables = new ObjectVariablesComponent[2];
+			for(int i = 0; i < variables.Length; i++)
+			{
+				GameObject gameObject = new GameObject("Target");
+				gameObject.AddComponent<CallMembers>().count = i + 1;
+				variables[i] = gameObject.AddComponent<ObjectVariablesComponent>();
+				variables[i].localVariables = true;
+			}
+			// actor 0: all objects named 'Target'; 0: their 'count' = count; 1: their 'twice' = Twice(),
+			// each into the object variables of the object it was read from
+			SchematicActor actor = new SchematicActor();
+			actor.type = ActorType.GameObject;
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.multiple = true;
+			actor.findObject.name = new SchematicString("Target");
+			StoreFieldNode count = Store("count", "count", false);
+			StoreFunctionResultNode twice = new StoreFunctionResultNode();
+			twice.variable = Variable("twice");
+			twice.method.className = "CallMembers";
+			twice.method.functionName = "Twice";
+			twice.nextFail = -1;
+			foreach(SchematicVariableSet variable in new SchematicVariableSet[] { count.variable, twice.variable })
+			{
+				variable.origin = ListVariableOrigin.Object;
+				variable.fromObject = new SchematicObjectSelection();
+				variable.fromObject.type = SchematicObjectType.Actor;
+			}
+			count.usedObject.type = SchematicObjectType.Actor;
+			twice.usedObject.type = SchematicObjectType.Actor;
+			count.next = 1;
+			twice.next = -1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { actor };
+			schematic.node = new BaseSchematicNode[] { count, twice };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+
+			TestHost.Boot(null, asset);
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(1, variables[0].Handler.GetInt("count"));
+			Assert.Equal(2, variables[1].Handler.GetInt("count"));
+			Assert.Equal(2, variables[0].Handler.GetInt("twice"));
+			Assert.Equal(4, variables[1].Handler.GetInt("twice"));
 		}
 
 		[Fact]
