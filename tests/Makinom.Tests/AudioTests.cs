@@ -376,5 +376,219 @@ namespace Makinom.Tests
 			Seconds(0.5f);
 			Assert.InRange(Maki.Audio[0].GetTime(), time + 0.4f, time + 0.7f);
 		}
+
+		private static ChangeMusicNode Music(MusicPlayType type, int clip, float fade, int channel, float volume)
+		{
+			ChangeMusicNode node = Music(type, clip, fade);
+			node.music.channel = channel;
+			node.music.volume = volume;
+			return node;
+		}
+
+		private static ChangeMusicVolumeNode MusicMute(VolumeChangeType type, bool useChannel)
+		{
+			ChangeMusicVolumeNode node = MusicVolume(0, useChannel);
+			node.type = type;
+			return node;
+		}
+
+		private static AudioSource[] ChannelSources(int channel)
+		{
+			return GameObject.Find("Music Channel " + channel).GetComponents<AudioSource>();
+		}
+
+		// each channel plays, fades and takes its volume on its own
+		[Fact]
+		public void ChannelsPlayAndFadeApart()
+		{
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0), Music(MusicPlayType.Play, 1, 0, 1, 1), MusicVolume(0.5f, true),
+				Wait(0.5f), Music(MusicPlayType.FadeOut, 0, 1, 1, 1)));
+
+			Seconds(1);
+			AudioSource theme = ChannelSources(0)[0];
+			AudioSource battle = ChannelSources(1)[0];
+			Assert.True(Maki.Audio[1].IsPlaying(1));
+			Assert.InRange(battle.volume, 0.4f, 0.6f);
+			Assert.Equal(0.5f, theme.volume, 3);
+
+			Seconds(0.6f);
+			Assert.False(Maki.Audio[1].IsPlaying());
+			Assert.Equal(0, Maki.Audio[0].ClipID);
+			Assert.Equal(0.5f, theme.volume, 3);
+			Assert.InRange(Maki.Audio[0].GetTime(), 1.5f, 1.7f);
+		}
+
+		// playing a clip ends a running fade and starts the clip again, even the playing clip;
+		// fading to the playing clip only fades its volume and keeps its time
+		[Fact]
+		public void PlayingRestartsAndEndsTheFadeWhileFadingToThePlayingClipKeepsItsTime()
+		{
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.FadeIn, 0, 4), Wait(1), Music(MusicPlayType.Play, 0, 0, 0, 0.3f),
+				Wait(2), Music(MusicPlayType.FadeTo, 0, 1, 0, 0.9f)));
+
+			Seconds(1.5f);
+			AudioSource source = ChannelSources(0)[0];
+			Assert.InRange(Maki.Audio[0].GetTime(), 0.4f, 0.6f);
+			Assert.Equal(0.3f, source.volume, 3);
+			Seconds(1);
+			Assert.Equal(0.3f, source.volume, 3);
+
+			Seconds(1);
+			Assert.InRange(source.volume, 0.55f, 0.65f);
+			Assert.InRange(Maki.Audio[0].GetTime(), 2.4f, 2.6f);
+			Assert.False(ChannelSources(0)[1].isPlaying);
+			Seconds(0.6f);
+			Assert.Equal(0.9f, source.volume, 3);
+		}
+
+		// a cross-fade follows its interpolation; stopping midway stops both clips at once
+		[Fact]
+		public void AnEasedCrossFadeStopsAtOnceMidway()
+		{
+			ChangeMusicNode fadeTo = Music(MusicPlayType.FadeTo, 1, 2);
+			fadeTo.music.interpolation = EaseType.EaseInQuad;
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0), Wait(0.5f), fadeTo, Wait(1), Music(MusicPlayType.Stop, 0, 0)));
+
+			Seconds(1.25f);
+			AudioSource[] sources = ChannelSources(0);
+			Assert.InRange(sources[0].volume, 0.82f, 0.9f);
+			Assert.InRange(sources[1].volume, 0.1f, 0.18f);
+
+			Seconds(0.35f);
+			Assert.False(Maki.Audio[0].IsPlaying());
+			Seconds(1.5f);
+			Assert.False(sources[0].isPlaying);
+			Assert.False(sources[1].isPlaying);
+		}
+
+		// music plays on in a loop past its clip's end
+		[Fact]
+		public void MusicLoopsPastTheClipsEnd()
+		{
+			TestHost.Boot(MusicProject(), TestHost.Schematic(Music(MusicPlayType.Play, 0, 0)));
+
+			Seconds(10.5f);
+			Assert.True(Maki.Audio[0].IsPlaying(0));
+			Assert.InRange(Maki.Audio[0].GetTime(), 0.4f, 0.6f);
+		}
+
+		// a playing clip's source takes clip volume * channel volume * music volume, each change
+		// at once; mutes silence it and keep the volumes; the global volume stays the listener's
+		[Fact]
+		public void ClipChannelAndMusicVolumesMultiplyOnThePlayingSource()
+		{
+			ChangeGlobalVolumeNode global = new ChangeGlobalVolumeNode();
+			global.volume = new SchematicFloat(0.5f);
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0, 0, 0.5f), MusicVolume(0.5f, true), MusicVolume(0.8f, false), global,
+				Wait(0.5f), MusicMute(VolumeChangeType.Mute, true), MusicMute(VolumeChangeType.Mute, false),
+				Wait(0.5f), MusicMute(VolumeChangeType.Unmute, true), Wait(0.5f), MusicMute(VolumeChangeType.Unmute, false)));
+
+			Seconds(0.25f);
+			AudioSource source = ChannelSources(0)[0];
+			Assert.Equal(0.2f, source.volume, 3);
+			Assert.Equal(0.5f, AudioListener.volume, 3);
+
+			Seconds(0.5f);
+			Assert.Equal(0, source.volume);
+			Assert.Equal(0.5f, Maki.Audio[0].Volume, 3);
+			Seconds(0.5f);
+			Assert.Equal(0, source.volume);
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(0.2f, source.volume, 3);
+		}
+
+		// the spawned object's clip of a sound type comes from the first sound assignment with a
+		// clip for it, a sound without a clip falling back to the template; without any, nothing plays. A sound takes the sound
+		// volume when it starts, later changes leave it.
+		[Fact]
+		public void SoundTypesFallBackToTheTemplateAndWithoutAClipNothingPlays()
+		{
+			AudioClip clang = Asset(AudioClip.Create("Clang", 44100, 1, 44100, false), "Clang");
+			Sound templateSound = new Sound();
+			templateSound.typeID = 1;
+			templateSound.audioClip = clang;
+			SoundTemplate metal = new SoundTemplate("Metal");
+			metal.sound = new Sound[] { templateSound };
+			SoundTemplatesSettings templates = new SoundTemplatesSettings(null);
+			templates.data = new SoundTemplate[] { metal };
+
+			GameObject drum = new GameObject("Drum", typeof(AudioSource));
+			drum.AddComponent<SoundAssignmentComponent>().sound = new Sound[] { new Sound() };
+			Sound noClip = new Sound();
+			noClip.typeID = 1;
+			SoundAssignmentComponent withTemplate = drum.AddComponent<SoundAssignmentComponent>();
+			withTemplate.sound = new Sound[] { noClip };
+			withTemplate.templateID = 0;
+			Resources.Register(drum.name, drum);
+
+			TestHost.Boot(TestHost.Project(templates), TestHost.WithPrefab(drum,
+				SoundVolume(0.5f), SpawnWithSound("Struck", 1), SpawnWithSound("Quiet", 2), SoundVolume(1)));
+
+			Assert.True(TestHost.RunMachines(30));
+			AudioSource struck = GameObject.Find("Struck").GetComponent<AudioSource>();
+			Assert.Same(clang, struck.clip);
+			Assert.True(struck.isPlaying);
+			Assert.Equal(0.4f, struck.volume, 3);
+			AudioSource quiet = GameObject.Find("Quiet").GetComponent<AudioSource>();
+			Assert.Null(quiet.clip);
+			Assert.False(quiet.isPlaying);
+		}
+
+		private static SpawnPrefabNode SpawnWithSound(string name, int soundTypeID)
+		{
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			spawn.setName = true;
+			spawn.name = new SchematicString(name);
+			spawn.audioClip = new SchematicAudioClipSelection();
+			spawn.useAudio = true;
+			spawn.useSoundType = true;
+			spawn.soundTypeID = soundTypeID;
+			spawn.audio = new PlayAudioSettings();
+			spawn.audio.setVolume = true;
+			spawn.audio.volume = 0.8f;
+			return spawn;
+		}
+
+		// a stored clip keeps its play volume and time; storing while nothing plays clears the ID;
+		// fading to a stored clip starts it at its stored time
+		[Fact]
+		public void StoredMusicKeepsItsVolumeAndTimeAndAnEmptyStoreClearsIt()
+		{
+			StoreMusicNode first = new StoreMusicNode();
+			first.storedID = 1;
+			StoreMusicNode second = new StoreMusicNode();
+			second.storedID = 2;
+			StoreMusicNode cleared = new StoreMusicNode();
+			cleared.storedID = 2;
+			TestHost.Boot(MusicProject(), TestHost.Schematic(
+				Music(MusicPlayType.Play, 0, 0, 0, 0.6f), Wait(1.5f), first, second, Music(MusicPlayType.Stop, 0, 0),
+				cleared, Music(MusicPlayType.Play, 1, 0)));
+			Assert.True(TestHost.RunMachines(200));
+
+			PlayMusicStored none = new PlayMusicStored();
+			none.storedID = 2;
+			none.Play();
+			Assert.Equal(1, Maki.Audio[0].ClipID);
+
+			PlayMusicStored fadeTo = new PlayMusicStored();
+			fadeTo.storedID = 1;
+			fadeTo.type = MusicPlaySimpleType.FadeTo;
+			fadeTo.fade = 1;
+			fadeTo.Play();
+			Seconds(0.5f);
+			Assert.True(Maki.Audio[0].IsPlaying(1));
+			Seconds(0.6f);
+			Assert.False(Maki.Audio[0].IsPlaying(1));
+			Assert.Equal(0, Maki.Audio[0].ClipID);
+			Assert.InRange(Maki.Audio[0].GetTime(), 2.5f, 2.7f);
+			Assert.Equal(0.6f, ChannelSources(0)[1].volume, 3);
+		}
 	}
 }
