@@ -590,5 +590,34 @@ namespace Makinom.Tests
 			Assert.InRange(Maki.Audio[0].GetTime(), 2.5f, 2.7f);
 			Assert.Equal(0.6f, ChannelSources(0)[1].volume, 3);
 		}
+
+		// a loaded game plays each saved channel's clip from its saved time and stops the channels
+		// the save didn't hold
+		[Fact]
+		public void ALoadedGamePlaysTheSavedMusicFromItsTimeAndStopsOtherChannels()
+		{
+			SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
+			ProjectAsset project = MusicProject();
+			DataObject saveSettings = new DataObject();
+			saveSettings.Set<string>("saveSceneName", "Level");
+			saveSettings.Set<bool>("savePlayerPosition", false);
+			project.SetData("saveGameMenu", saveSettings.GetDataFile("saveGameMenu", false));
+			AutoSaveNode save = new AutoSaveNode();
+			save.retry = true;
+			save.showMessage = false;
+			AutoLoadNode load = new AutoLoadNode();
+			load.retry = true;
+			TestHost.Boot(project, TestHost.Schematic(Music(MusicPlayType.Play, 0, 0), Wait(1.5f), save,
+				Music(MusicPlayType.Play, 1, 0), Music(MusicPlayType.Play, 1, 0, 1, 1), Wait(1), load));
+
+			Assert.True(TestHost.RunMachines(300));
+			for(int i = 0; i < 120 && GameObject.Find("Level Ground") == null; i++)
+			{
+				TestHost.Step(1);
+			}
+			Assert.Equal(0, Maki.Audio[0].ClipID);
+			Assert.InRange(Maki.Audio[0].GetTime(), 1.45f, 1.6f);
+			Assert.False(Maki.Audio[1].IsPlaying());
+		}
 	}
 }
