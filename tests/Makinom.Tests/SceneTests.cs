@@ -337,6 +337,317 @@ namespace Makinom.Tests
 			Assert.True(Maki.Pooling.IsPooled(gem, pooled));
 		}
 
+		private static SpawnPrefabNode SpawnCoin()
+		{
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.targetType = SpawnTarget.Position;
+			spawn.position = new SchematicVector3(Vector3.zero);
+			return spawn;
+		}
+
+		// the pool starts with one instance; a second coin while it's out is made anew and kept by
+		// the pool only if it can grow, and the returned instance is handed out again
+		[Theory]
+		[InlineData(true)]
+		[InlineData(false)]
+		public void PoolHandsOutItsStartInstanceAgainAndKeepsAGrownOneOnlyIfItCanGrow(bool canGrow)
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			PoolsSettings pools = new PoolsSettings(null);
+			pools.data[0].startSize = 1;
+			pools.data[0].canGrow = canGrow;
+			((ReferenceAssetSource<GameObject>)pools.data[0].prefab.settings).asset = coin;
+			SceneManager.RegisterScene("Main", () =>
+			{
+				TestHost.Boot(TestHost.Project(pools));
+				AutoMachineComponent machine = new GameObject("Machine").AddComponent<AutoMachineComponent>();
+				machine.startSetting.isStart = true;
+				machine.assetSetting.schematicAsset = TestHost.WithPrefab(coin,
+					SpawnCoin(), SpawnCoin(), Log("two"), Wait(0.1f), new DestroyPrefabNode(), SpawnCoin());
+			});
+			SceneManager.LoadScene("Main");
+			GameObject pooled = SceneManager.GetActiveScene().GetRootGameObjects().Single(g => g.name.StartsWith("Coin"));
+			Assert.False(pooled.activeSelf);
+
+			StepUntil("two", 10);
+			GameObject grown = Object.FindObjectsOfType<GameObject>().Single(g => g.name.StartsWith("Coin") && g != pooled);
+			Assert.True(pooled.activeSelf && grown.activeSelf);
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(1);
+			Assert.True(pooled.activeSelf);
+			Assert.Equal(canGrow, grown != null);
+			Assert.False(canGrow && grown.activeSelf);
+		}
+
+		private static LoadSceneNode LoadAt(string scene, Vector3 position, Vector3 rotation, Vector3 scale)
+		{
+			LoadSceneNode load = LoadPlain(scene);
+			load.target[0].positionType = SceneTargetType.Position;
+			load.target[0].position = new SchematicVector3(position);
+			load.target[0].rotation = new SchematicVector3(rotation);
+			load.target[0].scale = new SchematicVector3(scale);
+			return load;
+		}
+
+		private static LoadSceneNode LoadAtSpawnID(string scene, int id)
+		{
+			LoadSceneNode load = LoadPlain(scene);
+			load.target[0].positionType = SceneTargetType.SpawnID;
+			load.target[0].spawnID = new SchematicFloat(id);
+			return load;
+		}
+
+		[Fact]
+		public void KeptPlayerIsPlacedByAPositionTargetAndLeftWhereItIsWithoutTargetOrSpawnPoint()
+		{
+			GameSettings game = HeroGame();
+			game.player.spawnOffset = new Vector3(0, 1, 0);
+			SceneManager.RegisterScene("Field", () => { });
+			SceneManager.RegisterScene("Forest", () => { });
+			DontDestroyOnLoadNode keep = new DontDestroyOnLoadNode();
+			keep.usedObject.type = SchematicObjectType.Player;
+			TestHost.Boot(TestHost.Project(game), TestHost.Schematic(SpawnAt(Vector3.zero), keep,
+				LoadAt("Field", new Vector3(2, 0, 3), new Vector3(0, 90, 0), new Vector3(2, 2, 2)), Log("placed"),
+				LoadPlain("Forest"), Log("no target"), LoadAtSpawnID("Field", 5)));
+			TestHost.Step(1);
+			GameObject player = Maki.Game.Player.GameObject;
+
+			StepUntil("placed", 30);
+			Assert.Same(player, Maki.Game.Player.GameObject);
+			Assert.Equal(new Vector3(2, 1, 3), player.transform.position);
+			Assert.Equal(90, player.transform.eulerAngles.y, 2);
+			Assert.Equal(new Vector3(2, 2, 2), player.transform.localScale);
+			StepUntil("no target", 30);
+			Assert.Equal("Forest", SceneManager.GetActiveScene().name);
+			Assert.Equal(new Vector3(2, 1, 3), player.transform.position);
+			Assert.True(TestHost.RunMachines(30));
+			Assert.Equal("Field", SceneManager.GetActiveScene().name);
+			Assert.Same(player, Maki.Game.Player.GameObject);
+			Assert.Equal(new Vector3(2, 1, 3), player.transform.position);
+		}
+
+		[Fact]
+		public void PlayerNotKeptIsGoneAfterALoadAndASpawnIDNoPointHasSpawnsNoneAgain()
+		{
+			SceneManager.RegisterScene("Field", () => { });
+			SceneManager.RegisterScene("Forest", () => Spawn(1, new Vector3(0, 0, 7)));
+			TestHost.Boot(TestHost.Project(HeroGame()), TestHost.Schematic(SpawnAt(Vector3.zero),
+				LoadPlain("Field"), Log("no target"), LoadAtSpawnID("Forest", 5)));
+
+			StepUntil("no target", 30);
+			Assert.True(Maki.Game.Player.GameObject == null);
+			Assert.True(TestHost.RunMachines(30));
+			Assert.Equal("Forest", SceneManager.GetActiveScene().name);
+			Assert.True(Maki.Game.Player.GameObject == null);
+			Assert.DoesNotContain(Object.FindObjectsOfType<GameObject>(), g => g.name.StartsWith("Hero"));
+		}
+
+		[Fact]
+		public void AdditiveLoadKeepsTheOldSceneAndFindsTheSpawnPointOutsideTheActiveOneAndAsyncLoadPlacesOnceIn()
+		{
+			SceneManager.RegisterScene("Hall", () => new GameObject("Hall Lamp"));
+			SceneManager.RegisterScene("Cellar", () => Spawn(4, new Vector3(0, -5, 0)));
+			SceneManager.RegisterScene("Vault", () => Spawn(1, new Vector3(0, 0, 7)));
+			SceneManager.LoadScene("Hall");
+			LoadSceneNode cellar = LoadAtSpawnID("Cellar", 4);
+			cellar.target[0].loadType = SceneLoadType.LoadLevelAdditive;
+			LoadSceneNode vault = LoadAtSpawnID("Vault", 1);
+			vault.target[0].loadType = SceneLoadType.LoadAsync;
+			TestHost.Boot(TestHost.Project(HeroGame()), TestHost.Schematic(SpawnAt(Vector3.zero), cellar, Log("in cellar"), vault));
+
+			StepUntil("in cellar", 30);
+			Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+			Assert.NotNull(GameObject.Find("Hall Lamp"));
+			Assert.Equal(new Vector3(0, -5, 0), Maki.Game.Player.GameObject.transform.position);
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal("Vault", SceneManager.GetActiveScene().name);
+			Assert.Equal(new Vector3(0, 0, 7), Maki.Game.Player.GameObject.transform.position);
+		}
+
+		// the fader's colour as the last OnGUI pass drew it (null if it drew none)
+		private static Color? FaderColor()
+		{
+			GUI.DrawnItem item = GUI.Drawn.LastOrDefault(d => d.Kind == "Texture");
+			return item != null ? ((Texture2D)item.Texture).GetPixel(0, 0) : (Color?)null;
+		}
+
+		private static LoadSceneNode Faded(string scene, bool wait)
+		{
+			LoadSceneNode load = new LoadSceneNode();
+			load.target[0].sceneName = new SchematicString(scene);
+			load.wait = wait;
+			return load;
+		}
+
+		[Fact]
+		public void SceneLoadsOnceFadedOutAndTheSchematicGoesOnAsTheFadeInStartsOrWhenItEnds()
+		{
+			SceneManager.RegisterScene("Dark", () => { });
+			SceneManager.RegisterScene("Light", () => { });
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(Faded("Dark", false), Log("in dark"), Faded("Light", true), Log("in light")));
+
+			TestHost.Step(15);
+			Assert.NotEqual("Dark", SceneManager.GetActiveScene().name);
+			Assert.InRange(FaderColor().Value.a, 0.35f, 0.65f);
+			StepUntil("in dark", 30);
+			Assert.Equal("Dark", SceneManager.GetActiveScene().name);
+			Assert.InRange(FaderColor().Value.a, 0.8f, 1f);
+			StepUntil("in light", 120);
+			Assert.Equal("Light", SceneManager.GetActiveScene().name);
+			Assert.True(FaderColor() == null || FaderColor().Value.a < 0.05f);
+		}
+
+		private static ChangePositionNode PlacePlayer(Vector3 position)
+		{
+			ChangePositionNode place = new ChangePositionNode();
+			place.usedObject.type = SchematicObjectType.Player;
+			place.position = new SchematicVector3(position);
+			return place;
+		}
+
+		[Fact]
+		public void SceneChangerStartsWhenThePlayerEntersItOnlyWhileItsConditionsHoldAndKeepsItsOffset()
+		{
+			GameSettings game = HeroGame();
+			GameObject hero = ((ReferenceAssetSource<GameObject>)game.player.prefab.settings).asset;
+			hero.AddComponent<BoxCollider>();
+			hero.AddComponent<Rigidbody>().isKinematic = true;
+			SceneManager.RegisterScene("Beyond", () => Spawn(1, new Vector3(0, 0, 9)));
+			GameObject door = new GameObject("Door");
+			door.AddComponent<BoxCollider>().isTrigger = true;
+			SceneChanger changer = door.AddComponent<SceneChanger>();
+			changer.useFadeOut = false;
+			changer.useFadeIn = false;
+			changer.target[0] = new SceneTarget("Beyond", 1);
+			// the player keeps its offset to the door at the spawn point, but for the ignored z axis
+			changer.useSpawnOffset = true;
+			changer.ignoreOffsetAxes.z = true;
+			changer.conditionSetting.checkVariables = true;
+			CheckVariable open = new CheckVariable();
+			open.checkVariable.type = VariableType.Bool;
+			open.checkVariable.variable.key = new StringValue("door open");
+			changer.conditionSetting.variableCondition = new VariableCondition();
+			changer.conditionSetting.variableCondition.variable = new CheckVariable[] { open };
+			ChangeVariablesNode opens = new ChangeVariablesNode();
+			opens.change.variable = new SchematicChangeVariable[] { SetBool("door open", true) };
+			ChangeVariablesNode shuts = new ChangeVariablesNode();
+			shuts.change.variable = new SchematicChangeVariable[] { SetBool("door open", false) };
+			TestHost.Boot(TestHost.Project(game), TestHost.Schematic(shuts, SpawnAt(Vector3.zero), Wait(0.2f), Log("refused"),
+				opens, PlacePlayer(new Vector3(5, 0, 0)), Wait(0.2f), PlacePlayer(new Vector3(0.4f, 0, 0.3f)), Wait(0.5f)));
+
+			StepUntil("refused", 30);
+			Assert.NotEqual("Beyond", SceneManager.GetActiveScene().name);
+			Assert.True(TestHost.RunMachines(90));
+			Assert.Equal("Beyond", SceneManager.GetActiveScene().name);
+			Assert.True(Vector3.Distance(new Vector3(0.4f, 0, 9), Maki.Game.Player.GameObject.transform.position) < 0.001f);
+		}
+
+		private static SchematicChangeVariable SetBool(string key, bool value)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.type = VariableType.Bool;
+			change.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)change.variable.boolValue.settings).value = value;
+			return change;
+		}
+
+		private static SpawnPrefabNode SpawnNamed(string name, SpawnTarget target)
+		{
+			SpawnPrefabNode spawn = new SpawnPrefabNode();
+			spawn.targetType = target;
+			spawn.setName = true;
+			spawn.name = new SchematicString(name);
+			spawn.useObject.childName = "Target";
+			spawn.place.positionOffset = new Vector3(0, 0, 2);
+			spawn.place.rotationOffset = new Vector3(0, 45, 0);
+			return spawn;
+		}
+
+		private static Transform Target(GameStarter starter)
+		{
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(10, 0, 0);
+			target.eulerAngles = new Vector3(0, 90, 0);
+			return target;
+		}
+
+		private static SpawnPoint TurnedSpawn(int id)
+		{
+			SpawnPoint point = Spawn(id, new Vector3(4, 0, 0));
+			point.onGround = false;
+			point.transform.eulerAngles = new Vector3(30, 90, 0);
+			point.transform.localScale = new Vector3(3, 3, 3);
+			point.useXScale = true;
+			return point;
+		}
+
+		[Fact]
+		public void SpawnPrefabTakesThePointsChosenAxesOrTheObjectsPlaceWithItsOffsets()
+		{
+			GameObject box = EngineHost.CreatePrefab("Box");
+			Resources.Register("Box", box);
+			TurnedSpawn(2);
+			SpawnPrefabNode atPoint = SpawnNamed("at point", SpawnTarget.SpawnPoint);
+			atPoint.spawnID = 2;
+			SpawnPrefabNode nowhere = SpawnNamed("nowhere", SpawnTarget.SpawnPoint);
+			nowhere.spawnID = 9;
+			SpawnPrefabNode mounted = SpawnNamed("mounted", SpawnTarget.Object);
+			mounted.mount = true;
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(box,
+				Wait(0), atPoint, nowhere, SpawnNamed("at object", SpawnTarget.Object), mounted));
+			Transform target = Target(starter);
+
+			Assert.True(TestHost.RunMachines(10));
+			Transform point = GameObject.Find("at point").transform;
+			Assert.Equal(new Vector3(4, 0, 0), point.position);
+			Assert.Equal(new Vector3(0, 90, 0), point.eulerAngles);
+			Assert.Equal(new Vector3(3, 1, 1), point.localScale);
+			Assert.Null(GameObject.Find("nowhere"));
+			Transform placed = GameObject.Find("at object").transform;
+			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), placed.position) < 0.001f);
+			Assert.Equal(135, placed.eulerAngles.y, 2);
+			Assert.Null(placed.parent);
+			Transform mount = GameObject.Find("mounted").transform;
+			Assert.Same(target, mount.parent);
+			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), mount.position) < 0.001f);
+		}
+
+		[Fact]
+		public void SpawnPlayerAddsTheSpawnOffsetAtAPointOrPositionButNotAtAnObjectsPlace()
+		{
+			GameSettings game = HeroGame();
+			game.player.spawnOffset = new Vector3(0, 1, 0);
+			TurnedSpawn(2);
+			SpawnPlayerNode atPoint = new SpawnPlayerNode();
+			atPoint.targetType = SpawnTarget.SpawnPoint;
+			atPoint.spawnID = 2;
+			SpawnPlayerNode atPosition = SpawnAt(new Vector3(1, 2, 3));
+			atPosition.setRotation = true;
+			atPosition.rotation = new SchematicVector3(new Vector3(0, 45, 0));
+			SpawnPlayerNode atObject = new SpawnPlayerNode();
+			atObject.usedObject.childName = "Target";
+			atObject.place.positionOffset = new Vector3(0, 0, 2);
+			GameStarter starter = TestHost.Boot(TestHost.Project(game), TestHost.Schematic(Wait(0),
+				atPoint, Log("at point"), Wait(0.1f), atPosition, Log("at position"), Wait(0.1f), atObject));
+			Target(starter);
+
+			StepUntil("at point", 10);
+			Transform player = Maki.Game.Player.GameObject.transform;
+			Assert.Equal(new Vector3(4, 1, 0), player.position);
+			Assert.Equal(new Vector3(0, 90, 0), player.eulerAngles);
+			Assert.Equal(new Vector3(3, 1, 1), player.localScale);
+			StepUntil("at position", 10);
+			Assert.Equal(new Vector3(1, 3, 3), player.position);
+			Assert.Equal(45, player.eulerAngles.y, 2);
+			Assert.True(TestHost.RunMachines(30));
+			Assert.Same(player, Maki.Game.Player.GameObject.transform);
+			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), player.position) < 0.001f);
+			Assert.Equal(90, player.eulerAngles.y, 2);
+		}
+
 		// checks whether the starter's child of that name is selected
 		private static IsSelectedObjectNode IsSelected(string child, int next)
 		{
