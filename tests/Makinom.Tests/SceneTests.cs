@@ -481,7 +481,7 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
-		public void SceneLoadsOnceFadedOutAndTheSchematicGoesOnAsTheFadeInStartsOrWhenItEnds()
+		public void SceneLoadsOnceFadedOutWithControlsBlockedAndTheSchematicGoesOnAsTheFadeInStartsOrWhenItEnds()
 		{
 			SceneManager.RegisterScene("Dark", () => { });
 			SceneManager.RegisterScene("Light", () => { });
@@ -490,12 +490,14 @@ namespace Makinom.Tests
 			TestHost.Step(15);
 			Assert.NotEqual("Dark", SceneManager.GetActiveScene().name);
 			Assert.InRange(FaderColor().Value.a, 0.35f, 0.65f);
+			Assert.True(Maki.Control.Blocked && Maki.Control.CameraBlocked);
 			StepUntil("in dark", 30);
 			Assert.Equal("Dark", SceneManager.GetActiveScene().name);
 			Assert.InRange(FaderColor().Value.a, 0.8f, 1f);
 			StepUntil("in light", 120);
 			Assert.Equal("Light", SceneManager.GetActiveScene().name);
 			Assert.True(FaderColor() == null || FaderColor().Value.a < 0.05f);
+			Assert.False(Maki.Control.Blocked || Maki.Control.CameraBlocked);
 		}
 
 		private static ChangePositionNode PlacePlayer(Vector3 position)
@@ -613,6 +615,23 @@ namespace Makinom.Tests
 			Transform mount = GameObject.Find("mounted").transform;
 			Assert.Same(target, mount.parent);
 			Assert.True(Vector3.Distance(new Vector3(12, 0, 0), mount.position) < 0.001f);
+		}
+
+		[Fact]
+		public void SpawnPointDropsOntoTheGroundWithItsOffsetBeforeThePlayerIsPlaced()
+		{
+			GameObject floor = new GameObject("Floor");
+			floor.transform.position = new Vector3(2, 0, 0);
+			floor.AddComponent<BoxCollider>();
+			SpawnPoint point = Spawn(6, new Vector3(2, 10, 0));
+			point.offset = new Vector3(0, 1, 0);
+			SpawnPlayerNode spawn = new SpawnPlayerNode();
+			spawn.targetType = SpawnTarget.SpawnPoint;
+			spawn.spawnID = 6;
+			TestHost.Boot(TestHost.Project(HeroGame()), TestHost.Schematic(spawn));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(new Vector3(2, 1.5f, 0), Maki.Game.Player.GameObject.transform.position);
 		}
 
 		[Fact]
