@@ -380,6 +380,31 @@ namespace Makinom.Tests
 			Assert.False(canGrow && grown.activeSelf);
 		}
 
+		[Fact]
+		public void GeneralSceneCheckKeepsPoolsOutOfAnExcludedSceneUnlessTheirOwnCheckLetsThemIn()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			GameObject gem = EngineHost.CreatePrefab("Gem");
+			Resources.Register("Coin", coin);
+			Resources.Register("Gem", gem);
+			PoolsSettings pools = new PoolsSettings(null);
+			pools.sceneCheck.sceneName = new string[] { "Arena" };
+			pools.data = new PoolSetting[] { new PoolSetting("Coins"), new PoolSetting("Gems") };
+			((ReferenceAssetSource<GameObject>)pools.data[0].prefab.settings).asset = coin;
+			((ReferenceAssetSource<GameObject>)pools.data[1].prefab.settings).asset = gem;
+			pools.data[1].ownSceneCheck = true;
+			pools.data[1].sceneCheck = new PoolingSceneCheck();
+			pools.data[1].sceneCheck.inclusion = InclusionType.Include;
+			pools.data[1].sceneCheck.sceneName = new string[] { "Arena" };
+			SceneManager.RegisterScene("Arena", () => { });
+			TestHost.Boot(TestHost.Project(pools), TestHost.Schematic(LoadPlain("Arena")));
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.Equal("Arena", SceneManager.GetActiveScene().name);
+			Assert.False(Maki.Pooling.IsPooled(coin));
+			Assert.True(Maki.Pooling.IsPooled(gem));
+		}
+
 		private static LoadSceneNode LoadAt(string scene, Vector3 position, Vector3 rotation, Vector3 scale)
 		{
 			LoadSceneNode load = LoadPlain(scene);
