@@ -517,5 +517,308 @@ namespace Makinom.Tests
 			Assert.True(Maki.InputKeys.Get(1).Blocked);
 			Assert.False(Maki.InputKeys.Get(0).Blocked);
 		}
+			// the steps run in turn (the last ends the schematic), the branches after them end it
+		private static BaseSchematicNode[] Chain(BaseSchematicNode[] steps, params BaseSchematicNode[] branches)
+		{
+			BaseSchematicNode[] nodes = new BaseSchematicNode[steps.Length + branches.Length];
+			for(int i = 0; i < steps.Length; i++)
+			{
+				nodes[i] = steps[i];
+				nodes[i].next = i + 1 < steps.Length ? i + 1 : -1;
+			}
+			for(int i = 0; i < branches.Length; i++)
+			{
+				nodes[steps.Length + i] = branches[i];
+				branches[i].next = -1;
+			}
+			return nodes;
+		}
+
+		private static InputKeyForkNode Fork(params SchematicInputKeyCheck[] checks)
+		{
+			InputKeyForkNode fork = new InputKeyForkNode();
+			fork.keyCheck = checks;
+			return fork;
+		}
+
+		private static InputKey Handled(string name, KeyCode key, InputHandling handling)
+		{
+			InputKey input = new InputKey(name, key, KeyCode.None);
+			input.handling = handling;
+			return input;
+		}
+
+		private static int Count(string text)
+		{
+			int count = 0;
+			foreach(Debug.Message message in Debug.Messages)
+			{
+				if(message.text == text)
+				{
+					count++;
+				}
+			}
+			return count;
+		}
+
+		private static int[] Answers()
+		{
+			return new int[] { Count("down"), Count("hold"), Count("up"), Count("any") };
+		}
+
+		// checked once a frame: down answers in the press frame only, hold while held, up in the release frame, any in all
+		[Fact]
+		public void HandlingTypesAnswerInTheirFramesOnly()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[]
+			{
+				Handled("Down", KeyCode.Space, InputHandling.Down), Handled("Hold", KeyCode.Space, InputHandling.Hold),
+				Handled("Up", KeyCode.Space, InputHandling.Up), Handled("Any", KeyCode.Space, InputHandling.Any),
+				Handled("Stop", KeyCode.Escape, InputHandling.Hold)
+			};
+			BaseSchematicNode[] nodes = new BaseSchematicNode[10];
+			string[] texts = { "down", "hold", "up", "any" };
+			for(int i = 0; i < 4; i++)
+			{
+				nodes[i * 2] = Fork(Key(i, i * 2 + 1));
+				nodes[i * 2].next = i * 2 + 2;
+				nodes[i * 2 + 1] = Log(texts[i], i * 2 + 2);
+			}
+			nodes[8] = Wait(0);
+			nodes[8].next = 9;
+			nodes[9] = Fork(Key(4, -1));
+			nodes[9].next = 0;
+			TestHost.Boot(TestHost.Project(keys), Linked(nodes));
+
+			TestHost.Step(2);
+			Input.SetKey(KeyCode.Space, true);
+			TestHost.Step(1);
+			Assert.Equal(new int[] { 1, 1, 0, 1 }, Answers());
+			TestHost.Step(1);
+			Assert.Equal(new int[] { 1, 2, 0, 2 }, Answers());
+			Input.SetKey(KeyCode.Space, false);
+			TestHost.Step(1);
+			Assert.Equal(new int[] { 1, 2, 1, 3 }, Answers());
+			TestHost.Step(1);
+			Assert.Equal(new int[] { 1, 2, 1, 3 }, Answers());
+			Input.SetKey(KeyCode.Escape, true);
+			Assert.True(TestHost.RunMachines(5));
+		}
+
+		// a machine running in fixed updates gets the key's down of a frame that had no fixed step
+		[Fact]
+		public void FixedUpdateMachinesGetTheDownsSinceTheLastFixedStep()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Go", KeyCode.G, KeyCode.None), new InputKey("Jump", KeyCode.Space, KeyCode.None) };
+			WaitForInputForkNode jump = new WaitForInputForkNode();
+			jump.inputKey = new SchematicInputKeyCheck[] { Key(1, 1) };
+			MakinomSchematicAsset asset = Linked(jump, Log("jumped"));
+			asset.name = "Fixed Jump";
+			Resources.Register(asset.name, asset);
+			GlobalMachine machine = new GlobalMachine();
+			machine.type = GlobalMachineType.Key;
+			machine.updateType = MachineUpdateType.Fixed;
+			((ReferenceAssetSource<MakinomSchematicAsset>)machine.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { machine };
+			TestHost.Boot(TestHost.Project(keys, machines));
+
+			TestHost.Step(2);
+			Input.SetKey(KeyCode.G, true);
+			TestHost.Step(2);
+			Assert.Equal(1, Maki.MachineHandler.Count);
+			Input.SetKey(KeyCode.Space, true);
+			for(int i = 0; i < 2; i++)
+			{
+				// frames short of the next fixed step
+				EngineHost.Step((Time.fixedTime + Time.fixedDeltaTime - Time.time) / 2);
+			}
+			Assert.False(Logged("jumped"));
+			EngineHost.Step(Time.fixedDeltaTime);
+			Assert.True(Logged("jumped"));
+			Assert.True(TestHost.RunMachines(5));
+		}
+
+		private static DirectionalJoystickInputNode Joystick(string key, int horizontalKey, int verticalKey)
+		{
+			DirectionalJoystickInputNode joystick = Joystick(key);
+			joystick.horizontalValue = Axis(horizontalKey);
+			joystick.verticalValue = Axis(verticalKey);
+			return joystick;
+		}
+
+		// a key pair's negative key alone gives -1; a Unity axis gives its value, a button only from the threshold on;
+		// an axis set by a schematic is used instead of Unity's for its time, then Unity's axis is back
+		[Fact]
+		public void AxisKeysGiveTheirAxesAndASetAxisLastsItsTime()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey move = new InputKey("Move", InputKeyType.UnityAxis, "Vertical");
+			move.handling = InputHandling.Hold;
+			keys.data = new InputKey[] { new InputKey("Turn", KeyCode.D, KeyCode.A), move };
+			SetInputKeyNode set = new SetInputKeyNode();
+			set.inputKeyID = 1;
+			set.value = new SchematicFloat(-1);
+			set.reset = true;
+			set.timeValue = new SchematicFloat(0.2f);
+			TestHost.Boot(TestHost.Project(keys), Linked(Chain(
+				new BaseSchematicNode[] { Wait(0.05f), Joystick("unity", 0, 1), Fork(Key(1, 7)), set, Joystick("set", 0, 1), Wait(0.3f), Joystick("back", 0, 1) },
+				Log("button"))));
+			Input.SetKey(KeyCode.A, true);
+			Input.SetAxis("Vertical", 0.3f);
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new Vector3(-1, 0, 0.3f), Maki.Game.Variables.GetVector3("unity"));
+			Assert.Equal(new Vector3(-1, 0, -1), Maki.Game.Variables.GetVector3("set"));
+			Assert.Equal(new Vector3(-1, 0, 0.3f), Maki.Game.Variables.GetVector3("back"));
+			Assert.False(Logged("button"));
+		}
+
+		private static ChangeInputIDNode GlobalInputID(int id)
+		{
+			ChangeInputIDNode change = new ChangeInputIDNode();
+			change.inputID.overrideID = true;
+			change.inputID.inputID = new SchematicFloat(id);
+			return change;
+		}
+
+		// a key of input ID 1 starts the key machine (global input ID) only once the global input ID is 1;
+		// a key of all input IDs answers the start schematic all along
+		[Fact]
+		public void AKeyOfOneInputIDAnswersTheGlobalInputIDItIsSetTo()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey fire = new InputKey("Fire", KeyCode.Space, KeyCode.None);
+			fire.allInputIDs = false;
+			fire.inputID = 1;
+			keys.data = new InputKey[] { fire, new InputKey("Jump", KeyCode.Space, KeyCode.None) };
+			MakinomSchematicAsset asset = TestHost.Schematic(Log("fired"), GlobalInputID(0));
+			asset.name = "Fire Machine";
+			Resources.Register(asset.name, asset);
+			GlobalMachine machine = new GlobalMachine();
+			machine.type = GlobalMachineType.Key;
+			((ReferenceAssetSource<MakinomSchematicAsset>)machine.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { machine };
+			WaitForInputForkNode jump = new WaitForInputForkNode();
+			jump.inputKey = new SchematicInputKeyCheck[] { Key(1, 1) };
+			Maki.Control.InputID = 0;
+			TestHost.Boot(TestHost.Project(keys, machines), TestHost.Schematic(jump, GlobalInputID(1), Log("changed")));
+
+			TestHost.Step(2);
+			Input.SetKey(KeyCode.Space, true);
+			TestHost.Step(1);
+			Assert.True(Logged("changed"));
+			Assert.Equal(1, Maki.Control.InputID);
+			Input.SetKey(KeyCode.Space, false);
+			TestHost.Step(1);
+			Assert.False(Logged("fired"));
+			Input.SetKey(KeyCode.Space, true);
+			Assert.True(TestHost.RunMachines(5));
+			Assert.True(Logged("fired"));
+			Assert.Equal(0, Maki.Control.InputID);
+		}
+
+		private static ResetInputAxesNode Reset(bool all, int key)
+		{
+			ResetInputAxesNode reset = new ResetInputAxesNode();
+			reset.all = all;
+			reset.inputKeyID = key;
+			return reset;
+		}
+
+		// a reset key answers nothing for the rest of the frame, other keys still do; in the next frame it answers again
+		[Fact]
+		public void AResetKeyAnswersNothingForTheRestOfTheFrame()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { Handled("Jump", KeyCode.Space, InputHandling.Hold), Handled("Fire", KeyCode.F, InputHandling.Hold) };
+			InputKeyForkNode jump = Fork(Key(0, 9));
+			InputKeyForkNode fire = Fork(Key(1, 4));
+			InputKeyForkNode again = Fork(Key(0, 6));
+			InputKeyForkNode all = Fork(Key(1, 9));
+			BaseSchematicNode[] nodes = Chain(
+				new BaseSchematicNode[] { Wait(0.05f), Reset(false, 0), jump, fire, Wait(0), again, Reset(true, 0), all, Log("done") },
+				Log("wrong"));
+			fire.next = 9;
+			again.next = 9;
+			TestHost.Boot(TestHost.Project(keys), Linked(nodes));
+			Input.SetKey(KeyCode.Space, true);
+			Input.SetKey(KeyCode.F, true);
+
+			Assert.True(TestHost.RunMachines(30));
+			Assert.True(Logged("done"));
+			Assert.False(Logged("wrong"));
+		}
+
+		// a key with several combined keys answers only while all of them hold ('Shift' held, 'Ctrl' not)
+		[Fact]
+		public void AKeyAnswersOnlyWhileAllItsCombinedKeysHold()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey save = Combined("Save", KeyCode.S, 0, false);
+			NegateInputKey noCtrl = new NegateInputKey();
+			noCtrl.inputKeyID = 1;
+			noCtrl.negate = true;
+			save.combinedKey = new NegateInputKey[] { save.combinedKey[0], noCtrl };
+			keys.data = new InputKey[] { Handled("Shift", KeyCode.LeftShift, InputHandling.Hold), Handled("Ctrl", KeyCode.LeftControl, InputHandling.Hold), save };
+			WaitForInputForkNode wait = new WaitForInputForkNode();
+			wait.inputKey = new SchematicInputKeyCheck[] { Key(2, 1) };
+			TestHost.Boot(TestHost.Project(keys), TestHost.Schematic(wait, Log("save")));
+
+			Input.SetKey(KeyCode.LeftShift, true);
+			Input.SetKey(KeyCode.LeftControl, true);
+			TestHost.Step(2);
+			Input.SetKey(KeyCode.S, true);
+			TestHost.Step(2);
+			Assert.False(Logged("save"));
+			Input.SetKey(KeyCode.S, false);
+			Input.SetKey(KeyCode.LeftControl, false);
+			TestHost.Step(1);
+			Input.SetKey(KeyCode.S, true);
+			Assert.True(TestHost.RunMachines(5));
+			Assert.True(Logged("save"));
+		}
+
+		// the waiting fork times out to 'Failed: No Input', without a time it waits on; of several pressed keys
+		// the first in the fork's list leads, 'Any Key' takes its link on a press, no key the failed link
+		[Fact]
+		public void InputForksTakeTheFirstPressedKeysLinkOrTheFailedOne()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Jump", KeyCode.Space, KeyCode.None), Handled("Fire", KeyCode.F, InputHandling.Hold) };
+			WaitForInputForkNode timed = new WaitForInputForkNode();
+			timed.wait = true;
+			timed.timeValue = new SchematicFloat(0.2f);
+			timed.inputKey = new SchematicInputKeyCheck[] { Key(0, 7) };
+			WaitForInputForkNode waiting = new WaitForInputForkNode();
+			waiting.inputKey = new SchematicInputKeyCheck[] { Key(0, 2) };
+			InputKeyForkNode both = Fork(Key(0, 3), Key(1, 8));
+			InputKeyForkNode any = new InputKeyForkNode();
+			any.any = true;
+			any.keyCheck[0].next = 4;
+			InputKeyForkNode none = Fork(Key(0, 7));
+			BaseSchematicNode[] nodes = Chain(new BaseSchematicNode[] { timed, waiting, both, any, Wait(0), none, Log("done") }, Log("wrong"), Log("fire"));
+			both.next = 7;
+			any.next = 7;
+			TestHost.Boot(TestHost.Project(keys), Linked(nodes));
+
+			TestHost.Step(90);
+			Assert.Equal(1, Maki.MachineHandler.Count);
+			Input.SetKey(KeyCode.F, true);
+			Input.SetKey(KeyCode.Space, true);
+			Assert.True(TestHost.RunMachines(5));
+			Assert.True(Logged("done"));
+			Assert.False(Logged("wrong") || Logged("fire"));
+		}
 	}
 }
