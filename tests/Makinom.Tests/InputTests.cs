@@ -651,7 +651,7 @@ namespace Makinom.Tests
 			return joystick;
 		}
 
-		// a key pair's negative key alone gives -1; a Unity axis gives its value, a button only from the threshold on;
+		// a key pair's negative key alone gives -1; a Unity axis gives its value (a fork checks it), a button only from the threshold on;
 		// an axis set by a schematic is used instead of Unity's for its time, then Unity's axis is back
 		[Fact]
 		public void AxisKeysGiveTheirAxesAndASetAxisLastsItsTime()
@@ -666,9 +666,16 @@ namespace Makinom.Tests
 			set.value = new SchematicFloat(-1);
 			set.reset = true;
 			set.timeValue = new SchematicFloat(0.2f);
-			TestHost.Boot(TestHost.Project(keys), Linked(Chain(
-				new BaseSchematicNode[] { Wait(0.05f), Joystick("unity", 0, 1), Fork(Key(1, 7)), set, Joystick("set", 0, 1), Wait(0.3f), Joystick("back", 0, 1) },
-				Log("button"))));
+			SchematicInputKeyCheck above = Key(1, 3);
+			above.checkAxis = true;
+			above.check = new SchematicValueCheck(0.2f);
+			above.check.type = ValueCheckType.IsGreater;
+			InputKeyForkNode fork = Fork(Key(1, 7), above);
+			BaseSchematicNode[] nodes = Chain(
+				new BaseSchematicNode[] { Wait(0.05f), Joystick("unity", 0, 1), fork, set, Joystick("set", 0, 1), Wait(0.3f), Joystick("back", 0, 1) },
+				Log("wrong"));
+			fork.next = 7;
+			TestHost.Boot(TestHost.Project(keys), Linked(nodes));
 			Input.SetKey(KeyCode.A, true);
 			Input.SetAxis("Vertical", 0.3f);
 
@@ -676,7 +683,7 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(-1, 0, 0.3f), Maki.Game.Variables.GetVector3("unity"));
 			Assert.Equal(new Vector3(-1, 0, -1), Maki.Game.Variables.GetVector3("set"));
 			Assert.Equal(new Vector3(-1, 0, 0.3f), Maki.Game.Variables.GetVector3("back"));
-			Assert.False(Logged("button"));
+			Assert.False(Logged("wrong"));
 		}
 
 		private static ChangeInputIDNode GlobalInputID(int id)
