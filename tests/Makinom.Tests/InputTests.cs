@@ -670,11 +670,18 @@ namespace Makinom.Tests
 			above.checkAxis = true;
 			above.check = new SchematicValueCheck(0.2f);
 			above.check.type = ValueCheckType.IsGreater;
-			InputKeyForkNode fork = Fork(Key(1, 7), above);
+			InputKeyForkNode fork = Fork(Key(1, 8), above);
+			// the set axis is the schematic's input ID's: input ID 1 still gets Unity's axis
+			SchematicInputKeyCheck otherID = Key(1, 8);
+			otherID.inputID.overrideID = true;
+			otherID.inputID.inputID = new SchematicFloat(1);
+			otherID.checkAxis = true;
+			otherID.check = new SchematicValueCheck(0);
+			otherID.check.type = ValueCheckType.IsLess;
 			BaseSchematicNode[] nodes = Chain(
-				new BaseSchematicNode[] { Wait(0.05f), Joystick("unity", 0, 1), fork, set, Joystick("set", 0, 1), Wait(0.3f), Joystick("back", 0, 1) },
+				new BaseSchematicNode[] { Wait(0.05f), Joystick("unity", 0, 1), fork, set, Joystick("set", 0, 1), Fork(otherID), Wait(0.3f), Joystick("back", 0, 1) },
 				Log("wrong"));
-			fork.next = 7;
+			fork.next = 8;
 			TestHost.Boot(TestHost.Project(keys), Linked(nodes));
 			Input.SetKey(KeyCode.A, true);
 			Input.SetAxis("Vertical", 0.3f);
