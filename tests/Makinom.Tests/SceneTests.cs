@@ -308,6 +308,30 @@ namespace Makinom.Tests
 			return load;
 		}
 
+		// of several target scenes one is chosen at random and loaded, the others not
+		[Fact]
+		public void LoadSceneNodeLoadsOneOfItsTargetScenesAtRandom()
+		{
+			int north = 0;
+			int south = 0;
+			for(int seed = 1; seed <= 10; seed++)
+			{
+				EngineHost.Reset();
+				Random.InitState(seed);
+				SceneManager.RegisterScene("North", () => north++);
+				SceneManager.RegisterScene("South", () => south++);
+				LoadSceneNode load = LoadPlain("North");
+				SchematicSceneTarget other = new SchematicSceneTarget();
+				other.sceneName = new SchematicString("South");
+				other.positionType = SceneTargetType.None;
+				load.target = new SchematicSceneTarget[] { load.target[0], other };
+				TestHost.Boot(TestHost.Project(), TestHost.Schematic(load));
+				Assert.True(TestHost.RunMachines(60));
+				Assert.Equal(seed, north + south);
+			}
+			Assert.True(north > 0 && south > 0);
+		}
+
 		[Fact]
 		public void PoolWithItsOwnSceneCheckIsBuiltOnlyWhenItsSceneLoads()
 		{

@@ -2,9 +2,9 @@
  * Changes the scene: started by a collider or trigger (the player entering it), by a schematic
  * (Change Scene node, through SetStarter and StartSceneChange), by loading a save game
  * (LoadSaveGame) or over the network. The change blocks the player and camera controls as set,
- * plays an audio clip, fades the screen out, loads the target scenes (the first target's spawn
- * point or position places the player, optionally keeping the player's offset to the changer),
- * hands the loaded save game to the save game handler, fades the screen in and then continues the
+ * plays an audio clip, fades the screen out, loads the target scene (one of several chosen at
+ * random; its spawn point or position places the player, optionally keeping the player's offset
+ * to the changer), hands the loaded save game to the save game handler, fades the screen in and then continues the
  * starting schematic and sets the change after variables. The control handler is told about each
  * step (SceneChangeInfo: in the old scene or not, before the fade or after it). The change runs as
  * a coroutine of the toolkit's handler, so it goes on when this component's scene is unloaded.
@@ -41,7 +41,7 @@ namespace Makinom.Behaviours
 		public AxisBool ignoreOffsetAxes = new AxisBool();
 
 		/// <summary>
-		/// The scenes that will be loaded; the first target places the player.
+		/// The target scenes; one of several is chosen at random, loaded and places the player.
 		/// </summary>
 		public SceneTarget[] target = new SceneTarget[] { new SceneTarget() };
 
@@ -196,7 +196,7 @@ namespace Makinom.Behaviours
 			bool fadeInUsed = useFadeIn;
 			bool waitFadeIn = waitFaidIn;
 			FadeColorSettings tmpFadeIn = fadeIn;
-			SceneTarget[] targets = target;
+			SceneTarget[] targets = target.Length > 1 ? new SceneTarget[] { target[Random.Range(0, target.Length)] } : target;
 			Schematic tmpStarter = starter;
 			bool notifyNetwork = notifyNetworkMachines;
 			bool loadGame = loadSaveGame;
