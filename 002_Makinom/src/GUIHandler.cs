@@ -523,7 +523,7 @@ namespace Makinom
 				focusedBox = null;
 				for (int i = boxList.Length - 1; i >= 0; i--)
 					for (int j = boxList[i].Count - 1; j >= 0; j--)
-						if (boxList[i][j].controlable)
+						if (focusedBox == null && boxList[i][j].controlable)
 							Focus = boxList[i][j];
 			}
 

@@ -750,5 +750,271 @@ namespace Makinom.Tests
 			Assert.Contains(box.GetComponentsInChildren<UnityEngine.UI.RawImage>(),
 				image => image.texture != null && Mathf.Approximately(image.rectTransform.rect.width, 25));
 		}
+
+		// a key (or axis) held for two frames and let go for two
+		private static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			TestHost.Step(2);
+			Input.SetKey(key, false);
+			TestHost.Step(2);
+		}
+
+		private static void PressVertical(float value)
+		{
+			Input.SetAxis("Vertical", value);
+			TestHost.Step(2);
+			Input.SetAxis("Vertical", 0);
+			TestHost.Step(2);
+		}
+
+		// the labels of the last OnGUI pass
+		private static List<string> Labels()
+		{
+			return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(
+				System.Linq.Enumerable.Where(GUI.Drawn, item => item.Kind == "Label"), item => item.Text));
+		}
+
+		// a language dialogue in the given GUI box whose "Next" logs the text
+		private static MakinomSchematicAsset LanguageDialogue(string message, int guiBoxID, string log)
+		{
+			LanguageDialogueNode dialogue = new LanguageDialogueNode();
+			dialogue.dialogue.message = new string[] { message, message };
+			dialogue.dialogue.guiBoxID = guiBoxID;
+			dialogue.next = 1;
+			return TestHost.Linked(dialogue, Log(log));
+		}
+
+		private static LanguagesSettings TwoLanguages()
+		{
+			LanguagesSettings languages = new LanguagesSettings(null);
+			languages.data = new Language[] { new Language("English"), new Language("Deutsch") };
+			return languages;
+		}
+
+		// the dialogue's title is shown in the name box, its message with the variable's text code replaced
+		[Fact]
+		public void DialogueShowsTitleAndMessageWithTextCodesReplaced()
+		{
+			LanguageDialogueNode dialogue = new LanguageDialogueNode();
+			dialogue.dialogue.message = new string[] { "You have <var.float=score> points" };
+			dialogue.dialogue.useTitle = true;
+			dialogue.dialogue.title = new string[] { "Language" };
+			TestHost.Boot(TestHost.Project(TwoLanguages()), TestHost.Schematic(Set("score", VariableType.Float, 7), dialogue));
+			TestHost.Step(3);
+
+			List<string> labels = Labels();
+			Assert.Contains("Language", labels);
+			Assert.Contains("You have 7 points", labels);
+			Assert.Contains("Deutsch", labels);
+			// the runtime lives on between tests: close the dialogue
+			Press(KeyCode.Return);
+			Assert.True(TestHost.RunMachines(10));
+		}
+
+		// the vertical key moves the selection one choice a press, wrapping at both ends: up from
+		// the first choice is the last (cancel), three times down from the first is the first again
+		[Theory]
+		[InlineData(1, 1, "canceled")]
+		[InlineData(-1, 3, "chosen")]
+		public void SelectionWrapsAtTheEnds(float axis, int presses, string log)
+		{
+			BootLanguageDialogue(false);
+
+			for(int i = 0; i < presses; i++)
+			{
+				PressVertical(axis);
+			}
+			Press(KeyCode.Return);
+			TestHost.Step(3);
+
+			Assert.True(Logged(log));
+			Assert.False(Logged(log == "chosen" ? "canceled" : "chosen"));
+			Assert.Equal(0, Maki.Game.Language);
+		}
+
+		// a box fading out is still drawn, fading, takes no clicks, and the schematic goes on when
+		// it has faded out
+		[Fact]
+		public void BoxFadingOutTakesNoClicksAndContinuesWhenFaded()
+		{
+			GUIBoxesSettings boxes = new GUIBoxesSettings(null);
+			boxes.data[0].fadeOut = true;
+			boxes.data[0].fadeOutTime = 0.5f;
+			TestHost.Boot(TestHost.Project(TwoLanguages(), boxes), LanguageDialogue("Pick", 0, "chosen"));
+			TestHost.Step(3);
+
+			this.Click("Deutsch");
+			TestHost.Step(15);
+			Assert.False(Logged("chosen"));
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			Assert.InRange(box.Color.a, 0.35f, 0.65f);
+			this.Click("English");
+			TestHost.Step(20);
+
+			Assert.True(Logged("chosen"));
+			Assert.Equal(1, Maki.Game.Language);
+			Assert.DoesNotContain(GUI.Drawn, item => item.Kind == "Box");
+		}
+
+		// of three dialogues open at once the last opened takes the keys; when it closes, the one
+		// opened before it takes them
+		[Fact]
+		public void LastOpenedBoxTakesTheKeysAndHandsThemBack()
+		{
+			TestHost.Boot(TestHost.Project(TwoLanguages()), LanguageDialogue("A", 0, "A"));
+			TestHost.Step(2);
+			Auto("B", LanguageDialogue("B", 0, "B")).gameObject.SetActive(true);
+			TestHost.Step(2);
+			Auto("C", LanguageDialogue("C", 0, "C")).gameObject.SetActive(true);
+			TestHost.Step(3);
+
+			string[] order = new string[] { "C", "B", "A" };
+			for(int i = 0; i < order.Length; i++)
+			{
+				Press(KeyCode.Return);
+				TestHost.Step(2);
+				for(int j = 0; j < order.Length; j++)
+				{
+					Assert.Equal(j <= i, Logged(order[j]));
+				}
+			}
+		}
+
+		// a click on a choice of a box that isn't focused only focuses that box; then it takes the keys
+		[Fact]
+		public void ClickOnUnfocusedBoxOnlyFocusesIt()
+		{
+			GUIBoxesSettings boxes = new GUIBoxesSettings(null);
+			GUIBoxSetting second = new GUIBoxSetting("Second");
+			second.boxBounds = new Rect(500, 0, 400, 200);
+			boxes.data = new GUIBoxSetting[] { boxes.data[0], second };
+			TestHost.Boot(TestHost.Project(TwoLanguages(), boxes), LanguageDialogue("A", 0, "A"));
+			TestHost.Step(2);
+			Auto("B", LanguageDialogue("B", 1, "B")).gameObject.SetActive(true);
+			TestHost.Step(3);
+
+			// the mouse is where it clicks
+			GUI.DrawnItem english = System.Linq.Enumerable.First(GUI.Drawn, item => item.Text == "English");
+			Input.SetMousePosition(new Vector3(english.Rect.center.x, Screen.height - english.Rect.center.y, 0));
+			this.Click("English");
+			TestHost.Step(3);
+			Assert.False(Logged("A"));
+			Assert.False(Logged("B"));
+
+			Press(KeyCode.Return);
+			TestHost.Step(2);
+			Assert.True(Logged("A"));
+			Assert.False(Logged("B"));
+			Press(KeyCode.Return);
+			TestHost.Step(2);
+			Assert.True(Logged("B"));
+		}
+
+		// a HUD element with a variable condition shows only while it holds, following the variable
+		[Fact]
+		public void HUDElementShowsWhileItsConditionHolds()
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
+			TextInformationHUDElementSetting text = new TextInformationHUDElementSetting();
+			text.text.text = new string[] { "Bonus!" };
+			InformationHUDElement bonus = new InformationHUDElement();
+			bonus.settings = text;
+			bonus.bounds.position = new Vector2(0, 50);
+			bonus.useVariableCondition = true;
+			bonus.variableCondition = new VariableCondition();
+			CheckVariable check = new CheckVariable();
+			check.checkVariable.variable.key = new StringValue("bonus");
+			check.checkVariable.type = VariableType.Bool;
+			bonus.variableCondition.variable = new CheckVariable[] { check };
+			information.element = new InformationHUDElement[] { information.element[0], bonus };
+
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, 10),
+				Set("bonus", VariableType.Bool, 0), Wait(0.5f), Set("bonus", VariableType.Bool, 1), Wait(0.5f),
+				Set("bonus", VariableType.Bool, 0)), true);
+			TestHost.Step(15);
+			Assert.Contains("Score: 10", this.ShownText());
+			Assert.DoesNotContain("Bonus!", this.ShownText());
+			TestHost.Step(30);
+			Assert.Contains("Bonus!", this.ShownText());
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.DoesNotContain("Bonus!", this.ShownText());
+			Assert.Contains("Score: 10", this.ShownText());
+		}
+
+		// a value bar's filling stops at its maximum (the bar's full 100 of the box's 400) and at its
+		// minimum (nothing filled)
+		[Theory]
+		[InlineData(150, 100)]
+		[InlineData(-20, 0)]
+		public void ValueBarIsClampedToItsMinimumAndMaximum(float score, float filled)
+		{
+			HUDsSettings huds = ScoreHUD(false);
+			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
+			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("score");
+			bar.valueBar.maxValue = new FloatValue(100);
+			InformationHUDElement element = new InformationHUDElement();
+			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
+			element.settings = bar;
+			information.element = new InformationHUDElement[] { element };
+
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, score)), true);
+			TestHost.Step(5);
+
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			float width = 0;
+			foreach(GUI.DrawnItem item in GUI.Drawn)
+			{
+				if(item.Kind == "Texture")
+				{
+					width += item.Rect.width;
+				}
+			}
+			Assert.Equal(filled / 400f, width / box.Rect.width, 3);
+		}
+
+		// the load menu hides the auto save slot without a file and shows the empty slot inactive:
+		// a click on it is not taken, the file's slot is
+		[Fact]
+		public void LoadMenuHidesAndDisablesSlotsWithoutFiles()
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "makinom-gui-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			Application.SetPersistentDataPath(folder);
+			ProjectAsset project = TestHost.Project(new GUIBoxesSettings(null));
+			DataObject save = new DataObject();
+			save.Set<string>("saveGameType", "File");
+			save.Set<int>("autoSaveSlots", 1);
+			save.Set<int>("saveSlots", 2);
+			project.SetData("saveGameMenu", save.GetDataFile("saveGameMenu", false));
+			Maki.Initialize(project);
+			Maki.Game.Variables.Set("score", 5f);
+			Maki.SaveGame.Save(1);
+			Maki.Game.Variables.Set("score", 0f);
+			SaveGameMenuNode load = new SaveGameMenuNode();
+			load.type = SaveMenuType.Load;
+			TestHost.Boot(project, TestHost.Schematic(load, Log("not loaded")));
+			TestHost.Step(3);
+
+			List<string> labels = Labels();
+			Assert.Contains("Empty 1", labels);
+			Assert.Contains("File 2", labels);
+			Assert.DoesNotContain(labels, label => label.Contains("A1"));
+			this.Click("Empty 1");
+			TestHost.Step(30);
+			Assert.Contains("Empty 1", Labels());
+			Assert.Equal(0, Maki.Game.Variables.GetFloat("score"));
+
+			this.Click("File 2");
+			Assert.True(TestHost.RunMachines(120));
+			TestHost.Step(30);
+			Assert.Equal(5, Maki.Game.Variables.GetFloat("score"));
+			Assert.False(Logged("not loaded"));
+		}
 	}
 }
