@@ -944,12 +944,25 @@ namespace Makinom.Tests
 			Assert.Contains("Score: 10", this.ShownText());
 		}
 
-		// a value bar's filling stops at its maximum (the bar's full 100 of the box's 400) and at its
-		// minimum (nothing filled)
-		[Theory]
-		[InlineData(150, 100)]
-		[InlineData(-20, 0)]
-		public void ValueBarIsClampedToItsMinimumAndMaximum(float score, float filled)
+		// the filled width of the value bar against the box's width (the bar is 100 of the box's 400)
+		private static float FilledPart()
+		{
+			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
+			float width = 0;
+			foreach(GUI.DrawnItem item in GUI.Drawn)
+			{
+				if(item.Kind == "Texture")
+				{
+					width += item.Rect.width;
+				}
+			}
+			return width / box.Rect.width;
+		}
+
+		// a value bar's filling stops at its maximum (the bar's full 100) and, when the variable
+		// changes, at its minimum (nothing filled)
+		[Fact]
+		public void ValueBarIsClampedToItsMinimumAndMaximum()
 		{
 			HUDsSettings huds = ScoreHUD(false);
 			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
@@ -963,19 +976,14 @@ namespace Makinom.Tests
 			element.settings = bar;
 			information.element = new InformationHUDElement[] { element };
 
-			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, score)), true);
+			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, 150),
+				Wait(0.5f), Set("score", VariableType.Float, -20)), true);
 			TestHost.Step(5);
+			Assert.Equal(100f / 400f, FilledPart(), 3);
 
-			GUI.DrawnItem box = System.Linq.Enumerable.First(GUI.Drawn, item => item.Kind == "Box");
-			float width = 0;
-			foreach(GUI.DrawnItem item in GUI.Drawn)
-			{
-				if(item.Kind == "Texture")
-				{
-					width += item.Rect.width;
-				}
-			}
-			Assert.Equal(filled / 400f, width / box.Rect.width, 3);
+			Assert.True(TestHost.RunMachines(60));
+			TestHost.Step(2);
+			Assert.Equal(0f, FilledPart(), 3);
 		}
 
 		// the load menu hides the auto save slot without a file and shows the empty slot inactive:
