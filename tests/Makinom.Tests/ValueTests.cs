@@ -318,5 +318,263 @@ namespace Makinom.Tests
 			Assert.True(variables.GetBool("b.held"));
 			Assert.False(variables.GetBool("b.released"));
 		}
+			// A change of the given value's kind in a variable change template, into a global variable.
+		private static ChangeVariable TemplateChange(string key, VariableType type)
+		{
+			ChangeVariable change = new ChangeVariable();
+			change.variable.variable.key = new StringValue(key);
+			change.variable.type = type;
+			return change;
+		}
+
+		private static ChangeVariable FloatValueTo(string key, FloatValue_BaseType settings, FloatMathType math = FloatMathType.None)
+		{
+			ChangeVariable change = TemplateChange(key, VariableType.Float);
+			change.variable.floatValue = new FloatValue();
+			change.variable.floatValue.type = settings.GetType().ToString();
+			change.variable.floatValue.settings = settings;
+			change.variable.floatValue.mathType = math;
+			return change;
+		}
+
+		private static ChangeVariable Vector3ValueTo(string key, Vector3Value_BaseType settings)
+		{
+			ChangeVariable change = TemplateChange(key, VariableType.Vector3);
+			change.variable.vector3Value = new Vector3Value();
+			change.variable.vector3Value.type = settings.GetType().ToString();
+			change.variable.vector3Value.settings = settings;
+			return change;
+		}
+
+		private static ChangeVariable StringValueTo(string key, StringValue_BaseType settings)
+		{
+			ChangeVariable change = TemplateChange(key, VariableType.String);
+			change.variable.stringValue = new StringValue();
+			change.variable.stringValue.type = settings.GetType().ToString();
+			change.variable.stringValue.settings = settings;
+			return change;
+		}
+
+		private static ChangeVariable BoolValueTo(string key, BoolValue_BaseType settings)
+		{
+			ChangeVariable change = TemplateChange(key, VariableType.Bool);
+			change.variable.boolValue = new BoolValue();
+			change.variable.boolValue.type = settings.GetType().ToString();
+			change.variable.boolValue.settings = settings;
+			return change;
+		}
+
+		private static GameObjectSelection Selection(GameObjectType type)
+		{
+			GameObjectSelection selection = new GameObjectSelection();
+			selection.type = type;
+			return selection;
+		}
+
+		// Boots with a start schematic whose change variables node sets the sources, the camera's
+		// float 'speed' 4.5, the object ID 'chest' string 'owner', then uses the project's variable
+		// change template of the given changes with the machine object as user and the camera as target.
+		private static void RunTemplate(params ChangeVariable[] changes)
+		{
+			VariableChangeTemplatesSettings templates = new VariableChangeTemplatesSettings(null);
+			VariableChangeTemplate template = new VariableChangeTemplate("values");
+			template.change.variable = changes;
+			templates.data = new VariableChangeTemplate[] { template };
+			SchematicChangeVariable speed = Change(ListVariableOrigin.Object, "speed", VariableType.Float);
+			speed.variable.floatValue = new SchematicFloat(4.5f);
+			SchematicChangeVariable use = new SchematicChangeVariable();
+			use.changeType = VariableChangeType.Template;
+			use.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			use.targetObject = new SchematicObjectSelection(SchematicObjectType.Camera);
+			Run(TestHost.Project(templates), Join(Sources(), speed,
+				TextTo(ListVariableOrigin.ObjectID, "owner", new SchematicString_ValueType("chest's")), use));
+		}
+
+		[Fact]
+		public void FloatValueTypesGiveTheValuesTheyName()
+		{
+			PlayerPrefs.SetInt("lives", 3);
+			Input.SetAxis("Vertical", -0.25f);
+			FloatValue_RandomType random = new FloatValue_RandomType();
+			random.value = 3;
+			random.value2 = 3;
+			FloatValue_IntVariableType intVariable = new FloatValue_IntVariableType();
+			intVariable.variable.key = new StringValue("count");
+			FloatValue_FloatVariableType floatVariable = new FloatValue_FloatVariableType();
+			floatVariable.variable.origin = ListVariableOriginSimple.Object;
+			floatVariable.variable.fromObject = Selection(GameObjectType.Target);
+			floatVariable.variable.key = new StringValue("speed");
+			FloatValue_Vector3VariableType axis = new FloatValue_Vector3VariableType();
+			axis.variable.key = new StringValue("pos");
+			axis.axisType = AxisType.Z;
+			FloatValue_Vector3VariableMagnitudeType magnitude = new FloatValue_Vector3VariableMagnitudeType();
+			magnitude.variable.key = new StringValue("pos");
+			FloatValue_StringListCountType count = new FloatValue_StringListCountType();
+			count.listCount.key = new StringValue("names");
+			FloatValue_GameObjectType position = new FloatValue_GameObjectType();
+			position.usedObject = Selection(GameObjectType.Target);
+			position.axisType = AxisType.Y;
+			FloatValue_DistanceType distance = new FloatValue_DistanceType();
+			distance.distanceTo = Selection(GameObjectType.Target);
+			distance.ignoreRadius = true;
+			FloatValueVector3DistanceType vectorDistance = new FloatValueVector3DistanceType();
+			vectorDistance.from = new Vector3Value(new Vector3(1, 2, 9));
+			vectorDistance.to = new Vector3Value(new Vector3(4, 6, 0));
+			vectorDistance.ignoreDistance.z = true;
+			FloatValue_PlayerPrefsType prefs = new FloatValue_PlayerPrefsType();
+			prefs.playerPrefsKey = "lives";
+			prefs.isInt = true;
+			FloatValue_LayerMaskType layers = new FloatValue_LayerMaskType();
+			layers.layerMask = 6;
+			FloatValue_UnityInputAxisType input = new FloatValue_UnityInputAxisType();
+			input.unityInputName = new StringValue("Vertical");
+
+			RunTemplate(
+				FloatValueTo("F.value", new FloatValue_ValueType(2.5f)),
+				FloatValueTo("F.random", random),
+				FloatValueTo("F.int", intVariable),
+				FloatValueTo("F.float", floatVariable),
+				FloatValueTo("F.axis", axis),
+				FloatValueTo("F.magnitude", magnitude),
+				FloatValueTo("F.count", count),
+				FloatValueTo("F.position", position),
+				FloatValueTo("F.distance", distance),
+				FloatValueTo("F.vectorDistance", vectorDistance),
+				FloatValueTo("F.prefs", prefs),
+				FloatValueTo("F.layers", layers),
+				FloatValueTo("F.input", input),
+				FloatValueTo("F.sum", new FloatValue_ValueType(4), FloatMathType.Sum));
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal(2.5f, variables.GetFloat("F.value"));
+			Assert.Equal(3, variables.GetFloat("F.random"));
+			Assert.Equal(7, variables.GetFloat("F.int"));
+			Assert.Equal(4.5f, variables.GetFloat("F.float"));
+			Assert.Equal(3, variables.GetFloat("F.axis"));
+			Assert.Equal(Mathf.Sqrt(14), variables.GetFloat("F.magnitude"), 4);
+			Assert.Equal(2, variables.GetFloat("F.count"));
+			Assert.Equal(3, variables.GetFloat("F.position"));
+			Assert.Equal(5, variables.GetFloat("F.distance"), 4);
+			Assert.Equal(5, variables.GetFloat("F.vectorDistance"), 4);
+			Assert.Equal(3, variables.GetFloat("F.prefs"));
+			Assert.Equal(6, variables.GetFloat("F.layers"));
+			Assert.Equal(-0.25f, variables.GetFloat("F.input"));
+			Assert.Equal(10, variables.GetFloat("F.sum"));
+		}
+
+		[Fact]
+		public void Vector3ValueTypesGiveTheVectorsTheyName()
+		{
+			Vector3Value_SetAxisType setAxis = new Vector3Value_SetAxisType();
+			setAxis.xAxis = new FloatValue(4);
+			setAxis.yAxis = new FloatValue(5);
+			setAxis.zAxis = new FloatValue(6);
+			Vector3Value_Vector3VariableType variable = new Vector3Value_Vector3VariableType();
+			variable.variable.key = new StringValue("pos");
+			Vector3Value_DirectionType direction = new Vector3Value_DirectionType();
+			direction.direction = Vector3Direction.Back;
+			Vector3Value_GameObjectType position = new Vector3Value_GameObjectType();
+			position.usedObject = Selection(GameObjectType.Target);
+			Vector3Value_GameObjectType scale = new Vector3Value_GameObjectType();
+			scale.usedObject = Selection(GameObjectType.Target);
+			scale.transformValue.valueOrigin = TransformVectorOrigin.Scale;
+			Physics.gravity = new Vector3(0, -5, 0);
+			Physics2D.gravity = new Vector2(1, -2);
+
+			RunTemplate(
+				Vector3ValueTo("V.setAxis", setAxis),
+				Vector3ValueTo("V.variable", variable),
+				Vector3ValueTo("V.direction", direction),
+				Vector3ValueTo("V.position", position),
+				Vector3ValueTo("V.scale", scale),
+				Vector3ValueTo("V.gravity", new Vector3Value_Gravity3DType()),
+				Vector3ValueTo("V.gravity2D", new Vector3Value_Gravity2DType()),
+				Vector3ValueTo("V.onSphere", new Vector3Value_RandomOnSphereType()));
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal(new Vector3(4, 5, 6), variables.GetVector3("V.setAxis"));
+			Assert.Equal(new Vector3(1, 2, 3), variables.GetVector3("V.variable"));
+			Assert.Equal(Vector3.back, variables.GetVector3("V.direction"));
+			Assert.Equal(new Vector3(0, 3, 4), variables.GetVector3("V.position"));
+			Assert.Equal(new Vector3(2, 2, 2), variables.GetVector3("V.scale"));
+			Assert.Equal(new Vector3(0, -5, 0), variables.GetVector3("V.gravity"));
+			Assert.Equal(new Vector3(1, -2, 0), variables.GetVector3("V.gravity2D"));
+			Assert.Equal(1, variables.GetVector3("V.onSphere").magnitude, 4);
+		}
+
+		[Fact]
+		public void StringValueTypesGiveTheTextsTheyName()
+		{
+			PlayerPrefs.SetString("nick", "Ace");
+			StringValue_GlobalVariableType global = new StringValue_GlobalVariableType();
+			global.value = "owner";
+			StringValue_ObjectIDVariableType objectID = new StringValue_ObjectIDVariableType();
+			objectID.objectID = "chest";
+			objectID.value = "owner";
+			StringValue_GlobalVariableListType list = new StringValue_GlobalVariableListType();
+			list.value = "names";
+			list.listIndex = new FloatValue(1);
+			StringValue_GameObjectNameType name = new StringValue_GameObjectNameType();
+			StringValue_GameObjectTagType tag = new StringValue_GameObjectTagType();
+			tag.objectOrigin = Selection(GameObjectType.Target);
+			StringValue_PlayerPrefsType prefs = new StringValue_PlayerPrefsType();
+			prefs.value = "nick";
+			StringValue_PersistentDataPathType path = new StringValue_PersistentDataPathType();
+			path.value = "/saves";
+
+			RunTemplate(
+				StringValueTo("owner", new StringValue_ValueType("global")),
+				StringValueTo("S.global", global),
+				StringValueTo("S.objectID", objectID),
+				StringValueTo("S.list", list),
+				StringValueTo("S.name", name),
+				StringValueTo("S.tag", tag),
+				StringValueTo("S.prefs", prefs),
+				StringValueTo("S.path", path));
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal("global", variables.GetString("S.global"));
+			Assert.Equal("chest's", variables.GetString("S.objectID"));
+			Assert.Equal("b", variables.GetString("S.list"));
+			Assert.Equal("Game Starter", variables.GetString("S.name"));
+			Assert.Equal("MainCamera", variables.GetString("S.tag"));
+			Assert.Equal("Ace", variables.GetString("S.prefs"));
+			Assert.Equal(Application.persistentDataPath + "/saves", variables.GetString("S.path"));
+		}
+
+		[Fact]
+		public void BoolValueTypesGiveTheStatesTheyName()
+		{
+			Input.SetButton("Jump", true);
+			BoolValue_BoolVariableType flag = new BoolValue_BoolVariableType();
+			flag.variable.key = new StringValue("B.value");
+			BoolValue_BoolVariableType notFlag = new BoolValue_BoolVariableType();
+			notFlag.variable.key = new StringValue("B.value");
+			notFlag.negate = true;
+			BoolValue_PauseStateType running = new BoolValue_PauseStateType();
+			running.negate = true;
+			BoolValue_UnityInputButtonType held = new BoolValue_UnityInputButtonType();
+			held.unityInputName = new StringValue("Jump");
+			held.unityInputHandling = InputHandling.Hold;
+			BoolValue_UnityInputButtonType released = new BoolValue_UnityInputButtonType();
+			released.unityInputName = new StringValue("Jump");
+			released.unityInputHandling = InputHandling.Up;
+
+			RunTemplate(
+				BoolValueTo("B.value", new BoolValue_ValueType(true)),
+				BoolValueTo("B.variable", flag),
+				BoolValueTo("B.negated", notFlag),
+				BoolValueTo("B.running", running),
+				BoolValueTo("B.held", held),
+				BoolValueTo("B.released", released));
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.True(variables.GetBool("B.value"));
+			Assert.True(variables.GetBool("B.variable"));
+			Assert.False(variables.GetBool("B.negated"));
+			Assert.True(variables.GetBool("B.running"));
+			Assert.True(variables.GetBool("B.held"));
+			Assert.False(variables.GetBool("B.released"));
+		}
 	}
 }
