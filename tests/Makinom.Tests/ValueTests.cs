@@ -90,9 +90,15 @@ namespace Makinom.Tests
 
 		private static void Run(ProjectAsset project, params SchematicChangeVariable[] changes)
 		{
+			Run(project, new BaseSchematicNode[0], changes);
+		}
+
+		// Boots with a start schematic of the given nodes followed by a change variables node.
+		private static void Run(ProjectAsset project, BaseSchematicNode[] before, params SchematicChangeVariable[] changes)
+		{
 			ChangeVariablesNode node = new ChangeVariablesNode();
 			node.change.variable = changes;
-			TestHost.Boot(project, TestHost.Schematic(node));
+			TestHost.Boot(project, TestHost.Schematic(Join(before, node)), true);
 		}
 
 		// The variables the value types read: global int 'count' 7, global Vector3 'pos' (1, 2, 3),
@@ -193,6 +199,44 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void SchematicFloatTimeTypesFollowTheirClocks()
+		{
+			SchematicFloat_GameTimeType gameTime = new SchematicFloat_GameTimeType();
+			gameTime.offset = 100;
+			SchematicFloat_TimeType time = new SchematicFloat_TimeType();
+			SchematicFloat_DeltaTimeType unityDelta = new SchematicFloat_DeltaTimeType();
+			unityDelta.timeOrigin = SchematicTimeOriginType.Unity;
+			SchematicFloat_TimeScaleType scale = new SchematicFloat_TimeScaleType();
+			scale.timeOrigin = SchematicTimeOriginType.Makinom;
+			SchematicFloat_DateAndTimeType date = new SchematicFloat_DateAndTimeType();
+			date.isUTC = true;
+			SchematicFloat_TimeOfDayType day = new SchematicFloat_TimeOfDayType();
+			day.isUTC = true;
+			ChangeTimeScaleNode half = new ChangeTimeScaleNode();
+			half.origin = SchematicTimeOriginType.Makinom;
+			half.scaleValue = new SchematicFloat(0.5f);
+			// the clock runs half a second before the game starts, then the schematic waits a quarter
+			Step(30);
+
+			Run(TestHost.Project(), new BaseSchematicNode[] { Wait(0.25f), half },
+				FloatTo("t.game", gameTime),
+				FloatTo("t.time", time),
+				FloatTo("t.delta", unityDelta),
+				FloatTo("t.scale", scale),
+				FloatTo("t.date", date),
+				FloatTo("t.day", day));
+			Step(40);
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.InRange(variables.GetFloat("t.game"), 100.25f - FRAME, 100.25f + 3 * FRAME);
+			Assert.InRange(variables.GetFloat("t.time"), 0.75f - FRAME, 0.75f + 3 * FRAME);
+			Assert.Equal(FRAME, variables.GetFloat("t.delta"), 4);
+			Assert.Equal(0.5f, variables.GetFloat("t.scale"));
+			Assert.InRange(variables.GetFloat("t.date"), System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 300);
+			Assert.InRange(variables.GetFloat("t.day"), (float)System.DateTime.UtcNow.TimeOfDay.TotalSeconds - 5, (float)System.DateTime.UtcNow.TimeOfDay.TotalSeconds + 5);
+		}
+
+		[Fact]
 		public void SchematicVector3TypesGiveTheVectorsTheyName()
 		{
 			SchematicVector3_SetAxisType setAxis = new SchematicVector3_SetAxisType();
@@ -258,8 +302,16 @@ namespace Makinom.Tests
 			prefs.value = "nick";
 			SchematicString_DataPathType path = new SchematicString_DataPathType();
 			path.value = "/saves";
+			// the object ID 'chest' variables selected into the global selected data 'picked'
+			SelectVariableHandlersNode select = new SelectVariableHandlersNode();
+			select.dataChange.selectedData.key = new SchematicString("picked");
+			select.variable.origin = VariableOrigin.ObjectID;
+			select.variable.objectID = "chest";
+			SchematicString_SelectedDataVariableType selected = new SchematicString_SelectedDataVariableType("owner");
+			selected.selectedData.key = new SchematicString("picked");
 
-			Run(Join(Sources(), local, global, chest, onCamera,
+			Run(TestHost.Project(), new BaseSchematicNode[] { select }, Join(Sources(), local, global, chest, onCamera,
+				TextTo(ListVariableOrigin.Global, "s.selected", selected),
 				TextTo(ListVariableOrigin.Global, "s.local", localType),
 				TextTo(ListVariableOrigin.Global, "s.global", globalType),
 				TextTo(ListVariableOrigin.Global, "s.objectID", objectID),
@@ -271,6 +323,7 @@ namespace Makinom.Tests
 				TextTo(ListVariableOrigin.Global, "s.path", path)));
 
 			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal("chest's", variables.GetString("s.selected"));
 			Assert.Equal("local", variables.GetString("s.local"));
 			Assert.Equal("global", variables.GetString("s.global"));
 			Assert.Equal("chest's", variables.GetString("s.objectID"));
