@@ -371,7 +371,8 @@ namespace Makinom.Tests
 			Assert.True(variables.GetBool("b.held"));
 			Assert.False(variables.GetBool("b.released"));
 		}
-			// A change of the given value's kind in a variable change template, into a global variable.
+
+		// A change of the given value's kind in a variable change template, into a global variable.
 		private static ChangeVariable TemplateChange(string key, VariableType type)
 		{
 			ChangeVariable change = new ChangeVariable();
@@ -628,6 +629,66 @@ namespace Makinom.Tests
 			Assert.True(variables.GetBool("B.running"));
 			Assert.True(variables.GetBool("B.held"));
 			Assert.False(variables.GetBool("B.released"));
+		}
+
+		[Fact]
+		public void GridTypesGiveTheSizeIndexAndCellOfTheGrid()
+		{
+			// a grid of 4 x 2 x 3 cells at (10, 0, 0), cells 2 apart
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(new Vector3(4, 2, 3));
+			create.position = new SchematicVector3(new Vector3(10, 0, 0));
+			create.cellPosition = new SchematicVector3(new Vector3(2, 2, 2));
+			SchematicFloat_GridSizeType sizeY = new SchematicFloat_GridSizeType();
+			sizeY.gridKey = new SchematicString("board");
+			sizeY.axisType = AxisType.Y;
+			SchematicFloat_GridMaxIndexType maxZ = new SchematicFloat_GridMaxIndexType();
+			maxZ.gridKey = new SchematicString("board");
+			maxZ.axisType = AxisType.Z;
+			SchematicVector3_GridSizeType size = new SchematicVector3_GridSizeType();
+			size.gridKey = new SchematicString("board");
+			SchematicVector3_GridMaxIndexType max = new SchematicVector3_GridMaxIndexType();
+			max.gridKey = new SchematicString("board");
+			SchematicVector3_GridCellPositionType cell = new SchematicVector3_GridCellPositionType();
+			cell.gridIndex.gridKey = new SchematicString("board");
+			cell.gridIndex.index = new SchematicVector3(new Vector3(1, 0, 2));
+			FloatValue_GridSizeType sizeX = new FloatValue_GridSizeType();
+			sizeX.gridKey = new StringValue("board");
+			FloatValue_GridMaxIndexType maxY = new FloatValue_GridMaxIndexType();
+			maxY.gridKey = new StringValue("board");
+			maxY.axisType = AxisType.Y;
+			Vector3Value_GridMaxIndexType valueMax = new Vector3Value_GridMaxIndexType();
+			valueMax.gridKey = new StringValue("board");
+			VariableChangeTemplatesSettings templates = new VariableChangeTemplatesSettings(null);
+			templates.data[0].change.variable = new ChangeVariable[]
+			{
+				FloatValueTo("G.sizeX", sizeX),
+				FloatValueTo("G.maxY", maxY),
+				Vector3ValueTo("G.max", valueMax)
+			};
+			SchematicChangeVariable use = new SchematicChangeVariable();
+			use.changeType = VariableChangeType.Template;
+			use.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			use.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+
+			Run(TestHost.Project(templates), new BaseSchematicNode[] { create },
+				FloatTo("g.sizeY", sizeY),
+				FloatTo("g.maxZ", maxZ),
+				VectorTo(ListVariableOrigin.Global, "g.size", size),
+				VectorTo(ListVariableOrigin.Global, "g.max", max),
+				VectorTo(ListVariableOrigin.Global, "g.cell", cell),
+				use);
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal(2, variables.GetFloat("g.sizeY"));
+			Assert.Equal(2, variables.GetFloat("g.maxZ"));
+			Assert.Equal(new Vector3(4, 2, 3), variables.GetVector3("g.size"));
+			Assert.Equal(new Vector3(3, 1, 2), variables.GetVector3("g.max"));
+			Assert.Equal(new Vector3(12, 0, 4), variables.GetVector3("g.cell"));
+			Assert.Equal(4, variables.GetFloat("G.sizeX"));
+			Assert.Equal(1, variables.GetFloat("G.maxY"));
+			Assert.Equal(new Vector3(3, 1, 2), variables.GetVector3("G.max"));
 		}
 	}
 }
