@@ -690,5 +690,50 @@ namespace Makinom.Tests
 			Assert.Equal(1, variables.GetFloat("G.maxY"));
 			Assert.Equal(new Vector3(3, 1, 2), variables.GetVector3("G.max"));
 		}
+	
+		[Fact]
+		public void InputKeyTypesReadTheKeysAxisAndButton()
+		{
+			// the keys' names are language data, made with a running project as the editor does
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			InputKey fire = new InputKey("Fire", InputKeyType.UnityButton, "Fire1");
+			fire.handling = InputHandling.Hold;
+			keys.data = new InputKey[] { fire, new InputKey("Move", InputKeyType.UnityAxis, "Horizontal") };
+			VariableChangeTemplatesSettings templates = new VariableChangeTemplatesSettings(null);
+			FloatValue_InputKeyAxisType valueAxis = new FloatValue_InputKeyAxisType();
+			valueAxis.keyID = 1;
+			BoolValue_InputKeyButtonType valueButton = new BoolValue_InputKeyButtonType();
+			templates.data[0].change.variable = new ChangeVariable[]
+			{
+				FloatValueTo("I.axis", valueAxis),
+				BoolValueTo("I.button", valueButton)
+			};
+			SchematicChangeVariable use = new SchematicChangeVariable();
+			use.changeType = VariableChangeType.Template;
+			use.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			use.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			SchematicFloat_InputKeyAxisType axis = new SchematicFloat_InputKeyAxisType();
+			axis.keyID = 1;
+			SchematicBool_InputKeyButtonType button = new SchematicBool_InputKeyButtonType();
+			SchematicBool_InputKeyButtonType notButton = new SchematicBool_InputKeyButtonType();
+			notButton.negate = true;
+			Input.SetButton("Fire1", true);
+			Input.SetAxis("Horizontal", -0.75f);
+
+			Run(TestHost.Project(keys, templates), new BaseSchematicNode[] { Wait(0.05f) },
+				FloatTo("i.axis", axis),
+				BoolTo(ListVariableOrigin.Global, "i.button", button),
+				BoolTo(ListVariableOrigin.Global, "i.notButton", notButton),
+				use);
+			Step(10);
+
+			VariableHandler variables = Maki.Game.Variables;
+			Assert.Equal(-0.75f, variables.GetFloat("i.axis"));
+			Assert.True(variables.GetBool("i.button"));
+			Assert.False(variables.GetBool("i.notButton"));
+			Assert.Equal(-0.75f, variables.GetFloat("I.axis"));
+			Assert.True(variables.GetBool("I.button"));
+		}
 	}
 }
