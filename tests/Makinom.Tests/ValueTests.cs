@@ -153,6 +153,12 @@ namespace Makinom.Tests
 			SchematicFloat_DistanceType distance = new SchematicFloat_DistanceType();
 			distance.distanceTo = new SchematicObjectSelection(SchematicObjectType.Camera);
 			distance.ignoreRadius = true;
+			// the camera's radius 1.5 counts against the distance unless it's ignored
+			this.camera.AddComponent<RadiusComponent>().radius = new FloatValue(1.5f);
+			SchematicFloat_RadiusType radius = new SchematicFloat_RadiusType();
+			radius.usedObject = new SchematicObjectSelection(SchematicObjectType.Camera);
+			SchematicFloat_DistanceType edges = new SchematicFloat_DistanceType();
+			edges.distanceTo = new SchematicObjectSelection(SchematicObjectType.Camera);
 			SchematicFloat_Vector3DistanceType vectorDistance = new SchematicFloat_Vector3DistanceType();
 			vectorDistance.from = new SchematicVector3(new Vector3(1, 9, 3));
 			vectorDistance.to = new SchematicVector3(new Vector3(4, 0, 7));
@@ -175,6 +181,8 @@ namespace Makinom.Tests
 				FloatTo("f.count", count),
 				FloatTo("f.position", position),
 				FloatTo("f.distance", distance),
+				FloatTo("f.radius", radius),
+				FloatTo("f.edges", edges),
 				FloatTo("f.vectorDistance", vectorDistance),
 				FloatTo("f.prefs", prefs),
 				FloatTo("f.layers", layers),
@@ -191,6 +199,8 @@ namespace Makinom.Tests
 			Assert.Equal(2, variables.GetFloat("f.count"));
 			Assert.Equal(4, variables.GetFloat("f.position"));
 			Assert.Equal(5, variables.GetFloat("f.distance"), 4);
+			Assert.Equal(1.5f, variables.GetFloat("f.radius"));
+			Assert.Equal(3.5f, variables.GetFloat("f.edges"), 4);
 			Assert.Equal(5, variables.GetFloat("f.vectorDistance"), 4);
 			Assert.Equal(1.25f, variables.GetFloat("f.prefs"));
 			Assert.Equal(5, variables.GetFloat("f.layers"));
@@ -690,7 +700,7 @@ namespace Makinom.Tests
 			Assert.Equal(1, variables.GetFloat("G.maxY"));
 			Assert.Equal(new Vector3(3, 1, 2), variables.GetVector3("G.max"));
 		}
-	
+
 		[Fact]
 		public void InputKeyTypesReadTheKeysAxisAndButton()
 		{
