@@ -225,10 +225,15 @@ namespace Makinom.Tests
 			ChangeTimeScaleNode half = new ChangeTimeScaleNode();
 			half.origin = SchematicTimeOriginType.Makinom;
 			half.scaleValue = new SchematicFloat(0.5f);
+			ChangeTimeScaleNode twice = new ChangeTimeScaleNode();
+			twice.origin = SchematicTimeOriginType.Schematic;
+			twice.scaleValue = new SchematicFloat(2);
+			SchematicFloat_TimeScaleType schematicScale = new SchematicFloat_TimeScaleType();
 			// the clock runs half a second before the game starts, then the schematic waits a quarter
 			Step(30);
 
-			Run(TestHost.Project(), new BaseSchematicNode[] { Wait(0.25f), half },
+			Run(TestHost.Project(), new BaseSchematicNode[] { Wait(0.25f), half, twice },
+				FloatTo("t.schematicScale", schematicScale),
 				FloatTo("t.game", gameTime),
 				FloatTo("t.time", time),
 				FloatTo("t.delta", unityDelta),
@@ -242,6 +247,7 @@ namespace Makinom.Tests
 			Assert.InRange(variables.GetFloat("t.time"), 0.75f - FRAME, 0.75f + 3 * FRAME);
 			Assert.Equal(FRAME, variables.GetFloat("t.delta"), 4);
 			Assert.Equal(0.5f, variables.GetFloat("t.scale"));
+			Assert.Equal(2, variables.GetFloat("t.schematicScale"));
 			Assert.InRange(variables.GetFloat("t.date"), System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 300, System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 300);
 			Assert.InRange(variables.GetFloat("t.day"), (float)System.DateTime.UtcNow.TimeOfDay.TotalSeconds - 5, (float)System.DateTime.UtcNow.TimeOfDay.TotalSeconds + 5);
 		}
