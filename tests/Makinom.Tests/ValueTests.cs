@@ -325,9 +325,30 @@ namespace Makinom.Tests
 			select.variable.objectID = "chest";
 			SchematicString_SelectedDataVariableType selected = new SchematicString_SelectedDataVariableType("owner");
 			selected.selectedData.key = new SchematicString("picked");
+			// lists: the chest's 'loot' gem, coin; the camera's 'tags' x; the local 'll' p
+			SchematicString_SelectedDataVariableListType selectedList = new SchematicString_SelectedDataVariableListType("loot");
+			selectedList.selectedData.key = new SchematicString("picked");
+			SchematicString_ObjectIDVariableListType chestList = new SchematicString_ObjectIDVariableListType();
+			chestList.objectID = "chest";
+			chestList.value = "loot";
+			chestList.listOrigin = VariableListGetType.Last;
+			SchematicString_ObjectVariableListType cameraList = new SchematicString_ObjectVariableListType();
+			cameraList.fromObject = new SchematicObjectSelection(SchematicObjectType.Camera);
+			cameraList.value = "tags";
+			SchematicString_LocalVariableListType localList = new SchematicString_LocalVariableListType();
+			localList.value = "ll";
+			localList.listOrigin = VariableListGetType.Random;
 
 			Run(TestHost.Project(), new BaseSchematicNode[] { select }, Join(Sources(), local, global, chest, onCamera,
+				TextTo(ListVariableOrigin.ObjectIDList, "loot", new SchematicString_ValueType("gem")),
+				TextTo(ListVariableOrigin.ObjectIDList, "loot", new SchematicString_ValueType("coin")),
+				TextTo(ListVariableOrigin.ObjectList, "tags", new SchematicString_ValueType("x")),
+				TextTo(ListVariableOrigin.LocalList, "ll", new SchematicString_ValueType("p")),
 				TextTo(ListVariableOrigin.Global, "s.selected", selected),
+				TextTo(ListVariableOrigin.Global, "s.selectedList", selectedList),
+				TextTo(ListVariableOrigin.Global, "s.chestList", chestList),
+				TextTo(ListVariableOrigin.Global, "s.cameraList", cameraList),
+				TextTo(ListVariableOrigin.Global, "s.localList", localList),
 				TextTo(ListVariableOrigin.Global, "s.local", localType),
 				TextTo(ListVariableOrigin.Global, "s.global", globalType),
 				TextTo(ListVariableOrigin.Global, "s.objectID", objectID),
@@ -340,6 +361,10 @@ namespace Makinom.Tests
 
 			VariableHandler variables = Maki.Game.Variables;
 			Assert.Equal("chest's", variables.GetString("s.selected"));
+			Assert.Equal("gem", variables.GetString("s.selectedList"));
+			Assert.Equal("coin", variables.GetString("s.chestList"));
+			Assert.Equal("x", variables.GetString("s.cameraList"));
+			Assert.Equal("p", variables.GetString("s.localList"));
 			Assert.Equal("local", variables.GetString("s.local"));
 			Assert.Equal("global", variables.GetString("s.global"));
 			Assert.Equal("chest's", variables.GetString("s.objectID"));
