@@ -31,7 +31,7 @@ namespace Makinom
         public override void SetData(DataObject data)
         {
             base.SetData(data);
-            if ((data.Contains<int>("fromObject") && ListVariableOriginSimple.Object == origin) || ListVariableOriginSimple.ObjectList == origin)
+            if (data.Contains<int>("fromObject") && (ListVariableOriginSimple.Object == origin || ListVariableOriginSimple.ObjectList == origin))
             {
                 fromObject = new GameObjectSelection();
                 data.Get<GameObjectType>("fromObject", ref fromObject.type);

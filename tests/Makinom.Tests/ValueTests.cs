@@ -459,6 +459,15 @@ namespace Makinom.Tests
 			return change;
 		}
 
+		// The change into the given origin: the target's variables or the object ID 'chest'.
+		private static ChangeVariable Into(ListVariableOriginSimple origin, ChangeVariable change)
+		{
+			change.variable.variable.origin = origin;
+			change.variable.variable.fromObject = Selection(GameObjectType.Target);
+			change.variable.variable.objectID = "chest";
+			return change;
+		}
+
 		private static GameObjectSelection Selection(GameObjectType type)
 		{
 			GameObjectSelection selection = new GameObjectSelection();
@@ -616,10 +625,28 @@ namespace Makinom.Tests
 			prefs.value = "nick";
 			StringValue_PersistentDataPathType path = new StringValue_PersistentDataPathType();
 			path.value = "/saves";
+			// the target's 'owner' and list 'tags' x; the chest's list 'loot' gem, coin
+			StringValue_ObjectVariableType onTarget = new StringValue_ObjectVariableType();
+			onTarget.objectOrigin = Selection(GameObjectType.Target);
+			onTarget.value = "owner";
+			StringValue_ObjectVariableListType targetList = new StringValue_ObjectVariableListType();
+			targetList.objectOrigin = Selection(GameObjectType.Target);
+			targetList.value = "tags";
+			StringValue_ObjectIDVariableListType chestList = new StringValue_ObjectIDVariableListType();
+			chestList.objectID = "chest";
+			chestList.value = "loot";
+			chestList.listOrigin = VariableListGetType.Last;
 
 			RunTemplate(
 				StringValueTo("owner", new StringValue_ValueType("global")),
+				Into(ListVariableOriginSimple.Object, StringValueTo("owner", new StringValue_ValueType("camera's"))),
+				Into(ListVariableOriginSimple.ObjectList, StringValueTo("tags", new StringValue_ValueType("x"))),
+				Into(ListVariableOriginSimple.ObjectIDList, StringValueTo("loot", new StringValue_ValueType("gem"))),
+				Into(ListVariableOriginSimple.ObjectIDList, StringValueTo("loot", new StringValue_ValueType("coin"))),
 				StringValueTo("S.global", global),
+				StringValueTo("S.object", onTarget),
+				StringValueTo("S.targetList", targetList),
+				StringValueTo("S.chestList", chestList),
 				StringValueTo("S.objectID", objectID),
 				StringValueTo("S.list", list),
 				StringValueTo("S.name", name),
@@ -629,6 +656,9 @@ namespace Makinom.Tests
 
 			VariableHandler variables = Maki.Game.Variables;
 			Assert.Equal("global", variables.GetString("S.global"));
+			Assert.Equal("camera's", variables.GetString("S.object"));
+			Assert.Equal("x", variables.GetString("S.targetList"));
+			Assert.Equal("coin", variables.GetString("S.chestList"));
 			Assert.Equal("chest's", variables.GetString("S.objectID"));
 			Assert.Equal("b", variables.GetString("S.list"));
 			Assert.Equal("Game Starter", variables.GetString("S.name"));
