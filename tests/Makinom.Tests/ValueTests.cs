@@ -138,6 +138,11 @@ namespace Makinom.Tests
 			intVariable.variable = Get(ListVariableOrigin.Global, "count");
 			SchematicFloat_FloatVariableType floatVariable = new SchematicFloat_FloatVariableType();
 			floatVariable.variable = Get(ListVariableOrigin.Local, "lf");
+			SchematicChangeVariable speed = Change(ListVariableOrigin.Object, "speed", VariableType.Float);
+			speed.variable.floatValue = new SchematicFloat(6.5f);
+			SchematicFloat_FloatVariableType objectVariable = new SchematicFloat_FloatVariableType();
+			objectVariable.variable = Get(ListVariableOrigin.Object, "speed");
+			objectVariable.variable.fromObject = new SchematicObjectSelection(SchematicObjectType.Camera);
 			SchematicFloat_Vector3VariableType axis = new SchematicFloat_Vector3VariableType();
 			axis.variable = Get(ListVariableOrigin.Global, "pos");
 			axis.axisType = AxisType.Y;
@@ -176,6 +181,8 @@ namespace Makinom.Tests
 				FloatTo("f.random", random),
 				FloatTo("f.int", intVariable),
 				FloatTo("f.float", floatVariable),
+				speed,
+				FloatTo("f.object", objectVariable),
 				FloatTo("f.axis", axis),
 				FloatTo("f.magnitude", magnitude),
 				FloatTo("f.count", count),
@@ -194,6 +201,7 @@ namespace Makinom.Tests
 			Assert.Equal(3, variables.GetFloat("f.random"));
 			Assert.Equal(7, variables.GetFloat("f.int"));
 			Assert.Equal(4.5f, variables.GetFloat("f.float"));
+			Assert.Equal(6.5f, variables.GetFloat("f.object"));
 			Assert.Equal(2, variables.GetFloat("f.axis"));
 			Assert.Equal(14, variables.GetFloat("f.magnitude"), 4);
 			Assert.Equal(2, variables.GetFloat("f.count"));
