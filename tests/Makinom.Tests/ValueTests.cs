@@ -175,6 +175,9 @@ namespace Makinom.Tests
 			SchematicFloat_UnityInputAxisType input = new SchematicFloat_UnityInputAxisType();
 			input.unityInputName = new SchematicString("Horizontal");
 			input.unityRawAxis = true;
+			// the project's default formula (no nodes) gives its initial value
+			SchematicFloat_FormulaType formula = new SchematicFloat_FormulaType();
+			formula.initialValue = 8;
 
 			Run(Join(Sources(),
 				FloatTo("f.value", new SchematicFloat_ValueType(2.5f)),
@@ -194,6 +197,7 @@ namespace Makinom.Tests
 				FloatTo("f.prefs", prefs),
 				FloatTo("f.layers", layers),
 				FloatTo("f.input", input),
+				FloatTo("f.formula", formula),
 				FloatTo("f.sum", new SchematicFloat_ValueType(5), FloatMathType.Sum)));
 
 			VariableHandler variables = Maki.Game.Variables;
@@ -213,6 +217,7 @@ namespace Makinom.Tests
 			Assert.Equal(1.25f, variables.GetFloat("f.prefs"));
 			Assert.Equal(5, variables.GetFloat("f.layers"));
 			Assert.Equal(0.5f, variables.GetFloat("f.input"));
+			Assert.Equal(8, variables.GetFloat("f.formula"));
 			Assert.Equal(15, variables.GetFloat("f.sum"));
 		}
 
@@ -540,6 +545,8 @@ namespace Makinom.Tests
 			layers.layerMask = 6;
 			FloatValue_UnityInputAxisType input = new FloatValue_UnityInputAxisType();
 			input.unityInputName = new StringValue("Vertical");
+			FloatValue_FormulaType formulaValue = new FloatValue_FormulaType();
+			formulaValue.initialValue = 9;
 
 			RunTemplate(
 				FloatValueTo("F.value", new FloatValue_ValueType(2.5f)),
@@ -555,6 +562,7 @@ namespace Makinom.Tests
 				FloatValueTo("F.prefs", prefs),
 				FloatValueTo("F.layers", layers),
 				FloatValueTo("F.input", input),
+				FloatValueTo("F.formula", formulaValue),
 				FloatValueTo("F.sum", new FloatValue_ValueType(4), FloatMathType.Sum));
 
 			VariableHandler variables = Maki.Game.Variables;
@@ -571,6 +579,7 @@ namespace Makinom.Tests
 			Assert.Equal(3, variables.GetFloat("F.prefs"));
 			Assert.Equal(6, variables.GetFloat("F.layers"));
 			Assert.Equal(-0.25f, variables.GetFloat("F.input"));
+			Assert.Equal(9, variables.GetFloat("F.formula"));
 			Assert.Equal(10, variables.GetFloat("F.sum"));
 		}
 
