@@ -331,6 +331,10 @@ namespace Makinom.Tests
 			prefs.value = "nick";
 			SchematicString_DataPathType path = new SchematicString_DataPathType();
 			path.value = "/saves";
+			SchematicString_DateAndTimeType year = new SchematicString_DateAndTimeType();
+			year.isUTC = true;
+			year.format = "yyyy";
+			year.offset = 400 * 24 * 3600;
 			// the object ID 'chest' variables selected into the global selected data 'picked'
 			SelectVariableHandlersNode select = new SelectVariableHandlersNode();
 			select.dataChange.selectedData.key = new SchematicString("picked");
@@ -370,7 +374,9 @@ namespace Makinom.Tests
 				TextTo(ListVariableOrigin.Global, "s.name", name),
 				TextTo(ListVariableOrigin.Global, "s.tag", tag),
 				TextTo(ListVariableOrigin.Global, "s.prefs", prefs),
-				TextTo(ListVariableOrigin.Global, "s.path", path)));
+				TextTo(ListVariableOrigin.Global, "s.path", path),
+				TextTo(ListVariableOrigin.Global, "s.nextYear", year),
+				TextTo(ListVariableOrigin.Global, "s.guid", new SchematicString_GUIDType())));
 
 			VariableHandler variables = Maki.Game.Variables;
 			Assert.Equal("chest's", variables.GetString("s.selected"));
@@ -387,6 +393,8 @@ namespace Makinom.Tests
 			Assert.Equal("MainCamera", variables.GetString("s.tag"));
 			Assert.Equal("Ace", variables.GetString("s.prefs"));
 			Assert.Equal(Application.dataPath + "/saves", variables.GetString("s.path"));
+			Assert.Equal(System.DateTime.UtcNow.AddDays(400).Year.ToString(), variables.GetString("s.nextYear"));
+			Assert.True(System.Guid.TryParse(variables.GetString("s.guid"), out System.Guid guid) && guid != System.Guid.Empty);
 		}
 
 		[Fact]
