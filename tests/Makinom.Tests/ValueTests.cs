@@ -501,6 +501,11 @@ namespace Makinom.Tests
 		// change template of the given changes with the machine object as user and the camera as target.
 		private static void RunTemplate(params ChangeVariable[] changes)
 		{
+			RunTemplate(new BaseSchematicNode[0], changes);
+		}
+
+		private static void RunTemplate(BaseSchematicNode[] before, params ChangeVariable[] changes)
+		{
 			VariableChangeTemplatesSettings templates = new VariableChangeTemplatesSettings(null);
 			VariableChangeTemplate template = new VariableChangeTemplate("values");
 			template.change.variable = changes;
@@ -511,7 +516,7 @@ namespace Makinom.Tests
 			use.changeType = VariableChangeType.Template;
 			use.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
 			use.targetObject = new SchematicObjectSelection(SchematicObjectType.Camera);
-			Run(TestHost.Project(templates), Join(Sources(), speed,
+			Run(TestHost.Project(templates), before, Join(Sources(), speed,
 				TextTo(ListVariableOrigin.ObjectID, "owner", new SchematicString_ValueType("chest's")), use));
 		}
 
@@ -661,8 +666,19 @@ namespace Makinom.Tests
 			chestList.objectID = "chest";
 			chestList.value = "loot";
 			chestList.listOrigin = VariableListGetType.Last;
+			// the object ID 'chest' variables selected into the global selected data 'picked'
+			SelectVariableHandlersNode select = new SelectVariableHandlersNode();
+			select.dataChange.selectedData.key = new SchematicString("picked");
+			select.variable.origin = VariableOrigin.ObjectID;
+			select.variable.objectID = "chest";
+			StringValue_SelectedDataVariableType selected = new StringValue_SelectedDataVariableType();
+			selected.selectedData.key = new StringValue("picked");
+			selected.value = "owner";
+			StringValue_SelectedDataVariableListType selectedList = new StringValue_SelectedDataVariableListType();
+			selectedList.selectedData.key = new StringValue("picked");
+			selectedList.value = "loot";
 
-			RunTemplate(
+			RunTemplate(new BaseSchematicNode[] { select },
 				StringValueTo("owner", new StringValue_ValueType("global")),
 				Into(ListVariableOriginSimple.Object, StringValueTo("owner", new StringValue_ValueType("camera's"))),
 				Into(ListVariableOriginSimple.ObjectList, StringValueTo("tags", new StringValue_ValueType("x"))),
@@ -672,6 +688,8 @@ namespace Makinom.Tests
 				StringValueTo("S.object", onTarget),
 				StringValueTo("S.targetList", targetList),
 				StringValueTo("S.chestList", chestList),
+				StringValueTo("S.selected", selected),
+				StringValueTo("S.selectedList", selectedList),
 				StringValueTo("S.objectID", objectID),
 				StringValueTo("S.list", list),
 				StringValueTo("S.name", name),
@@ -684,6 +702,8 @@ namespace Makinom.Tests
 			Assert.Equal("camera's", variables.GetString("S.object"));
 			Assert.Equal("x", variables.GetString("S.targetList"));
 			Assert.Equal("coin", variables.GetString("S.chestList"));
+			Assert.Equal("chest's", variables.GetString("S.selected"));
+			Assert.Equal("gem", variables.GetString("S.selectedList"));
 			Assert.Equal("chest's", variables.GetString("S.objectID"));
 			Assert.Equal("b", variables.GetString("S.list"));
 			Assert.Equal("Game Starter", variables.GetString("S.name"));
