@@ -558,6 +558,10 @@ namespace Makinom.Tests
 			layers.layerMask = 6;
 			FloatValue_UnityInputAxisType input = new FloatValue_UnityInputAxisType();
 			input.unityInputName = new StringValue("Vertical");
+			FloatValue_FloatVariableType last = new FloatValue_FloatVariableType();
+			last.variable.origin = ListVariableOriginSimple.GlobalList;
+			last.variable.listOrigin = VariableListGetType.Last;
+			last.variable.key = new StringValue("scores");
 			FloatValue_FormulaType formulaValue = new FloatValue_FormulaType();
 			formulaValue.initialValue = 9;
 
@@ -576,6 +580,9 @@ namespace Makinom.Tests
 				FloatValueTo("F.layers", layers),
 				FloatValueTo("F.input", input),
 				FloatValueTo("F.formula", formulaValue),
+				Into(ListVariableOriginSimple.GlobalList, FloatValueTo("scores", new FloatValue_ValueType(1.5f))),
+				Into(ListVariableOriginSimple.GlobalList, FloatValueTo("scores", new FloatValue_ValueType(2.5f))),
+				FloatValueTo("F.last", last),
 				FloatValueTo("F.sum", new FloatValue_ValueType(4), FloatMathType.Sum));
 
 			VariableHandler variables = Maki.Game.Variables;
@@ -593,6 +600,7 @@ namespace Makinom.Tests
 			Assert.Equal(6, variables.GetFloat("F.layers"));
 			Assert.Equal(-0.25f, variables.GetFloat("F.input"));
 			Assert.Equal(9, variables.GetFloat("F.formula"));
+			Assert.Equal(2.5f, variables.GetFloat("F.last"));
 			Assert.Equal(10, variables.GetFloat("F.sum"));
 		}
 
