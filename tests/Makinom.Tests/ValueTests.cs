@@ -784,19 +784,35 @@ namespace Makinom.Tests
 			maxY.axisType = AxisType.Y;
 			Vector3Value_GridMaxIndexType valueMax = new Vector3Value_GridMaxIndexType();
 			valueMax.gridKey = new StringValue("board");
+			// the camera set into the cell (1, 0, 2), staying where it is
+			SetGridCellNode place = new SetGridCellNode();
+			place.usedObject = new SchematicObjectSelection(SchematicObjectType.Camera);
+			place.gridIndex.gridKey = new SchematicString("board");
+			place.gridIndex.index = new SchematicVector3(new Vector3(1, 0, 2));
+			place.setPosition = false;
+			place.setRotation = false;
+			place.mount = false;
+			SchematicVector3_GridObjectIndexType objectIndex = new SchematicVector3_GridObjectIndexType();
+			objectIndex.gridKey = new SchematicString("board");
+			objectIndex.usedObject = new SchematicObjectSelection(SchematicObjectType.Camera);
+			Vector3Value_GridObjectIndexType valueIndex = new Vector3Value_GridObjectIndexType();
+			valueIndex.gridKey = new StringValue("board");
+			valueIndex.usedObject = Selection(GameObjectType.Target);
 			VariableChangeTemplatesSettings templates = new VariableChangeTemplatesSettings(null);
 			templates.data[0].change.variable = new ChangeVariable[]
 			{
 				FloatValueTo("G.sizeX", sizeX),
 				FloatValueTo("G.maxY", maxY),
-				Vector3ValueTo("G.max", valueMax)
+				Vector3ValueTo("G.max", valueMax),
+				Vector3ValueTo("G.index", valueIndex)
 			};
 			SchematicChangeVariable use = new SchematicChangeVariable();
 			use.changeType = VariableChangeType.Template;
 			use.userObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
-			use.targetObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
+			use.targetObject = new SchematicObjectSelection(SchematicObjectType.Camera);
 
-			Run(TestHost.Project(templates), new BaseSchematicNode[] { create },
+			Run(TestHost.Project(templates), new BaseSchematicNode[] { create, place },
+				VectorTo(ListVariableOrigin.Global, "g.index", objectIndex),
 				FloatTo("g.sizeY", sizeY),
 				FloatTo("g.maxZ", maxZ),
 				VectorTo(ListVariableOrigin.Global, "g.size", size),
@@ -813,6 +829,8 @@ namespace Makinom.Tests
 			Assert.Equal(4, variables.GetFloat("G.sizeX"));
 			Assert.Equal(1, variables.GetFloat("G.maxY"));
 			Assert.Equal(new Vector3(3, 1, 2), variables.GetVector3("G.max"));
+			Assert.Equal(new Vector3(1, 0, 2), variables.GetVector3("g.index"));
+			Assert.Equal(new Vector3(1, 0, 2), variables.GetVector3("G.index"));
 		}
 
 		[Fact]
