@@ -142,8 +142,8 @@ namespace Makinom.Tests
 			Assert.False(Maki.Audio[0].IsPlaying(1));
 		}
 
-		[Fact]
-		public void VolumesSurviveASaveAndLoad()
+		// The music project saving in the scene 'Level', with nodes saving and loading the retry save.
+		private static ProjectAsset SavingMusicProject(out AutoSaveNode save, out AutoLoadNode load)
 		{
 			SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
 			ProjectAsset project = MusicProject();
@@ -151,11 +151,20 @@ namespace Makinom.Tests
 			saveSettings.Set<string>("saveSceneName", "Level");
 			saveSettings.Set<bool>("savePlayerPosition", false);
 			project.SetData("saveGameMenu", saveSettings.GetDataFile("saveGameMenu", false));
-			AutoSaveNode save = new AutoSaveNode();
+			save = new AutoSaveNode();
 			save.retry = true;
 			save.showMessage = false;
-			AutoLoadNode load = new AutoLoadNode();
+			load = new AutoLoadNode();
 			load.retry = true;
+			return project;
+		}
+
+		[Fact]
+		public void VolumesSurviveASaveAndLoad()
+		{
+			AutoSaveNode save;
+			AutoLoadNode load;
+			ProjectAsset project = SavingMusicProject(out save, out load);
 			TestHost.Boot(project, TestHost.Schematic(
 				Music(MusicPlayType.Play, 1, 0), MusicVolume(0.25f, false), MusicVolume(0.4f, true), SoundVolume(0.5f), save,
 				MusicVolume(1, false), MusicVolume(1, true), SoundVolume(1), Music(MusicPlayType.Stop, 0, 0), load));
@@ -596,17 +605,9 @@ namespace Makinom.Tests
 		[Fact]
 		public void ALoadedGamePlaysTheSavedMusicFromItsTimeAndStopsOtherChannels()
 		{
-			SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
-			ProjectAsset project = MusicProject();
-			DataObject saveSettings = new DataObject();
-			saveSettings.Set<string>("saveSceneName", "Level");
-			saveSettings.Set<bool>("savePlayerPosition", false);
-			project.SetData("saveGameMenu", saveSettings.GetDataFile("saveGameMenu", false));
-			AutoSaveNode save = new AutoSaveNode();
-			save.retry = true;
-			save.showMessage = false;
-			AutoLoadNode load = new AutoLoadNode();
-			load.retry = true;
+			AutoSaveNode save;
+			AutoLoadNode load;
+			ProjectAsset project = SavingMusicProject(out save, out load);
 			TestHost.Boot(project, TestHost.Schematic(Music(MusicPlayType.Play, 0, 0), Wait(1.5f), save,
 				Music(MusicPlayType.Play, 1, 0), Music(MusicPlayType.Play, 1, 0, 1, 1), Wait(1), load));
 

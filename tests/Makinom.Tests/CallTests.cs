@@ -239,12 +239,7 @@ namespace Makinom.Tests
 			CallTarget first = new GameObject("Target").AddComponent<CallTarget>();
 			CallTarget second = new GameObject("Target").AddComponent<CallTarget>();
 			// actor 0: all objects named 'Target', found at the start (the start schematic has no starter)
-			SchematicActor actor = new SchematicActor();
-			actor.type = ActorType.GameObject;
-			actor.isFindObject = true;
-			actor.findObject = new SchematicFindObjectSetting();
-			actor.findObject.multiple = true;
-			actor.findObject.name = new SchematicString("Target");
+			SchematicActor actor = Actor(FindObjectType.Name, "Target", true);
 			// 0: Hit(1, 1) on actor 0, 0.5 s between the objects, not waiting; 1: log
 			CallFunctionNode hit = new CallFunctionNode();
 			hit.method.className = "CallTarget";
@@ -452,13 +447,7 @@ namespace Makinom.Tests
 			CallMembers first = new GameObject("First").AddComponent<CallMembers>();
 			CallMembers second = new GameObject("Second").AddComponent<CallMembers>();
 			// actor 0: all objects with a CallMembers component; 0: their count = 3
-			SchematicActor actor = new SchematicActor();
-			actor.type = ActorType.GameObject;
-			actor.isFindObject = true;
-			actor.findObject = new SchematicFindObjectSetting();
-			actor.findObject.type = FindObjectType.Component;
-			actor.findObject.multiple = true;
-			actor.findObject.name = new SchematicString("CallMembers");
+			SchematicActor actor = Actor(FindObjectType.Component, "CallMembers", true);
 			ChangeFieldsNode change = new ChangeFieldsNode();
 			change.fields.className = "CallMembers";
 			change.fields.field = new SchematicFieldChange[] { Field("count", false, ExternalCallParameterType.Int, 3) };
@@ -522,12 +511,7 @@ namespace Makinom.Tests
 			}
 			// actor 0: all objects named 'Target'; 0: their 'count' = count; 1: their 'twice' = Twice(),
 			// each into the object variables of the object it was read from
-			SchematicActor actor = new SchematicActor();
-			actor.type = ActorType.GameObject;
-			actor.isFindObject = true;
-			actor.findObject = new SchematicFindObjectSetting();
-			actor.findObject.multiple = true;
-			actor.findObject.name = new SchematicString("Target");
+			SchematicActor actor = Actor(FindObjectType.Name, "Target", true);
 			StoreFieldNode count = Store("count", "count", false);
 			StoreFunctionResultNode twice = new StoreFunctionResultNode();
 			twice.variable = Variable("twice");

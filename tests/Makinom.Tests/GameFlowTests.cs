@@ -271,9 +271,7 @@ namespace Makinom.Tests
 				start.usedObject = new SchematicObjectSelection(SchematicObjectType.Actor);
 				start.useSameObject = true;
 				Schematic schematic = new Schematic();
-				SchematicActor gates = Actor(FindObjectType.Tag, "Gate");
-				gates.findObject.multiple = true;
-				schematic.actor = new SchematicActor[] { gates };
+				schematic.actor = new SchematicActor[] { Actor(FindObjectType.Tag, "Gate", true) };
 				schematic.node = new BaseSchematicNode[] { start, Log("all") };
 				start.next = 1;
 				MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
@@ -341,16 +339,6 @@ namespace Makinom.Tests
 			Assert.Equal(new float[] { 1, 2 }, Coins().Select(c => c.transform.position.x).OrderBy(x => x));
 			TestHost.Step(40);
 			Assert.Empty(Coins());
-		}
-
-		private static SchematicActor Actor(FindObjectType type, string name)
-		{
-			SchematicActor actor = new SchematicActor();
-			actor.isFindObject = true;
-			actor.findObject = new SchematicFindObjectSetting();
-			actor.findObject.type = type;
-			actor.findObject.name = new SchematicString(name);
-			return actor;
 		}
 
 		private static SpawnPrefabNode Spawn(int actor, int next)

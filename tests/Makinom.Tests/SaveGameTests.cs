@@ -437,11 +437,7 @@ namespace Makinom.Tests
 			});
 			SceneManager.LoadScene("Field");
 			TestHost.Step(1);
-			SchematicActor actor = new SchematicActor();
-			actor.type = ActorType.GameObject;
-			actor.isFindObject = true;
-			actor.findObject = new SchematicFindObjectSetting();
-			actor.findObject.name = new SchematicString("Ground");
+			SchematicActor actor = Actor(FindObjectType.Name, "Ground");
 			Schematic schematic = new Schematic();
 			schematic.actor = new SchematicActor[] { actor };
 			schematic.node = new BaseSchematicNode[] { Height(60), Grass(), AutoSave(false), Height(300), new AutoLoadNode() };

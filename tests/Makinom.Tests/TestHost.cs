@@ -87,6 +87,18 @@ namespace Makinom.Tests
 			return machine;
 		}
 
+		// An actor found by name, tag or component (all objects found, if multiple).
+		public static SchematicActor Actor(FindObjectType type, string name, bool multiple = false)
+		{
+			SchematicActor actor = new SchematicActor();
+			actor.isFindObject = true;
+			actor.findObject = new SchematicFindObjectSetting();
+			actor.findObject.type = type;
+			actor.findObject.multiple = multiple;
+			actor.findObject.name = new SchematicString(name);
+			return actor;
+		}
+
 		public static UnityConsoleNode Log(string text, int next = -1)
 		{
 			UnityConsoleNode node = new UnityConsoleNode();
