@@ -393,19 +393,26 @@ namespace Makinom.Tests
 			Assert.DoesNotContain("Score", this.ShownText());
 		}
 
+		// An information HUD element: a value bar of the float variable within 0-100.
+		private static InformationHUDElement ValueBar(string key)
+		{
+			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
+			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
+			bar.valueBar.value.EditorAutoSetup("settings");
+			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue(key);
+			bar.valueBar.maxValue = new FloatValue(100);
+			InformationHUDElement element = new InformationHUDElement();
+			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
+			element.settings = bar;
+			return element;
+		}
+
 		// a value bar element fills its width (100 of the box's 400) by its variable within 0-100
 		[Fact]
 		public void ValueBarFillsByItsVariable()
 		{
 			HUDsSettings huds = new HUDsSettings(null);
-			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
-			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
-			bar.valueBar.value.EditorAutoSetup("settings");
-			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("hp");
-			bar.valueBar.maxValue = new FloatValue(100);
-			InformationHUDElement element = new InformationHUDElement();
-			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
-			element.settings = bar;
+			InformationHUDElement element = ValueBar("hp");
 			InformationHUDSetting information = new InformationHUDSetting();
 			information.element = new InformationHUDElement[] { element };
 			huds.data[0].autoDisplay = true;
@@ -728,14 +735,7 @@ namespace Makinom.Tests
 		{
 			HUDsSettings huds = ScoreHUD(false);
 			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
-			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
-			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
-			bar.valueBar.value.EditorAutoSetup("settings");
-			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("score");
-			bar.valueBar.maxValue = new FloatValue(100);
-			InformationHUDElement element = new InformationHUDElement();
-			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
-			element.settings = bar;
+			InformationHUDElement element = ValueBar("score");
 			element.bounds.position = new Vector2(0, 50);
 			information.element = new InformationHUDElement[] { information.element[0], element };
 
@@ -966,14 +966,7 @@ namespace Makinom.Tests
 		{
 			HUDsSettings huds = ScoreHUD(false);
 			InformationHUDSetting information = (InformationHUDSetting)huds.data[0].settings;
-			ValueBarInformationHUDElementSetting bar = new ValueBarInformationHUDElementSetting();
-			bar.valueBar.value.type = typeof(FloatValue_FloatVariableType).ToString();
-			bar.valueBar.value.EditorAutoSetup("settings");
-			((FloatValue_FloatVariableType)bar.valueBar.value.settings).variable.key = new StringValue("score");
-			bar.valueBar.maxValue = new FloatValue(100);
-			InformationHUDElement element = new InformationHUDElement();
-			element.type = typeof(ValueBarInformationHUDElementSetting).ToString();
-			element.settings = bar;
+			InformationHUDElement element = ValueBar("score");
 			information.element = new InformationHUDElement[] { element };
 
 			TestHost.Boot(TestHost.Project(huds), TestHost.Schematic(Set("score", VariableType.Float, 150),
