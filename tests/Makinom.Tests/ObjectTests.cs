@@ -813,6 +813,253 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(4, 0, 0), spawned.transform.position);
 		}
 
+		// cells of the board from one index to another (the index is the start)
+		private static SchematicGridIndex Area(GridIndexType type, Vector3 start, Vector3 end)
+		{
+			SchematicGridIndex cells = Cells(type, 0);
+			cells.index = new SchematicVector3(start);
+			cells.areaStart = new SchematicVector3(start);
+			cells.areaEnd = new SchematicVector3(end);
+			return cells;
+		}
+
+		private static SchematicGridIndex At(float x, float y, float z = 0)
+		{
+			return Area(GridIndexType.SingleIndex, new Vector3(x, y, z), Vector3.zero);
+		}
+
+		private static CreateGridNode Board(Vector3 size)
+		{
+			CreateGridNode create = new CreateGridNode();
+			create.gridKey = new SchematicString("board");
+			create.size = new SchematicVector3(size);
+			return create;
+		}
+
+		// the indexes of the board's cells matching the check, in X, Y, Z order
+		private static string[] Where(System.Func<GridCell, bool> check)
+		{
+			System.Collections.Generic.List<GridCell> cells = new System.Collections.Generic.List<GridCell>();
+			Maki.Game.GetGrid("board").GetCells(cells, null);
+			return cells.Where(check).Select(c => c.ToString()).ToArray();
+		}
+
+		[Fact]
+		public void IndexTypesPickTheirCellsOfA3DGridClippedAtItsEdges()
+		{
+			// a 3x2x2 grid; an area given from its far corner, reaching past the edges: x 1-2, all y, z 1
+			BlockGridCellsNode area = new BlockGridCellsNode();
+			area.blocked = true;
+			area.gridIndex = Area(GridIndexType.LimitedArea, new Vector3(5, 1, 1), new Vector3(1, -3, 1));
+			// a single index outside the grid picks nothing
+			BlockGridCellsNode outside = new BlockGridCellsNode();
+			outside.blocked = true;
+			outside.gridIndex = At(3, 0);
+			// all outside an area reaching past the edges: x 2
+			HideGridCellsNode excluded = new HideGridCellsNode();
+			excluded.hide = true;
+			excluded.gridIndex = Area(GridIndexType.ExcludedArea, new Vector3(-1, 0, 0), new Vector3(1, 5, 5));
+			HideGridCellsNode single = new HideGridCellsNode();
+			single.hide = true;
+			single.gridIndex = At(0, 1, 1);
+			// cells are picked in X, then Y, then Z order: the first outside x 0-1 of the first row is (2, 0, 0)
+			CreateGridNode create = Board(new Vector3(3, 2, 2));
+			create.cellPosition = new SchematicVector3(new Vector3(1, 10, 100));
+			SchematicVector3 first = new SchematicVector3(typeof(SchematicVector3_GridCellPositionType));
+			((SchematicVector3_GridCellPositionType)first.settings).gridIndex = Area(GridIndexType.ExcludedArea, new Vector3(1, 0, 0), new Vector3(0, 0, 0));
+			ChangeVariablesNode store = new ChangeVariablesNode();
+			store.change.variable = new SchematicChangeVariable[] { Store("first", VariableType.Vector3, first) };
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(create, area, outside, excluded, single, store));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(new string[] { "(1, 0, 1)", "(2, 0, 1)", "(1, 1, 1)", "(2, 1, 1)" }, Where(c => c.Blocked));
+			Assert.Equal(new string[] { "(2, 0, 0)", "(2, 1, 0)", "(2, 0, 1)", "(0, 1, 1)", "(2, 1, 1)" }, Where(c => c.Hidden));
+			Assert.Equal(new Vector3(2, 0, 0), Maki.Game.Variables.GetVector3("first"));
+		}
+
+		[Fact]
+		public void CellChecksNeedAllOrOneOfTheirCellsAndFailWithoutCells()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			// coins in cells 0 and 1 of 4, cell 1 hidden, cell 0 blocked
+			FillGridCellsNode fill = new FillGridCellsNode();
+			fill.gridIndex = Cells(GridIndexType.LimitedArea, 0, 1);
+			HideGridCellsNode hide = new HideGridCellsNode();
+			hide.hide = true;
+			hide.gridIndex = Cells(GridIndexType.SingleIndex, 1);
+			BlockGridCellsNode block = new BlockGridCellsNode();
+			block.blocked = true;
+			block.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			System.Collections.Generic.List<object> items = new System.Collections.Generic.List<object> { Board(new Vector3(4, 1, 1)), fill, hide, block };
+			foreach(Needed needed in new Needed[] { Needed.All, Needed.One })
+			{
+				string label = needed == Needed.All ? "All" : "One";
+				IsGridCellEmptyNode empty = new IsGridCellEmptyNode();
+				empty.needed = needed;
+				empty.gridIndex = Cells(GridIndexType.LimitedArea, 1, 2);
+				IsGridCellHiddenNode hidden = new IsGridCellHiddenNode();
+				hidden.needed = needed;
+				hidden.gridIndex = Cells(GridIndexType.LimitedArea, 0, 1);
+				IsGridCellBlockedNode blocked = new IsGridCellBlockedNode();
+				blocked.needed = needed;
+				blocked.gridIndex = Cells(GridIndexType.ExcludedArea, 2, 3);
+				// all coins against the cells 1 to 3, holding one of them
+				IsGridCellObjectNode isObject = new IsGridCellObjectNode();
+				isObject.needed = needed;
+				isObject.usedObject = new SchematicObjectSelection(SchematicObjectType.Prefab);
+				isObject.gridIndex = Cells(GridIndexType.LimitedArea, 1, 3);
+				IsGridCellEmptyNode none = new IsGridCellEmptyNode();
+				none.needed = needed;
+				none.gridIndex = Cells(GridIndexType.SingleIndex, 4);
+				items.AddRange(new object[] { empty, label + " empty", hidden, label + " hidden", blocked, label + " blocked",
+					isObject, label + " object", none, label + " outside empty" });
+			}
+			IsGridCellEmptyNode right = new IsGridCellEmptyNode();
+			right.needed = Needed.All;
+			right.gridIndex = Cells(GridIndexType.LimitedArea, 3, 2);
+			IsGridCellObjectNode whole = new IsGridCellObjectNode();
+			whole.needed = Needed.All;
+			whole.usedObject = new SchematicObjectSelection(SchematicObjectType.Prefab);
+			whole.gridIndex = Cells(GridIndexType.WholeGrid, 0);
+			items.AddRange(new object[] { right, "right all empty", whole, "all on the grid" });
+			TestHost.Boot(TestHost.Project(), TestHost.LinkedWithPrefab(coin, Chain(items.ToArray())));
+
+			Assert.True(TestHost.RunMachines(10));
+			foreach(string text in new string[] { "One empty", "One hidden", "One blocked", "One object", "right all empty", "all on the grid" })
+			{
+				Assert.True(Logged(text), text);
+			}
+			foreach(string text in new string[] { "All empty", "All hidden", "All blocked", "All object", "All outside empty", "One outside empty" })
+			{
+				Assert.False(Logged(text), text);
+			}
+		}
+
+		[Fact]
+		public void GridValuesOfA3DGridFollowItsAxesPositionAndRotation()
+		{
+			// a 4x3x2 grid at (10, 0, 0) turned 90 degrees round Y, cells (1, 2, 3) apart
+			CreateGridNode create = Board(new Vector3(4, 3, 2));
+			create.position = new SchematicVector3(new Vector3(10, 0, 0));
+			create.rotation = new SchematicVector3(new Vector3(0, 90, 0));
+			create.cellPosition = new SchematicVector3(new Vector3(1, 2, 3));
+			SetGridCellNode set = new SetGridCellNode();
+			set.usedObject.childName = "Chest";
+			set.mount = false;
+			set.gridIndex = At(2, 1, 1);
+			SchematicVector3 size = new SchematicVector3(typeof(SchematicVector3_GridSizeType));
+			((SchematicVector3_GridSizeType)size.settings).gridKey = new SchematicString("board");
+			SchematicVector3 max = new SchematicVector3(typeof(SchematicVector3_GridMaxIndexType));
+			((SchematicVector3_GridMaxIndexType)max.settings).gridKey = new SchematicString("board");
+			SchematicFloat sizeY = new SchematicFloat(typeof(SchematicFloat_GridSizeType));
+			((SchematicFloat_GridSizeType)sizeY.settings).gridKey = new SchematicString("board");
+			((SchematicFloat_GridSizeType)sizeY.settings).axisType = AxisType.Y;
+			SchematicFloat maxZ = new SchematicFloat(typeof(SchematicFloat_GridMaxIndexType));
+			((SchematicFloat_GridMaxIndexType)maxZ.settings).gridKey = new SchematicString("board");
+			((SchematicFloat_GridMaxIndexType)maxZ.settings).axisType = AxisType.Z;
+			SchematicVector3 last = new SchematicVector3(typeof(SchematicVector3_GridCellPositionType));
+			((SchematicVector3_GridCellPositionType)last.settings).gridIndex = At(3, 2, 1);
+			ChangeVariablesNode values = new ChangeVariablesNode();
+			values.change.variable = new SchematicChangeVariable[]
+			{
+				Store("size", VariableType.Vector3, size),
+				Store("max", VariableType.Vector3, max),
+				Store("size y", VariableType.Float, sizeY),
+				Store("max z", VariableType.Float, maxZ),
+				Store("last", VariableType.Vector3, last),
+			};
+			foreach(string name in new string[] { "Chest", "Stone" })
+			{
+				SchematicVector3 index = new SchematicVector3(typeof(SchematicVector3_GridObjectIndexType));
+				((SchematicVector3_GridObjectIndexType)index.settings).gridKey = new SchematicString("board");
+				((SchematicVector3_GridObjectIndexType)index.settings).usedObject.childName = name;
+				values.change.variable = values.change.variable.Append(Store(name, VariableType.Vector3, index)).ToArray();
+			}
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), create, set, values));
+			GameObject chest = new GameObject("Chest");
+			chest.transform.SetParent(starter.transform);
+			new GameObject("Stone").transform.SetParent(starter.transform);
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(new Vector3(4, 3, 2), Maki.Game.Variables.GetVector3("size"));
+			Assert.Equal(new Vector3(3, 2, 1), Maki.Game.Variables.GetVector3("max"));
+			Assert.Equal(3, Maki.Game.Variables.GetFloat("size y"));
+			Assert.Equal(1, Maki.Game.Variables.GetFloat("max z"));
+			// local (3, 4, 3) turned round Y is (3, 4, -3)
+			Assert.True(Maki.Game.Variables.GetVector3("last") == new Vector3(13, 4, -3));
+			Assert.Equal(new Vector3(2, 1, 1), Maki.Game.Variables.GetVector3("Chest"));
+			Assert.Equal(new Vector3(-1, -1, -1), Maki.Game.Variables.GetVector3("Stone"));
+			Assert.True(chest.transform.position == new Vector3(13, 2, -2));
+		}
+
+		private static MoveGridCellNode Move(SchematicGridIndex cell, Vector3 change)
+		{
+			MoveGridCellNode move = new MoveGridCellNode();
+			move.gridIndex = cell;
+			move.indexChange = new SchematicVector3(change);
+			return move;
+		}
+
+		private static SwapGridCellNode Swap(SchematicGridIndex cell, SchematicGridIndex cell2)
+		{
+			SwapGridCellNode swap = new SwapGridCellNode();
+			swap.gridIndex = cell;
+			swap.gridIndex2 = cell2;
+			return swap;
+		}
+
+		[Fact]
+		public void GridMovesAndSwapsAreRefusedOnBlockedCellsAndTheGridsEdges()
+		{
+			// a 4x2 grid: A at (0, 0), B at (1, 0), C at (0, 1); (2, 0) blocked
+			System.Collections.Generic.List<BaseSchematicNode> nodes = new System.Collections.Generic.List<BaseSchematicNode> { Wait(0.01f), Board(new Vector3(4, 2, 1)) };
+			foreach(string name in new string[] { "A", "B", "C" })
+			{
+				SetGridCellNode set = new SetGridCellNode();
+				set.usedObject.childName = name;
+				set.gridIndex = name == "A" ? At(0, 0) : name == "B" ? At(1, 0) : At(0, 1);
+				nodes.Add(set);
+			}
+			BlockGridCellsNode block = new BlockGridCellsNode();
+			block.blocked = true;
+			block.gridIndex = At(2, 0);
+			// A only into an empty cell: refused; B onto the blocked cell: refused, jumping over it: to (3, 0)
+			MoveGridCellNode intoEmpty = Move(At(0, 0), Vector3.right);
+			intoEmpty.targetCell = GridCellMode.Empty;
+			MoveGridCellNode jump = Move(At(1, 0), Vector3.right);
+			jump.jumpBlocked = true;
+			// A left, looping round to (3, 0): B is taken off the grid, not destroyed
+			MoveGridCellNode around = Move(At(0, 0), Vector3.left);
+			around.loop.x = true;
+			around.destroy = false;
+			// C up past the edge: refused; C blocked, then right: refused
+			BlockGridCellsNode blockC = new BlockGridCellsNode();
+			blockC.blocked = true;
+			blockC.gridIndex = At(0, 1);
+			// swapping with the blocked C: refused; A swapped with the empty (1, 1)
+			nodes.AddRange(new BaseSchematicNode[] { block, intoEmpty, Move(At(1, 0), Vector3.right), jump, around,
+				Move(At(0, 1), Vector3.up), blockC, Move(At(0, 1), Vector3.right),
+				Swap(At(0, 1), At(3, 0)), Swap(At(3, 0), At(1, 1)) });
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(nodes.ToArray()));
+			GameObject[] objects = new string[] { "A", "B", "C" }.Select(name => new GameObject(name)).ToArray();
+			foreach(GameObject gameObject in objects)
+			{
+				gameObject.transform.SetParent(starter.transform);
+			}
+
+			Assert.True(TestHost.RunMachines(10));
+			TestHost.Step(1);
+			GameObjectGrid grid = Maki.Game.GetGrid("board");
+			Assert.Equal(new string[] { "(1, 1, 0)" }, Where(c => c.GameObject == objects[0]));
+			Assert.Equal(new string[] { "(0, 1, 0)" }, Where(c => c.GameObject == objects[2]));
+			Assert.Equal(2, Where(c => c.GameObject != null).Length);
+			Assert.True(objects[1] != null);
+			Assert.Null(objects[1].transform.parent);
+			Assert.Same(grid.GameObject.transform, objects[0].transform.parent);
+			Assert.Equal(new Vector3(1, 1, 0), objects[0].transform.position);
+		}
+
 		[Fact]
 		public void IgnoredCollidersSendNoTriggerMessagesUntilTheyCollideAgain()
 		{
