@@ -1061,6 +1061,26 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void ACellMovedIntoDoesNotMoveOnInTheSamePass()
+		{
+			GameObject coin = EngineHost.CreatePrefab("Coin");
+			Resources.Register("Coin", coin);
+			FillGridCellsNode first = new FillGridCellsNode();
+			first.gridIndex = Cells(GridIndexType.SingleIndex, 0);
+			FillGridCellsNode second = new FillGridCellsNode();
+			second.gridIndex = Cells(GridIndexType.SingleIndex, 2);
+			// cells 0 to 2 one up: the coin moved into cell 1 stays there, not running into the other one
+			MoveGridCellNode move = Move(Cells(GridIndexType.LimitedArea, 0, 2), Vector3.right);
+			move.movingCell = GridCellMode.Assigned;
+			TestHost.Boot(TestHost.Project(), TestHost.WithPrefab(coin, Board(new Vector3(5, 1, 1)), first, second, move));
+
+			Assert.True(TestHost.RunMachines(10));
+			TestHost.Step(1);
+			Assert.Equal(2, Object.FindObjectsOfType<SpawnedPrefabObject>().Length);
+			Assert.Equal(new string[] { "(1, 0, 0)", "(3, 0, 0)" }, Where(c => c.GameObject != null));
+		}
+
+		[Fact]
 		public void IgnoredCollidersSendNoTriggerMessagesUntilTheyCollideAgain()
 		{
 			IgnoreCollisionNode ignore = new IgnoreCollisionNode();
