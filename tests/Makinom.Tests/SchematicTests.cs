@@ -256,5 +256,239 @@ namespace Makinom.Tests
 			Assert.Equal(10, heroVariables.Handler.GetInt("hp"));
 			Assert.Equal(4, Maki.Game.Player.GameObject.GetComponent<ObjectVariablesComponent>().Handler.GetInt("hp"));
 		}
-}
+
+		// The texts logged so far, in order.
+		private static List<string> Texts()
+		{
+			List<string> list = new List<string>();
+			foreach(Debug.Message message in Debug.Messages)
+			{
+				if(message.type == LogType.Log)
+				{
+					list.Add(message.text);
+				}
+			}
+			return list;
+		}
+
+		// Changes a local variable of the running schematic.
+		private static SchematicChangeVariable Local(string key, VariableType type, float value, FloatOperator op = FloatOperator.Set)
+		{
+			SchematicChangeVariable change = new SchematicChangeVariable();
+			change.variable.variable.origin = ListVariableOrigin.Local;
+			change.variable.variable.key = new SchematicString(key);
+			change.variable.type = type;
+			change.variable.floatOperator = op;
+			change.variable.floatValue = new SchematicFloat(value);
+			return change;
+		}
+
+		private static ChangeVariablesNode Change(params SchematicChangeVariable[] changes)
+		{
+			ChangeVariablesNode node = new ChangeVariablesNode();
+			node.change.variable = changes;
+			return node;
+		}
+
+		// Logs the text with the local variables' text codes replaced.
+		private static UnityConsoleNode LogLocal(string text, int next = -1)
+		{
+			UnityConsoleNode node = Log(text, next);
+			node.variable.origin = VariableOrigin.Local;
+			return node;
+		}
+
+		// Starts the asset as a machine from the schematic, waiting for it.
+		private static StartMachineNode Call(MakinomSchematicAsset asset)
+		{
+			StartMachineNode start = new StartMachineNode();
+			((ReferenceAssetSource<MakinomSchematicAsset>)start.machineStart.schematicAsset.settings).asset = asset;
+			return start;
+		}
+
+		// Names (or tags) the selected objects.
+		private static SetObjectNameNode Name(SchematicObjectSelection used, string value, bool tag = false)
+		{
+			SetObjectNameNode node = new SetObjectNameNode();
+			node.usedObject = used;
+			node.value = new SchematicString(value);
+			node.setTag = tag;
+			return node;
+		}
+
+		private static SchematicObjectSelection ActorObject(int actor)
+		{
+			SchematicObjectSelection used = new SchematicObjectSelection(SchematicObjectType.Actor);
+			used.actorID = actor;
+			return used;
+		}
+
+		private static SchematicObjectSelection Picked()
+		{
+			SchematicObjectSelection used = new SchematicObjectSelection(SchematicObjectType.SelectedData);
+			used.selectedData = new SchematicSelectedData();
+			used.selectedData.origin = SelectedDataOrigin.Local;
+			used.selectedData.key = new SchematicString("picked");
+			return used;
+		}
+
+		[Fact]
+		public void CalledSchematicGetsTheLocalVariablesCopiedOrSharedAndItsEndSlotRunsBeforeTheCallerGoesOn()
+		{
+			// the called schematic waits, logs n, sets n to 5; its end slot logs "end"
+			Schematic called = new Schematic();
+			called.useEndSlots = true;
+			called.endIndex = 3;
+			WaitNode wait = Wait(0.1f);
+			wait.next = 1;
+			ChangeVariablesNode five = Change(Local("n", VariableType.Int, 5));
+			called.node = new BaseSchematicNode[] { wait, LogLocal("called <var.int=n>", 2), five, Log("end") };
+			MakinomSchematicAsset asset = Asset(called);
+			asset.name = "Called Schematic";
+			StartMachineNode copy = Call(asset);
+			copy.machineStart.shareVariables = true;
+			copy.machineStart.copyVariables = true;
+			StartMachineNode share = Call(asset);
+			share.machineStart.shareVariables = true;
+
+			TestHost.Boot(null, TestHost.Schematic(Change(Local("n", VariableType.Int, 1)), copy, LogLocal("copied <var.int=n>"),
+				share, LogLocal("shared <var.int=n>")));
+			Assert.True(TestHost.RunMachines(60));
+
+			Assert.Equal(new string[] { "called 1", "end", "copied 1", "called 1", "end", "shared 5" }, Texts());
+		}
+
+		[Fact]
+		public void CalledSchematicRunsOnTheHandedObjectsAndSharesTheSelectedData()
+		{
+			GameObject lever = new GameObject("Lever");
+			GameObject door = new GameObject("Door");
+			GameObject key = new GameObject("Key");
+			StartMachineNode start = Call(TestHost.Schematic(
+				Name(new SchematicObjectSelection(SchematicObjectType.MachineObject), "machine"),
+				Name(new SchematicObjectSelection(SchematicObjectType.StartingObject), "starting"),
+				Name(Picked(), "Picked", true)));
+			start.usedObject = ActorObject(0);
+			start.usedObject2 = ActorObject(1);
+			start.machineStart.shareSelectedData = true;
+			SelectGameObjectsNode pick = new SelectGameObjectsNode();
+			pick.dataChange.selectedData.origin = SelectedDataOrigin.Local;
+			pick.dataChange.selectedData.key = new SchematicString("picked");
+			pick.usedObject = ActorObject(2);
+			pick.next = 1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Lever"), Actor(FindObjectType.Name, "Door"), Actor(FindObjectType.Name, "Key") };
+			schematic.node = new BaseSchematicNode[] { pick, start };
+
+			TestHost.Boot(null, Asset(schematic));
+			Assert.True(TestHost.RunMachines(10));
+
+			Assert.Equal("machine", lever.name);
+			Assert.Equal("starting", door.name);
+			Assert.Equal("Picked", key.tag);
+		}
+
+		[Fact]
+		public void CallerGoingOnWithoutWaitingEndsAndDestroysItsPrefabsOnlyAfterTheCalledRun()
+		{
+			GameObject coin = new GameObject("Coin");
+			Resources.Register("Coin", coin);
+			StartMachineNode start = Call(TestHost.Schematic(Wait(0.5f), Log("called done")));
+			start.waitBetween = false;
+			MakinomSchematicAsset caller = TestHost.WithPrefab(coin, new SpawnPrefabNode(), start, Log("caller on"));
+			Schematic settings = new Schematic(caller);
+			settings.destroyPrefabs = true;
+			TestHost.Boot(null, Asset(settings));
+
+			TestHost.Step(5);
+			Assert.Equal(new string[] { "caller on" }, Texts());
+			Assert.Equal(2, Maki.MachineHandler.Count);
+			Assert.NotNull(GameObject.Find("Coin(Clone)"));
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(new string[] { "caller on", "called done" }, Texts());
+			TestHost.Step(1);
+			Assert.Null(GameObject.Find("Coin(Clone)"));
+		}
+
+		[Fact]
+		public void UnknownCommentAndDisabledNodesPassTheFlowOnToTheirNext()
+		{
+			// 0 comment, 1 a node of a removed class, 2 a disabled check that would fail, 3 or 4 log
+			CommentNode comment = new CommentNode();
+			comment.comment = "start";
+			CheckVariablesNode check = new CheckVariablesNode();
+			SchematicCheckVariable condition = new SchematicCheckVariable();
+			condition.checkVariable.type = VariableType.Bool;
+			condition.checkVariable.variable.key = new SchematicString("never set");
+			check.condition.variable = new SchematicCheckVariable[] { condition };
+			check.active = false;
+			check.nextFail = 4;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { comment, Log("removed", 2), check, Log("success"), Log("failed") };
+			comment.next = 1;
+			check.next = 3;
+			string xml = schematic.GetData().GetDataFile("schematic", false).GetXML();
+			int console = xml.IndexOf("Makinom.Schematics.Nodes.UnityConsoleNode");
+			xml = xml.Substring(0, console) + "Makinom.Schematics.Nodes.RemovedNode" + xml.Substring(console + "Makinom.Schematics.Nodes.UnityConsoleNode".Length);
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(new DataFile("schematic", xml));
+
+			TestHost.Boot(null, asset);
+
+			Assert.Equal(new string[] { "success" }, Texts());
+		}
+
+		[Fact]
+		public void ActorsFoundAtTheStartMissLaterMatchesUntilFindActorObjectsSearchesAgain()
+		{
+			// 0 tag 'Late' as Gate, 1 name the Gate actor "seen", 2 find actors again, 3 tag the Gate actor "Found"
+			new GameObject("Early").tag = "Gate";
+			GameObject late = new GameObject("Late");
+			FindActorObjectsNode find = new FindActorObjectsNode();
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Tag, "Gate", true), Actor(FindObjectType.Name, "Late") };
+			SetObjectNameNode gate = Name(ActorObject(1), "Gate", true);
+			SetObjectNameNode seen = Name(ActorObject(0), "seen");
+			SetObjectNameNode found = Name(ActorObject(0), "Found", true);
+			schematic.node = new BaseSchematicNode[] { gate, seen, find, found };
+			for(int i = 0; i < 3; i++)
+			{
+				schematic.node[i].next = i + 1;
+			}
+
+			TestHost.Boot(null, Asset(schematic));
+
+			Assert.Equal("Late", late.name);
+			Assert.Equal("Found", late.tag);
+			Assert.Equal("Found", GameObject.Find("seen").tag);
+		}
+
+		[Fact]
+		public void InitialLocalVariablesAreSetOnTheFirstRunOrOnEachRestart()
+		{
+			// 0 log n (initially 3), 1 n = 7 and runs + 1, 2 runs == 2? ends, else 3 restarts
+			foreach(bool eachRun in new bool[] { false, true })
+			{
+				EngineHost.Reset();
+				Schematic schematic = new Schematic();
+				schematic.initVarsEachRun = eachRun;
+				schematic.initialVariables.variable = new SchematicChangeVariable[] { Local("n", VariableType.Int, 3) };
+				ChangeVariablesNode change = Change(Local("n", VariableType.Int, 7), Local("runs", VariableType.Float, 1, FloatOperator.Add));
+				change.next = 2;
+				CheckValueNode check = new CheckValueNode();
+				check.value = new SchematicFloat(typeof(SchematicFloat_FloatVariableType));
+				SchematicVariableGet runs = ((SchematicFloat_FloatVariableType)check.value.settings).variable;
+				runs.origin = ListVariableOrigin.Local;
+				runs.key = new SchematicString("runs");
+				check.check.value = new SchematicFloat(2);
+				check.nextFail = 3;
+				schematic.node = new BaseSchematicNode[] { LogLocal("n <var.int=n>", 1), change, check, new RestartSchematicNode() };
+
+				TestHost.Boot(null, Asset(schematic));
+				Assert.True(TestHost.RunMachines(10));
+
+				Assert.Equal(eachRun ? new string[] { "n 3", "n 3" } : new string[] { "n 3", "n 7" }, Texts());
+			}
+		}
+	}
 }
