@@ -490,5 +490,115 @@ namespace Makinom.Tests
 				Assert.Equal(eachRun ? new string[] { "n 3", "n 3" } : new string[] { "n 3", "n 7" }, Texts());
 			}
 		}
+
+		[Fact]
+		public void StartMachineNodeCountsItsStartsIntoTheVariableEachCalledRunGetsACopyOf()
+		{
+			new GameObject("Gate A").tag = "Gate";
+			new GameObject("Gate B").tag = "Gate";
+			StartMachineNode start = Call(TestHost.Schematic(LogLocal("gate <var.int=i>")));
+			start.usedObject = ActorObject(0);
+			start.useSameObject = true;
+			start.setCounter = true;
+			start.variableCounter = new SchematicVariableSet();
+			start.variableCounter.origin = ListVariableOrigin.Local;
+			start.variableCounter.key = new SchematicString("i");
+			start.machineStart.shareVariables = true;
+			start.machineStart.copyVariables = true;
+			start.next = 1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Tag, "Gate", true) };
+			schematic.node = new BaseSchematicNode[] { start, LogLocal("counted <var.int=i>") };
+
+			TestHost.Boot(null, Asset(schematic));
+			Assert.True(TestHost.RunMachines(10));
+
+			Assert.Equal(new string[] { "gate 0", "gate 1", "counted 1" }, Texts());
+		}
+
+		[Fact]
+		public void MachineComponentsRunKeepsItsLocalVariablesForTheNextRunUnlessItClearsThem()
+		{
+			// each run logs n, then adds 1 to it
+			foreach(bool clear in new bool[] { false, true })
+			{
+				EngineHost.Reset();
+				Schematic schematic = new Schematic();
+				schematic.clearVariables = clear;
+				schematic.node = new BaseSchematicNode[] { LogLocal("n <var.int=n>", 1), Change(Local("n", VariableType.Int, 1, FloatOperator.Add)) };
+				TestHost.Boot(null);
+				GameObject gameObject = new GameObject("Ticking");
+				gameObject.SetActive(false);
+				TickMachineComponent tick = gameObject.AddComponent<TickMachineComponent>();
+				tick.assetSetting.schematicAsset = Asset(schematic);
+				tick.startSetting.isUpdate = true;
+				gameObject.SetActive(true);
+				TestHost.Step(3);
+
+				Assert.Equal(clear ? new string[] { "n 0", "n 0", "n 0" } : new string[] { "n 0", "n 1", "n 2" }, Texts());
+			}
+		}
+
+		[Fact]
+		public void StoppedLoopTakesTheStoppedBranchOfANodeExecutingOnStop()
+		{
+			// 0 stopped? to 2, else 1; 1 wait, back to 0; 2 log (executes on stop)
+			IsSchematicStoppedNode stopped = new IsSchematicStoppedNode();
+			stopped.next = 2;
+			stopped.nextFail = 1;
+			WaitNode wait = Wait(0.1f);
+			wait.next = 0;
+			UnityConsoleNode log = Log("stopped");
+			log.executeOnStop = true;
+			Schematic schematic = new Schematic();
+			schematic.node = new BaseSchematicNode[] { stopped, wait, log };
+			AutoMachineComponent machine = Auto("Looping", Asset(schematic));
+			StopMachineComponentNode stop = new StopMachineComponentNode();
+			stop.usedObject.type = SchematicObjectType.Player;
+			TestHost.Boot(null, TestHost.Schematic(Wait(0.5f), stop));
+			Maki.Game.Player.SetPlayer(machine.gameObject, false, false, false, false);
+			machine.gameObject.SetActive(true);
+
+			TestHost.Step(25);
+			Assert.Empty(Texts());
+			TestHost.Step(15);
+			Assert.Equal(new string[] { "stopped" }, Texts());
+			Assert.False(machine.IsRunning);
+		}
+
+		[Fact]
+		public void WaitingForASingleGlobalMachineThatIsStillRunningGoesOnAtOnce()
+		{
+			MakinomSchematicAsset asset = TestHost.Schematic(Wait(0.5f), Log("global done"));
+			asset.name = "Global Schematic";
+			Resources.Register(asset.name, asset);
+			GlobalMachine global = new GlobalMachine();
+			global.type = GlobalMachineType.Call;
+			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { global };
+			StartGlobalMachineNode first = new StartGlobalMachineNode();
+			StartGlobalMachineNode again = new StartGlobalMachineNode();
+			again.wait = true;
+
+			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(first, again, Log("after")));
+			Assert.True(TestHost.RunMachines(60));
+
+			Assert.Equal(new string[] { "after", "global done" }, Texts());
+		}
+
+		[Fact]
+		public void ChanceOutsideEveryRangeTakesTheFailedLink()
+		{
+			ChanceNode chance = new ChanceNode();
+			chance.range[0].minimum = new SchematicFloat(101);
+			chance.range[0].maximum = new SchematicFloat(200);
+			chance.range[0].next = 1;
+			chance.next = 2;
+
+			TestHost.Boot(null, Linked(chance, Log("in range"), Log("failed")));
+
+			Assert.Equal(new string[] { "failed" }, Texts());
+		}
 	}
 }
