@@ -600,5 +600,26 @@ namespace Makinom.Tests
 
 			Assert.Equal(new string[] { "failed" }, Texts());
 		}
+
+		[Fact]
+		public void MachineSetsItsEnabledStartVariablesAndThoseOfItsVariableSetter()
+		{
+			TestHost.Boot(null);
+			AutoMachineComponent machine = Auto("Machine", TestHost.Schematic(LogLocal("<var.int=off> <var.int=on> <var.int=set>")));
+			MachineIntStartVariable off = new MachineIntStartVariable("off", 1);
+			off.enabled = false;
+			machine.startVariableSetting.startVariable = new MachineBaseStartVariable[] { off, new MachineIntStartVariable("on", 2) };
+			machine.startVariableSetting.setStartVariables = true;
+			machine.startVariableSetting.variableSetter = new SimpleVariableSetter();
+			SimpleChangeVariable set = new SimpleChangeVariable();
+			set.key = new StringValue("set");
+			set.type = VariableType.Int;
+			set.floatValue = new FloatValue(3);
+			machine.startVariableSetting.variableSetter.variable = new SimpleChangeVariable[] { set };
+			machine.gameObject.SetActive(true);
+			TestHost.Step(1);
+
+			Assert.Equal(new string[] { "0 2 3" }, Texts());
+		}
 	}
 }
