@@ -621,5 +621,23 @@ namespace Makinom.Tests
 
 			Assert.Equal(new string[] { "0 2 3" }, Texts());
 		}
+
+		[Fact]
+		public void SchematicBlockingThePlayerLiftsItsOwnAndItsNodesLeftBlocksAtTheEnd()
+		{
+			BlockPlayerControlNode block = new BlockPlayerControlNode();
+			block.block = true;
+			BlockPlayerControlNode again = new BlockPlayerControlNode();
+			again.block = true;
+			Schematic schematic = new Schematic(TestHost.Schematic(Wait(0.1f), block, again, Wait(0.2f)));
+			schematic.blockPlayer = true;
+			schematic.clearBlocks = true;
+
+			TestHost.Boot(null, Asset(schematic));
+			TestHost.Step(2);
+			Assert.True(Maki.Control.Blocked);
+			Assert.True(TestHost.RunMachines(30));
+			Assert.False(Maki.Control.Blocked);
+		}
 	}
 }
