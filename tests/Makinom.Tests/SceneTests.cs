@@ -127,6 +127,146 @@ namespace Makinom.Tests
 			Assert.Equal(-0.1f, mover.position.z, 3);
 		}
 
+		private static ChangePositionNode MoveTo(Vector3 position, float time)
+		{
+			ChangePositionNode change = new ChangePositionNode();
+			change.position = new SchematicVector3(position);
+			change.move = true;
+			change.timeValue = new SchematicFloat(time);
+			change.wait = true;
+			return change;
+		}
+
+		// the way covered (of 1) a quarter, half and three quarters into the time
+		[Theory]
+		[InlineData(EaseType.Linear, 0.25f, 0.5f, 0.75f)]
+		[InlineData(EaseType.EaseInQuad, 0.0625f, 0.25f, 0.5625f)]
+		[InlineData(EaseType.EaseOutQuad, 0.4375f, 0.75f, 0.9375f)]
+		[InlineData(EaseType.EaseInOutQuad, 0.125f, 0.5f, 0.875f)]
+		[InlineData(EaseType.EaseInCubic, 0.015625f, 0.125f, 0.421875f)]
+		[InlineData(EaseType.EaseOutCubic, 0.578125f, 0.875f, 0.984375f)]
+		[InlineData(EaseType.EaseInOutCubic, 0.0625f, 0.5f, 0.9375f)]
+		[InlineData(EaseType.EaseInQuart, 0.00390625f, 0.0625f, 0.31640625f)]
+		[InlineData(EaseType.EaseOutQuart, 0.68359375f, 0.9375f, 0.99609375f)]
+		[InlineData(EaseType.EaseInOutQuart, 0.03125f, 0.5f, 0.96875f)]
+		[InlineData(EaseType.EaseInQuint, 0.0009765625f, 0.03125f, 0.2373047f)]
+		[InlineData(EaseType.EaseOutQuint, 0.7626953f, 0.96875f, 0.9990234f)]
+		[InlineData(EaseType.EaseInOutQuint, 0.015625f, 0.5f, 0.984375f)]
+		[InlineData(EaseType.EaseInSine, 0.0761205f, 0.2928932f, 0.6173166f)]
+		[InlineData(EaseType.EaseOutSine, 0.3826834f, 0.7071068f, 0.9238795f)]
+		[InlineData(EaseType.EaseInOutSine, 0.1464466f, 0.5f, 0.8535534f)]
+		[InlineData(EaseType.EaseInExpo, 0.0055243f, 0.03125f, 0.1767767f)]
+		[InlineData(EaseType.EaseOutExpo, 0.8232233f, 0.96875f, 0.9944757f)]
+		[InlineData(EaseType.EaseInOutExpo, 0.015625f, 0.5f, 0.984375f)]
+		[InlineData(EaseType.EaseInCirc, 0.0317542f, 0.1339746f, 0.3385622f)]
+		[InlineData(EaseType.EaseOutCirc, 0.6614378f, 0.8660254f, 0.9682458f)]
+		[InlineData(EaseType.EaseInOutCirc, 0.0669873f, 0.5f, 0.9330127f)]
+		public void ChangePositionOverTimeFollowsItsInterpolationCurve(EaseType ease, float quarter, float half, float threeQuarters)
+		{
+			ChangePositionNode change = MoveTo(new Vector3(10, 0, 0), 1);
+			change.interpolation = ease;
+			Transform mover = Boot(Project(), Schematic(change, Log("arrived"))).transform;
+
+			foreach(float part in new[] { quarter, half, threeQuarters })
+			{
+				Step(15);
+				Assert.Equal(10 * part, mover.position.x, 0.01f);
+			}
+			Assert.False(Logged("arrived"));
+			Assert.True(RunMachines(17));
+			Assert.True(Logged("arrived"));
+			Assert.Equal(new Vector3(10, 0, 0), mover.position);
+		}
+
+		// by speed the object covers speed units a second and halts at the stop distance before the
+		// target, not one step past it
+		[Fact]
+		public void ChangePositionBySpeedReachesTheStopDistanceAtItsSpeedWithoutOvershooting()
+		{
+			ChangePositionNode change = MoveTo(new Vector3(6.95f, 0, 0), 0);
+			change.useSpeed = true;
+			change.speedValue = new SchematicFloat(5);
+			change.stopDistanceValue = new SchematicFloat(1);
+			change.stopAtTarget = true;
+			Transform mover = Boot(Project(), Schematic(change, Log("arrived"))).transform;
+
+			Step(36);
+			Assert.Equal(3, mover.position.x, 0.01f);
+			int frames = 36;
+			for(; frames < 100 && !Logged("arrived"); frames++)
+			{
+				Step(1);
+				Assert.True(mover.position.x <= 5.95f + 0.0001f);
+			}
+			Assert.InRange(frames, 72, 74);
+			Assert.Equal(5.95f, mover.position.x, 0.0001f);
+		}
+
+		// a local target position and a local move change follow the object's rotation; facing turns
+		// the object toward its target or its world move; without wait the schematic goes on at once
+		[Fact]
+		public void LocalTargetsAndMovesFollowTheObjectsRotationAndFaceDirectionTurnsItToTheWay()
+		{
+			ChangePositionNode change = MoveTo(new Vector3(4, 0, 0), 1);
+			change.localPosition = new LocalSpace(true);
+			change.faceDirection = true;
+			change.wait = false;
+			MoveNode local = new MoveNode();
+			local.change = new SchematicVector3(new Vector3(0, 0, 1));
+			local.speed = new SchematicFloat(6);
+			local.localSpace = true;
+			MoveNode world = new MoveNode();
+			world.change = new SchematicVector3(new Vector3(1, 0, 0));
+			world.speed = new SchematicFloat(6);
+			world.faceDirection = true;
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), change, Log("moving"), Wait(1.2f), local, Log("local"), Wait(0.1f), world));
+			Transform mover = starter.transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			Step(31);
+			Assert.True(Logged("moving"));
+			Assert.True(Vector3.Distance(new Vector3(0, 0, -2), mover.position) < 0.05f);
+			Assert.Equal(180, mover.eulerAngles.y, 0.01f);
+			StepUntil("local", 90);
+			Assert.True(Vector3.Distance(new Vector3(0, 0, -4.1f), mover.position) < 0.001f);
+			Assert.True(RunMachines(10));
+			Assert.True(Vector3.Distance(new Vector3(0.1f, 0, -4.1f), mover.position) < 0.001f);
+			Assert.Equal(90, mover.eulerAngles.y, 0.01f);
+		}
+
+		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
+		{
+			ChangeRotationNode turn = new ChangeRotationNode();
+			turn.rotation = new SchematicVector3(rotation);
+			turn.fade = true;
+			turn.timeValue = new SchematicFloat(0.5f);
+			turn.wait = true;
+			turn.interpolate = interpolate;
+			turn.setRotation = set;
+			return turn;
+		}
+
+		// interpolated, the rotation is the angle turned in the time; otherwise it's turned per
+		// second; a set rotation is reached the shorter way round
+		[Fact]
+		public void ChangeRotationTurnsByItsAngleOrAtItsRateAndToASetRotationTheShortWay()
+		{
+			Transform turner = Boot(Project(), Schematic(Wait(0),
+				Turn(new Vector3(0, 90, 0), true, false), Wait(0.1f), Log("by angle"), Wait(0),
+				Turn(new Vector3(0, 90, 0), false, false), Wait(0.1f), Log("by rate"), Wait(0),
+				Turn(new Vector3(0, -90, 0), true, true), Wait(0.1f), Log("set"))).transform;
+
+			StepUntil("by angle", 50);
+			Assert.Equal(90, turner.eulerAngles.y, 0.01f);
+			StepUntil("by rate", 50);
+			Assert.Equal(135, turner.eulerAngles.y, 1.6f);
+			float start = turner.eulerAngles.y;
+			Step(15);
+			Assert.InRange(turner.eulerAngles.y, start + 30, start + 90);
+			StepUntil("set", 50);
+			Assert.Equal(270, turner.eulerAngles.y, 0.01f);
+		}
+
 		[Fact]
 		public void NavMeshDestinationSendsTheAgentToItsTarget()
 		{
