@@ -234,6 +234,91 @@ namespace Makinom.Tests
 			Assert.Equal(90, mover.eulerAngles.y, 0.01f);
 		}
 
+		// by speed the object follows its target object as it moves on; over a time it stops its
+		// stop distance short of the target
+		[Fact]
+		public void ChangePositionBySpeedFollowsAMovingTargetAndATimedMoveStopsShortByItsStopDistance()
+		{
+			ChangePositionNode chase = MoveTo(Vector3.zero, 0);
+			chase.usedObject.childName = "Mover";
+			chase.toObject = true;
+			chase.usedObject2 = new SchematicObjectSelection();
+			chase.usedObject2.childName = "Target";
+			chase.useSpeed = true;
+			chase.speedValue = new SchematicFloat(6);
+			chase.stopAtTarget = true;
+			ChangePositionNode timed = MoveTo(new Vector3(10, 0, 0), 0.5f);
+			timed.usedObject.childName = "Mover";
+			timed.stopDistanceValue = new SchematicFloat(2);
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), chase, Log("caught"), timed));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(0, 0, 3);
+
+			Step(20);
+			Assert.InRange(mover.position.z, 1.5f, 2.5f);
+			target.position = new Vector3(3, 0, 0);
+			StepUntil("caught", 60);
+			Assert.True(Vector3.Distance(new Vector3(3, 0, 0), mover.position) < 0.001f);
+			Assert.True(RunMachines(45));
+			Assert.True(Vector3.Distance(new Vector3(8, 0, 0), mover.position) < 0.001f);
+		}
+
+		// a move by speed that can't go on (no character controller to move it) ends after its secure
+		// time; a move into a local direction goes on at its speed for its time
+		[Fact]
+		public void SecureMoveEndsABlockedSpeedMoveAndMoveDirectionGoesOnForItsTime()
+		{
+			ChangePositionNode blocked = MoveTo(new Vector3(5, 0, 0), 0);
+			blocked.componentSettings = new MoveComponentSettings(MoveComponentType.CharacterController);
+			blocked.useSpeed = true;
+			blocked.speedValue = new SchematicFloat(5);
+			blocked.secureMove = true;
+			blocked.secureTimeValue = new SchematicFloat(0.5f);
+			MoveDirectionNode direction = new MoveDirectionNode();
+			direction.direction = new SchematicVector3(new Vector3(0, 0, 2));
+			direction.speedValue = new SchematicFloat(4);
+			direction.timeValue = new SchematicFloat(0.5f);
+			direction.wait = true;
+			Transform mover = Boot(Project(), Schematic(Wait(0), blocked, Log("gave up"), direction, Log("done"))).transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			Step(20);
+			Assert.False(Logged("gave up"));
+			StepUntil("gave up", 20);
+			Assert.Equal(Vector3.zero, mover.position);
+			StepUntil("done", 40);
+			Assert.Equal(2, mover.position.x, 0.07f);
+			Assert.Equal(0, mover.position.z, 0.001f);
+		}
+
+		// the scale and rotation fades ease by their own interpolation: a quarter and half way in,
+		// out-quad scaling is 7/16 and 3/4 of the way, in-out-quad turning 1/8 and 1/2
+		[Fact]
+		public void ChangeScaleAndRotateToFadeAlongTheirInterpolations()
+		{
+			ChangeScaleNode scale = new ChangeScaleNode();
+			scale.scale = new SchematicVector3(new Vector3(3, 3, 3));
+			scale.fade = true;
+			scale.timeValue = new SchematicFloat(1);
+			scale.interpolation = EaseType.EaseOutQuad;
+			RotateToNode rotate = new RotateToNode();
+			rotate.position = new SchematicVector3(new Vector3(10, 0, 0));
+			rotate.fade = true;
+			rotate.timeValue = new SchematicFloat(1);
+			rotate.interpolation = EaseType.EaseInOutQuad;
+			Transform faded = Boot(Project(), Schematic(scale, rotate)).transform;
+
+			Step(15);
+			Assert.Equal(1.875f, faded.localScale.x, 0.01f);
+			Assert.Equal(11.25f, faded.eulerAngles.y, 0.05f);
+			Step(15);
+			Assert.Equal(2.5f, faded.localScale.x, 0.01f);
+			Assert.Equal(45, faded.eulerAngles.y, 0.05f);
+		}
+
 		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
 		{
 			ChangeRotationNode turn = new ChangeRotationNode();
