@@ -319,6 +319,55 @@ namespace Makinom.Tests
 			Assert.Equal(45, faded.eulerAngles.y, 0.05f);
 		}
 
+		// a target object's offset is taken in its local space when set so, else in world space
+		[Theory]
+		[InlineData(true, 45)]
+		[InlineData(false, 0)]
+		public void RotateToFacesTheTargetObjectWithItsOffset(bool local, float yaw)
+		{
+			RotateToNode rotate = new RotateToNode();
+			rotate.rotationTarget = RotateToType.GameObject;
+			rotate.usedObject2 = new SchematicObjectSelection();
+			rotate.usedObject2.childName = "Target";
+			rotate.localSpace = new LocalSpace(local);
+			rotate.offset = new Vector3(0, 0, 5);
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), rotate));
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(0, 0, 5);
+			target.eulerAngles = new Vector3(0, 90, 0);
+
+			Assert.True(RunMachines(10));
+			Assert.Equal(yaw, starter.transform.eulerAngles.y, 0.01f);
+		}
+
+		// the mouse, above the screen's middle, points the camera's ray up to the wall ahead: the
+		// object looks up at the place hit (the ray's slope is tan(30°) / 2 with a 60° view) with the
+		// target offset added
+		[Fact]
+		public void RotateToLooksAtTheScenePointUnderTheMouse()
+		{
+			Screen.SetResolution(800, 600, false);
+			GameObject cameraObject = new GameObject("Main Camera");
+			cameraObject.tag = "MainCamera";
+			cameraObject.AddComponent<Camera>().fieldOfView = 60;
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(0, 0, 10);
+			wall.transform.localScale = new Vector3(40, 40, 1);
+			wall.AddComponent<BoxCollider>();
+			RotateToNode rotate = new RotateToNode();
+			rotate.rotationTarget = RotateToType.MousePosition;
+			rotate.mouseOffset = new SchematicVector3(Vector3.zero);
+			rotate.mouseTargetOffset = new SchematicVector3(new Vector3(3, 0, 0));
+			Input.SetMousePosition(new Vector3(400, 450, 0));
+			Transform turret = Boot(Project(), Schematic(Wait(0), rotate)).transform;
+
+			Assert.True(RunMachines(10));
+			Vector3 look = Quaternion.LookRotation(new Vector3(3, 9.5f * Mathf.Tan(30 * Mathf.Deg2Rad) / 2, 9.5f)).eulerAngles;
+			Assert.Equal(0, Mathf.DeltaAngle(look.x, turret.eulerAngles.x), 0.05f);
+			Assert.Equal(0, Mathf.DeltaAngle(look.y, turret.eulerAngles.y), 0.05f);
+		}
+
 		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
 		{
 			ChangeRotationNode turn = new ChangeRotationNode();

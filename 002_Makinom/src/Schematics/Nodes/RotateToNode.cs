@@ -334,6 +334,7 @@ namespace Makinom.Schematics.Nodes
 					{
 						pos = ray.GetPoint(this.tmpDistance);
 					}
+					pos += this.mouseTargetOffset.GetValue(schematic);
 				}
 				if (this.fade)
 				{
