@@ -203,7 +203,8 @@ namespace Makinom.Tests
 		}
 
 		// a local target position and a local move change follow the object's rotation; facing turns
-		// the object toward its target or its world move; without wait the schematic goes on at once
+		// the object toward its target or its world move, whose length is clamped to the speed;
+		// without wait the schematic goes on at once
 		[Fact]
 		public void LocalTargetsAndMovesFollowTheObjectsRotationAndFaceDirectionTurnsItToTheWay()
 		{
@@ -216,7 +217,7 @@ namespace Makinom.Tests
 			local.speed = new SchematicFloat(6);
 			local.localSpace = true;
 			MoveNode world = new MoveNode();
-			world.change = new SchematicVector3(new Vector3(1, 0, 0));
+			world.change = new SchematicVector3(new Vector3(1, 0, 1));
 			world.speed = new SchematicFloat(6);
 			world.faceDirection = true;
 			GameStarter starter = Boot(Project(), Schematic(Wait(0), change, Log("moving"), Wait(1.2f), local, Log("local"), Wait(0.1f), world));
@@ -230,14 +231,16 @@ namespace Makinom.Tests
 			StepUntil("local", 90);
 			Assert.True(Vector3.Distance(new Vector3(0, 0, -4.1f), mover.position) < 0.001f);
 			Assert.True(RunMachines(10));
-			Assert.True(Vector3.Distance(new Vector3(0.1f, 0, -4.1f), mover.position) < 0.001f);
-			Assert.Equal(90, mover.eulerAngles.y, 0.01f);
+			Assert.True(Vector3.Distance(new Vector3(0.0707f, 0, -4.0293f), mover.position) < 0.001f);
+			Assert.Equal(45, mover.eulerAngles.y, 0.01f);
 		}
 
-		// by speed the object follows its target object as it moves on; over a time it stops its
-		// stop distance short of the target
-		[Fact]
-		public void ChangePositionBySpeedFollowsAMovingTargetAndATimedMoveStopsShortByItsStopDistance()
+		// by speed the object follows its target object as it moves on (or goes where the target
+		// was at the start); over a time it stops its stop distance short of the target
+		[Theory]
+		[InlineData(true, 3, 0)]
+		[InlineData(false, 0, 3)]
+		public void ChangePositionBySpeedFollowsAMovingTargetAndATimedMoveStopsShortByItsStopDistance(bool follow, float caughtX, float caughtZ)
 		{
 			ChangePositionNode chase = MoveTo(Vector3.zero, 0);
 			chase.usedObject.childName = "Mover";
@@ -247,6 +250,7 @@ namespace Makinom.Tests
 			chase.useSpeed = true;
 			chase.speedValue = new SchematicFloat(6);
 			chase.stopAtTarget = true;
+			chase.followPosition = follow;
 			ChangePositionNode timed = MoveTo(new Vector3(10, 0, 0), 0.5f);
 			timed.usedObject.childName = "Mover";
 			timed.stopDistanceValue = new SchematicFloat(2);
@@ -261,9 +265,10 @@ namespace Makinom.Tests
 			Assert.InRange(mover.position.z, 1.5f, 2.5f);
 			target.position = new Vector3(3, 0, 0);
 			StepUntil("caught", 60);
-			Assert.True(Vector3.Distance(new Vector3(3, 0, 0), mover.position) < 0.001f);
+			Vector3 caught = new Vector3(caughtX, 0, caughtZ);
+			Assert.True(Vector3.Distance(caught, mover.position) < 0.001f);
 			Assert.True(RunMachines(45));
-			Assert.True(Vector3.Distance(new Vector3(8, 0, 0), mover.position) < 0.001f);
+			Assert.True(Vector3.Distance(Vector3.MoveTowards(new Vector3(10, 0, 0), caught, 2), mover.position) < 0.001f);
 		}
 
 		// a move by speed that can't go on (no character controller to move it) ends after its secure
