@@ -373,6 +373,35 @@ namespace Makinom.Tests
 			Assert.Equal(0, Mathf.DeltaAngle(look.y, turret.eulerAngles.y), 0.05f);
 		}
 
+		// of several objects each starts its move the time between after the one before, and the
+		// wait lasts until the last one's move has ended
+		[Fact]
+		public void ChangePositionMovesSeveralObjectsTheTimeBetweenApartAndWaitsForTheLast()
+		{
+			Transform first = new GameObject("Crate").transform;
+			Transform second = new GameObject("Crate").transform;
+			second.position = new Vector3(2, 0, 0);
+			ChangePositionNode change = MoveTo(new Vector3(0, 0, 4), 0.5f);
+			change.usedObject.type = SchematicObjectType.Actor;
+			change.localPosition = new LocalSpace(true);
+			change.timeBetweenValue = new SchematicFloat(0.5f);
+			change.next = 1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Crate", true) };
+			schematic.node = new BaseSchematicNode[] { change, Log("all moved") };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			Boot(Project(), asset);
+
+			Step(31);
+			Assert.Equal(new Vector3(0, 0, 4), first.position);
+			Assert.InRange(second.position.z, 0, 0.2f);
+			Assert.False(Logged("all moved"));
+			Assert.True(RunMachines(40));
+			Assert.True(Logged("all moved"));
+			Assert.Equal(new Vector3(2, 0, 4), second.position);
+		}
+
 		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
 		{
 			ChangeRotationNode turn = new ChangeRotationNode();
