@@ -402,6 +402,43 @@ namespace Makinom.Tests
 			Assert.Equal(new Vector3(2, 0, 4), second.position);
 		}
 
+		private static ChangeLightFloatNode Intensity(FadeType type)
+		{
+			ChangeLightFloatNode node = new ChangeLightFloatNode();
+			node.fadeType = type;
+			node.fadeSettings = new SchematicFadeFloatSettings();
+			node.fadeSettings.endValue = new SchematicFloat(3);
+			node.fadeSettings.interpolation = EaseType.EaseInQuad;
+			node.wait = true;
+			return node;
+		}
+
+		// a flash goes to its end value in half its time and back in the other half, easing both
+		// ways; a blink flashes on until stopped, where the value stays
+		[Fact]
+		public void FlashEasesToItsValueAndBackInItsTimeAndABlinkRepeatsUntilStopped()
+		{
+			ChangeLightFloatNode blink = Intensity(FadeType.Blink);
+			blink.wait = false;
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), Intensity(FadeType.Flash), Log("flashed"),
+				blink, Wait(1.25f), Intensity(FadeType.Stop), Log("stopped")));
+			Light light = starter.gameObject.AddComponent<Light>();
+			light.intensity = 1;
+
+			Step(1);
+			foreach(float value in new[] { 1.5f, 3, 2.5f, 1 })
+			{
+				Step(15);
+				Assert.Equal(value, light.intensity, 0.07f);
+			}
+			StepUntil("flashed", 5);
+			StepUntil("stopped", 90);
+			Assert.Equal(1.5f, light.intensity, 0.07f);
+			float stopped = light.intensity;
+			Step(10);
+			Assert.Equal(stopped, light.intensity);
+		}
+
 		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
 		{
 			ChangeRotationNode turn = new ChangeRotationNode();
