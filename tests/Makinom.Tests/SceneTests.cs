@@ -127,6 +127,351 @@ namespace Makinom.Tests
 			Assert.Equal(-0.1f, mover.position.z, 3);
 		}
 
+		private static ChangePositionNode MoveTo(Vector3 position, float time)
+		{
+			ChangePositionNode change = new ChangePositionNode();
+			change.position = new SchematicVector3(position);
+			change.move = true;
+			change.timeValue = new SchematicFloat(time);
+			change.wait = true;
+			return change;
+		}
+
+		// the way covered (of 1) a quarter, half and three quarters into the time
+		[Theory]
+		[InlineData(EaseType.Linear, 0.25f, 0.5f, 0.75f)]
+		[InlineData(EaseType.EaseInQuad, 0.0625f, 0.25f, 0.5625f)]
+		[InlineData(EaseType.EaseOutQuad, 0.4375f, 0.75f, 0.9375f)]
+		[InlineData(EaseType.EaseInOutQuad, 0.125f, 0.5f, 0.875f)]
+		[InlineData(EaseType.EaseInCubic, 0.015625f, 0.125f, 0.421875f)]
+		[InlineData(EaseType.EaseOutCubic, 0.578125f, 0.875f, 0.984375f)]
+		[InlineData(EaseType.EaseInOutCubic, 0.0625f, 0.5f, 0.9375f)]
+		[InlineData(EaseType.EaseInQuart, 0.00390625f, 0.0625f, 0.31640625f)]
+		[InlineData(EaseType.EaseOutQuart, 0.68359375f, 0.9375f, 0.99609375f)]
+		[InlineData(EaseType.EaseInOutQuart, 0.03125f, 0.5f, 0.96875f)]
+		[InlineData(EaseType.EaseInQuint, 0.0009765625f, 0.03125f, 0.2373047f)]
+		[InlineData(EaseType.EaseOutQuint, 0.7626953f, 0.96875f, 0.9990234f)]
+		[InlineData(EaseType.EaseInOutQuint, 0.015625f, 0.5f, 0.984375f)]
+		[InlineData(EaseType.EaseInSine, 0.0761205f, 0.2928932f, 0.6173166f)]
+		[InlineData(EaseType.EaseOutSine, 0.3826834f, 0.7071068f, 0.9238795f)]
+		[InlineData(EaseType.EaseInOutSine, 0.1464466f, 0.5f, 0.8535534f)]
+		[InlineData(EaseType.EaseInExpo, 0.0055243f, 0.03125f, 0.1767767f)]
+		[InlineData(EaseType.EaseOutExpo, 0.8232233f, 0.96875f, 0.9944757f)]
+		[InlineData(EaseType.EaseInOutExpo, 0.015625f, 0.5f, 0.984375f)]
+		[InlineData(EaseType.EaseInCirc, 0.0317542f, 0.1339746f, 0.3385622f)]
+		[InlineData(EaseType.EaseOutCirc, 0.6614378f, 0.8660254f, 0.9682458f)]
+		[InlineData(EaseType.EaseInOutCirc, 0.0669873f, 0.5f, 0.9330127f)]
+		public void ChangePositionOverTimeFollowsItsInterpolationCurve(EaseType ease, float quarter, float half, float threeQuarters)
+		{
+			ChangePositionNode change = MoveTo(new Vector3(10, 0, 0), 1);
+			change.interpolation = ease;
+			Transform mover = Boot(Project(), Schematic(change, Log("arrived"))).transform;
+
+			foreach(float part in new[] { quarter, half, threeQuarters })
+			{
+				Step(15);
+				Assert.Equal(10 * part, mover.position.x, 0.01f);
+			}
+			Assert.False(Logged("arrived"));
+			Assert.True(RunMachines(17));
+			Assert.True(Logged("arrived"));
+			Assert.Equal(new Vector3(10, 0, 0), mover.position);
+		}
+
+		// by speed the object covers speed units a second and halts at the stop distance before the
+		// target, not one step past it
+		[Fact]
+		public void ChangePositionBySpeedReachesTheStopDistanceAtItsSpeedWithoutOvershooting()
+		{
+			ChangePositionNode change = MoveTo(new Vector3(6.95f, 0, 0), 0);
+			change.useSpeed = true;
+			change.speedValue = new SchematicFloat(5);
+			change.stopDistanceValue = new SchematicFloat(1);
+			change.stopAtTarget = true;
+			Transform mover = Boot(Project(), Schematic(change, Log("arrived"))).transform;
+
+			Step(36);
+			Assert.Equal(3, mover.position.x, 0.01f);
+			int frames = 36;
+			for(; frames < 100 && !Logged("arrived"); frames++)
+			{
+				Step(1);
+				Assert.True(mover.position.x <= 5.95f + 0.0001f);
+			}
+			Assert.InRange(frames, 72, 74);
+			Assert.Equal(5.95f, mover.position.x, 0.0001f);
+		}
+
+		// a local target position and a local move change follow the object's rotation; facing turns
+		// the object toward its target or its world move, whose length is clamped to the speed;
+		// without wait the schematic goes on at once
+		[Fact]
+		public void LocalTargetsAndMovesFollowTheObjectsRotationAndFaceDirectionTurnsItToTheWay()
+		{
+			ChangePositionNode change = MoveTo(new Vector3(4, 0, 0), 1);
+			change.localPosition = new LocalSpace(true);
+			change.faceDirection = true;
+			change.wait = false;
+			MoveNode local = new MoveNode();
+			local.change = new SchematicVector3(new Vector3(0, 0, 1));
+			local.speed = new SchematicFloat(6);
+			local.localSpace = true;
+			MoveNode world = new MoveNode();
+			world.change = new SchematicVector3(new Vector3(1, 0, 1));
+			world.speed = new SchematicFloat(6);
+			world.faceDirection = true;
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), change, Log("moving"), Wait(1.2f), local, Log("local"), Wait(0.1f), world));
+			Transform mover = starter.transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			Step(31);
+			Assert.True(Logged("moving"));
+			Assert.True(Vector3.Distance(new Vector3(0, 0, -2), mover.position) < 0.05f);
+			Assert.Equal(180, mover.eulerAngles.y, 0.01f);
+			StepUntil("local", 90);
+			Assert.True(Vector3.Distance(new Vector3(0, 0, -4.1f), mover.position) < 0.001f);
+			Assert.True(RunMachines(10));
+			Assert.True(Vector3.Distance(new Vector3(0.0707f, 0, -4.0293f), mover.position) < 0.001f);
+			Assert.Equal(45, mover.eulerAngles.y, 0.01f);
+		}
+
+		// by speed the object follows its target object as it moves on (or goes where the target
+		// was at the start); over a time it stops its stop distance short of the target
+		[Theory]
+		[InlineData(true, 3, 0)]
+		[InlineData(false, 0, 3)]
+		public void ChangePositionBySpeedFollowsAMovingTargetAndATimedMoveStopsShortByItsStopDistance(bool follow, float caughtX, float caughtZ)
+		{
+			ChangePositionNode chase = MoveTo(Vector3.zero, 0);
+			chase.usedObject.childName = "Mover";
+			chase.toObject = true;
+			chase.usedObject2 = new SchematicObjectSelection();
+			chase.usedObject2.childName = "Target";
+			chase.useSpeed = true;
+			chase.speedValue = new SchematicFloat(6);
+			chase.stopAtTarget = true;
+			chase.followPosition = follow;
+			ChangePositionNode timed = MoveTo(new Vector3(10, 0, 0), 0.5f);
+			timed.usedObject.childName = "Mover";
+			timed.stopDistanceValue = new SchematicFloat(2);
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), chase, Log("caught"), timed));
+			Transform mover = new GameObject("Mover").transform;
+			mover.SetParent(starter.transform);
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(0, 0, 3);
+
+			Step(20);
+			Assert.InRange(mover.position.z, 1.5f, 2.5f);
+			target.position = new Vector3(3, 0, 0);
+			StepUntil("caught", 60);
+			Vector3 caught = new Vector3(caughtX, 0, caughtZ);
+			Assert.True(Vector3.Distance(caught, mover.position) < 0.001f);
+			Assert.True(RunMachines(45));
+			Assert.True(Vector3.Distance(Vector3.MoveTowards(new Vector3(10, 0, 0), caught, 2), mover.position) < 0.001f);
+		}
+
+		// a move by speed that can't go on (no character controller to move it) ends after its secure
+		// time; a move into a local direction goes on at its speed for its time
+		[Fact]
+		public void SecureMoveEndsABlockedSpeedMoveAndMoveDirectionGoesOnForItsTime()
+		{
+			ChangePositionNode blocked = MoveTo(new Vector3(5, 0, 0), 0);
+			blocked.componentSettings = new MoveComponentSettings(MoveComponentType.CharacterController);
+			blocked.useSpeed = true;
+			blocked.speedValue = new SchematicFloat(5);
+			blocked.secureMove = true;
+			blocked.secureTimeValue = new SchematicFloat(0.5f);
+			MoveDirectionNode direction = new MoveDirectionNode();
+			direction.direction = new SchematicVector3(new Vector3(0, 0, 2));
+			direction.speedValue = new SchematicFloat(4);
+			direction.timeValue = new SchematicFloat(0.5f);
+			direction.wait = true;
+			Transform mover = Boot(Project(), Schematic(Wait(0), blocked, Log("gave up"), direction, Log("done"))).transform;
+			mover.eulerAngles = new Vector3(0, 90, 0);
+
+			Step(20);
+			Assert.False(Logged("gave up"));
+			StepUntil("gave up", 20);
+			Assert.Equal(Vector3.zero, mover.position);
+			StepUntil("done", 40);
+			Assert.Equal(2, mover.position.x, 0.07f);
+			Assert.Equal(0, mover.position.z, 0.001f);
+		}
+
+		// the scale and rotation fades ease by their own interpolation: a quarter and half way in,
+		// out-quad scaling is 7/16 and 3/4 of the way, in-out-quad turning 1/8 and 1/2
+		[Fact]
+		public void ChangeScaleAndRotateToFadeAlongTheirInterpolations()
+		{
+			ChangeScaleNode scale = new ChangeScaleNode();
+			scale.scale = new SchematicVector3(new Vector3(3, 3, 3));
+			scale.fade = true;
+			scale.timeValue = new SchematicFloat(1);
+			scale.interpolation = EaseType.EaseOutQuad;
+			RotateToNode rotate = new RotateToNode();
+			rotate.position = new SchematicVector3(new Vector3(10, 0, 0));
+			rotate.fade = true;
+			rotate.timeValue = new SchematicFloat(1);
+			rotate.interpolation = EaseType.EaseInOutQuad;
+			Transform faded = Boot(Project(), Schematic(scale, rotate)).transform;
+
+			Step(15);
+			Assert.Equal(1.875f, faded.localScale.x, 0.01f);
+			Assert.Equal(11.25f, faded.eulerAngles.y, 0.05f);
+			Step(15);
+			Assert.Equal(2.5f, faded.localScale.x, 0.01f);
+			Assert.Equal(45, faded.eulerAngles.y, 0.05f);
+		}
+
+		// a target object's offset is taken in its local space when set so, else in world space
+		[Theory]
+		[InlineData(true, 45)]
+		[InlineData(false, 0)]
+		public void RotateToFacesTheTargetObjectWithItsOffset(bool local, float yaw)
+		{
+			RotateToNode rotate = new RotateToNode();
+			rotate.rotationTarget = RotateToType.GameObject;
+			rotate.usedObject2 = new SchematicObjectSelection();
+			rotate.usedObject2.childName = "Target";
+			rotate.localSpace = new LocalSpace(local);
+			rotate.offset = new Vector3(0, 0, 5);
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), rotate));
+			Transform target = new GameObject("Target").transform;
+			target.SetParent(starter.transform);
+			target.position = new Vector3(0, 0, 5);
+			target.eulerAngles = new Vector3(0, 90, 0);
+
+			Assert.True(RunMachines(10));
+			Assert.Equal(yaw, starter.transform.eulerAngles.y, 0.01f);
+		}
+
+		// the mouse, above the screen's middle, points the camera's ray up to the wall ahead: the
+		// object looks up at the place hit (the ray's slope is tan(30°) / 2 with a 60° view) with the
+		// target offset added
+		[Fact]
+		public void RotateToLooksAtTheScenePointUnderTheMouse()
+		{
+			Screen.SetResolution(800, 600, false);
+			GameObject cameraObject = new GameObject("Main Camera");
+			cameraObject.tag = "MainCamera";
+			cameraObject.AddComponent<Camera>().fieldOfView = 60;
+			GameObject wall = new GameObject("Wall");
+			wall.transform.position = new Vector3(0, 0, 10);
+			wall.transform.localScale = new Vector3(40, 40, 1);
+			wall.AddComponent<BoxCollider>();
+			RotateToNode rotate = new RotateToNode();
+			rotate.rotationTarget = RotateToType.MousePosition;
+			rotate.mouseOffset = new SchematicVector3(Vector3.zero);
+			rotate.mouseTargetOffset = new SchematicVector3(new Vector3(3, 0, 0));
+			Input.SetMousePosition(new Vector3(400, 450, 0));
+			Transform turret = Boot(Project(), Schematic(Wait(0), rotate)).transform;
+
+			Assert.True(RunMachines(10));
+			Vector3 look = Quaternion.LookRotation(new Vector3(3, 9.5f * Mathf.Tan(30 * Mathf.Deg2Rad) / 2, 9.5f)).eulerAngles;
+			Assert.Equal(0, Mathf.DeltaAngle(look.x, turret.eulerAngles.x), 0.05f);
+			Assert.Equal(0, Mathf.DeltaAngle(look.y, turret.eulerAngles.y), 0.05f);
+		}
+
+		// of several objects each starts its move the time between after the one before, and the
+		// wait lasts until the last one's move has ended
+		[Fact]
+		public void ChangePositionMovesSeveralObjectsTheTimeBetweenApartAndWaitsForTheLast()
+		{
+			Transform first = new GameObject("Crate").transform;
+			Transform second = new GameObject("Crate").transform;
+			second.position = new Vector3(2, 0, 0);
+			ChangePositionNode change = MoveTo(new Vector3(0, 0, 4), 0.5f);
+			change.usedObject.type = SchematicObjectType.Actor;
+			change.localPosition = new LocalSpace(true);
+			change.timeBetweenValue = new SchematicFloat(0.5f);
+			change.next = 1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Crate", true) };
+			schematic.node = new BaseSchematicNode[] { change, Log("all moved") };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			Boot(Project(), asset);
+
+			Step(31);
+			Assert.Equal(new Vector3(0, 0, 4), first.position);
+			Assert.InRange(second.position.z, 0, 0.2f);
+			Assert.False(Logged("all moved"));
+			Assert.True(RunMachines(40));
+			Assert.True(Logged("all moved"));
+			Assert.Equal(new Vector3(2, 0, 4), second.position);
+		}
+
+		private static ChangeLightFloatNode Intensity(FadeType type)
+		{
+			ChangeLightFloatNode node = new ChangeLightFloatNode();
+			node.fadeType = type;
+			node.fadeSettings = new SchematicFadeFloatSettings();
+			node.fadeSettings.endValue = new SchematicFloat(3);
+			node.fadeSettings.interpolation = EaseType.EaseInQuad;
+			node.wait = true;
+			return node;
+		}
+
+		// a flash goes to its end value in half its time and back in the other half, easing both
+		// ways; a blink flashes on until stopped, where the value stays
+		[Fact]
+		public void FlashEasesToItsValueAndBackInItsTimeAndABlinkRepeatsUntilStopped()
+		{
+			ChangeLightFloatNode blink = Intensity(FadeType.Blink);
+			blink.wait = false;
+			GameStarter starter = Boot(Project(), Schematic(Wait(0), Intensity(FadeType.Flash), Log("flashed"),
+				blink, Wait(1.25f), Intensity(FadeType.Stop), Log("stopped")));
+			Light light = starter.gameObject.AddComponent<Light>();
+			light.intensity = 1;
+
+			Step(1);
+			foreach(float value in new[] { 1.5f, 3, 2.5f, 1 })
+			{
+				Step(15);
+				Assert.Equal(value, light.intensity, 0.07f);
+			}
+			StepUntil("flashed", 5);
+			StepUntil("stopped", 90);
+			Assert.Equal(1.5f, light.intensity, 0.07f);
+			float stopped = light.intensity;
+			Step(10);
+			Assert.Equal(stopped, light.intensity);
+		}
+
+		private static ChangeRotationNode Turn(Vector3 rotation, bool interpolate, bool set)
+		{
+			ChangeRotationNode turn = new ChangeRotationNode();
+			turn.rotation = new SchematicVector3(rotation);
+			turn.fade = true;
+			turn.timeValue = new SchematicFloat(0.5f);
+			turn.wait = true;
+			turn.interpolate = interpolate;
+			turn.setRotation = set;
+			return turn;
+		}
+
+		// interpolated, the rotation is the angle turned in the time; otherwise it's turned per
+		// second; a set rotation is reached the shorter way round
+		[Fact]
+		public void ChangeRotationTurnsByItsAngleOrAtItsRateAndToASetRotationTheShortWay()
+		{
+			Transform turner = Boot(Project(), Schematic(Wait(0),
+				Turn(new Vector3(0, 90, 0), true, false), Wait(0.1f), Log("by angle"), Wait(0),
+				Turn(new Vector3(0, 90, 0), false, false), Wait(0.1f), Log("by rate"), Wait(0),
+				Turn(new Vector3(0, -90, 0), true, true), Wait(0.1f), Log("set"))).transform;
+
+			StepUntil("by angle", 50);
+			Assert.Equal(90, turner.eulerAngles.y, 0.01f);
+			StepUntil("by rate", 50);
+			Assert.Equal(135, turner.eulerAngles.y, 1.6f);
+			float start = turner.eulerAngles.y;
+			Step(15);
+			Assert.InRange(turner.eulerAngles.y, start + 30, start + 90);
+			StepUntil("set", 50);
+			Assert.Equal(270, turner.eulerAngles.y, 0.01f);
+		}
+
 		[Fact]
 		public void NavMeshDestinationSendsTheAgentToItsTarget()
 		{
