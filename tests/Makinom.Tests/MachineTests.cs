@@ -621,14 +621,7 @@ namespace Makinom.Tests
 		[Fact]
 		public void StopGlobalMachineNodeStopsTheRunAndTheWaitingStarterGoesOn()
 		{
-			MakinomSchematicAsset asset = TestHost.Schematic(Wait(1), Log("global done"));
-			asset.name = "Stopped Global";
-			Resources.Register(asset.name, asset);
-			GlobalMachine global = new GlobalMachine();
-			global.type = GlobalMachineType.Call;
-			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
-			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
-			machines.data = new GlobalMachine[] { global };
+			GlobalMachinesSettings machines = CallMachine("Stopped Global", TestHost.Schematic(Wait(1), Log("global done")));
 			StartGlobalMachineNode call = new StartGlobalMachineNode();
 			call.wait = true;
 			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(call, Log("after global")));
@@ -641,13 +634,8 @@ namespace Makinom.Tests
 		[Fact]
 		public void PriorityGlobalMachineStoppedBeforeItsFirstTickStillEnds()
 		{
-			MakinomSchematicAsset asset = Logging("Early Stopped Global", "global ran");
-			GlobalMachine global = new GlobalMachine();
-			global.type = GlobalMachineType.Call;
-			global.setPriority = true;
-			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
-			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
-			machines.data = new GlobalMachine[] { global };
+			GlobalMachinesSettings machines = CallMachine("Early Stopped Global", TestHost.Schematic(Log("global ran")));
+			machines.data[0].setPriority = true;
 			StartGlobalMachineNode call = new StartGlobalMachineNode();
 			call.wait = false;
 			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(call, new StopGlobalMachineNode()));

@@ -569,14 +569,7 @@ namespace Makinom.Tests
 		[Fact]
 		public void WaitingForASingleGlobalMachineThatIsStillRunningGoesOnAtOnce()
 		{
-			MakinomSchematicAsset asset = TestHost.Schematic(Wait(0.5f), Log("global done"));
-			asset.name = "Global Schematic";
-			Resources.Register(asset.name, asset);
-			GlobalMachine global = new GlobalMachine();
-			global.type = GlobalMachineType.Call;
-			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
-			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
-			machines.data = new GlobalMachine[] { global };
+			GlobalMachinesSettings machines = CallMachine("Global Schematic", TestHost.Schematic(Wait(0.5f), Log("global done")));
 			StartGlobalMachineNode first = new StartGlobalMachineNode();
 			StartGlobalMachineNode again = new StartGlobalMachineNode();
 			again.wait = true;

@@ -87,6 +87,20 @@ namespace Makinom.Tests
 			return machine;
 		}
 
+		// Global machines settings holding one call machine playing the schematic, registered under
+		// the name.
+		public static GlobalMachinesSettings CallMachine(string name, MakinomSchematicAsset asset)
+		{
+			asset.name = name;
+			Resources.Register(name, asset);
+			GlobalMachine global = new GlobalMachine();
+			global.type = GlobalMachineType.Call;
+			((ReferenceAssetSource<MakinomSchematicAsset>)global.schematicAsset.settings).asset = asset;
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { global };
+			return machines;
+		}
+
 		// An actor found by name, tag or component (all objects found, if multiple).
 		public static SchematicActor Actor(FindObjectType type, string name, bool multiple = false)
 		{
