@@ -848,5 +848,76 @@ namespace Makinom.Tests
 			Assert.False(Maki.Game.Variables.Lists.KeyExistsInt("gone"));
 			Assert.False(Maki.Game.GetObjectVariables("shelf").Lists.KeyExistsInt("books"));
 		}
+
+		// A console node writing the text with the variables of the origin (selected data 'picked').
+		private static UnityConsoleNode LogFrom(VariableOrigin origin, string text)
+		{
+			UnityConsoleNode node = Log(text);
+			node.variable.origin = origin;
+			node.variable.objectID = "chest";
+			node.variable.selectedData = new SchematicSelectedData();
+			node.variable.selectedData.key = new SchematicString("picked");
+			return node;
+		}
+
+		[Fact]
+		public void ConsoleTextCodesReadTheVariablesOfTheNodesOrigin()
+		{
+			// 'gold' is 7 local, 3 global, 9 in the object ID 'chest', whose variables are then picked
+			SchematicChangeVariable chest = Change(ListVariableOrigin.ObjectID, "gold", VariableType.Int, FloatOperator.Set, 9);
+			chest.variable.variable.objectID = "chest";
+			ChangeVariablesNode change = Changes(new List<SchematicChangeVariable> { Change(ListVariableOrigin.Local, "gold", VariableType.Int, FloatOperator.Set, 7),
+				Change(ListVariableOrigin.Global, "gold", VariableType.Int, FloatOperator.Set, 3), chest });
+			SelectVariableHandlersNode select = new SelectVariableHandlersNode();
+			select.dataChange.selectedData.key = new SchematicString("picked");
+			select.variable.origin = VariableOrigin.ObjectID;
+			select.variable.objectID = "chest";
+			TestHost.Boot(null, TestHost.Schematic(change, select, LogFrom(VariableOrigin.Local, "local <var.int=gold>"),
+				LogFrom(VariableOrigin.Global, "global <var.int=gold>"), LogFrom(VariableOrigin.ObjectID, "chest <var.int=gold>"),
+				LogFrom(VariableOrigin.SelectedData, "picked <var.int=gold>")));
+
+			Assert.True(Logged("local 7"));
+			Assert.True(Logged("global 3"));
+			Assert.True(Logged("chest 9"));
+			Assert.True(Logged("picked 9"));
+		}
+
+		[Fact]
+		public void EachVariableCodeWritesItsTypeAdjacentAndNestedCodesFillAndMissingOnesGiveDefaults()
+		{
+			// 'who' holds a code of its own; 'time' 2.5, 'neg' -2.75, 'pos' (1, 2.5, -3), 'open' true
+			SchematicChangeVariable who = Global("who", VariableType.String);
+			who.variable.stringValue = new SchematicString("<var.int=gold> coins");
+			SchematicChangeVariable pos = Global("pos", VariableType.Vector3);
+			pos.variable.vector3Value = new SchematicVector3(new Vector3(1, 2.5f, -3));
+			SchematicChangeVariable open = Global("open", VariableType.Bool);
+			open.variable.boolValue = new SchematicBool();
+			((SchematicBool_ValueType)open.variable.boolValue.settings).value = true;
+			SchematicChangeVariable none = Global("none", VariableType.String);
+			none.variable.remove = true;
+			ChangeVariablesNode change = Changes(new List<SchematicChangeVariable> { who, pos, open, none,
+				Change(ListVariableOrigin.Global, "gold", VariableType.Int, FloatOperator.Set, 4),
+				Change(ListVariableOrigin.Global, "time", VariableType.Float, FloatOperator.Set, 2.5f),
+				Change(ListVariableOrigin.Global, "neg", VariableType.Float, FloatOperator.Set, -2.75f) });
+			SetGameTimeNode time = new SetGameTimeNode();
+			time.value = new SchematicFloat(3725);
+			TestHost.Boot(null, TestHost.Schematic(change, time,
+				Log("<var.string=who>|<var.int=gold><var.int=gold>|<var.float=time>|<var.ifloat=neg>|<var.cfloat=neg#0.0>|" +
+					"<var.vector3=pos>|<var.vector3x=pos>,<var.vector3y=pos>,<var.vector3z=pos>|<var.bool=open>|<time>"),
+				Log("[<var.string=none>|<var.int=none>|<var.float=none>|<var.bool=none>|<var.vector3=none>]")));
+
+			Assert.True(Logged("4 coins|44|2.5|-2|-2.8|(1.0, 2.5, -3.0)|1,2.5,-3|True|1:02:05"));
+			Assert.True(Logged("[|0|0|False|(0.0, 0.0, 0.0)]"));
+		}
+
+		[Fact]
+		public void CodesInOtherCaseOrUnclosedStayAndANonNumberIndexWarns()
+		{
+			TestHost.Boot(null, TestHost.Schematic(Changes(new List<SchematicChangeVariable> { Change(ListVariableOrigin.Global, "gold", VariableType.Int, FloatOperator.Set, 4) }),
+				Log("<VAR.INT=gold> <language.name=first> <var.int=gold")));
+
+			Assert.True(Logged("<VAR.INT=gold> <language.name=first> <var.int=gold"));
+			Assert.True(Logged("Wrong use of text code: <language.name="));
+		}
 }
 }
