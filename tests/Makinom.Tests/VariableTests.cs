@@ -857,6 +857,7 @@ namespace Makinom.Tests
 			node.variable.objectID = "chest";
 			node.variable.selectedData = new SchematicSelectedData();
 			node.variable.selectedData.key = new SchematicString("picked");
+			node.variable.fromObject = new SchematicObjectSelection(SchematicObjectType.MachineObject);
 			return node;
 		}
 
@@ -874,8 +875,15 @@ namespace Makinom.Tests
 			select.variable.objectID = "chest";
 			TestHost.Boot(null, TestHost.Schematic(change, select, LogFrom(VariableOrigin.Local, "local <var.int=gold>"),
 				LogFrom(VariableOrigin.Global, "global <var.int=gold>"), LogFrom(VariableOrigin.ObjectID, "chest <var.int=gold>"),
-				LogFrom(VariableOrigin.SelectedData, "picked <var.int=gold>")));
+				LogFrom(VariableOrigin.SelectedData, "picked <var.int=gold>"), LogFrom(VariableOrigin.Object, "starter <var.int=gold>")));
+			// a machine object holding object variables: 'gold' 5
+			Machine("Chest", TestHost.Schematic(Changes(new List<SchematicChangeVariable> { Change(ListVariableOrigin.Object, "gold", VariableType.Int, FloatOperator.Set, 5) }),
+				LogFrom(VariableOrigin.Object, "object <var.int=gold>")));
+			TestHost.Step(2);
 
+			// the game starter has no object variables: the codes read an empty handler
+			Assert.True(Logged("starter 0"));
+			Assert.True(Logged("object 5"));
 			Assert.True(Logged("local 7"));
 			Assert.True(Logged("global 3"));
 			Assert.True(Logged("chest 9"));
