@@ -497,5 +497,36 @@ namespace Makinom.Tests
 			Assert.Equal(new string[] { "leaving", "arrived" },
 				Debug.Messages.Select(m => m.text).Where(t => t == "leaving" || t == "arrived"));
 		}
+
+		private static PauseGameNode Pause(bool pause)
+		{
+			PauseGameNode node = new PauseGameNode();
+			((SchematicBool_ValueType)node.pause.settings).value = pause;
+			return node;
+		}
+
+		// a new game resets the game time; pausing (default controls: pause time) stops the game
+		// time, blocks the controls and activates the default "Game Paused" state until unpaused
+		[Fact]
+		public void PauseGameNodeStopsTheGameTimeBlocksControlsAndSetsThePausedState()
+		{
+			SetGameTimeNode time = new SetGameTimeNode();
+			time.value = new SchematicFloat(100);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(time, new StartGameNode(), Wait(0.5f),
+				Pause(true), Wait(0.5f), Pause(false), Wait(0.5f), Log("done")));
+
+			TestHost.Step(45);
+			Assert.True(Maki.GameStates.Get(1).IsActive);
+			Assert.True(Maki.Control.Blocked);
+			float paused = Maki.Game.GameTime;
+			Assert.InRange(paused, 0.4f, 0.6f);
+			TestHost.Step(5);
+			Assert.Equal(paused, Maki.Game.GameTime);
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(Logged("done"));
+			Assert.False(Maki.GameStates.Get(1).IsActive);
+			Assert.False(Maki.Control.Blocked);
+			Assert.InRange(Maki.Game.GameTime, 0.9f, 1.2f);
+		}
 	}
 }
