@@ -518,6 +518,7 @@ namespace Makinom.Tests
 			TestHost.Step(45);
 			Assert.True(Maki.GameStates.Get(1).IsActive);
 			Assert.True(Maki.Control.Blocked);
+			Assert.False(Maki.GameStates.Get(4).IsActive);
 			float paused = Maki.Game.GameTime;
 			Assert.InRange(paused, 0.4f, 0.6f);
 			TestHost.Step(5);
@@ -526,7 +527,44 @@ namespace Makinom.Tests
 			Assert.True(Logged("done"));
 			Assert.False(Maki.GameStates.Get(1).IsActive);
 			Assert.False(Maki.Control.Blocked);
+			Assert.True(Maki.GameStates.Get(4).IsActive);
 			Assert.InRange(Maki.Game.GameTime, 0.9f, 1.2f);
+		}
+
+		private static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			TestHost.Step(1);
+			Input.SetKey(key, false);
+			TestHost.Step(1);
+		}
+
+		// the pause key toggles the pause only while the game runs; a freeze pause without pause
+		// time stops Unity's time while the game time goes on
+		[Fact]
+		public void PauseKeyTogglesAFreezePauseOnlyWhileTheGameRuns()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.Escape, KeyCode.None) };
+			GameControlsSettings controls = new GameControlsSettings(null);
+			controls.pauseTime = false;
+			controls.freezePause = true;
+			TestHost.Boot(TestHost.Project(keys, controls), TestHost.Schematic(new StopGameNode(), Wait(0.2f), new StartGameNode()));
+
+			TestHost.Step(2);
+			Press(KeyCode.Escape);
+			Assert.False(Maki.Game.Paused);
+			Assert.True(TestHost.RunMachines(30));
+			Press(KeyCode.Escape);
+			Assert.True(Maki.Game.Paused);
+			Assert.Equal(0, Time.timeScale);
+			float time = Maki.Game.GameTime;
+			TestHost.Step(10);
+			Assert.True(Maki.Game.GameTime > time);
+			Press(KeyCode.Escape);
+			Assert.False(Maki.Game.Paused);
+			Assert.Equal(1, Time.timeScale);
 		}
 	}
 }
