@@ -566,5 +566,45 @@ namespace Makinom.Tests
 			Assert.False(Maki.Game.Paused);
 			Assert.Equal(1, Time.timeScale);
 		}
+
+		private static ChangeGameStateNode Day(ActiveType change)
+		{
+			ChangeGameStateNode node = new ChangeGameStateNode();
+			GameStateChange day = new GameStateChange();
+			day.change = change;
+			node.stateChange = new GameStateChange[] { day };
+			return node;
+		}
+
+		// an auto global machine's game state condition (a template checking a state inactive) is
+		// checked anew at each timeout, following the state's changes
+		[Fact]
+		public void AutoGlobalMachineFollowsItsGameStateTemplateAsTheStateChanges()
+		{
+			GameStatesSettings states = new GameStatesSettings(null);
+			states.data = new GameState[] { new GameState("day") };
+			GameStateConditionTemplatesSettings templates = new GameStateConditionTemplatesSettings(null);
+			templates.data = new GameStateConditionTemplate[] { new GameStateConditionTemplate("night") };
+			GameStateConditionCheck night = new GameStateConditionCheck();
+			night.gameState.check = ActiveType.Inactive;
+			templates.data[0].condition.gameState = new GameStateConditionCheck[] { night };
+			GameStateConditionCheck template = new GameStateConditionCheck();
+			template.conditionType = GameStateConditionType.Template;
+			GlobalMachine auto = Global(GlobalMachineType.Auto, Logging("Night Global", "night"));
+			auto.timeout = 0.1f;
+			auto.gameState.gameState = new GameStateConditionCheck[] { template };
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { auto };
+			TestHost.Boot(TestHost.Project(states, templates, machines),
+				TestHost.Schematic(Day(ActiveType.Active), Wait(0.5f), Day(ActiveType.Inactive), Wait(0.5f), Day(ActiveType.Active)));
+
+			TestHost.Step(25);
+			Assert.Equal(0, Count("night"));
+			TestHost.Step(40);
+			int nights = Count("night");
+			Assert.True(nights > 0);
+			TestHost.Step(20);
+			Assert.Equal(nights, Count("night"));
+		}
 	}
 }
