@@ -247,11 +247,13 @@ namespace Makinom.Tests
 
 			TestHost.Step(10);
 			Assert.True(Maki.MachineHandler.IsBlocked);
+			Assert.True(Maki.GameStates.Get(3).IsActive);
 			Assert.Equal(0, Count("after start"));
 			Assert.Equal(0, Count("tick"));
 			TestHost.Step(40);
 			Assert.Equal(1, Count("blocker done"));
 			Assert.Equal(1, Count("after start"));
+			Assert.False(Maki.GameStates.Get(3).IsActive);
 			Assert.True(Count("tick") > 0);
 		}
 
@@ -605,6 +607,37 @@ namespace Makinom.Tests
 			Assert.True(nights > 0);
 			TestHost.Step(20);
 			Assert.Equal(nights, Count("night"));
+		}
+
+		private static SetGameTimeNode GameTime(float time)
+		{
+			SetGameTimeNode node = new SetGameTimeNode();
+			node.value = new SchematicFloat(time);
+			return node;
+		}
+
+		// loading a save game brings back its game time (saved by default)
+		[Fact]
+		public void LoadingASaveGameBringsBackItsGameTime()
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "makinom-time-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			Application.SetPersistentDataPath(folder);
+			Maki.Game.AutoSaveSlot = 0;
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Level");
+			TestHost.Step(1);
+			ProjectAsset project = TestHost.Project();
+			DataObject save = new DataObject();
+			save.Set<string>("saveGameType", "File");
+			project.SetData("saveGameMenu", save.GetDataFile("saveGameMenu", false));
+			AutoSaveNode autoSave = new AutoSaveNode();
+			autoSave.showMessage = false;
+			TestHost.Boot(project, TestHost.Schematic(GameTime(100), autoSave, GameTime(5), new AutoLoadNode()));
+
+			Assert.True(TestHost.RunMachines(200));
+			TestHost.Step(30);
+			Assert.InRange(Maki.Game.GameTime, 100, 102);
 		}
 	}
 }
