@@ -247,11 +247,13 @@ namespace Makinom.Tests
 
 			TestHost.Step(10);
 			Assert.True(Maki.MachineHandler.IsBlocked);
+			Assert.True(Maki.GameStates.Get(3).IsActive);
 			Assert.Equal(0, Count("after start"));
 			Assert.Equal(0, Count("tick"));
 			TestHost.Step(40);
 			Assert.Equal(1, Count("blocker done"));
 			Assert.Equal(1, Count("after start"));
+			Assert.False(Maki.GameStates.Get(3).IsActive);
 			Assert.True(Count("tick") > 0);
 		}
 
@@ -496,6 +498,146 @@ namespace Makinom.Tests
 			Assert.Equal("Level 2", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
 			Assert.Equal(new string[] { "leaving", "arrived" },
 				Debug.Messages.Select(m => m.text).Where(t => t == "leaving" || t == "arrived"));
+		}
+
+		private static PauseGameNode Pause(bool pause)
+		{
+			PauseGameNode node = new PauseGameNode();
+			((SchematicBool_ValueType)node.pause.settings).value = pause;
+			return node;
+		}
+
+		// a new game resets the game time; pausing (default controls: pause time) stops the game
+		// time, blocks the controls and activates the default "Game Paused" state until unpaused
+		[Fact]
+		public void PauseGameNodeStopsTheGameTimeBlocksControlsAndSetsThePausedState()
+		{
+			SetGameTimeNode time = new SetGameTimeNode();
+			time.value = new SchematicFloat(100);
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(time, new StartGameNode(), Wait(0.5f),
+				Pause(true), Wait(0.5f), Pause(false), Wait(0.5f), Log("done")));
+
+			TestHost.Step(45);
+			Assert.True(Maki.GameStates.Get(1).IsActive);
+			Assert.True(Maki.Control.Blocked);
+			Assert.False(Maki.GameStates.Get(4).IsActive);
+			float paused = Maki.Game.GameTime;
+			Assert.InRange(paused, 0.4f, 0.6f);
+			TestHost.Step(5);
+			Assert.Equal(paused, Maki.Game.GameTime);
+			Assert.True(TestHost.RunMachines(120));
+			Assert.True(Logged("done"));
+			Assert.False(Maki.GameStates.Get(1).IsActive);
+			Assert.False(Maki.Control.Blocked);
+			Assert.True(Maki.GameStates.Get(4).IsActive);
+			Assert.InRange(Maki.Game.GameTime, 0.9f, 1.2f);
+		}
+
+		private static void Press(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			TestHost.Step(1);
+			Input.SetKey(key, false);
+			TestHost.Step(1);
+		}
+
+		// the pause key toggles the pause only while the game runs; a freeze pause without pause
+		// time stops Unity's time while the game time goes on
+		[Fact]
+		public void PauseKeyTogglesAFreezePauseOnlyWhileTheGameRuns()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.Escape, KeyCode.None) };
+			GameControlsSettings controls = new GameControlsSettings(null);
+			controls.pauseTime = false;
+			controls.freezePause = true;
+			TestHost.Boot(TestHost.Project(keys, controls), TestHost.Schematic(new StopGameNode(), Wait(0.2f), new StartGameNode()));
+
+			TestHost.Step(2);
+			Press(KeyCode.Escape);
+			Assert.False(Maki.Game.Paused);
+			Assert.True(TestHost.RunMachines(30));
+			Press(KeyCode.Escape);
+			Assert.True(Maki.Game.Paused);
+			Assert.Equal(0, Time.timeScale);
+			float time = Maki.Game.GameTime;
+			TestHost.Step(10);
+			Assert.True(Maki.Game.GameTime > time);
+			Press(KeyCode.Escape);
+			Assert.False(Maki.Game.Paused);
+			Assert.Equal(1, Time.timeScale);
+		}
+
+		private static ChangeGameStateNode Day(ActiveType change)
+		{
+			ChangeGameStateNode node = new ChangeGameStateNode();
+			GameStateChange day = new GameStateChange();
+			day.change = change;
+			node.stateChange = new GameStateChange[] { day };
+			return node;
+		}
+
+		// an auto global machine's game state condition (a template checking a state inactive) is
+		// checked anew at each timeout, following the state's changes
+		[Fact]
+		public void AutoGlobalMachineFollowsItsGameStateTemplateAsTheStateChanges()
+		{
+			GameStatesSettings states = new GameStatesSettings(null);
+			states.data = new GameState[] { new GameState("day") };
+			GameStateConditionTemplatesSettings templates = new GameStateConditionTemplatesSettings(null);
+			templates.data = new GameStateConditionTemplate[] { new GameStateConditionTemplate("night") };
+			GameStateConditionCheck night = new GameStateConditionCheck();
+			night.gameState.check = ActiveType.Inactive;
+			templates.data[0].condition.gameState = new GameStateConditionCheck[] { night };
+			GameStateConditionCheck template = new GameStateConditionCheck();
+			template.conditionType = GameStateConditionType.Template;
+			GlobalMachine auto = Global(GlobalMachineType.Auto, Logging("Night Global", "night"));
+			auto.timeout = 0.1f;
+			auto.gameState.gameState = new GameStateConditionCheck[] { template };
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { auto };
+			TestHost.Boot(TestHost.Project(states, templates, machines),
+				TestHost.Schematic(Day(ActiveType.Active), Wait(0.5f), Day(ActiveType.Inactive), Wait(0.5f), Day(ActiveType.Active)));
+
+			TestHost.Step(25);
+			Assert.Equal(0, Count("night"));
+			TestHost.Step(40);
+			int nights = Count("night");
+			Assert.True(nights > 0);
+			TestHost.Step(20);
+			Assert.Equal(nights, Count("night"));
+		}
+
+		private static SetGameTimeNode GameTime(float time)
+		{
+			SetGameTimeNode node = new SetGameTimeNode();
+			node.value = new SchematicFloat(time);
+			return node;
+		}
+
+		// loading a save game brings back its game time (saved by default)
+		[Fact]
+		public void LoadingASaveGameBringsBackItsGameTime()
+		{
+			string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "makinom-time-" + System.Guid.NewGuid().ToString("N"));
+			System.IO.Directory.CreateDirectory(folder);
+			Application.SetPersistentDataPath(folder);
+			Maki.Game.AutoSaveSlot = 0;
+			UnityEngine.SceneManagement.SceneManager.RegisterScene("Level", () => new GameObject("Level Ground"));
+			UnityEngine.SceneManagement.SceneManager.LoadScene("Level");
+			TestHost.Step(1);
+			ProjectAsset project = TestHost.Project();
+			DataObject save = new DataObject();
+			save.Set<string>("saveGameType", "File");
+			project.SetData("saveGameMenu", save.GetDataFile("saveGameMenu", false));
+			AutoSaveNode autoSave = new AutoSaveNode();
+			autoSave.showMessage = false;
+			TestHost.Boot(project, TestHost.Schematic(GameTime(100), autoSave, GameTime(5), new AutoLoadNode()));
+
+			Assert.True(TestHost.RunMachines(200));
+			TestHost.Step(30);
+			Assert.InRange(Maki.Game.GameTime, 100, 102);
 		}
 	}
 }
