@@ -2,7 +2,8 @@
  * The changes of the game's state that game states can react to (activate or inactivate on).
  * MakiCore.FireStateChange passes them to the game states: the game handler raises GamePause,
  * GameContinue, NewGame and GameOver, the control handler the player and camera control blocks,
- * the machine handler CompilerBlocked and CompilerUnBlocked (a blocking machine starts or ends).
+ * the machine handler CompilerBlocked and CompilerUnBlocked (a blocking machine starts or ends),
+ * the scene changer StartSceneChange and EndSceneChange.
  * The other names stand for the same changes, as the default game states and stored data name
  * them; such a name has the value of the change it stands for, so either name matches.
  */

@@ -885,6 +885,8 @@ namespace Makinom.Tests
 			Assert.NotEqual("Dark", SceneManager.GetActiveScene().name);
 			Assert.InRange(FaderColor().Value.a, 0.35f, 0.65f);
 			Assert.True(Maki.Control.Blocked && Maki.Control.CameraBlocked);
+			// the project's default game state 2, 'Changing Scene'
+			Assert.True(Maki.GameStates.Get(2).IsActive);
 			StepUntil("in dark", 30);
 			Assert.Equal("Dark", SceneManager.GetActiveScene().name);
 			Assert.InRange(FaderColor().Value.a, 0.8f, 1f);
@@ -892,6 +894,7 @@ namespace Makinom.Tests
 			Assert.Equal("Light", SceneManager.GetActiveScene().name);
 			Assert.True(FaderColor() == null || FaderColor().Value.a < 0.05f);
 			Assert.False(Maki.Control.Blocked || Maki.Control.CameraBlocked);
+			Assert.False(Maki.GameStates.Get(2).IsActive);
 		}
 
 		private static ChangePositionNode PlacePlayer(Vector3 position)

@@ -4,10 +4,12 @@
  * (LoadSaveGame) or over the network. The change blocks the player and camera controls as set,
  * plays an audio clip, fades the screen out, loads the target scene (one of several chosen at
  * random; its spawn point or position places the player, optionally keeping the player's offset
- * to the changer), hands the loaded save game to the save game handler, fades the screen in and then continues the
- * starting schematic and sets the change after variables. The control handler is told about each
- * step (SceneChangeInfo: in the old scene or not, before the fade or after it). The change runs as
- * a coroutine of the toolkit's handler, so it goes on when this component's scene is unloaded.
+ * to the changer), hands the loaded save game to the save game handler, fades the screen in and
+ * then continues the starting schematic and sets the change after variables. The control handler
+ * is told about each step (SceneChangeInfo: in the old scene or not, before the fade or after
+ * it), the game states about the change's start and end (StartSceneChange, EndSceneChange). The
+ * change runs as a coroutine of the toolkit's handler, so it goes on when this component's scene
+ * is unloaded.
  */
 using System.Collections;
 using UnityEngine;
@@ -215,6 +217,7 @@ namespace Makinom.Behaviours
 			}
 
 			Maki.Control.FireSceneChangeInfo(true, true);
+			Maki.Core.FireStateChange(GameStateChangeType.StartSceneChange);
 
 			// audio
 			if (audioClip != null)
@@ -302,6 +305,7 @@ namespace Makinom.Behaviours
 			}
 
 			Maki.Control.FireSceneChangeInfo(false, false);
+			Maki.Core.FireStateChange(GameStateChangeType.EndSceneChange);
 
 			if (blockPlayer)
 			{
