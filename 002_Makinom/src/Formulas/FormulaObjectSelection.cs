@@ -314,149 +314,28 @@ namespace Makinom.Formulas
 		/// <returns>Found component (null if none found).</returns>
 		public T GetFirstComponent<T>(FormulaCall call, ComponentScopeSingle scope) where T : Component
 		{
-			List<GameObject> gameObjects = null;
-			GameObject singleObject = null;
-
-			//temporary
-			if (FormulaObjectType.User == type)
+			if (FormulaObjectType.SelectedData == type && !selectedOnlyGameObjects)
 			{
-				//use user
-				if (call.user != null)
-				{
-					singleObject = call.user;
-				}
-			}
-			else if (FormulaObjectType.Target == type)
-			{
-				//use target
-				if (call.target != null)
-				{
-					singleObject = call.target;
-				}
-			}
-			else if (FormulaObjectType.Player == type)
-			{
-				//use player
-				if (Maki.Game.Player.GameObject != null)
-				{
-					singleObject = Maki.Game.Player.GameObject;
-				}
-			}
-			else if (FormulaObjectType.SelectedData == type)
-			{
+				//components stored in selected data
 				List<SelectedDataHandler> handlers = selectedData.GetHandlers(call);
-				if (handlers.Count > 0)
+				string nameValue = selectedData.key.GetValue(call);
+				T foundComponent = null;
+				for (int hi = 0; hi < handlers.Count && foundComponent == null; hi++)
 				{
-					if (selectedOnlyGameObjects == true)
+					if (handlers[hi] != null)
 					{
-						gameObjects = new List<GameObject>();
-					}
-					string nameValue = selectedData.key.GetValue(call);
-					
-					for (int hi = 0; hi < handlers.Count; hi++)
-					{
-						if (handlers[hi] != null)
-						{
-							if (selectedOnlyGameObjects == true)
-							{
-								handlers[hi].GetOnlyGameObjects(nameValue,ref gameObjects);
-							}
-							else
-							{
-								T foundComponent = handlers[hi].GetComponent<T>(nameValue,ComponentHelper.FromSingleScope(scope));
-								if (foundComponent != null)
-								{
-									//pooling
-									Maki.Pooling.SelectedDataHandlerLists.Add(handlers);
-
-									return foundComponent;
-								}
-							}
-						}
+						foundComponent = handlers[hi].GetComponent<T>(nameValue,ComponentHelper.FromSingleScope(scope));
 					}
 				}
 				//pooling
 				Maki.Pooling.SelectedDataHandlerLists.Add(handlers);
+				return foundComponent;
 			}
-			else if (FormulaObjectType.SelectedObject == type)
-			{
-				//use selected
-				if (Maki.Game.Interactions.Selected != null)
-				{
-					singleObject = Maki.Game.Interactions.Selected.gameObject;
-				}
-			}
-			else if (FormulaObjectType.GridRoot == type)
-			{
-				//get grid
-				GameObjectGrid foundGrid = Maki.Game.GetGrid(gridKey.GetValue(call));
-				if (foundGrid != null && foundGrid.GameObject != null)
-				{
-					singleObject = foundGrid.GameObject;
-				}
-			}
-			else if (FormulaObjectType.GridCell == type)
-			{
-				//get cell objects
-				gameObjects = Maki.Pooling.GameObjectLists.Get();
-				gridIndex.GetCellObjects(ref gameObjects,call);
-			}
-			
-			//check if single object
-			if (singleObject != null)
-			{
-				//check if use root
-				if (useRoot == true)
-				{
-					//use root
-					singleObject = singleObject.transform.root.gameObject;
-				}
-				//apply child object
-				if (childName != "")
-				{
-					//child name specified
-					singleObject = TransformHelper.GetChildObject(childName,singleObject);
-				}
-				//get component
-				T foundComponent = ComponentHelper.Get<T>(singleObject,scope);
-				if (foundComponent != null)
-				{
-					return foundComponent;
-				}
-			}
-			else if (gameObjects != null && gameObjects.Count > 0)
-			{
-				//multiple objects
-				
-				//check if use root
-				if (useRoot == true)
-				{
-					//use roots
-					for (int foi = 0; foi < gameObjects.Count; foi++)
-					{
-						gameObjects[foi] = gameObjects[foi].transform.root.gameObject;
-					}
-				}
-				//check if child object exists
-				if (childName != "")
-				{
-					for (int foi = 0; foi < gameObjects.Count; foi++)
-					{
-						gameObjects[foi] = TransformHelper.GetChildObject(childName,gameObjects[foi]);
-					}
-				}
-				
-				//get component
-				T foundComponent = ComponentHelper.Get<T>(gameObjects,scope);
-				//pooling
-				Maki.Pooling.GameObjectLists.Add(gameObjects);
-
-				if (foundComponent != null)
-				{
-					return foundComponent;
-				}
-			}
-			return null;
+			List<GameObject> gameObjects = GetObjects(call);
+			T component = ComponentHelper.Get<T>(gameObjects,scope);
+			//pooling
+			Maki.Pooling.GameObjectLists.Add(gameObjects);
+			return component;
 		}
 		/// <summary>
 		/// Gets the object variable handler(s) of the found object(s).
@@ -466,180 +345,24 @@ namespace Makinom.Formulas
 		/// <param name="scope">Component scope to use.</param>
 		public void GetObjectVariables(FormulaCall call, List<VariableHandler> handlers, ComponentScope scope)
 		{
-			List<GameObject> gameObjects = null;
-			GameObject singleObject = null;
-
-			//temporary
-			if (FormulaObjectType.User == type)
+			if (FormulaObjectType.SelectedData == type && !selectedOnlyGameObjects)
 			{
-				//use user
-				if (call.user != null)
-				{
-					singleObject = call.user;
-				}
-			}
-			else if (FormulaObjectType.Target == type)
-			{
-				//use target
-				if (call.target != null)
-				{
-					singleObject = call.target;
-				}
-			}
-			else if (FormulaObjectType.Player == type)
-			{
-				//use player
-				if (Maki.Game.Player.GameObject != null)
-				{
-					singleObject = Maki.Game.Player.GameObject;
-				}
-			}
-			else if (FormulaObjectType.SelectedData == type)
-			{
+				//variable handlers stored in selected data
 				List<SelectedDataHandler> selectedDataHandlers = selectedData.GetHandlers(call);
-				if (selectedDataHandlers.Count > 0)
+				string nameValue = selectedData.key.GetValue(call);
+				for (int hi = 0; hi < selectedDataHandlers.Count; hi++)
 				{
-					if (selectedOnlyGameObjects == true)
+					if (selectedDataHandlers[hi] != null)
 					{
-						gameObjects = new List<GameObject>();
-					}
-					string nameValue = selectedData.key.GetValue(call);
-					
-					for (int hi = 0; hi < selectedDataHandlers.Count; hi++)
-					{
-						if (selectedDataHandlers[hi] != null)
-						{
-							if (selectedOnlyGameObjects == true)
-							{
-								selectedDataHandlers[hi].GetOnlyGameObjects(nameValue,ref gameObjects);
-							}
-							else
-							{
-								selectedDataHandlers[hi].GetVariableHandlers(nameValue,ref handlers,scope);
-							}
-						}
+						selectedDataHandlers[hi].GetVariableHandlers(nameValue,ref handlers,scope);
 					}
 				}
 				//pooling
 				Maki.Pooling.SelectedDataHandlerLists.Add(selectedDataHandlers);
 			}
-			else if (FormulaObjectType.SelectedObject == type)
+			else
 			{
-				//use selected
-				if (Maki.Game.Interactions.Selected != null)
-				{
-					singleObject = Maki.Game.Interactions.Selected.gameObject;
-				}
-			}
-			else if (FormulaObjectType.GridRoot == type)
-			{
-				//get grid
-				GameObjectGrid foundGrid = Maki.Game.GetGrid(gridKey.GetValue(call));
-				if (foundGrid != null && foundGrid.GameObject != null)
-				{
-					singleObject = foundGrid.GameObject;
-				}
-			}
-			else if (FormulaObjectType.GridCell == type)
-			{
-				//get cell objects
-				gameObjects = Maki.Pooling.GameObjectLists.Get();
-				gridIndex.GetCellObjects(ref gameObjects,call);
-			}
-			
-			//check if single object
-			if (singleObject != null)
-			{
-				//check if use root
-				if (useRoot == true)
-				{
-					//use root
-					singleObject = singleObject.transform.root.gameObject;
-				}
-				//apply child object
-				if (childName != "")
-				{
-					//child name specified
-					singleObject = TransformHelper.GetChildObject(childName,singleObject);
-				}
-				//get component
-				if (ComponentHelper.IsSingleScope(scope) == true)
-				{
-					ObjectVariablesComponent foundComponent = ComponentHelper.GetSingle<ObjectVariablesComponent>(singleObject,scope);
-					if (foundComponent != null)
-					{
-						//add handler to list
-						handlers.Add(foundComponent.Handler);
-					}
-				}
-				else
-				{
-					ObjectVariablesComponent[] foundComponents = ComponentHelper.GetAll<ObjectVariablesComponent>(singleObject,scope);
-					if (foundComponents != null)
-					{
-						for (int co = 0; co < foundComponents.Length; co++)
-						{
-							//add handler to list
-							handlers.Add(foundComponents[co].Handler);
-						}
-					}
-				}
-			}
-			else if (gameObjects != null)
-			{
-				if (gameObjects.Count > 0)
-				{
-					//multiple objects
-					
-					//check if use root
-					if (useRoot == true)
-					{
-						//use roots
-						for (int foi = 0; foi < gameObjects.Count; foi++)
-						{
-							gameObjects[foi] = gameObjects[foi].transform.root.gameObject;
-						}
-					}
-					//check if child object exists
-					if (childName != "")
-					{
-						for (int foi = 0; foi < gameObjects.Count; foi++)
-						{
-							gameObjects[foi] = TransformHelper.GetChildObject(childName,gameObjects[foi]);
-						}
-					}
-
-					//get component
-					if (ComponentHelper.IsSingleScope(scope) == true)
-					{
-						for (int goi = 0; goi < gameObjects.Count; goi++)
-						{
-							ObjectVariablesComponent foundComponent = ComponentHelper.GetSingle<ObjectVariablesComponent>(gameObjects[goi],scope);
-							if (foundComponent != null)
-							{
-								//add handler to list
-								handlers.Add(foundComponent.Handler);
-							}
-						}
-					}
-					else
-					{
-						for (int goi = 0; goi < gameObjects.Count; goi++)
-						{
-							ObjectVariablesComponent[] foundComponents = ComponentHelper.GetAll<ObjectVariablesComponent>(gameObjects[goi],scope);
-							if (foundComponents != null)
-							{
-								for (int co = 0; co < foundComponents.Length; co++)
-								{
-									//add handler to list
-									handlers.Add(foundComponents[co].Handler);
-								}
-							}
-						}
-					}
-				}
-				//pooling
-				Maki.Pooling.GameObjectLists.Add(gameObjects);
+				AddFromComponents(call, handlers, scope, component => component.Handler);
 			}
 		}
 
@@ -651,177 +374,40 @@ namespace Makinom.Formulas
 		/// <param name="scope">Component scope to use.</param>
 		public void GetSelectedData(FormulaCall call, List<SelectedDataHandler> handlers, ComponentScope scope)
 		{
-			List<GameObject> gameObjects = null;
-			GameObject singleObject = null;
-			
-			//temporary
-			if (FormulaObjectType.User == type)
+			AddFromComponents(call, handlers, scope, component => component.SelectedData);
+		}
+
+		/// <summary>
+		/// Adds what the object variables components of the found object(s) hold (e.g. their
+		/// variable handlers) to the list, searching the components in the scope.
+		/// </summary>
+		private void AddFromComponents<T>(FormulaCall call, List<T> list, ComponentScope scope, System.Func<ObjectVariablesComponent, T> get)
+		{
+			List<GameObject> gameObjects = GetObjects(call);
+			for (int goi = 0; goi < gameObjects.Count; goi++)
 			{
-				//use user
-				if (call.user != null)
-				{
-					singleObject = call.user;
-				}
-			}
-			else if (FormulaObjectType.Target == type)
-			{
-				//use target
-				if (call.target != null)
-				{
-					singleObject = call.target;
-				}
-			}
-			else if (FormulaObjectType.Player == type)
-			{
-				//use player
-				if (Maki.Game.Player.GameObject != null)
-				{
-					singleObject = Maki.Game.Player.GameObject;
-				}
-			}
-			else if (FormulaObjectType.SelectedData == type)
-			{
-				List<SelectedDataHandler> selectedDataHandlers = selectedData.GetHandlers(call);
-				if (selectedDataHandlers.Count > 0)
-				{
-					gameObjects = new List<GameObject>();
-					string nameValue = selectedData.key.GetValue(call);
-					
-					for (int hi = 0; hi < selectedDataHandlers.Count; hi++)
-					{
-						if (selectedDataHandlers[hi] != null)
-						{
-							if (selectedOnlyGameObjects == true)
-							{
-								selectedDataHandlers[hi].GetOnlyGameObjects(nameValue,ref gameObjects);
-							}
-							else
-							{
-								selectedDataHandlers[hi].GetGameObjects(nameValue,ref gameObjects);
-							}
-						}
-					}
-				}
-				//pooling
-				Maki.Pooling.SelectedDataHandlerLists.Add(selectedDataHandlers);
-			}
-			else if (FormulaObjectType.SelectedObject == type)
-			{
-				//use selected
-				if (Maki.Game.Interactions.Selected != null)
-				{
-					singleObject = Maki.Game.Interactions.Selected.gameObject;
-				}
-			}
-			else if (FormulaObjectType.GridRoot == type)
-			{
-				//get grid
-				GameObjectGrid foundGrid = Maki.Game.GetGrid(gridKey.GetValue(call));
-				if (foundGrid != null && foundGrid.GameObject != null)
-				{
-					singleObject = foundGrid.GameObject;
-				}
-			}
-			else if (FormulaObjectType.GridCell == type)
-			{
-				//get cell objects
-				gameObjects = Maki.Pooling.GameObjectLists.Get();
-				gridIndex.GetCellObjects(ref gameObjects,call);
-			}
-			
-			//check if single object
-			if (singleObject != null)
-			{
-				//check if use root
-				if (useRoot == true)
-				{
-					//use root
-					singleObject = singleObject.transform.root.gameObject;
-				}
-				//apply child object
-				if (childName != "")
-				{
-					//child name specified
-					singleObject = TransformHelper.GetChildObject(childName,singleObject);
-				}
-				//get component
 				if (ComponentHelper.IsSingleScope(scope) == true)
 				{
-					ObjectVariablesComponent foundComponent = ComponentHelper.GetSingle<ObjectVariablesComponent>(singleObject,scope);
+					ObjectVariablesComponent foundComponent = ComponentHelper.GetSingle<ObjectVariablesComponent>(gameObjects[goi],scope);
 					if (foundComponent != null)
 					{
-						//add handler to list
-						handlers.Add(foundComponent.SelectedData);
+						list.Add(get(foundComponent));
 					}
 				}
 				else
 				{
-					ObjectVariablesComponent[] foundComponents = ComponentHelper.GetAll<ObjectVariablesComponent>(singleObject,scope);
+					ObjectVariablesComponent[] foundComponents = ComponentHelper.GetAll<ObjectVariablesComponent>(gameObjects[goi],scope);
 					if (foundComponents != null)
 					{
 						for (int co = 0; co < foundComponents.Length; co++)
 						{
-							//add handler to list
-							handlers.Add(foundComponents[co].SelectedData);
+							list.Add(get(foundComponents[co]));
 						}
 					}
 				}
 			}
-			else if (gameObjects != null)
-			{
-				if (gameObjects.Count > 0)
-				{
-					//multiple objects
-					
-					//check if use root
-					if (useRoot == true)
-					{
-						//use roots
-						for (int foi = 0; foi < gameObjects.Count; foi++)
-						{
-							gameObjects[foi] = gameObjects[foi].transform.root.gameObject;
-						}
-					}
-					//check if child object exists
-					if (childName != "")
-					{
-						for (int foi = 0; foi < gameObjects.Count; foi++)
-						{
-							gameObjects[foi] = TransformHelper.GetChildObject(childName,gameObjects[foi]);
-						}
-					}
-					//get component
-					if (ComponentHelper.IsSingleScope(scope) == true)
-					{
-						for (int goi = 0; goi < gameObjects.Count; goi++)
-						{
-							ObjectVariablesComponent foundComponent = ComponentHelper.GetSingle<ObjectVariablesComponent>(gameObjects[goi],scope);
-							if (foundComponent != null)
-							{
-								//add handler to list
-								handlers.Add(foundComponent.SelectedData);
-							}
-						}
-					}
-					else
-					{
-						for (int goi = 0; goi < gameObjects.Count; goi++)
-						{
-							ObjectVariablesComponent[] foundComponents = ComponentHelper.GetAll<ObjectVariablesComponent>(gameObjects[goi],scope);
-							if (foundComponents != null)
-							{
-								for (int co = 0; co < foundComponents.Length; co++)
-								{
-									//add handler to list
-									handlers.Add(foundComponents[co].SelectedData);
-								}
-							}
-						}
-					}
-				}
-				//pooling
-				Maki.Pooling.GameObjectLists.Add(gameObjects);
-			}
+			//pooling
+			Maki.Pooling.GameObjectLists.Add(gameObjects);
 		}
 
 		/// <summary>
