@@ -87,28 +87,7 @@ namespace Makinom
 				setColor(current);
 			}
 
-			if(time >= duration)
-			{
-				if(FadeType.Flash == type)
-				{
-					if(reverting)
-					{
-						return true;
-					}
-					reverting = true;
-					time = 0;
-				}
-				else if(FadeType.Blink == type)
-				{
-					reverting = !reverting;
-					time = 0;
-				}
-				else
-				{
-					return true;
-				}
-			}
-			return false;
+			return FadeFloat.PhaseEnded(type, ref reverting, ref time, duration);
 		}
 
 		/// <summary>

@@ -69,6 +69,15 @@ namespace Makinom
 				setFloat(value);
 			}
 
+			return PhaseEnded(type, ref reverting, ref time, duration);
+		}
+
+		/// <summary>
+		/// Ends a fade's phase once its time has run: a flash goes back once, a blink goes back and
+		/// forth; true once the whole fade has ended (a blink never ends by itself).
+		/// </summary>
+		public static bool PhaseEnded(FadeType type, ref bool reverting, ref float time, float duration)
+		{
 			if(time >= duration)
 			{
 				if(FadeType.Flash == type)
