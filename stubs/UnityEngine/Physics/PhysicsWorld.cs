@@ -145,28 +145,37 @@ namespace UnityEngine
 
 			Dictionary<PhysicsPair, PairState> previous = pairs;
 			pairs = current;
+			SendPhases(previous, current, Send3D, pair => IsLive((Collider)pair.a) && IsLive((Collider)pair.b));
+		}
+
+		// Sends Stay to the pairs that go on, Exit (for a pair that changed between trigger and
+		// collision) and Enter to the new ones, and Exit to the ended ones whose colliders both still
+		// live: a pair that ended because a collider was disabled, deactivated or destroyed gets no
+		// exit, as in Unity.
+		private static void SendPhases(Dictionary<PhysicsPair, PairState> previous, Dictionary<PhysicsPair, PairState> current,
+			Action<PairState, string> send, Func<PairState, bool> live)
+		{
 			foreach(KeyValuePair<PhysicsPair, PairState> entry in current)
 			{
 				PairState old;
 				if(previous.TryGetValue(entry.Key, out old) && old.trigger == entry.Value.trigger)
 				{
-					Send3D(entry.Value, "Stay");
+					send(entry.Value, "Stay");
 				}
 				else
 				{
 					if(old != null)
 					{
-						Send3D(old, "Exit");
+						send(old, "Exit");
 					}
-					Send3D(entry.Value, "Enter");
+					send(entry.Value, "Enter");
 				}
 			}
 			foreach(KeyValuePair<PhysicsPair, PairState> entry in previous)
 			{
-				// a pair that ended because a collider was disabled, deactivated or destroyed gets no exit, as in Unity
-				if(!current.ContainsKey(entry.Key) && IsLive((Collider)entry.Value.a) && IsLive((Collider)entry.Value.b))
+				if(!current.ContainsKey(entry.Key) && live(entry.Value))
 				{
-					Send3D(entry.Value, "Exit");
+					send(entry.Value, "Exit");
 				}
 			}
 		}
@@ -278,29 +287,7 @@ namespace UnityEngine
 
 			Dictionary<PhysicsPair, PairState> previous = pairs2D;
 			pairs2D = current;
-			foreach(KeyValuePair<PhysicsPair, PairState> entry in current)
-			{
-				PairState old;
-				if(previous.TryGetValue(entry.Key, out old) && old.trigger == entry.Value.trigger)
-				{
-					Send2D(entry.Value, "Stay");
-				}
-				else
-				{
-					if(old != null)
-					{
-						Send2D(old, "Exit");
-					}
-					Send2D(entry.Value, "Enter");
-				}
-			}
-			foreach(KeyValuePair<PhysicsPair, PairState> entry in previous)
-			{
-				if(!current.ContainsKey(entry.Key) && IsLive2D((Collider2D)entry.Value.a) && IsLive2D((Collider2D)entry.Value.b))
-				{
-					Send2D(entry.Value, "Exit");
-				}
-			}
+			SendPhases(previous, current, Send2D, pair => IsLive2D((Collider2D)pair.a) && IsLive2D((Collider2D)pair.b));
 		}
 
 		private static bool IsDynamic2D(Rigidbody2D body)
