@@ -14,9 +14,8 @@ namespace Makinom {
 			//No loaded data? Then create some default data.
 			if(data.Length == 0){
 				// Each default state gets a name, a flag, and two lists of change events. Only "In
-				// Control" has the flag set to true. An empty first list leaves "Game Running"
-				// with only one event list filled.
-				data = new GameState[]{new GameState("Game Running", false, new GameStateChangeType[]{}, new GameStateChangeType[]{GameStateChangeType.GameRunning}),
+				// Control" has the flag set to true.
+				data = new GameState[]{new GameState("Game Running", false, new GameStateChangeType[]{GameStateChangeType.NewGame}, new GameStateChangeType[]{GameStateChangeType.GameOver}),
 									   new GameState("Game Paused", false, new GameStateChangeType[]{GameStateChangeType.GamePaused}, new GameStateChangeType[]{GameStateChangeType.GameResumed}),
 									   new GameState("Changing Scene", false, new GameStateChangeType[]{GameStateChangeType.OnRestart}, new GameStateChangeType[]{GameStateChangeType.SceneStarted}),
 									   new GameState("Blocking Machine", false, new GameStateChangeType[]{GameStateChangeType.OnBlockMachine}, new GameStateChangeType[]{GameStateChangeType.OnUnblockMachine}),

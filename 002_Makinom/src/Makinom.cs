@@ -202,7 +202,12 @@ namespace Makinom
                     GameStates.SetInitialStates();
                 }
                 // The screen fader and the save game and audio handlers stay (their ticks are
-                // already hooked up); the audio starts anew for the new project.
+                // already hooked up); the audio starts anew for the new project and the save
+                // files are read anew from its storage.
+                if (instance.saveGameHandler != null)
+                {
+                    instance.saveGameHandler.FilesChanged();
+                }
                 if (instance.audioHandler != null)
                 {
                     instance.audioHandler.Init();

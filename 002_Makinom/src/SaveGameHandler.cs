@@ -23,7 +23,7 @@ namespace Makinom
     private GUIContent[] fileInfos;
     private GUIContent[] autoInfo;
 
-    private bool filesChanged = false;
+    private bool filesChanged = true;
     private string retryData = "";
     private int lastIndex = -2;
     private int saveCount = 0;

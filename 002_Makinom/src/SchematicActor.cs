@@ -337,8 +337,9 @@ namespace Makinom
                     {
                         if (objs[i] != null)
                         {
+                            string name = objs[i].name;
                             Maki.Pooling.GameObjectLists.Add(objs);
-                            return objs[i].name;
+                            return name;
                         }
                     }
 

@@ -65,6 +65,19 @@ namespace Makinom.Tests
 			Assert.True(Maki.GameStates.Get(1).IsActive);
 		}
 
+		// without game states data, the default 'Game Running' state follows the new game and its stop
+		[Fact]
+		public void DefaultGameRunningStateFollowsNewGameAndStopGame()
+		{
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(new StartGameNode()));
+			TestHost.Step(1);
+			Assert.Equal("Game Running", Maki.GameStates.Get(0).name);
+			Assert.True(Maki.GameStates.Get(0).IsActive);
+
+			Maki.Game.StopGame(false);
+			Assert.False(Maki.GameStates.Get(0).IsActive);
+		}
+
 		[Fact]
 		public void ComponentEventsStartTheirMachines()
 		{

@@ -132,6 +132,26 @@ namespace Makinom.Tests
 			Assert.Equal(2, Maki.Game.Variables.GetFloat("score"));
 		}
 
+		// a save on disk that this run hasn't read yet (written by an earlier run) is continued
+		[Fact]
+		public void ContinueFindsASaveOfAnEarlierRun()
+		{
+			TestHost.Boot(Project(), TestHost.Schematic(Set(4, 0)));
+			Assert.True(TestHost.RunMachines(10));
+			Maki.SaveGame.Save(SaveGameHandler.AUTOSAVE_INDEX);
+			string path = Path.Combine(this.folder, "savegameAUTO0.save");
+			string saved = File.ReadAllText(path);
+			File.Delete(path);
+			Assert.False(Maki.SaveGame.HasContinue());
+			File.WriteAllText(path, saved);
+
+			TestHost.Boot(Project(), TestHost.Schematic(new Makinom.Schematics.Nodes.ContinueNode(), Log("no continue")));
+			TestHost.Step(30);
+
+			Assert.False(Logged("no continue"));
+			Assert.Equal(4, Maki.Game.Variables.GetFloat("score"));
+		}
+
 		// after Maki.Initialize with another project, save games go to that project's storage
 		[Fact]
 		public void SecondProjectsStorageIsUsed()

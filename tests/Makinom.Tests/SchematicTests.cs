@@ -463,6 +463,20 @@ namespace Makinom.Tests
 			Assert.Equal("Found", GameObject.Find("seen").tag);
 		}
 
+		// the actor name code writes the actor's object's name, the short name falls back to it
+		[Fact]
+		public void ActorNameCodesWriteTheActorsObjectName()
+		{
+			new GameObject("Hero");
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Hero") };
+			schematic.node = new BaseSchematicNode[] { Log("<actor.name=0>/<actor.shortname=0>") };
+
+			TestHost.Boot(null, Asset(schematic));
+
+			Assert.Contains("Hero/Hero@0", Logged());
+		}
+
 		[Fact]
 		public void InitialLocalVariablesAreSetOnTheFirstRunOrOnEachRestart()
 		{
