@@ -139,6 +139,31 @@ namespace Makinom.Tests
 			Assert.Equal(0, Count("middle") + Count("far"));
 		}
 
+		[Fact]
+		public void MouseDownOnTheObjectUnderTheMouseStartsItsInteractionMachine()
+		{
+			TestHost.Boot(null, null, true);
+			GameObject camera = new GameObject("Camera");
+			camera.tag = "MainCamera";
+			camera.AddComponent<Camera>();
+			GameObject button = new GameObject("Button");
+			button.transform.position = new Vector3(0, 0, 10);
+			button.AddComponent<BoxCollider>();
+			InteractionMachineComponent machine = button.AddComponent<InteractionMachineComponent>();
+			machine.assetSetting.schematicAsset = Logging("Button Schematic", "clicked");
+			machine.startSetting.isMouseDown = true;
+			// a click beside the object, then one on it
+			Input.SetMouseButton(0, true);
+			TestHost.Step(2);
+			Input.SetMouseButton(0, false);
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(button.transform.position));
+			TestHost.Step(2);
+			Assert.Equal(0, Count("clicked"));
+			Input.SetMouseButton(0, true);
+			TestHost.Step(2);
+			Assert.Equal(1, Count("clicked"));
+		}
+
 		private static void Interactive(string name, float x, string text)
 		{
 			GameObject gameObject = new GameObject(name);

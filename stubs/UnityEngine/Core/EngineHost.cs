@@ -8,6 +8,7 @@ namespace UnityEngine
 		// hooks other stand-in parts implement in their own file
 		static partial void OnPhysicsStep(float fixedDeltaTime);
 		static partial void ResetPhysics();
+		static partial void OnMouseFrame();
 		static partial void OnMediaFrame(float deltaTime);
 		static partial void ResetMedia();
 		static partial void OnGUIBegin();
@@ -22,7 +23,7 @@ namespace UnityEngine
 		/// <summary>
 		/// Runs one frame of deltaTime seconds (unscaled): Time advances; scene loads asked for
 		/// in the last frame happen; Start for new behaviours; as many fixed steps as fit
-		/// (FixedUpdate, physics, WaitForFixedUpdate); Update; Invoke and coroutines; media;
+		/// (FixedUpdate, physics, WaitForFixedUpdate); the mouse messages; Update; Invoke and coroutines; media;
 		/// LateUpdate; network; the OnGUI pass; end of frame (WaitForEndOfFrame, due Destroy calls).
 		/// </summary>
 		public static void Step(float deltaTime)
@@ -70,6 +71,7 @@ namespace UnityEngine
 					fixedDelta = Time.s_FixedDeltaTime;
 				}
 
+				OnMouseFrame();
 				CoreRuntime.RunStarts();
 				CoreRuntime.SendFrameMessage("Update");
 				Invokes.Run();
