@@ -513,6 +513,35 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void PlayMecanimAnimationEntersAndExitsTheStatesMachines()
+		{
+			// 'Run' played, then 'Idle' played: the machines on 'Run' start on its enter and exit
+			PlayMecanimAnimationNode run = new PlayMecanimAnimationNode();
+			run.playMode = MecanimPlayMode.Play;
+			run.name = "Run";
+			PlayMecanimAnimationNode idle = new PlayMecanimAnimationNode();
+			idle.playMode = MecanimPlayMode.Play;
+			idle.name = "Idle";
+			GameStarter starter = TestHost.Boot(TestHost.Project(), TestHost.Schematic(Wait(0.01f), run, Wait(0.1f), idle));
+			RuntimeAnimatorController controller = EngineHost.CreateAnimatorController("Hero");
+			AnimationStateMachineComponent entered = ScriptableObject.CreateInstance<AnimationStateMachineComponent>();
+			entered.startSetting.isStateEnter = true;
+			entered.assetSetting.schematicAsset = TestHost.Schematic(Log("run entered"));
+			AnimationStateMachineComponent exited = ScriptableObject.CreateInstance<AnimationStateMachineComponent>();
+			exited.startSetting.isStateExit = true;
+			exited.assetSetting.schematicAsset = TestHost.Schematic(Log("run exited"));
+			controller.AddStateBehaviour(0, "Run", entered);
+			controller.AddStateBehaviour(0, "Run", exited);
+			starter.gameObject.AddComponent<Animator>().runtimeAnimatorController = controller;
+
+			TestHost.Step(4);
+			Assert.True(Logged("run entered"));
+			Assert.False(Logged("run exited"));
+			TestHost.Step(10);
+			Assert.True(Logged("run exited"));
+		}
+
+		[Fact]
 		public void TerrainNodesCheckTransformAndChangeHeightsAndTextures()
 		{
 			Texture2D grass = Asset(new Texture2D(2, 2), "Grass");

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator (UnityEngine): parameters by name or hash, states played or cross-faded by name per layer whose time advances with speed in the media frame, layer weights, and the IK, root, body and target values kept as set (no avatar, no curves).
+// Stand-in for Unity's Animator (UnityEngine): parameters by name or hash, states played or cross-faded by name per layer whose time advances with speed in the media frame, layer weights, the state behaviours' enter, update and exit callbacks, and the IK, root, body and target values kept as set (no avatar, no curves).
 using System;
 using System.Collections.Generic;
 
@@ -33,6 +33,8 @@ namespace UnityEngine
 			internal StateRun next;
 			internal float transitionDuration;
 			internal float transitionTime;
+			// the states whose behaviours got OnStateEnter and not yet OnStateExit
+			internal List<StateRun> entered = new List<StateRun>();
 		}
 
 		private sealed class IKGoal
@@ -322,14 +324,14 @@ namespace UnityEngine
 			this.Play(stateNameHash, layer, float.NegativeInfinity);
 		}
 
-		// the state becomes the layer's current one at normalizedTime (-Infinity: from the start, or on from where it is if it already plays)
+		// the state becomes the layer's current one at normalizedTime (-Infinity: from the start, or on from where it is if it already plays); its behaviours are called in the next Update
 		public void Play(int stateNameHash, int layer, float normalizedTime)
 		{
 			Layer target = this.GetLayer(layer < 0 ? 0 : layer);
 			StateRun run = this.MakeRun(target, stateNameHash);
 			if(float.IsNegativeInfinity(normalizedTime) && target.current != null && target.current.shortNameHash == run.shortNameHash)
 			{
-				run.time = target.current.time;
+				run = target.current;
 			}
 			else if(!float.IsNegativeInfinity(normalizedTime))
 			{
@@ -423,6 +425,7 @@ namespace UnityEngine
 						layer.next = null;
 					}
 				}
+				this.CallBehaviours(i, layer);
 			}
 		}
 
@@ -634,6 +637,52 @@ namespace UnityEngine
 			run.length = (object)clip != null ? clip.length : 1f;
 			run.loop = (object)clip != null && clip.isLooping;
 			return run;
+		}
+
+		// the states that stopped playing exit, the new ones enter, the others update (the current and, in a transition, the next)
+		private void CallBehaviours(int layerIndex, Layer layer)
+		{
+			for(int i = layer.entered.Count - 1; i >= 0; i--)
+			{
+				StateRun run = layer.entered[i];
+				if(run != layer.current && run != layer.next)
+				{
+					layer.entered.RemoveAt(i);
+					foreach(StateMachineBehaviour behaviour in this.StateBehaviours(layerIndex, run.name))
+					{
+						behaviour.OnStateExit(this, run.Info(), layerIndex);
+					}
+				}
+			}
+			foreach(StateRun run in new StateRun[] { layer.current, layer.next })
+			{
+				if(run == null)
+				{
+					continue;
+				}
+				bool entered = layer.entered.Contains(run);
+				if(!entered)
+				{
+					layer.entered.Add(run);
+				}
+				foreach(StateMachineBehaviour behaviour in this.StateBehaviours(layerIndex, run.name))
+				{
+					if(entered)
+					{
+						behaviour.OnStateUpdate(this, run.Info(), layerIndex);
+					}
+					else
+					{
+						behaviour.OnStateEnter(this, run.Info(), layerIndex);
+					}
+				}
+			}
+		}
+
+		// the behaviours the controller attaches to the state (the host's instances: Unity makes copies per animator)
+		private StateMachineBehaviour[] StateBehaviours(int layerIndex, string stateName)
+		{
+			return (object)this.m_Controller != null ? this.m_Controller.FindBehaviours(layerIndex, stateName) : new StateMachineBehaviour[0];
 		}
 
 		private IKGoal GetIK(AvatarIKGoal goal)

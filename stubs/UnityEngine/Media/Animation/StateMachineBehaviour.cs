@@ -1,4 +1,4 @@
-// Stand-in for Unity's StateMachineBehaviour (UnityEngine): a ScriptableObject whose state callbacks an animator calls for the state or state machine it belongs to; the callbacks do nothing unless overridden. The Animator stand-in has no states from a controller asset, so nothing calls them by itself: a host (or test) calls them like the animator would.
+// Stand-in for Unity's StateMachineBehaviour (UnityEngine): a ScriptableObject whose state callbacks an animator calls for the state or state machine it belongs to; the callbacks do nothing unless overridden. The Animator stand-in calls OnStateEnter, OnStateUpdate and OnStateExit on each behaviour the host attached to a state with RuntimeAnimatorController.AddStateBehaviour; the other callbacks are not called.
 namespace UnityEngine
 {
 	public abstract class StateMachineBehaviour : ScriptableObject
