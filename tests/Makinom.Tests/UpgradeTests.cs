@@ -118,6 +118,34 @@ namespace Makinom.Tests
 		}
 
 		[Fact]
+		public void ScenesOpenForEditingWithoutPlayingAndTheActiveOneReopensUpgraded()
+		{
+			ProjectAsset project = OldProject();
+			UnityConsoleNode log = new UnityConsoleNode();
+			log.text = "Played";
+			MakinomSchematicAsset schematic = TestHost.Schematic(log);
+			AssetDatabase.CreateAsset(schematic, "Assets/Start.asset");
+			SceneManager.RegisterScene("Level", () =>
+			{
+				GameObject starterObject = new GameObject("Starter");
+				starterObject.SetActive(false);
+				GameStarter starter = starterObject.AddComponent<GameStarter>();
+				starter.project = project;
+				starter.schematicAsset = schematic;
+				starterObject.SetActive(true);
+			});
+			EditorSceneManager.OpenScene("Assets/Level.unity");
+
+			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(project, false, false));
+
+			// no start schematic played; the reopened scene holds the saved, upgraded starter
+			Assert.DoesNotContain(Debug.Messages, m => m.text.Contains("Played"));
+			GameObject reopened = SceneManager.GetActiveScene().GetRootGameObjects()[0];
+			Assert.Null(reopened.GetComponent<GameStarter>());
+			Assert.NotNull(reopened.GetComponent<New.Components.GameStarter>().schematicAsset);
+		}
+
+		[Fact]
 		public void TextCodesAndIDsPointAtTheNewAssetsAndOldSchematicsStayWhenKept()
 		{
 			ProjectAsset project = OldProject();

@@ -317,8 +317,8 @@ namespace UnityEngine
 			{
 				return;
 			}
-			// objects outside the scenes (prefabs) are never awake or enabled
-			bool active = gameObject.InScene && gameObject.activeInHierarchy;
+			// objects outside the scenes (prefabs) or in a scene open for editing are never awake or enabled
+			bool active = gameObject.InScene && gameObject.activeInHierarchy && !SceneManagement.SceneManager.IsEditing(gameObject.m_SceneHandle);
 			if(active && !component.m_Awoken)
 			{
 				component.m_Awoken = true;

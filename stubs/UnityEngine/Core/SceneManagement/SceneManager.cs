@@ -1,4 +1,4 @@
-// Stand-in for Unity's SceneManager (UnityEngine.SceneManagement): the host registers scenes by name and build index as code that builds them; loading one runs that code, as Unity loads a scene, written from the project's calls.
+// Stand-in for Unity's SceneManager (UnityEngine.SceneManagement): the host registers scenes by name and build index as code that builds them; loading one runs that code, as Unity loads a scene (the editor opens one for editing, without messages), written from the project's calls.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -14,6 +14,8 @@ namespace UnityEngine.SceneManagement
 			public string path;
 			public int buildIndex;
 			public bool isLoaded;
+			// opened for editing: its components get no messages
+			public bool editing;
 		}
 
 		private sealed class Registration
@@ -110,6 +112,22 @@ namespace UnityEngine.SceneManagement
 			s_Registered.Add(registration);
 		}
 
+		/// <summary>
+		/// Host-facing: opens a registered scene (name or path) at once in place of the loaded ones,
+		/// for editing, as the editor opens it: its components get no messages (Awake, OnEnable,
+		/// Start, Update, ...) while it is loaded.
+		/// </summary>
+		public static void OpenForEditing(string nameOrPath)
+		{
+			Registration registration = FindRegistration(nameOrPath);
+			if(registration == null)
+			{
+				Debug.LogError("Scene '" + nameOrPath + "' couldn't be opened because it has not been added to the build settings.");
+				return;
+			}
+			Load(registration, LoadSceneMode.Single, true);
+		}
+
 		internal static bool IsRegistered(string nameOrPath)
 		{
 			return FindRegistration(nameOrPath) != null;
@@ -183,6 +201,13 @@ namespace UnityEngine.SceneManagement
 				}
 			}
 			return null;
+		}
+
+		// CoreRuntime: a scene opened for editing sends its components no messages
+		internal static bool IsEditing(int handle)
+		{
+			SceneData data = GetData(handle);
+			return data != null && data.editing;
 		}
 
 		// the scene new GameObjects go to: the one being built, else the active one
@@ -312,7 +337,7 @@ namespace UnityEngine.SceneManagement
 		{
 			if(registration != null && !EngineHost.s_InStep)
 			{
-				Load(registration, mode);
+				Load(registration, mode, false);
 			}
 			else
 			{
@@ -349,12 +374,12 @@ namespace UnityEngine.SceneManagement
 					continue;
 				}
 				s_Pending.RemoveAt(index);
-				Load(pending.registration, pending.mode);
+				Load(pending.registration, pending.mode, false);
 				pending.operation.SetDone();
 			}
 		}
 
-		private static void Load(Registration registration, LoadSceneMode mode)
+		private static void Load(Registration registration, LoadSceneMode mode, bool editing)
 		{
 			Scene oldActive = GetActiveScene();
 			if(mode == LoadSceneMode.Single)
@@ -371,6 +396,7 @@ namespace UnityEngine.SceneManagement
 			scene.name = registration.name;
 			scene.path = registration.path;
 			scene.buildIndex = registration.buildIndex;
+			scene.editing = editing;
 			s_Loaded.Add(scene);
 			if(mode == LoadSceneMode.Single)
 			{
