@@ -1,8 +1,8 @@
 /*
  * The short host that does Unity's part and no more: it reads a project and a start schematic (data
  * files in the project's own XML form), wakes a GameStarter with them as Unity wakes a scene's
- * component, steps frames until the start schematic has ended or a frame limit is reached, and
- * prints the console. Makinom's data decides what happens.
+ * component, steps frames (one each 1/60 s of real time, as Unity's frames take time) until the start
+ * schematic has ended or a frame limit is reached, and prints the console. Makinom's data decides what happens.
  *
  * usage: MakinomExample [project.xml [start.xml]] (defaults: data/project.xml and data/start.xml
  * next to the program)
@@ -58,8 +58,14 @@ namespace Makinom.Example
 			starter.startGame = true;
 			gameObject.SetActive(true);
 
+			System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 			for(int frame = 1; frame <= MAX_FRAMES; frame++)
 			{
+				int wait = (int)(frame * FRAME * 1000 - clock.ElapsedMilliseconds);
+				if(wait > 0)
+				{
+					System.Threading.Thread.Sleep(wait);
+				}
 				EngineHost.Step(FRAME);
 				if(Maki.MachineHandler.Count == 0)
 				{

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -636,7 +637,7 @@ namespace Makinom.Tests
 
 		// A server on a free loopback port answering each request with the body for its path
 		// (404 and "no" where there is none) until it is stopped.
-		private static HttpListener Serve(Func<string, byte[]> body, out string server)
+		internal static HttpListener Serve(Func<string, byte[]> body, out string server)
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -826,18 +827,28 @@ namespace Makinom.Tests
 			CheckTargetFrameRateNode check = new CheckTargetFrameRateNode();
 			check.check = new SchematicValueCheck(30);
 			check.nextFail = -1;
-			// 2: open a URL; 3: a screenshot at twice the screen size; 4: quit; 5: log (never reached)
+			// 2: open a URL; 3: a screenshot at twice the screen size; 4, 5: the page's function and
+			// script; 6: quit; 7: log (never reached)
 			OpenURLNode open = new OpenURLNode();
 			open.url = new SchematicString("https://example.invalid/help");
 			CaptureScreenshotNode shot = new CaptureScreenshotNode();
 			shot.filename = new SchematicString("j17/shot.png");
 			shot.supersize = true;
 			shot.size = new SchematicFloat(2);
-			TestHost.Boot(null, TestHost.Schematic(rate, check, open, shot, new QuitApplicationNode(), Log("after quit")));
+			ExternalCallNode call = new ExternalCallNode();
+			call.functionName = new SchematicString("score");
+			call.parameter = new ExternalCallParameter[] { Parameter(ExternalCallParameterType.String, "n"), Parameter(ExternalCallParameterType.Int, 3) };
+			ExternalEvalNode eval = new ExternalEvalNode();
+			eval.script = new SchematicString("done()");
+			TestHost.Boot(null, TestHost.Schematic(rate, check, open, shot, call, eval, new QuitApplicationNode(), Log("after quit")));
 
 			Assert.True(TestHost.RunMachines(10));
 			Assert.Equal(30, Application.targetFrameRate);
 			Assert.Equal(new string[] { "https://example.invalid/help" }, Application.OpenedURLs);
+			KeyValuePair<string, object[]> page = Assert.Single(Application.ExternalCalls);
+			Assert.Equal("score", page.Key);
+			Assert.Equal(new object[] { "n", 3 }, page.Value);
+			Assert.Equal(new string[] { "done()" }, Application.ExternalEvals);
 			string path = Assert.Single(EngineHost.CapturedScreenshots);
 			Assert.Equal(Path.Combine(Application.persistentDataPath, "j17/shot.png"), path);
 			byte[] png = File.ReadAllBytes(path);

@@ -495,6 +495,14 @@ namespace Makinom.Tests
 			Assert.Equal(0, Count("event"));
 			gameObject.SendMessage("StartAnimationEvent", "open");
 			Assert.Equal(1, Count("event"));
+
+			// an event without a parameter calls the function without one
+			AnimationMachineComponent plain = gameObject.AddComponent<AnimationMachineComponent>();
+			plain.assetSetting.schematicAsset = Logging("Plain Schematic", "plain event");
+			plain.startSetting.isAnimationEvent = true;
+			TestHost.Step(1);
+			gameObject.SendMessage("StartAnimationEvent");
+			Assert.Equal(1, Count("plain event"));
 		}
 
 		[Fact]

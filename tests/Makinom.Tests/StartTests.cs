@@ -1,3 +1,7 @@
+using System.IO;
+using System.Net;
+using System.Text;
+using System.Threading;
 using Makinom;
 using Makinom.Schematics;
 using Makinom.Schematics.Nodes;
@@ -47,6 +51,26 @@ namespace Makinom.Tests
 
 			Assert.True(TestHost.RunMachines(60));
 			Assert.Contains(Debug.Messages, m => m.text == "Score: 15");
+		}
+
+		// the example host steps its frames in real time, so a start schematic waiting for a web
+		// request (here answered after 0.3 s) ends before the frame limit
+		[Fact]
+		public void ExampleHostRunsAStartSchematicWaitingForAWebRequest()
+		{
+			string server;
+			HttpListener listener = CallTests.Serve(url => { Thread.Sleep(300); return Encoding.UTF8.GetBytes("ok"); }, out server);
+			WWWCallNode call = new WWWCallNode();
+			call.url = new SchematicString(server + "slow");
+			string folder = Path.Combine(Path.GetTempPath(), "makinom-example-" + System.Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "project.xml"), "<project/>");
+			File.WriteAllText(Path.Combine(folder, "start.xml"), TestHost.Schematic(call).GetData().GetXML());
+
+			int result = Makinom.Example.Program.Main(new string[] { Path.Combine(folder, "project.xml"), Path.Combine(folder, "start.xml") });
+			listener.Stop();
+
+			Assert.Equal(0, result);
 		}
 
 		[Fact]

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Application (UnityEngine): a playing application whose folders are under the system temp folder unless the host sets them; Quit and OpenURL are recorded for the host. Written from the project's calls.
+// Stand-in for Unity's Application (UnityEngine): a playing application whose folders are under the system temp folder unless the host sets them; Quit, OpenURL and the calls into a hosting web page (ExternalCall, ExternalEval) are recorded for the host. Written from the project's calls.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +17,8 @@ namespace UnityEngine
 		private static int s_TargetFrameRate = -1;
 		private static bool s_QuitRequested;
 		private static readonly List<string> s_OpenedURLs = new List<string>();
+		private static readonly List<KeyValuePair<string, object[]>> s_ExternalCalls = new List<KeyValuePair<string, object[]>>();
+		private static readonly List<string> s_ExternalEvals = new List<string>();
 
 
 		/*
@@ -34,6 +36,18 @@ namespace UnityEngine
 		public static IReadOnlyList<string> OpenedURLs
 		{
 			get { return s_OpenedURLs.ToArray(); }
+		}
+
+		/// <summary>Host-facing: the functions given to ExternalCall with their arguments, in order.</summary>
+		public static IReadOnlyList<KeyValuePair<string, object[]>> ExternalCalls
+		{
+			get { return s_ExternalCalls.ToArray(); }
+		}
+
+		/// <summary>Host-facing: the scripts given to ExternalEval, in order.</summary>
+		public static IReadOnlyList<string> ExternalEvals
+		{
+			get { return s_ExternalEvals.ToArray(); }
 		}
 
 		/// <summary>Host-facing: the folder of persistentDataPath (PlayerPrefs and save games go there).</summary>
@@ -73,6 +87,8 @@ namespace UnityEngine
 			s_TargetFrameRate = -1;
 			s_QuitRequested = false;
 			s_OpenedURLs.Clear();
+			s_ExternalCalls.Clear();
+			s_ExternalEvals.Clear();
 		}
 
 		private static string DefaultRoot
@@ -164,13 +180,15 @@ namespace UnityEngine
 			s_OpenedURLs.Add(url);
 		}
 
-		// calls into a hosting web page: there is none, so nothing is called
+		// calls into a hosting web page: there is none, so they are recorded for the host
 		public static void ExternalCall(string functionName, params object[] args)
 		{
+			s_ExternalCalls.Add(new KeyValuePair<string, object[]>(functionName, args));
 		}
 
 		public static void ExternalEval(string script)
 		{
+			s_ExternalEvals.Add(script);
 		}
 
 		// every registered scene is in the build and fully streamed

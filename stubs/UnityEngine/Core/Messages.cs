@@ -57,7 +57,7 @@ namespace UnityEngine
 			return Find(target.GetType(), name).Length > 0;
 		}
 
-		// picks the overload to call: with a value one parameter that takes it, else none (engine messages like Update take none)
+		// picks the overload to call: with a value one parameter that takes it, else none (engine messages like Update take none); a null value takes none where there is one
 		private static MethodInfo Pick(MethodInfo[] methods, object value, bool hasValue, out object[] args)
 		{
 			args = null;
@@ -82,7 +82,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			if(hasValue && oneParameter != null)
+			if(hasValue && oneParameter != null && (value != null || noParameter == null))
 			{
 				args = new object[] { value };
 				return oneParameter;
