@@ -89,7 +89,7 @@ namespace Makinom
 			}
 			int inputID = Maki.Control.InputID;
 			InteractionHandler interactions = Maki.Game.Interactions;
-			Range limit = this.useRange ? this.range.GetRange(new DataCall(player)) : null;
+			Range limit = (this.useRange ? this.range : RangeValue.Infinity).GetRange(new DataCall(player));
 			GameObject current = interactions.Selected != null ? interactions.Selected.gameObject : null;
 
 			if(this.useNearestKey && Maki.InputKeys.Get(this.nearestKey).GetButton(inputID))

@@ -280,7 +280,8 @@ namespace Makinom
                 {
                     if (data[i] is GameObject)
                     {
-                        Component[] c = ComponentHelper.GetAll((GameObject)data[i], scope, componentName);
+                        // a single scope gives each object's one component, as for a machine's own object
+                        Component[] c = ComponentHelper.IsSingleScope(scope) ? new Component[] { ComponentHelper.GetSingle((GameObject)data[i], scope, componentName) } : ComponentHelper.GetAll((GameObject)data[i], scope, componentName);
                         if (c != null)
                         {
                             for (int j = 0; j < c.Length; j++)
@@ -318,7 +319,7 @@ namespace Makinom
                 {
                     if (data[i] is GameObject)
                     {
-                        T[] c = ComponentHelper.GetAll<T>((GameObject)data[i], scope);
+                        T[] c = ComponentHelper.IsSingleScope(scope) ? new T[] { ComponentHelper.GetSingle<T>((GameObject)data[i], scope) } : ComponentHelper.GetAll<T>((GameObject)data[i], scope);
                         if (c != null)
                         {
                             for (int j = 0; j < c.Length; j++)

@@ -152,6 +152,29 @@ namespace Makinom.Tests
 			Assert.Equal(0, Count("middle") + Count("far"));
 		}
 
+		// without a range limit the nearest selection key selects the nearest object at any distance
+		[Fact]
+		public void NearestSelectionKeyWithoutARangeSelectsTheNearestObject()
+		{
+			TestHost.Boot(null);
+			InputKeysSettings keys = new InputKeysSettings(null);
+			keys.data = new InputKey[] { new InputKey("Pause", KeyCode.Escape, KeyCode.None),
+				new InputKey("Interact", KeyCode.Return, KeyCode.None), new InputKey("Select", KeyCode.Tab, KeyCode.None) };
+			GameControlsSettings controls = new GameControlsSettings(null);
+			controls.objectSelection.useNearestKey = true;
+			controls.objectSelection.nearestKey = 2;
+			TestHost.Boot(TestHost.Project(keys, controls), null, true);
+			Maki.Game.Player.SetPlayer(new GameObject("Player"), false, false, false, false);
+			new GameObject("Far", typeof(SelectableObject)).transform.position = new Vector3(0, 0, 40);
+			new GameObject("Near", typeof(SelectableObject)).transform.position = new Vector3(0, 0, 20);
+			TestHost.Step(1);
+
+			Input.SetKey(KeyCode.Tab, true);
+			TestHost.Step(1);
+
+			Assert.Equal("Near", Maki.Game.Interactions.Selected.name);
+		}
+
 		[Fact]
 		public void MouseDownOnTheObjectUnderTheMouseStartsItsInteractionMachine()
 		{
