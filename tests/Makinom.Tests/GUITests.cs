@@ -699,6 +699,30 @@ namespace Makinom.Tests
 			}
 		}
 
+		// the scene object type's cursor change shows while the mouse is over a scene object
+		[Fact]
+		public void SceneObjectUnderTheMouseShowsItsTypesCursor()
+		{
+			Texture2D hand = new Texture2D(4, 4);
+			hand.name = "Hand";
+			Resources.Register("Hand", hand);
+			SceneObjectTypesSettings types = new SceneObjectTypesSettings(null);
+			CursorChange cursor = types.data[0].cursorChange;
+			cursor.useCursor = true;
+			((ReferenceAssetSource<Texture2D>)cursor.texture.settings).asset = hand;
+			TestHost.Boot(TestHost.Project(types), null, true);
+			new GameObject("Camera", typeof(Camera)).tag = "MainCamera";
+			GameObject chest = new GameObject("Chest", typeof(BoxCollider), typeof(SceneObjectComponent));
+			chest.transform.position = new Vector3(0, 0, 10);
+			Input.SetMousePosition(Camera.main.WorldToScreenPoint(chest.transform.position));
+			TestHost.Step(3);
+			Assert.Same(hand, Cursor.Texture);
+
+			Input.SetMousePosition(new Vector3(0, 0, 0));
+			TestHost.Step(3);
+			Assert.Null(Cursor.Texture);
+		}
+
 		// the auto save slot dialogue lists the project's auto save slots and a cancel choice; the
 		// clicked slot becomes the game's auto save slot, the cancel choice keeps it
 		[Theory]

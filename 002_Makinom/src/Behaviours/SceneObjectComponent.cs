@@ -5,7 +5,7 @@
  * wrapped so that the type's texts get the same replacements. The component only counts while
  * it's active and its conditions are valid (SceneObjectActive). On start it adds the scene
  * object's object variables (if used); the cursor entering or leaving the object (e.g. as a
- * tooltip) is tracked by CursorEnter and CursorExit.
+ * tooltip) is tracked by CursorEnter and CursorExit, which show and reset its cursor change.
  */
 using UnityEngine;
 
@@ -97,11 +97,21 @@ namespace Makinom.Behaviours
 		public void CursorEnter()
 		{
 			cursorOver = true;
+			SceneObject sceneObject = SceneObject;
+			if (sceneObject != null)
+			{
+				sceneObject.Cursor.SetCursor();
+			}
 		}
 
 		public void CursorExit()
 		{
 			cursorOver = false;
+			SceneObject sceneObject = SceneObject;
+			if (sceneObject != null)
+			{
+				sceneObject.Cursor.ResetCursor();
+			}
 		}
 
 		/// <summary>
