@@ -204,7 +204,7 @@ namespace Makinom.Tests
 		}
 
 		// The objects stored in the schematic's local selected data under the key.
-		private static SchematicObjectSelection Stored(string key, string childName = "")
+		internal static SchematicObjectSelection Stored(string key, string childName = "")
 		{
 			SchematicObjectSelection selection = new SchematicObjectSelection(SchematicObjectType.SelectedData);
 			selection.selectedData = new SchematicSelectedData();
@@ -223,7 +223,7 @@ namespace Makinom.Tests
 		}
 
 		// Stores the objects found by tag or name under the key.
-		private static SearchObjectsNode Search(FindObjectType type, string name, string key)
+		internal static SearchObjectsNode Search(FindObjectType type, string name, string key)
 		{
 			SearchObjectsNode search = new SearchObjectsNode();
 			search.findObject.type = type;

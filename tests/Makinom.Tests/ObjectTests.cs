@@ -331,20 +331,11 @@ namespace Makinom.Tests
 		public void SelectedDataObjectsGiveTheirComponentInASingleScope()
 		{
 			Light[] lamps = new Light[] { new GameObject("Lamp A", typeof(Light)).GetComponent<Light>(), new GameObject("Lamp B", typeof(Light)).GetComponent<Light>() };
-			SearchObjectsNode search = new SearchObjectsNode();
-			search.findObject.type = FindObjectType.Component;
-			search.findObject.multiple = true;
-			search.findObject.name = new SchematicString("Light");
-			search.dataChange.selectedData.origin = SelectedDataOrigin.Local;
-			search.dataChange.selectedData.key = new SchematicString("lamps");
 			ChangeLightFloatNode range = new ChangeLightFloatNode();
 			range.type = LightFloatType.Range;
 			range.value = new SchematicFloat(7);
-			range.usedObject = new SchematicObjectSelection(SchematicObjectType.SelectedData);
-			range.usedObject.selectedData = new SchematicSelectedData();
-			range.usedObject.selectedData.origin = SelectedDataOrigin.Local;
-			range.usedObject.selectedData.key = new SchematicString("lamps");
-			TestHost.Boot(null, TestHost.Schematic(search, range));
+			range.usedObject = CheckTests.Stored("lamps");
+			TestHost.Boot(null, TestHost.Schematic(CheckTests.Search(FindObjectType.Component, "Light", "lamps"), range));
 
 			Assert.True(TestHost.RunMachines(10));
 			Assert.All(lamps, lamp => Assert.Equal(7, lamp.range));

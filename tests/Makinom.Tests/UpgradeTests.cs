@@ -51,24 +51,33 @@ namespace Makinom.Tests
 			return TestHost.Project(new List<BaseSettings>(more) { languages, templates }.ToArray());
 		}
 
-		[Fact]
-		public void UpgradeButtonWritesTheNewProjectSchematicAndComponents()
+		// the start schematic logging the text at Assets/Start.asset, and the build scene 'Level' whose
+		// game starter (handed to built each time the scene is built) plays it with the project
+		private static MakinomSchematicAsset StarterLevel(ProjectAsset project, string text, System.Action<GameObject> built)
 		{
-			ProjectAsset project = OldProject();
 			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = "Hello";
+			log.text = text;
 			MakinomSchematicAsset schematic = TestHost.Schematic(log);
 			AssetDatabase.CreateAsset(schematic, "Assets/Start.asset");
-			GameObject starterObject = null;
 			SceneManager.RegisterScene("Level", () =>
 			{
-				starterObject = new GameObject("Starter");
+				GameObject starterObject = new GameObject("Starter");
 				starterObject.SetActive(false);
 				GameStarter starter = starterObject.AddComponent<GameStarter>();
 				starter.project = project;
 				starter.schematicAsset = schematic;
 				starterObject.SetActive(true);
+				built(starterObject);
 			});
+			return schematic;
+		}
+
+		[Fact]
+		public void UpgradeButtonWritesTheNewProjectSchematicAndComponents()
+		{
+			ProjectAsset project = OldProject();
+			GameObject starterObject = null;
+			MakinomSchematicAsset schematic = StarterLevel(project, "Hello", built => starterObject = built);
 
 			// the menu opens the window; the project is picked and the button clicked
 			Assert.True(EditorWindow.ExecuteMenuItem("Window/Makinom Upgrade Tool"));
@@ -121,19 +130,7 @@ namespace Makinom.Tests
 		public void ScenesOpenForEditingWithoutPlayingAndTheActiveOneReopensUpgraded()
 		{
 			ProjectAsset project = OldProject();
-			UnityConsoleNode log = new UnityConsoleNode();
-			log.text = "Played";
-			MakinomSchematicAsset schematic = TestHost.Schematic(log);
-			AssetDatabase.CreateAsset(schematic, "Assets/Start.asset");
-			SceneManager.RegisterScene("Level", () =>
-			{
-				GameObject starterObject = new GameObject("Starter");
-				starterObject.SetActive(false);
-				GameStarter starter = starterObject.AddComponent<GameStarter>();
-				starter.project = project;
-				starter.schematicAsset = schematic;
-				starterObject.SetActive(true);
-			});
+			StarterLevel(project, "Played", built => { });
 			EditorSceneManager.OpenScene("Assets/Level.unity");
 
 			Assert.Equal(UpgradeResult.FinishedSuccess, new UpgradeDataHandler().Upgrade(project, false, false));
