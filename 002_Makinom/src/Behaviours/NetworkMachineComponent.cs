@@ -325,7 +325,7 @@ namespace Makinom.Behaviours
             {
                 if (startSetting.CanStart(this, Maki.Game.Player.GameObject))
                 {
-                    StartMachine(Maki.Game.Player.GameObject, VariableHelper.AddNetworkConnection(conn, startVariableSetting.GetStartVariables(new DataCall(gameObject, Maki.Game.Player.GameObject, assetSetting.inputID.GetInputID(gameObject, Maki.Game.Player.GameObject)))));
+                    StartMachine(Maki.Game.Player.GameObject, VariableHelper.AddNetworkConnection(conn, (startVariableSetting.HasStartVariables ? startVariableSetting.GetStartVariables(new DataCall(gameObject, Maki.Game.Player.GameObject, assetSetting.inputID.GetInputID(gameObject, Maki.Game.Player.GameObject))) : null)));
                 }
             }
         }
