@@ -27,7 +27,7 @@ namespace Makinom.Behaviours
 		[SerializeField] private DataFile serialize_sliderValue;
 		[SerializeField] private DataFile serialize_sliderMinValue;
 		[SerializeField] private DataFile serialize_sliderMaxValue;
-		[System.NonSerialized] public FindObjectSetting findObject;
+		[System.NonSerialized] public FindObjectSetting findObject = new FindObjectSetting();
 		[SerializeField] private DataFile serialize_findObject;
 		public GameObject contentObject;
 		private GameObject targetObject = null;
