@@ -50,16 +50,34 @@ namespace Makinom
 
 		/// <summary>
 		/// Fills the current language's template, and returns a template with no '%' unchanged. The
-		/// bare '%' is replaced last, because replacing it earlier would strip the leading sign
-		/// from every other code. E.g. with name 'Potion' and info '3', the template '%n x%'
-		/// becomes 'Potion x%' and then 'Potion x3'. Codes whose value is empty simply vanish.
+		/// bare '%' is matched only where no other code matches, so it does not strip the leading
+		/// sign from every other code, and a '%' inside a filled-in value stays. E.g. with name
+		/// 'Potion' and info '3', the template '%n x%' becomes 'Potion x3'. Codes whose value is
+		/// empty simply vanish.
 		/// </summary>
 		private string GetText(string name, string shortName, string desc, string icon, string typeName, string typeShortName, string typeDesc, string typeIcon, string lvlInfo, string info){
 			if ( text[Maki.Game.Language].Contains("%") ){
-				return text[Maki.Game.Language].Replace("%n",name).Replace("%sn",shortName).Replace("%d",desc).Replace("%i",icon).Replace("%tn",typeName).Replace("%tsn",typeShortName).Replace("%td",typeDesc).Replace("%ti",typeIcon).Replace("%l",lvlInfo).Replace("%",info);
+				return this.ReplaceCodes(text[Maki.Game.Language],name,shortName,desc,icon,typeName,typeShortName,typeDesc,typeIcon,lvlInfo,info);
 			}else{
 				return text[Maki.Game.Language];
 			}
+		}
+		private string ReplaceCodes(string template, string name, string shortName, string desc, string icon, string typeName, string typeShortName, string typeDesc, string typeIcon, string lvlInfo, string info){
+			string[] codes = {"%tsn","%tn","%td","%ti","%sn","%n","%d","%i","%l","%"};
+			string[] values = {typeShortName,typeName,typeDesc,typeIcon,shortName,name,desc,icon,lvlInfo,info};
+			System.Text.StringBuilder sb = new System.Text.StringBuilder();
+			int i = 0;
+			while ( i < template.Length ){
+				int k = -1;
+				if ( template[i] == '%' ){
+					for ( int j = 0; j < codes.Length; j++ ){
+						if ( string.CompareOrdinal(template, i, codes[j], 0, codes[j].Length) == 0 ){ k = j; break; }
+					}
+				}
+				if ( k >= 0 ){ sb.Append(values[k]); i += codes[k].Length; }
+				else { sb.Append(template[i]); i++; }
+			}
+			return sb.ToString();
 		}
 		/// <summary>
 		/// Returns an empty string only when hideEmptyInfo is set and both info and lvlInfo are
@@ -69,7 +87,7 @@ namespace Makinom
 		private string GetInfo(string name, string shortName, string desc, string icon, string typeName, string typeShortName, string typeDesc, string typeIcon, string lvlInfo, string info){
 			if ( (!hideEmptyInfo || info != "") || lvlInfo != "" ){
 				if ( infoText[Maki.Game.Language].Contains("%") ){
-					return infoText[Maki.Game.Language].Replace("%n",name).Replace("%sn",shortName).Replace("%d",desc).Replace("%i",icon).Replace("%tn",typeName).Replace("%tsn",typeShortName).Replace("%td",typeDesc).Replace("%ti",typeIcon).Replace("%l",lvlInfo).Replace("%",info);
+					return this.ReplaceCodes(infoText[Maki.Game.Language],name,shortName,desc,icon,typeName,typeShortName,typeDesc,typeIcon,lvlInfo,info);
 				}else{
 					return infoText[Maki.Game.Language];
 				}
@@ -137,7 +155,7 @@ namespace Makinom
 			if ( choice != null ){
 				choice.description = content.Description;
 				if( ContentLayoutInfoType.Custom == infoType ){
-					choice.Info = this.GetInfo(content.Name,content.Name,content.Description,content.IconTextCode,"","","","","","");
+					choice.Info = this.GetInfo(content.Name,content.ShortName,content.Description,content.IconTextCode,"","","","","","");
 				}
 				this.customSkin.SetSkin(choice);
 			}
