@@ -290,6 +290,7 @@ namespace Makinom
 		public void Show(Schematic schematic, int next)
 		{
 			this.audioSource = null;
+			this.box = null;
 
 			this.schematic = schematic;
 			this.current = next;
@@ -302,8 +303,9 @@ namespace Makinom
 		public void Show()
 		{
 			float t = this.time;
+			bool isNew = null == this.box;
 
-			if(this.useAudio)
+			if(this.useAudio && isNew)
 			{
 				AudioClip clip = this.audioClip.GetAudioClip(this.schematic);
 
@@ -336,8 +338,11 @@ namespace Makinom
 
 			// GUI Box
 
-			this.box = Maki.GUIBoxes.Create(this.guiBoxID);
-			this.schematic.AddGUIBox(this.box);
+			if(isNew)
+			{
+				this.box = Maki.GUIBoxes.Create(this.guiBoxID);
+				this.schematic.AddGUIBox(this.box);
+			}
 
 			// Choices
 
@@ -437,7 +442,7 @@ namespace Makinom
 			{
 				Maki.GUI.AddNotification(this.notificationKey.GetValue(schematic), this.box, this.notificationQueue);
 			}
-			else
+			else if(isNew)
 			{
 				this.box.InitIn();
 			}
@@ -493,7 +498,7 @@ namespace Makinom
 				this.schematic.RemoveGUIBox(this.box);
 				this.box = null;
 
-				if(DialogueType.Choice == this.type && !this.canceled && null != this.choiceOption && this.current < this.choiceOption.Length)
+				if(DialogueType.Choice == this.type && !this.canceled && null != this.choiceOption && 0 <= this.current && this.current < this.choiceOption.Length)
 				{
 					this.current = this.choiceOption[this.current].next;
 				}
