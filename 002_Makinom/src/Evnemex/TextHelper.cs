@@ -450,7 +450,8 @@ namespace Makinom {
         }
 
         public static string GetEnclosed(string text, string begin, string end) {
-            int beginIndexValue = text.IndexOf(begin, System.StringComparison.Ordinal) + 1;
+            int beginIndexValue = text.IndexOf(begin, System.StringComparison.Ordinal);
+            beginIndexValue = beginIndexValue < 0 ? 0 : beginIndexValue + begin.Length;
             if (text.LastIndexOf(end, System.StringComparison.Ordinal) - beginIndexValue < 0) return "";
 
             return text.Substring(beginIndexValue, text.LastIndexOf(end, System.StringComparison.Ordinal) - beginIndexValue);
