@@ -35,6 +35,7 @@ namespace Makinom.Formulas
 				{
 					return this.objectID == check.objectID;
 				}
+				return true;
 			}
 			return false;
 		}
