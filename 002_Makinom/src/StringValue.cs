@@ -93,9 +93,9 @@ namespace Makinom
             GameObject gameObject = objectOrigin.GetObject(call);
             if (gameObject != null)
             {
-                // GetComponentInChildren checks the object itself before its children and returns
-                // the first match, so only one component's variables are ever consulted.
-                ObjectVariablesComponent objectVariablesComponent = gameObject.GetComponentInChildren<ObjectVariablesComponent>();
+                // The scope's single form finds the first match, so only one component's variables
+                // are ever consulted.
+                ObjectVariablesComponent objectVariablesComponent = ComponentHelper.Get<ObjectVariablesComponent>(gameObject, ComponentHelper.ToSingleScope(objectScope));
                 if (objectVariablesComponent != null)
                 {
                     handler = objectVariablesComponent.Handler;
@@ -173,7 +173,7 @@ namespace Makinom
             GameObject gameObject = objectOrigin.GetObject(call);
             if (gameObject != null)
             {
-                ObjectVariablesComponent objectVariablesComponent = gameObject.GetComponentInChildren<ObjectVariablesComponent>();
+                ObjectVariablesComponent objectVariablesComponent = ComponentHelper.Get<ObjectVariablesComponent>(gameObject, ComponentHelper.ToSingleScope(objectScope));
                 if (objectVariablesComponent != null)
                 {
                     handler = objectVariablesComponent.Handler;

@@ -36,7 +36,7 @@ namespace Makinom.Formulas
 			GameObject go = fromObject.GetObject(call);
 			if (go != null)
 			{
-				ObjectVariablesComponent com = go.GetComponentInChildren<ObjectVariablesComponent>();
+				ObjectVariablesComponent com = ComponentHelper.Get<ObjectVariablesComponent>(go, ComponentHelper.ToSingleScope(this.objectScope));
 				if (com != null)
 				{
 					handler = com.Handler;

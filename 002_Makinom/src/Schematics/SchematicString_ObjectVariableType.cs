@@ -29,7 +29,7 @@ namespace Makinom.Schematics {
             VariableHandler handler = null;
             GameObject useObject = fromObject.GetObject(schematic);
             if(useObject != null) {
-                ObjectVariablesComponent useObjectVariables = useObject.GetComponentInChildren<ObjectVariablesComponent>();
+                ObjectVariablesComponent useObjectVariables = ComponentHelper.Get<ObjectVariablesComponent>(useObject, ComponentHelper.ToSingleScope(objectScope));
                 if(useObjectVariables != null) {
                     handler = useObjectVariables.Handler;
                 }
