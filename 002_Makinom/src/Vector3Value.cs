@@ -338,7 +338,7 @@ namespace Makinom
 
         public override Vector3 GetValue(DataCall call)
         {
-            // With no grid under the key this returns Vector3.zero rather than -1 on each axis.
+            // With no grid under the key this returns the not-found index, -1 on each axis.
             GameObjectGrid gameObjectGrid = Game.GetGrid(gridKey.GetValue(call));
             if (gameObjectGrid != null)
             {
@@ -349,7 +349,7 @@ namespace Makinom
                 Pooling.GameObjectLists.Add(gameObjects);
                 return returnValue;
             }
-            return Vector3.zero;
+            return new Vector3(-1, -1, -1);
         }
 
         public override string ToString()

@@ -44,8 +44,8 @@ namespace Makinom.Formulas
 				Maki.Pooling.GameObjectLists.Add(objects);
 				return index;
 			}
-			// A missing grid returns Vector3.zero without selecting any objects.
-			return Vector3.zero;
+			// A missing grid returns the not-found index (-1, -1, -1) without selecting any objects.
+			return new Vector3(-1, -1, -1);
 		}
 		
 		#region ToString
