@@ -309,6 +309,7 @@ namespace Makinom {
 					selected = value;
 
 					if(selected == null) {
+						selectedInteractions.Clear();
 						if(cursorInstance != null) {
 							cursorInstance.transform.SetParent(null);
 							cursorInstance.SetActive(false);
