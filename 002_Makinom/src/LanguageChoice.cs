@@ -492,7 +492,10 @@ namespace Makinom
 			Schematic schem = schematic;
 			schematic = null;
 			box = null;
-			schem.NodeFinished(current);
+			if(schem != null)
+			{
+				schem.NodeFinished(current);
+			}
 		}
 		
 		/// <summary>
