@@ -404,8 +404,11 @@ namespace Makinom
                 }
             }
             else if( TypeSorting.ID == sorting ) {
-                // IDSorter orders the integers ascending, and this branch passes no invert flag.
+                // IDSorter orders the integers ascending, and invert then reverses the list.
                 list.Sort( new IDSorter() );
+                if( invert ) {
+                    list.Reverse();
+                }
             }
         }
     }
