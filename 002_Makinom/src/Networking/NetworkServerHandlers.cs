@@ -9,6 +9,7 @@ namespace Makinom.Networking
     public class NetworkServerHandlers
     {
         private Dictionary<int, NetworkTaggedMachine> taggedMachines = new Dictionary<int, NetworkTaggedMachine>();
+        private Dictionary<int, int> taggedMachineConnections = new Dictionary<int, int>();
         private int highestTaggedMachine = -1;
 
         public NetworkServerHandlers()
@@ -127,6 +128,8 @@ namespace Makinom.Networking
             NetworkServer.UnregisterHandler(NetMsgType.Vector3VariableList);
             NetworkServer.UnregisterHandler(NetMsgType.RemoveVariableList);
             NetworkServer.UnregisterHandler(NetMsgType.VariableSync);
+            NetworkServer.UnregisterHandler(NetMsgType.GetVariable);
+            NetworkServer.UnregisterHandler(NetMsgType.GetVariableList);
 
             //Tagged machine
             NetworkServer.UnregisterHandler(NetMsgType.TaggedMachineID);
@@ -137,6 +140,7 @@ namespace Makinom.Networking
             NetworkServer.UnregisterHandler(NetMsgType.StartTaggedMachine);
 
             taggedMachines.Clear();
+            taggedMachineConnections.Clear();
             highestTaggedMachine = -1;
         }
 
@@ -165,6 +169,24 @@ namespace Makinom.Networking
             NetworkServer.DestroyPlayersForConnection(netMsg.conn); //Remove player on disconnect.
 
             Maki.Networking.Machines.OnServerDisconnect(netMsg.conn);
+
+            var staleIDs = new List<int>();
+            foreach (var pair in taggedMachineConnections)
+            {
+                if (pair.Value == netMsg.conn.connectionId)
+                {
+                    staleIDs.Add(pair.Key);
+                }
+            }
+            for (var i = 0; i < staleIDs.Count; i++)
+            {
+                taggedMachines.Remove(staleIDs[i]);
+                taggedMachineConnections.Remove(staleIDs[i]);
+            }
+            if (taggedMachines.Count == 0)
+            {
+                highestTaggedMachine = -1;
+            }
         }
 
         void OnError(NetworkMessage netMsg)
@@ -649,6 +671,7 @@ namespace Makinom.Networking
                 highestTaggedMachine += 1; //Up the highest value
 
                 taggedMachines.Add(highestTaggedMachine, new NetworkTaggedMachine(highestTaggedMachine, netMsg.conn.connectionId, msg)); //Register this tagged machine
+                taggedMachineConnections[highestTaggedMachine] = netMsg.conn.connectionId;
 
                 NetworkServer.SendToClient(netMsg.conn.connectionId, NetMsgType.TaggedMachineID, new TaggedMachineIDNetMsg(highestTaggedMachine, msg.callbackID)); //Send back a machine tag
             }
@@ -721,6 +744,7 @@ namespace Makinom.Networking
                 {
                     taggedMachine.Start(msg.callbackID); //Start the machine!
                     taggedMachines.Remove(msg.taggedID); //Stop tracking
+                    taggedMachineConnections.Remove(msg.taggedID);
 
                     if (taggedMachines.Count == 0) //If that is the last one being tracked
                     {
