@@ -93,10 +93,10 @@ namespace Makinom.Networking
 			writer.Write(sceneName);
 			writer.Write(System.Convert.ToInt32(loadType));
 			writer.Write(callbackID);
-			writer.Write(useFadeOut);
+			writer.Write(useFadeOut && fadeOut != null);
 			if (useFadeOut && fadeOut != null)
 				NetworkHelper.Write(fadeOut, writer);
-			writer.Write(useFadeIn);
+			writer.Write(useFadeIn && fadeIn != null);
 			if (useFadeIn && fadeIn != null)
 				NetworkHelper.Write(fadeIn, writer);
 		}
