@@ -367,9 +367,12 @@ namespace Makinom
 						scale = ArrayHelper.GetVector3(value);
 					}
 
-					// Spawn creates the player if needed, and PlaceAt adds the settings spawn
-					// offset to the saved position.
+					// Spawn creates the player if needed. The saved position already contains the
+					// settings spawn offset that PlaceAt adds, so the stored position is set again.
 					Spawn(pos, true, rot, true, scale);
+					if (prefabInstance != null) {
+						prefabInstance.transform.position = pos;
+					}
 				}
 			}
 		}

@@ -98,6 +98,8 @@ namespace Makinom.Tests
 			TestHost.Boot(Project(), TestHost.Schematic(
 				before, Log("continue before a save"), Spawn(new Vector3(1, 2, 3)), Set(5, 30), save,
 				exists, new CanContinueNode(), Spawn(new Vector3(9, 9, 9)), Set(1, 1), new AutoLoadNode()));
+			// the player comes back at the saved place, with no spawn offset added to it
+			Maki.GameSettings.player.spawnOffset = new Vector3(0, 1, 0);
 
 			Assert.True(TestHost.RunMachines(200));
 			TestHost.Step(60);
