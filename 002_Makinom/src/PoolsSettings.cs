@@ -77,6 +77,7 @@ namespace Makinom
 				else if(list[i].activeInHierarchy == false)
 				{
 					list[i].transform.SetPositionAndRotation(position, Quaternion.Euler(rotation));
+					list[i].SetActive(true);
 					return list[i];
 				}
 			}

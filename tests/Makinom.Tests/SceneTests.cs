@@ -702,7 +702,7 @@ namespace Makinom.Tests
 			Assert.Equal("Arena", SceneManager.GetActiveScene().name);
 			Assert.True(Maki.Pooling.IsPooled(gem));
 			GameObject pooled = Maki.Pooling.Get(gem, Vector3.zero, Vector3.zero);
-			Assert.False(pooled.activeSelf);
+			Assert.True(pooled.activeSelf);
 			Assert.True(Maki.Pooling.IsPooled(gem, pooled));
 		}
 
