@@ -84,6 +84,7 @@ namespace Makinom
                 float value = 0f;
                 data.Get<float>("range", ref value);
                 this.rangeValue = new FloatValue(value);
+                value = 0f;
                 data.Get<float>("threshold", ref value);
                 this.thresholdValue = new FloatValue(value);
             }
