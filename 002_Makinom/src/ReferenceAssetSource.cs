@@ -61,11 +61,15 @@ namespace Makinom
     /// </summary>
     public override UnityEngine.Object EditorAsset
     {
-      // Only the getter is overridden, and the inherited setter does nothing. Editor assignments
-      // to EditorAsset therefore leave asset unchanged.
+      // Editor assignments to EditorAsset store the object in asset when it is of type T,
+      // otherwise asset is cleared.
       get
       {
         return asset;
+      }
+      set
+      {
+        asset = value as T;
       }
     }
 
