@@ -149,28 +149,28 @@ namespace Makinom {
 
 				if (RotationComponentType.Auto == type) { // Try to set the rotation of a game object, first checking if there is a rigidbody component.
 					if (rigidbody != null) { // If there is a rigidbody component, set the rotation of the rigidbody.
-						rigidbody.MoveRotation (rigidbody.rotation * Quaternion.Euler (rotation - rigidbody.rotation.eulerAngles));
+						rigidbody.MoveRotation (Quaternion.Euler (rotation));
 					} else { // If there is no rigidbody component, use the transform.
 						if (TransformRotationType.Set == transformType) {
-							if (transformLocal) gameObject.transform.localRotation *= Quaternion.Euler (rotation - gameObject.transform.localEulerAngles);
-							else gameObject.transform.rotation *= Quaternion.Euler (rotation - gameObject.transform.eulerAngles);
+							if (transformLocal) gameObject.transform.localRotation = Quaternion.Euler (rotation);
+							else gameObject.transform.rotation = Quaternion.Euler (rotation);
 						} else if (TransformRotationType.Rotate == transformType) {
 							gameObject.transform.Rotate (rotation - gameObject.transform.eulerAngles);
 						}
 					}
 				} else if (RotationComponentType.Transform == type) { // Uses the transform.
 					if (TransformRotationType.Set == transformType) {
-						if (transformLocal) gameObject.transform.localRotation *= Quaternion.Euler (rotation - gameObject.transform.localEulerAngles);
-						else gameObject.transform.rotation *= Quaternion.Euler (rotation - gameObject.transform.eulerAngles);
+						if (transformLocal) gameObject.transform.localRotation = Quaternion.Euler (rotation);
+						else gameObject.transform.rotation = Quaternion.Euler (rotation);
 					} else if (TransformRotationType.Rotate == transformType) {
 						gameObject.transform.Rotate (rotation - gameObject.transform.eulerAngles);
 					}
 				} else if (RotationComponentType.Rigidbody == type) { // Uses the rigidbody component.
 					if (rigidbody != null) {
 						if (RigidbodyRotationType.Set == rigidbodyType) {
-							rigidbody.rotation *= Quaternion.Euler (rotation - rigidbody.rotation.eulerAngles);
+							rigidbody.rotation = Quaternion.Euler (rotation);
 						} else if (RigidbodyRotationType.MoveRotation == rigidbodyType) {
-							rigidbody.MoveRotation (rigidbody.rotation * Quaternion.Euler (rotation - rigidbody.rotation.eulerAngles));
+							rigidbody.MoveRotation (Quaternion.Euler (rotation));
 						}
 					}
 				}
