@@ -184,6 +184,7 @@ namespace Makinom
                         if (gameObjects[i] != null)
                         {
                             actorObj = gameObjects[i];
+                            break;
                         }
                     }
                 }
@@ -229,6 +230,7 @@ namespace Makinom
                         if (gameObjects[i] != null)
                         {
                             actorObj = gameObjects[i];
+                            break;
                         }
                     }
                 }
