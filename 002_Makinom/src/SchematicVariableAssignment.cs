@@ -174,8 +174,8 @@ namespace Makinom
 			/// <returns> Returns true if the same. </returns>
 			public override bool Equals(SchematicSelectedData check)
 			{
-				// The keys must also match; after that, the same origin-specific checks as in the
-				// base class apply.
+				// The keys must also match; after that, Local and Global origins match, and the
+				// same origin-specific checks as in the base class apply to the others.
 				if (this.origin == check.origin && this.key.Equals(check.key))
 				{
 					if (SelectedDataOrigin.Object == this.origin)
@@ -186,6 +186,7 @@ namespace Makinom
 					{
 						return (this.objectID == check.objectID);
 					}
+					return true;
 				}
 				return false;
 			}
