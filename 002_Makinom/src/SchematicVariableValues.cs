@@ -260,8 +260,8 @@ namespace Makinom
 			{
 				GameObjectGrid grid = Maki.Game.GetGrid(this.gridKey.GetValue(schematic));
 
-				// If no grid is stored under the key, Vector3.zero is returned and the object
-				// selection is never evaluated.
+				// If no grid is stored under the key, the not-found index (-1, -1, -1) is returned
+				// and the object selection is never evaluated.
 				if (grid != null)
 				{
 					// The objects are collected before the lookup, and the list is handed back to
@@ -272,7 +272,7 @@ namespace Makinom
 					Maki.Pooling.GameObjectLists.Add(objects);
 					return index;
 				}
-				else return Vector3.zero;
+				else return new Vector3(-1, -1, -1);
 			}
 
 			public override string ToString()
