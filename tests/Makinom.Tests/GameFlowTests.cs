@@ -250,6 +250,26 @@ namespace Makinom.Tests
 			Assert.True(Count("auto") > 0);
 		}
 
+		// the caller goes on from the first run's end straight into a second call of the same
+		// machine, and waits for that run's end too
+		[Fact]
+		public void GlobalMachineCalledAgainFromTheEndOfItsRunReportsTheSecondEnd()
+		{
+			WaitNode wait = new WaitNode();
+			wait.time = new SchematicFloat(0.1f);
+			GlobalMachinesSettings machines = new GlobalMachinesSettings(null);
+			machines.data = new GlobalMachine[] { Global(GlobalMachineType.Call, TestHost.Schematic(wait, Log("called"))) };
+			StartGlobalMachineNode first = new StartGlobalMachineNode();
+			first.wait = true;
+			StartGlobalMachineNode second = new StartGlobalMachineNode();
+			second.wait = true;
+			TestHost.Boot(TestHost.Project(machines), TestHost.Schematic(first, second, Log("after calls")));
+
+			Assert.True(TestHost.RunMachines(60));
+			Assert.Equal(2, Count("called"));
+			Assert.True(Logged("after calls"));
+		}
+
 		[Fact]
 		public void RandomAndChanceNodesReachEachOfTheirOutputs()
 		{

@@ -351,12 +351,14 @@ namespace Makinom.Schematics
 			machineStarted = false;
 			machineFinished = true;
 
-			if (ComponentHelper.IsAlive(starter))
+			// Cleared before the starter is told, so a later run without a starter doesn't report
+			// to the old one and a starter stored by a new Call is kept.
+			IExecutionStarter endedStarter = starter;
+			starter = null;
+			if (ComponentHelper.IsAlive(endedStarter))
 			{
 				// informs the starter that the execution ended and is destroyed
-				starter.ExecutionEnded(startingObject);
-				// Cleared so that a later run without a starter doesn't report to the old one.
-				starter = null;
+				endedStarter.ExecutionEnded(startingObject);
 			}
 		}
 
