@@ -356,13 +356,13 @@ namespace Makinom.Schematics.Nodes
 			if (schematic.PerformCamera)
 			{
 				Camera cam = schematic.GetCamera();
-				// The objects are fetched even when the camera is missing or the node unmounts,
-				// and the list always goes back to the pool below.
-				List<GameObject> objs = usedObject.GetObjects(schematic);
+				// The objects are fetched only when the node mounts, even when the camera is missing,
+				// and the list then goes back to the pool below.
+				List<GameObject> objs = mount ? usedObject.GetObjects(schematic) : null;
 				// Finds the first non-null object. If every entry is null, the index stays 0 and
 				// the null check below stops the mount. For [null, A, B] the camera mounts on A.
 				int objIndex = 0;
-				for (int i=0; i < objs.Count; i++)
+				for (int i=0; objs != null && i < objs.Count; i++)
 				{
 					if (objs[i] != null)
 					{
@@ -389,7 +389,8 @@ namespace Makinom.Schematics.Nodes
 					}
 				}
 				// Returns the list to the pool, so it must not be used after this line.
-				Maki.Pooling.GameObjectLists.Add(objs);
+				if (objs != null)
+					Maki.Pooling.GameObjectLists.Add(objs);
 			}
 			schematic.NodeFinished(next);
 		}
