@@ -121,7 +121,7 @@ namespace Makinom.Schematics.Nodes
                 }
             }
             
-            if (wait)
+            if (fadePosition && wait)
             {
                 schematic.StartTime (time, next);
             }
