@@ -110,8 +110,8 @@ namespace Makinom.Schematics.Nodes
 								{
 									if(useCircle)
 									{
-										float circleX = (ix-(w/2)) / ((float)terrain.terrainData.heightmapWidth / terrain.terrainData.size.x);
-										float circleZ = (iz-(h/2)) / ((float)terrain.terrainData.heightmapHeight / terrain.terrainData.size.z);
+										float circleX = (ix-((int)sourcePos.x - x)) / ((float)terrain.terrainData.heightmapWidth / terrain.terrainData.size.x);
+										float circleZ = (iz-((int)sourcePos.z - z)) / ((float)terrain.terrainData.heightmapHeight / terrain.terrainData.size.z);
 
 										float circlePos = Mathf.Abs(Mathf.Sqrt(circleX*circleX + circleZ*circleZ));
 										if(circlePos < circleSize)
