@@ -111,6 +111,10 @@ namespace Makinom.Schematics.Nodes
 			{
 				for(int k = 0; k < to.Count; k++)
 				{
+					if(from[i] == null || to[k] == null)
+					{
+						continue;
+					}
 					float angle = this.direction ? VectorHelper.HorizontalDirectionAngle(from[i].transform, to[k].transform, this.horizontalPlane) : VectorHelper.HorizontalAngle(from[i].transform, to[k].transform, this.horizontalPlane);
 					// With absolute values, -30 is checked as 30, so a range such as 0 to 45
 					// covers both sides.
