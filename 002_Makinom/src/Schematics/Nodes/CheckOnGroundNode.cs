@@ -121,7 +121,7 @@ namespace Makinom.Schematics.Nodes
 						{
 							RaycastOutput output;
 
-							if (RaycastHelper.Raycast(ownRaycastType ? raycastType : Maki.GameSettings.raycastType, list[i].transform.position, localSpace ? list[i].transform.InverseTransformDirection(dir) : dir, out output, distance, layerMask))
+							if (RaycastHelper.Raycast(ownRaycastType ? raycastType : Maki.GameSettings.raycastType, list[i].transform.position, localSpace ? list[i].transform.TransformDirection(dir) : dir, out output, distance, layerMask))
 							{
 								if (Needed.One == needed)
 								{
