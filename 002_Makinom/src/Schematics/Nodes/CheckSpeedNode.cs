@@ -49,10 +49,12 @@ namespace Makinom.Schematics.Nodes {
 		
 		private bool DoCheck(List<GameObject> list, Schematic schematic) {
 			if (list.Count>0) {
+				bool found = false;
 				for (int a=0;a<list.Count;a++) {
 					if (list[a]!=null) {
 						ObjectChanges changes = ComponentHelper.Get<ObjectChanges>(list[a]);
 						if (changes!=null) {
+							found = true;
 							if (check.Check(ColumnFill.Horizontal==speedType ? changes.HorizontalSpeed : changes.VerticalSpeed, schematic)) {
 								if (Needed.One==needed) {
 									return true;
@@ -65,7 +67,7 @@ namespace Makinom.Schematics.Nodes {
 				}
 				
 				if (needed==Needed.All) {
-					return true;
+					return found;
 				}
 			}
 			
