@@ -70,7 +70,7 @@ namespace Makinom.Schematics.Nodes {
 
         float realValue = 0f;
         if(storeWholeValue) {
-          realValue = (float)(currentTime-new DateTime(1970, 1, 1, 0, 0, 0, isUTC ? DateTimeKind.Utc : DateTimeKind.Local)).TotalSeconds;
+          realValue = (float)((isUTC ? DateTime.SpecifyKind(currentTime, DateTimeKind.Utc) : DateTime.SpecifyKind(currentTime, DateTimeKind.Local).ToUniversalTime())-new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
         }
         else {
           realValue = ValueHelper.GetDateTimePart(currentTime, partType);
