@@ -131,7 +131,7 @@ namespace Makinom.Schematics.Nodes
 
         public override string GetNodeDetails()
         {
-            return component + ": " + ((enable) ? ": Enable" : ": Disable");
+            return component + ": " + ((enable) ? "Enable" : "Disable");
         }
 
         public override Color EditorColor
