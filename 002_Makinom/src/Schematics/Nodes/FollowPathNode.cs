@@ -267,7 +267,7 @@ namespace Makinom.Schematics.Nodes
 				list = null;
 				index = 0;
 				// wait for all objects to finish moving (i.e. execute the next node after the moving is done instead of after all objects started moving)
-				if (wait && waitBetween)
+				if (wait && waitBetween && waitCount > 0)
 				{
 					finished = true;
 				}
