@@ -266,13 +266,16 @@ namespace Makinom.Tests
 				AllAndOne("child", needed => new CheckObjectHierarchyNode { checkType = HierarchyCheckType.Child, usedObject = Stored("crates"), needed = needed }),
 				AllAndOne("hud user", needed => new IsHUDUserNode { usedObject = Stored("crates"), needed = needed }),
 				AllAndOne("door", needed => new HasTaggedMachineNode { tag = new string[] { "door" }, usedObject = Stored("crates"), neededObject = needed }),
+				new Fork { label = "no door", check = new HasTaggedMachineNode { tag = new string[] { "door" }, usedObject = Stored("none"), neededObject = Needed.All } },
 				deactivate,
 				AllAndOne("active", needed => new IsObjectActiveNode { usedObject = Stored("crates"), needed = needed }),
 				destroy, Wait(0.02f),
 				AllAndOne("exists", needed => new ObjectExistsNode { usedObject = Stored("crates"), needed = needed })));
 			Step(3);
 
-			Assert.Equal(AllFailOnePasses("is object", "name", "layer", "child", "hud user", "door", "active", "exists"), Results());
+			// no objects at all have no tagged machine either
+			Assert.Equal(AllFailOnePasses("is object", "name", "layer", "child", "hud user", "door").Append("no door fail")
+				.Concat(AllFailOnePasses("active", "exists")), Results());
 		}
 
 		[Fact]

@@ -65,7 +65,7 @@ namespace Makinom.Schematics.Nodes
 					return true;
 				}
 				return false;
-			} else return true;
+			} else return false;
 		}
 
 		private bool CheckTaggedMachines(TaggedMachineComponent[] taggedMachine)
