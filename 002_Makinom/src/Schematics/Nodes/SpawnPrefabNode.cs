@@ -218,12 +218,14 @@ namespace Makinom.Schematics.Nodes
 			{
 				List<GameObject> list = useObject.GetObjects(schematic);
 				int index = UnityWrapper.Range(0, list.Count);
+				bool spawned = false;
 				if(index < list.Count && list[index] != null)
 				{
+					spawned = true;
 					SpawnAtObject (list[index], schematic);
 				}
 				Maki.Pooling.GameObjectLists.Add(list);
-				if(!networkSpawn)
+				if(!networkSpawn || !spawned)
 				{
 					schematic.NodeFinished(next);
 				}
