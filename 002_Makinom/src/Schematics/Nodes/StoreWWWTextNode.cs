@@ -81,7 +81,10 @@ namespace Makinom.Schematics.Nodes
                     }
                     Maki.Pooling.VariableHandlerLists.Add(variableHandlers);
 
-                    if (!string.IsNullOrEmpty(www.error))
+                    bool failed = !string.IsNullOrEmpty(www.error);
+                    www.Dispose();
+                    www = null;
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }

@@ -78,7 +78,10 @@ namespace Makinom.Schematics.Nodes
                         handlers = null;
                     }
 
-                    if (!string.IsNullOrEmpty(www.error))
+                    bool failed = !string.IsNullOrEmpty(www.error);
+                    www.Dispose();
+                    www = null;
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }
