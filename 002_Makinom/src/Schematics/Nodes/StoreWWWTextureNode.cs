@@ -111,7 +111,11 @@ namespace Makinom.Schematics.Nodes
                         }
                     }
 
-                    if (!string.IsNullOrEmpty(www.error))
+                    bool failed = !string.IsNullOrEmpty(www.error);
+                    www.Dispose();
+                    www = null;
+
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }
