@@ -100,7 +100,10 @@ namespace Makinom.Schematics.Nodes
                         variable.ChangeString(schematic, variableHandlers[i], key, value, StringOperator.Set, "");
                     }
                     Maki.Pooling.VariableHandlerLists.Add(variableHandlers);
-                    if (webRequest.isHttpError || webRequest.isNetworkError)
+                    bool failed = webRequest.isHttpError || webRequest.isNetworkError;
+                    webRequest.Dispose();
+                    webRequest = null;
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }
