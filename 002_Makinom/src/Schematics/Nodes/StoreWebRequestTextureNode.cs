@@ -102,7 +102,10 @@ namespace Makinom.Schematics.Nodes
                             }
                         }
                     }
-                    if (webRequest.isHttpError || webRequest.isNetworkError)
+                    bool failed = webRequest.isHttpError || webRequest.isNetworkError;
+                    webRequest.Dispose();
+                    webRequest = null;
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }
