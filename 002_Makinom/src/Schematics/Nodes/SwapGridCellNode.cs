@@ -237,7 +237,7 @@ namespace Makinom.Schematics.Nodes
 				{
 					//Interpolate
 					bool moveAnimation = false;
-					NotifyChanged[] notifyChanged = waitMove ? new NotifyChanged[] {swap.Swap, MoveEnded} : null;
+					NotifyChanged[] notifyChanged = waitMove ? new NotifyChanged[] {swap.Swap, MoveEnded} : new NotifyChanged[] {swap.Swap};
 					
 					if (cells[tmpIndex].GameObject != null)
 					{
