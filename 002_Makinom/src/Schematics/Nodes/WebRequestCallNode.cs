@@ -63,7 +63,7 @@ namespace Makinom.Schematics.Nodes
             else
             {
                 UnityWebRequest www = UnityWebRequest.Get(escapeURL ? UnityWebRequest.EscapeURL(url.GetValue(schematic)) : url.GetValue(schematic));
-                www.SendWebRequest();
+                www.SendWebRequest().completed += operation => www.Dispose();
                 schematic.NodeFinished(next);
             }
         }
@@ -87,7 +87,10 @@ namespace Makinom.Schematics.Nodes
                         Maki.Pooling.VariableHandlerLists.Add(handlers);
                         handlers = null;
                     }
-                    if (webRequest.isHttpError || webRequest.isNetworkError)
+                    bool failed = webRequest.isHttpError || webRequest.isNetworkError;
+                    webRequest.Dispose();
+                    webRequest = null;
+                    if (failed)
                     {
                         schematic.NodeFinished(nextFail);
                     }
