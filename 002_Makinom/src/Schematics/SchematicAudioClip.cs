@@ -40,7 +40,8 @@ namespace Makinom.Schematics
 		/// <param name="c">An array of audio clip assets that will be used to overwrite all clip assets.</param>
 		public void SetClip(AudioClip[] c)
 		{
-			// Replaces the whole list without resetting currentIndex.
+			// Replaces the whole list and resets currentIndex.
+			currentIndex = -1;
 			clip = new SchematicAudioClipSingle[c.Length];
 			for (int i = 0; i < c.Length; i++)
 			{
