@@ -44,6 +44,7 @@ namespace Makinom.Schematics
         public void SetPrefab(GameObject[] obj)
         {
             prefab = new SchematicPrefabSingle[obj.Length];
+            currentIndex = -1;
 
             for (int i = 0; i < obj.Length; i++)
             {
