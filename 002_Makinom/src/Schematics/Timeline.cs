@@ -102,6 +102,7 @@ namespace Makinom.Schematics
 				currentTime = 0;
 				currentIndex = 0;
 				call = new DataCall(this.machineObject, this.startingObject, this.machineComponent.assetSetting.inputID.GetInputID(this.machineObject, this.startingObject));
+				autoStopCheckTime = -1;
 
 				if(this.machineComponent != null && this.machineComponent.assetSetting.autoStop)
 				{
