@@ -97,6 +97,8 @@ namespace Makinom
     {
       Clear();
 
+      color = newColor;
+
       if (image != null)
       {
         if (newColor.a > 0f)
