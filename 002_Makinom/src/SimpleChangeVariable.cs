@@ -143,8 +143,6 @@ namespace Makinom
 		{
 			if(remove)
 			{
-				handler.Remove(key.GetValue(call), removeType);
-				
 				if(isList)
 				{
 					if(handler.HasLists)
