@@ -132,11 +132,14 @@ namespace Makinom
 						{
 							tmpTimeBetween = timeBetweenValue.GetValue(schematic);
 							this.schematic = schematic;
+							if(!waitBetween)
+							{
+								this.schematic.AddLockNode(this);
+							}
 							Continue(schematic);
 
 							if(!waitBetween)
 							{
-								this.schematic.AddLockNode(this);
 								schematic.NodeFinished(next);
 							}
 						}

@@ -410,6 +410,18 @@ namespace Makinom.Tests
 			Assert.Null(GameObject.Find("Coin(Clone)"));
 		}
 
+		// a called run that ends at once, within the start, still lets the caller end
+		[Fact]
+		public void CallerGoingOnWithoutWaitingEndsWhenTheCalledRunEndsAtOnce()
+		{
+			StartMachineNode start = Call(TestHost.Schematic(Log("called done")));
+			start.waitBetween = false;
+			TestHost.Boot(null, TestHost.Schematic(start, Log("caller on")));
+
+			Assert.True(TestHost.RunMachines(10));
+			Assert.Equal(new string[] { "called done", "caller on" }, Texts());
+		}
+
 		[Fact]
 		public void UnknownCommentAndDisabledNodesPassTheFlowOnToTheirNext()
 		{
