@@ -264,7 +264,12 @@ namespace Makinom
 				{
 					if (Input.GetMouseButton(0))
 					{
-						hold[-2] = Input.mousePosition;
+						v = Input.mousePosition;
+						if (v != hold[-2])
+						{
+							delta.Add(-2, v - hold[-2]);
+						}
+						hold[-2] = v;
 					}
 					else if (Input.GetMouseButtonUp(0))
 					{
