@@ -87,9 +87,9 @@ namespace Makinom
                         {
                             radius = colliders2d[i].bounds.extents.x;
                         }
-                        if (radius < colliders2d[i].bounds.extents.z)
+                        if (radius < colliders2d[i].bounds.extents.y)
                         {
-                            radius = colliders2d[i].bounds.extents.z;
+                            radius = colliders2d[i].bounds.extents.y;
                         }
                     }
                 }
