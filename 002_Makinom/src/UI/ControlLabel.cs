@@ -75,12 +75,12 @@ namespace Makinom.UI
 			
 			if(rectTransform != null)
 			{
-				rectTransform.anchoredPosition += new Vector2(0, add);
+				rectTransform.anchoredPosition += new Vector2(0, -add);
 			}
 
 			if(pressedRectTransform != null)
 			{
-				pressedRectTransform.anchoredPosition += new Vector2(0, add);
+				pressedRectTransform.anchoredPosition += new Vector2(0, -add);
 			}
 		}
 		
