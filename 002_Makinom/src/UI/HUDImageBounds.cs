@@ -42,6 +42,8 @@ namespace Makinom.UI
             width = isPercentWidth ? (bounds.width / elementBounds.width) * 100f : bounds.width;
             height = isPercentHeight ? (bounds.height / elementBounds.height) * 100f : bounds.height;
             // Position
+            bounds.x -= elementBounds.x;
+            bounds.y -= elementBounds.y;
             if (isPercentPosition)
             {
                 position.x = (bounds.x / elementBounds.width) * 100f;
