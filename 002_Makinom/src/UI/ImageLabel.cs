@@ -125,7 +125,7 @@ namespace Makinom.UI {
 		public override void ChangeY (float add) {
 			bounds.y += add;
 			if (this.rectTransform != null) {
-				this.rectTransform.anchoredPosition += new Vector2 (0, add);
+				this.rectTransform.anchoredPosition += new Vector2 (0, -add);
 			}
 		} // ChangeY
 
