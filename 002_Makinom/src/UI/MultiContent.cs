@@ -140,7 +140,7 @@ namespace Makinom.UI
 			}
 			left = bounds.x - left;
 			top = bounds.y - top;
-			if(left != 0f || top != 0f)
+			if(label.Count > 0 && (left != 0f || top != 0f))
 			{
 				for(int count = 0; count < label.Count; count++)
 				{
