@@ -119,7 +119,7 @@ namespace Makinom.UI {
 			bounds.y += add;
 			shadowBounds.y += add;
 			if (this.rectTransform != null) {
-				this.rectTransform.anchoredPosition += new Vector2 (0, add);
+				this.rectTransform.anchoredPosition += new Vector2 (0, -add);
 			}
 		} // ChangeY
 
