@@ -469,8 +469,8 @@ namespace Makinom.UI {
                 GameObject sliderPrefab = (GameObject)box.Skins.sliderInputPrefab;
 
                 if (sliderPrefab!=null) {
-                    // destroyGameObject is set to false and the instance is registered through
-                    // AddPrefab together with its prefab.
+                    // destroyGameObject is set to false and, when the box has a uiComponent, the
+                    // instance is registered through AddPrefab together with its prefab.
                     destroyGameObject = false;
                     gameObject = UIHelper.InstantiateObject(
                         sliderPrefab,
@@ -478,7 +478,9 @@ namespace Makinom.UI {
                         fieldRect,
                         parent
                     );
-                    box.uiComponent.AddPrefab(sliderPrefab,gameObject);
+                    if (box.uiComponent!=null) {
+                        box.uiComponent.AddPrefab(sliderPrefab,gameObject);
+                    }
 
                     slider = gameObject.GetComponent<Slider>();
                     if (slider!=null) {
@@ -898,7 +900,9 @@ namespace Makinom.UI {
                         fieldRect,
                         parent
                     );
-                    box.uiComponent.AddPrefab(sliderPrefab,gameObject);
+                    if (box.uiComponent!=null) {
+                        box.uiComponent.AddPrefab(sliderPrefab,gameObject);
+                    }
 
                     slider = gameObject.GetComponent<Slider>();
                     if (slider!=null) {
