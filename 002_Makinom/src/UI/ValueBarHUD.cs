@@ -42,6 +42,10 @@ namespace Makinom.UI
 			List<VariableHandler> res = Maki.Pooling.VariableHandlerLists.Get();
 			
 			value.GetUsedHandlers(ref res, call);
+			if(useDisplayValue)
+			{
+				displayValue.GetUsedHandlers(ref res, call);
+			}
 			minValue.GetUsedHandlers(ref res, call);
 			maxValue.GetUsedHandlers(ref res, call);
 			
