@@ -332,7 +332,7 @@ namespace Makinom {
 		/// <param name="verticalScrolling">If false, then horizontal.</param>
 		public static ScrollRect AddScrollRect(GameObject gameObject, float scrollSpeed, bool verticalScrolling) {
 			ScrollRect component = gameObject.AddComponent<ScrollRect>();
-			component.horizontal = false;
+			component.horizontal = !verticalScrolling;
 			component.vertical = verticalScrolling;
 			component.verticalScrollbarVisibility = ScrollRect.ScrollbarVisibility.AutoHide;
 			component.scrollSensitivity = scrollSpeed;
