@@ -46,7 +46,7 @@ namespace Makinom
         {
             if (value < 0)
             {
-                value += (int)(-value / 360) * 360;
+                value += ((int)(-value / 360) + 1) * 360;
             }
             else if (value > 360)
             {
@@ -385,7 +385,7 @@ namespace Makinom
             {
                 result /= value;
             }
-            else if (FloatOperator.Modulo == formulaOperator)
+            else if (FloatOperator.Modulo == formulaOperator && value != 0)
             {
                 result %= value;
             }
@@ -426,6 +426,10 @@ namespace Makinom
                 while (result.IndexOf(value) >= 0)
                 {
                     result = result.Replace(value, value2);
+                    if (value2 != null && value2.IndexOf(value) >= 0)
+                    {
+                        break;
+                    }
                 }
             }
         }
