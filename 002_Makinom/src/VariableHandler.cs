@@ -733,8 +733,8 @@ namespace Makinom
                 if (vector3Vars == null) { vector3Vars = new Dictionary<string, Vector3>(); }
                 if (vector3Vars.ContainsKey(key)) { vector3Vars[key] = value; }
                 else { vector3Vars.Add(key, value); }
+                FireChanged();
             }
-            FireChanged();
         }
         /// <summary>
         /// Returns true if a specific string equals the value
