@@ -72,6 +72,10 @@ namespace Makinom.Wrapper
                     GameObject.Destroy(gameObject);
                 }
             }
+            else
+            {
+                GameObject.Destroy(gameObject);
+            }
         }
 
         public override void Destroy(GameObject gameObject, float time)
@@ -91,6 +95,10 @@ namespace Makinom.Wrapper
                     Debug.LogWarning("Method call failed (" + className + "): " + functionName2 + "\n" + e.Message + "\n" + e.StackTrace);
                     GameObject.Destroy(gameObject, time);
                 }
+            }
+            else
+            {
+                GameObject.Destroy(gameObject, time);
             }
         }
     }
