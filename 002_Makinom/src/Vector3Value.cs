@@ -4,7 +4,7 @@
  * cell position or rotation, or a random point or rotation. All types derive from
  * Vector3Value_BaseType and answer GetValue(DataCall) on every call, so random and scene-based
  * sources give a new result each time. Sources that can't resolve their grid, cell or handler
- * return Vector3.zero. UpdateEnumToType maps a stored integer to the full type name of the
+ * return Vector3.zero, the grid object index -1 on each axis. UpdateEnumToType maps a stored integer to the full type name of the
  * matching class. Types that borrow game object lists from Pooling copy their result into a local
  * before handing the list back.
  */
