@@ -1,5 +1,0 @@
-using UnityEngine;
-
-namespace Makinom.Schematics
-{
-}
