@@ -109,8 +109,7 @@ namespace Makinom
 		public GUISkin GUISkin {
 			get {
 				// Relies on AssetSource converting implicitly to the GUISkin it refers to.
-				GUISkin skin = textSkin;
-				return skin;
+				return textSkin;
 			}
 		}
 

@@ -82,8 +82,7 @@ namespace Makinom
 		{
 			get
 			{
-				Texture texture = this.icon;
-				return texture;
+				return this.icon;
 			}
 		}
 

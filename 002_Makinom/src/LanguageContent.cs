@@ -114,10 +114,9 @@ namespace Makinom
     /// <returns>Returns the icon.</returns>
     public Texture GetIcon()
     {
-      // Assigning the AssetSource<Texture> to a Texture compiles only through an implicit
+      // Returning the AssetSource<Texture> as a Texture compiles only through an implicit
       // conversion defined on AssetSource<T>. That conversion yields the referenced texture.
-      Texture tex = icon;
-      return tex;
+      return icon;
     }
 
     /// <summary>
@@ -128,8 +127,7 @@ namespace Makinom
     {
       // GUIContent takes text, image and tooltip in that order, so the description becomes the
       // tooltip. The full name is always used here, never the short name.
-      GUIContent content = new GUIContent(name, icon, description);
-      return content;
+      return new GUIContent(name, icon, description);
     }
 
     #endregion
