@@ -9,7 +9,6 @@ namespace Makinom.Networking
     public class NetworkServerHandlers
     {
         private Dictionary<int, NetworkTaggedMachine> taggedMachines = new Dictionary<int, NetworkTaggedMachine>();
-        private Dictionary<int, int> taggedMachineConnections = new Dictionary<int, int>();
         private int highestTaggedMachine = -1;
 
         public NetworkServerHandlers()
@@ -140,7 +139,6 @@ namespace Makinom.Networking
             NetworkServer.UnregisterHandler(NetMsgType.StartTaggedMachine);
 
             taggedMachines.Clear();
-            taggedMachineConnections.Clear();
             highestTaggedMachine = -1;
         }
 
@@ -171,9 +169,9 @@ namespace Makinom.Networking
             Maki.Networking.Machines.OnServerDisconnect(netMsg.conn);
 
             var staleIDs = new List<int>();
-            foreach (var pair in taggedMachineConnections)
+            foreach (var pair in taggedMachines)
             {
-                if (pair.Value == netMsg.conn.connectionId)
+                if (pair.Value.ConnectionID == netMsg.conn.connectionId)
                 {
                     staleIDs.Add(pair.Key);
                 }
@@ -181,7 +179,6 @@ namespace Makinom.Networking
             for (var i = 0; i < staleIDs.Count; i++)
             {
                 taggedMachines.Remove(staleIDs[i]);
-                taggedMachineConnections.Remove(staleIDs[i]);
             }
             if (taggedMachines.Count == 0)
             {
@@ -671,7 +668,6 @@ namespace Makinom.Networking
                 highestTaggedMachine += 1; //Up the highest value
 
                 taggedMachines.Add(highestTaggedMachine, new NetworkTaggedMachine(highestTaggedMachine, netMsg.conn.connectionId, msg)); //Register this tagged machine
-                taggedMachineConnections[highestTaggedMachine] = netMsg.conn.connectionId;
 
                 NetworkServer.SendToClient(netMsg.conn.connectionId, NetMsgType.TaggedMachineID, new TaggedMachineIDNetMsg(highestTaggedMachine, msg.callbackID)); //Send back a machine tag
             }
@@ -744,7 +740,6 @@ namespace Makinom.Networking
                 {
                     taggedMachine.Start(msg.callbackID); //Start the machine!
                     taggedMachines.Remove(msg.taggedID); //Stop tracking
-                    taggedMachineConnections.Remove(msg.taggedID);
 
                     if (taggedMachines.Count == 0) //If that is the last one being tracked
                     {

@@ -43,6 +43,11 @@ namespace Makinom.Networking
 			useSameObject = message.useSameObject;
 			needed = message.needed;
 		}
+
+		public int ConnectionID
+		{
+			get { return connectionID; }
+		}
 		
 		public void AddMachineObject(GameObject gameObject)
 		{
