@@ -111,6 +111,23 @@ namespace Makinom.Tests
 			Assert.Equal(0, Maki.MachineHandler.Count);
 		}
 	
+		// a change colour node saved with the start and flash flags loads as a fade, a flash or a stop (a
+		// stop is never flashed)
+		[Theory]
+		[InlineData(true, false, FadeType.Fade)]
+		[InlineData(false, true, FadeType.Stop)]
+		[InlineData(true, true, FadeType.Flash)]
+		public void ChangeColorLoadsItsStartAndFlashFlags(bool start, bool flash, FadeType fadeType)
+		{
+			DataObject data = new ChangeColorNode().GetData();
+			data.Set("start", start);
+			data.Set("flash", flash);
+			ChangeColorNode change = new ChangeColorNode();
+			change.SetData(data);
+
+			Assert.Equal(fadeType, change.fadeType);
+		}
+
 		// a sprite's colour fades through its color; a stop with reset halfway brings the start colour back
 		[Fact]
 		public void ChangeColorStopWithResetRestoresASpritesColour()

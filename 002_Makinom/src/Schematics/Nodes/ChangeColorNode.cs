@@ -159,10 +159,10 @@ namespace Makinom.Schematics.Nodes
 
         /// <summary>
         /// Maps stored keys onto the current fields. "useColorField" chooses Field or Renderer.
-        /// "start" chooses Fade or Stop. "flash" is read after "start" and overrides it, choosing
-        /// Blink for true and Flash for false. For example, start false with flash true gives Stop
-        /// first and then Blink. A "color" sub-object is loaded into new fade settings only if the
-        /// resulting fade type actually fades.
+        /// "start" chooses Fade or Stop. "flash" is read after "start": when true, it turns any
+        /// fade type but Stop into Flash; when false, it leaves the fade type as it is. A "color"
+        /// sub-object is loaded into new fade settings only if the resulting fade type actually
+        /// fades.
         /// </summary>
         public override void SetData (DataObject data)
         {
@@ -186,7 +186,7 @@ namespace Makinom.Schematics.Nodes
             {
                 bool flash = false;
                 data.Get <bool> ("flash", ref flash);
-                fadeType = (flash ? FadeType.Blink : FadeType.Flash);
+                fadeType = (flash && FadeType.Stop != fadeType ? FadeType.Flash : fadeType);
             }
             
             if (data.Contains <DataObject> ("color") && (FadeType.Fade == fadeType || FadeType.Flash == fadeType || FadeType.Blink == fadeType))
