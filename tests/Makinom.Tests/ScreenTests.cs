@@ -224,8 +224,8 @@ namespace Makinom.Tests
 			Assert.False(Shown("Hit"));
 		}
 	
-		// the store node reads a slider of the scene into a global float, the text node writes a
-		// text of the scene with it
+		// the slider node sets a value beyond the old maximum together with a new maximum, the
+		// store node reads the slider into a global float, the text node writes a text with it
 		[Fact]
 		public void UINodesReadASliderAndWriteAText()
 		{
@@ -239,6 +239,13 @@ namespace Makinom.Tests
 			label.transform.SetParent(player.transform);
 			UnityEngine.UI.Text text = label.AddComponent<UnityEngine.UI.Text>();
 			Maki.Game.Player.SetPlayer(player, false, false, false, false);
+			UISliderNode set = new UISliderNode();
+			set.usedObject.type = SchematicObjectType.Player;
+			set.usedObject.childName = "Volume";
+			set.setValue = true;
+			set.value = new SchematicFloat(15);
+			set.setMaxValue = true;
+			set.maxValue = new SchematicFloat(20);
 			StoreUISliderNode store = new StoreUISliderNode();
 			store.variable.key = new SchematicString("volume");
 			store.usedObject.type = SchematicObjectType.Player;
@@ -249,11 +256,11 @@ namespace Makinom.Tests
 			write.setText = true;
 			write.variable = new SchematicVariableOrigin();
 			write.text = new string[] { "Volume: <var.float=volume>" };
-			TestHost.Boot(TestHost.Project(), TestHost.Schematic(store, write));
+			TestHost.Boot(TestHost.Project(), TestHost.Schematic(set, store, write));
 
 			Assert.True(TestHost.RunMachines(10));
-			Assert.Equal(4, Maki.Game.Variables.GetFloat("volume"));
-			Assert.Equal("Volume: 4", text.text);
+			Assert.Equal(15, Maki.Game.Variables.GetFloat("volume"));
+			Assert.Equal("Volume: 15", text.text);
 		}
 
 		// a flash goes to the colour in half its time and back in the other half; a blink keeps

@@ -54,6 +54,16 @@ namespace Makinom.Schematics.Nodes
                     Slider slider = list[i].GetComponent<Slider>();
                     if (slider != null)
                     {
+                        if (setMinValue)
+                        {
+                            slider.minValue = minValue.GetValue(schematic);
+                        }
+
+                        if (setMaxValue)
+                        {
+                            slider.maxValue = maxValue.GetValue(schematic);
+                        }
+
                         if (setValue)
                         {
                             if (setNormalized)
@@ -64,16 +74,6 @@ namespace Makinom.Schematics.Nodes
                             {
                                 slider.value = value.GetValue(schematic);
                             }
-                        }
-
-                        if (setMinValue)
-                        {
-                            slider.minValue = minValue.GetValue(schematic);
-                        }
-
-                        if (setMaxValue)
-                        {
-                            slider.maxValue = maxValue.GetValue(schematic);
                         }
                     }
                 }
