@@ -271,6 +271,38 @@ namespace Makinom.Tests
 			Assert.True(Vector3.Distance(Vector3.MoveTowards(new Vector3(10, 0, 0), caught, 2), mover.position) < 0.001f);
 		}
 
+		// by speed the object follows the center of several targets as they move on
+		[Fact]
+		public void ChangePositionBySpeedFollowsTheMovingCenterOfItsTargets()
+		{
+			ChangePositionNode chase = MoveTo(Vector3.zero, 0);
+			chase.toObject = true;
+			chase.usedObject2 = new SchematicObjectSelection();
+			chase.usedObject2.type = SchematicObjectType.Actor;
+			chase.useCenter = true;
+			chase.useSpeed = true;
+			chase.speedValue = new SchematicFloat(6);
+			chase.stopAtTarget = true;
+			chase.followPosition = true;
+			chase.next = 1;
+			Schematic schematic = new Schematic();
+			schematic.actor = new SchematicActor[] { Actor(FindObjectType.Name, "Post", true) };
+			schematic.node = new BaseSchematicNode[] { chase, Log("caught") };
+			MakinomSchematicAsset asset = ScriptableObject.CreateInstance<MakinomSchematicAsset>();
+			asset.SetData(schematic.GetData().GetDataFile("schematic", false));
+			Transform first = new GameObject("Post").transform;
+			first.position = new Vector3(-1, 0, 3);
+			Transform second = new GameObject("Post").transform;
+			second.position = new Vector3(1, 0, 3);
+			Transform mover = Boot(Project(), asset).transform;
+
+			Step(20);
+			first.position = new Vector3(2, 0, 0);
+			second.position = new Vector3(4, 0, 0);
+			StepUntil("caught", 60);
+			Assert.True(Vector3.Distance(new Vector3(3, 0, 0), mover.position) < 0.001f);
+		}
+
 		// a move by speed that can't go on (no character controller to move it) ends after its secure
 		// time; a move into a local direction goes on at its speed for its time
 		[Fact]

@@ -209,7 +209,7 @@ namespace Makinom.Schematics.Nodes
                     {
                         centerObj = new GameObject("_CenterObj");
                         CenterMoverComponent cmc = centerObj.AddComponent<CenterMoverComponent>();
-                        cmc.SetCenter(target, localSpace.localSpace, offset, tmpTime + tmpTimeBetween * (list.Count - 1), schematic.GetDeltaTime);//only works if the target object moves in a linear way - we don't know how the target is moved after this node is finished
+                        cmc.SetCenter(new List<GameObject>(target), localSpace.localSpace, offset, move && useSpeed && followPosition ? float.MaxValue : tmpTime + tmpTimeBetween * (list.Count - 1), schematic.GetDeltaTime);//a followed center keeps following its targets, else this only works if the target object moves in a linear way - we don't know how the target is moved after this node is finished
                     }
                 }
 
@@ -355,7 +355,7 @@ namespace Makinom.Schematics.Nodes
             }
             else
             {
-                if (centerObj != null && centerObj != target[0])
+                if (centerObj != null && centerObj != target[0] && !(move && useSpeed && followPosition))
                 {
                     if (wait)
                     {
