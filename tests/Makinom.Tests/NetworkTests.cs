@@ -249,12 +249,16 @@ namespace Makinom.Tests
 			Assert.Equal(new string[] { "Day True", "gold 100", "gold 100" }, received);
 		}
 
-		[Fact]
-		public void SynchronizeGameStatesNodeSendsTheClientsStateToTheServerWhichPassesItOn()
+		// the state is sent when selected, or with all game states
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void SynchronizeGameStatesNodeSendsTheClientsStateToTheServerWhichPassesItOn(bool all)
 		{
 			SynchronizeGameStatesNode sync = new SynchronizeGameStatesNode();
 			sync.route = NetworkSendRoute.ToServer;
-			sync.gameStateID = new int[] { 0 };
+			sync.all = all;
+			sync.gameStateID = all ? new int[0] : new int[] { 0 };
 			WaitNode wait = new WaitNode();
 			wait.time = new SchematicFloat(0.3f);
 			TestHost.Boot(Project(7794), TestHost.Schematic(new StartServerNode(), new StartClientNode(), wait, sync, Log("states sent")));

@@ -55,9 +55,9 @@ namespace Makinom.Schematics.Nodes
 				else if(NetworkSendRoute.ToServer == route)
 				{
 					ArrayHelper.GetBlank(ref this.msgList);
-					for(int i=0; i<gameStateID.Length; i++)
+					for(int i=0; i<(all ? Maki.GameStates.Count : gameStateID.Length); i++)
 					{
-						GameState gameState = Maki.GameStates.Get(gameStateID[i]);
+						GameState gameState = Maki.GameStates.Get(all ? i : gameStateID[i]);
 						if(gameState.networkSynchronize)
 						{
 							msgList.Add(new GameStateChangedNetMsg(gameState.RealID, gameState.IsActive));
