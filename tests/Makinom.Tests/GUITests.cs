@@ -816,12 +816,14 @@ namespace Makinom.Tests
 			return languages;
 		}
 
-		// the dialogue's title is shown in the name box, its message with the variable's text code replaced
+		// the dialogue's title is shown in the name box, its message with the variable's text code
+		// replaced and the icon from the resources in the proportions its code gives
 		[Fact]
 		public void DialogueShowsTitleAndMessageWithTextCodesReplaced()
 		{
+			Resources.Register("Icons/Star", new Texture2D(4, 4));
 			LanguageDialogueNode dialogue = new LanguageDialogueNode();
-			dialogue.dialogue.message = new string[] { "You have <var.float=score> points" };
+			dialogue.dialogue.message = new string[] { "You have <var.float=score> points <resources.icon=Icons/Star w=8 h=16>" };
 			dialogue.dialogue.useTitle = true;
 			dialogue.dialogue.title = new string[] { "Language" };
 			TestHost.Boot(TestHost.Project(TwoLanguages()), TestHost.Schematic(Set("score", VariableType.Float, 7), dialogue));
@@ -829,8 +831,10 @@ namespace Makinom.Tests
 
 			List<string> labels = Labels();
 			Assert.Contains("Language", labels);
-			Assert.Contains("You have 7 points", labels);
+			Assert.Contains("You have 7 points ", labels);
 			Assert.Contains("Deutsch", labels);
+			GUI.DrawnItem star = System.Linq.Enumerable.Single(GUI.Drawn, item => item.Kind == "Texture");
+			Assert.Equal(0.5f, star.Rect.width / star.Rect.height, 3);
 			// the runtime lives on between tests: close the dialogue
 			Press(KeyCode.Return);
 			Assert.True(TestHost.RunMachines(10));

@@ -458,8 +458,8 @@ namespace Makinom.UI
 						string path = TextHelper.NextSpecialString(ref text, TextCode.ResourcesIcon, i);
 						if(path != "")
 						{
-							TextHelper.GetIconSize(ref text, TextCode.ContentIcon, i, ref left, ref width, ref height);
-							icon = CreateIcon((Texture)Resources.Load(path, typeof(Texture)), width, height);
+							TextHelper.GetIconSize(ref text, TextCode.ResourcesIcon, i, ref left, ref width, ref height);
+							icon = CreateIcon((Texture)Resources.Load(path.Split(new string[] { TextCode.IconWidthAttach, TextCode.IconHeightAttach }, System.StringSplitOptions.None)[0], typeof(Texture)), width, height);
 						}
 						SkipToText(ref i, ref text, ref skip);
 					}
