@@ -101,7 +101,7 @@ namespace Makinom.Schematics
 
 				currentTime = 0;
 				currentIndex = 0;
-				call = new DataCall(this.machineObject, this.startingObject, this.machineComponent.assetSetting.inputID.GetInputID(this.machineObject, this.startingObject));
+				call = (this.machineComponent != null ? new DataCall(this.machineObject, this.startingObject, this.machineComponent.assetSetting.inputID.GetInputID(this.machineObject, this.startingObject)) : new DataCall(this.machineObject, this.startingObject));
 				autoStopCheckTime = -1;
 
 				if(this.machineComponent != null && this.machineComponent.assetSetting.autoStop)
