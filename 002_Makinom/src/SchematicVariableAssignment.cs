@@ -71,8 +71,8 @@ namespace Makinom
 			/// <returns> Returns true if the same. </returns>
 			public virtual bool Equals(SchematicSelectedData check)
 			{
-				// Returns true only when both settings share an origin and that origin is Object,
-				// with matching scope and object, or ObjectID, with matching IDs.
+				// Returns true when both settings share an origin: Local and Global match as they
+				// are, Object needs matching scope and object, ObjectID matching IDs.
 				if (this.origin == check.origin)
 				{
 					if (SelectedDataOrigin.Object == this.origin)
@@ -83,6 +83,7 @@ namespace Makinom
 					{
 						return (this.objectID == check.objectID);
 					}
+					return true;
 				}
 				return false;
 			}

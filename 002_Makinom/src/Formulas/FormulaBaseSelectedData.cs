@@ -60,7 +60,7 @@ namespace Makinom.Formulas
 		public virtual bool Equals(FormulaSelectedData check)
 		{
 			// Selections with different origins never match, so the per-origin fields are compared
-			// only when the origins agree.
+			// only when the origins agree; Local and Global match as they are.
 			if (this.origin == check.origin)
 			{
 				if (SelectedDataOrigin.Object == this.origin)
@@ -75,6 +75,7 @@ namespace Makinom.Formulas
 					// case do not match.
 					return this.objectID == check.objectID;
 				}
+				return true;
 			}
 			return false;
 		}
