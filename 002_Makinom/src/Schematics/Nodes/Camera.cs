@@ -388,9 +388,9 @@ namespace Makinom.Schematics.Nodes
 						cam.transform.SetParent(null);
 					}
 				}
-				// Returns the list to the pool, so it must not be used after this line.
-				if (objs != null)
-					Maki.Pooling.GameObjectLists.Add(objs);
+				// Returns the list to the pool (the pool ignores null), so it must not be used after
+				// this line.
+				Maki.Pooling.GameObjectLists.Add(objs);
 			}
 			schematic.NodeFinished(next);
 		}
